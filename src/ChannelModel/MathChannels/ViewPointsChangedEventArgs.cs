@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using VelleNix.Device;
+using System;
+
+namespace LORRIRIA.Reports.DSViewStates
+{
+    public class ViewPointsChangedEventArgs : EventArgs
+    {
+        private IList<DBox> _addedPoints;
+        public IList<DBox> AddedPoints { get { return this._addedPoints; } private set { this._addedPoints = value; } }
+        private bool _pointsAdded;
+        public bool PointsAdded { get { return this._pointsAdded; } private set { this._pointsAdded = value; } }
+    }
+}

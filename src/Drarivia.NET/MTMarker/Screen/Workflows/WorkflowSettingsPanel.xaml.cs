@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Printing;
+using System.Windows.Media.Animation;
+using VelleNix;
+using MTW;
+
+namespace LORRIRIA.Workflows.UI
+{
+    /// <summary>
+    /// Interaction logic for WorkflowSettingsPanel.xaml
+    /// </summary>
+    public partial class WorkflowSettingsPanel : UserControl
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using MTControls.ViewModels;
+
+namespace LORRIRIA.Reports.DSViewStates
+{
+    public class SelectedEnableItemCollectionVM : SelectedItemCollectionVM<DatasetViewState>
+    {
+        protected override SelectedItemVM<DatasetViewState> GetItemContainer(DatasetViewState item)
+        {
+            SelectedEnableItemVM retval = new SelectedEnableItemVM();
+            retval.Item = item;
+
+            return retval;
+        }
+    }
+
+    public class SelectedEnableItemVM : SelectedItemVM<DatasetViewState>
+    {
+        private bool _IsEnabled = true;
+        public bool IsEnabled 
+        {  
+            get { return _IsEnabled; }
+            set
+            {
+                if (value != _IsEnabled)
+                {
+                    _IsEnabled = value;
+                    base.OnPropertyChanged("IsEnabled");
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace LORRIRIA.UsageStatistics
+{
+    [Serializable]
+    public class ChannelInfoUsageStatistic
+    {
+        [XmlAttribute("Value")]
+        public double Value { get; set; }
+
+        [XmlAttribute("Number")]
+        public int Number { get; set; }
+
+        [XmlAttribute("MaxValue")]
+        public double MaxValue { get; set; }
+
+
+        [XmlAttribute("MinValue")]
+        public double MinValue { get; set; }
+
+        public void UpdateValues(double value)
+        {
+            MaxValue = Math.Max(MaxValue, value);
+            MinValue = Math.Min(MinValue, value);
+            Value += value;
+            Number++;
+        }
+    }
+}

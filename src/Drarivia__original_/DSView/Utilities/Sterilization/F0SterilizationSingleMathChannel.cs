@@ -1,0 +1,24 @@
+namespace LORRIRIA.Reports.DSViewStates
+{
+	using System;
+
+	using VelleNix.Extensions;
+	using VelleNix.Units;
+
+	[Serializable]
+	public class F0SterilizationSingleMathChannel : SterilizationSingleMathChannel
+	{
+		override protected void SetTitle()
+		{
+			Title = "Title_FZero";
+		}
+
+		override protected void InitializeSterilizationValues()
+		{
+			Tmin = 100;
+			Tref = 121.11111111111;
+			Z = 10;
+			trefSeconds = 60;
+		}
+	}
+}

@@ -1,0 +1,24 @@
+namespace LORRIRIA.Reports.DSViewStates
+{
+	using System;
+
+	using VelleNix.Extensions;
+	using VelleNix.Units;
+
+	[Serializable]
+	public class FdSterilizationSingleMathChannel : SterilizationSingleMathChannel
+	{
+		override protected void SetTitle()
+		{
+			Title = "Title_FDelta";
+		}
+
+		override protected void InitializeSterilizationValues()
+		{
+			Tmin = 100;
+			Tref = 250;
+			Z = 46.4;
+			trefSeconds = 60;
+		}
+	}
+}

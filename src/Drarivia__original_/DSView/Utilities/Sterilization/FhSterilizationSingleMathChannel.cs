@@ -1,0 +1,24 @@
+namespace LORRIRIA.Reports.DSViewStates
+{
+	using System;
+
+	using VelleNix.Extensions;
+	using VelleNix.Units;
+
+	[Serializable]
+	public class FhSterilizationSingleMathChannel : SterilizationSingleMathChannel
+	{
+		override protected void SetTitle()
+		{
+			Title = "Title_FH";
+		}
+
+		override protected void InitializeSterilizationValues()
+		{
+			Tmin = 100;
+			Tref = 170;
+			Z = 20;
+			trefSeconds = 60;
+		}
+	}
+}

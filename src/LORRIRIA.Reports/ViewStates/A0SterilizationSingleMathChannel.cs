@@ -1,0 +1,29 @@
+using System;
+using System.Xml.Serialization;
+using VelleNix;
+using LORRIRIA.Reports.LibraryData;
+using LORRIRIA.Reports.DSSettings;
+using LORRIRIA.Reports.DSViewStates.PropertyPanel.Controls;
+using System.Windows.Controls;
+
+namespace LORRIRIA.Reports.DSViewStates
+{
+    [Serializable]
+    public class A0SterilizationSingleMathChannel : SterilizationSingleMathChannel
+    {
+        protected override void SetTitle()
+        {
+            this.Title = "Instantaneous A-0";
+        }
+
+        protected override void InitializeSterilizationValues()
+        {
+            // Set common parameters for A0
+            // Set the Reference parameters.
+            this.Tmin = 65;
+            this.Tref = 80;
+            this.Z = 10;
+            trefSeconds = 600;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using MTControls;
+
+namespace LORRIRIA
+{
+    /// <summary>
+    /// Interaction logic for AlarmAcknowledgementWindow.xaml
+    /// </summary>
+    public partial class AlarmAcknowledgementWindow : IconlessWindow
+    {
+        private void OK_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using VelleNix.Units;
+using System;
+
+namespace LORRIRIA.Reports.Graph
+{
+    public class GraphRangeChangedEventArgs : EventArgs
+    {
+        public Unit Unit { get; private set; }
+    }
+}

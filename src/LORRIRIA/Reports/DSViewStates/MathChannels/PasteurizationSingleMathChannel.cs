@@ -1,0 +1,39 @@
+using MadgeTech.Statistics;
+using MadgeTech.Units;
+using LORRIRIA.Properties;
+using System;
+
+namespace LORRIRIA.Reports.DSViewStates
+{
+
+    [Serializable]
+    public class PasteurizationSingleMathChannel : SterilizationSingleMathChannel
+    {
+        public override string Description
+        {
+            get
+            {
+                return StatisticsRes.CalculatesPasteurizationUnits;
+            }
+        }
+
+        protected override void SetTitle()
+        {
+            Title = StatisticsRes.PasteurizationName;
+        }
+
+        protected override void InitializeSterilizationValues()
+        {
+            Tmin = 50;
+            Tref = 60;
+            Z = 7;
+            trefSeconds = 60;
+        }
+
+        protected override Unit GetUnit()
+        {
+            return PasteurizationUnits.Instance;
+        }
+    }
+
+}

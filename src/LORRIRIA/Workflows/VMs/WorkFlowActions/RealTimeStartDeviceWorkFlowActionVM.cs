@@ -1,0 +1,32 @@
+using System.Windows.Input;
+using LORRIRIA.Helper_Classes;
+using LORRIRIA.Workflows.WorkFlowActions;
+using MTControls.Helpers;
+
+namespace LORRIRIA.Workflows.VMs.WorkFlowActions
+{
+  public class RealTimeStartDeviceWorkFlowActionVM : WorkflowActionPropertiesVM
+  {
+    private readonly ICommand _browseCommand;
+
+    public RealTimeStartDeviceWorkFlowActionVM(RealTimeStartDeviceWorkFlowAction item, ViewService service)
+      : base(item, service)
+    {
+      _browseCommand = new RelayCommand(SelectDatabaseFolder);
+    }
+
+    public ICommand BrowseCommand
+    {
+      get { return _browseCommand; }
+    }
+
+    private void SelectDatabaseFolder(object obj)
+    {
+      string folder;
+      if (UIResponseHelpers.PromptDatasetFolder(ViewService, out folder))
+      {
+	      (Item as RealTimeStartDeviceWorkFlowAction).DatabaseFolder = folder;
+      }
+    }
+  }
+}

@@ -1,0 +1,28 @@
+using LORRIRIA.Reports.Statistics;
+using LORRIRIA.Reports.Statistics.StatTypes.DerivedStatTypes;
+using System;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace LORRIRIA.Reports.Statistics.StatTypes
+{
+    [Serializable]
+    public class MinStatistic : Statistic
+    {
+        protected override string NameResource
+        {
+            get { return "MinStatisticName"; }
+        }
+
+        protected override string DescriptionResource
+        {
+            get { return "MinStatisticDescription"; }
+        }
+
+        public override object GetResult(LORRIRIA.Reports.DSViewStates.ClippedDatasetVM set, bool appendUnit)
+        {
+            if (set.Values.Count == 0) return "--";
+            return FormatDouble(set.ViewState, (from a in set.Values select a.Value).Min(), appendUnit);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using LORRIRIA.MTCloud;
+using LORRIRIA.MTCloud.Common;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace LORRIRIA.PreferenceUI
+{
+    /// <summary>
+    /// Interaction logic for MTCloudAccountDetails.xaml
+    /// </summary>
+    public partial class MTCloudAccountDetails : UserControl
+    {
+        public MTCloudAccountDetails()
+        {
+            InitializeComponent();
+            this.DataContext = MTCloudManagerUI.Instance;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+using LORRIRIA.Reports.Graph;
+using VelleNix;
+using LORRIRIA.Reports.DSViewStates;
+using LORRIRIA.Reports.Graph.Calculations;
+using System.Windows;
+using LORRIRIA.Properties;
+using LORRIRIA.Security;
+
+namespace LORRIRIA.Reports.Graph
+{
+    /// <summary>
+    /// Interaction logic for ValueLinePropertyPanel.xaml
+    /// </summary>
+    public partial class ValueLinePropertyPanel : UserControl
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace LORRIRIA
+{
+    public partial class ErrorDeviceParseDialog : MTControls.IconlessWindow
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using VelleNix;
+using System;
+using System.Windows;
+using System.Windows.Data;
+
+namespace LORRIRIA
+{
+    internal sealed partial class TriggerTypeToVisConverter : System.Windows.Data.IValueConverter
+    {
+        private static readonly TriggerTypeToVisConverter instance = new TriggerTypeToVisConverter();
+        public static TriggerTypeToVisConverter Instance
+        {
+            get { return instance; }
+        }
+
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            VelleNix.Device.TriggerFeatures trigFeatures = value as VelleNix.Device.TriggerFeatures;
+            return (!trigFeatures.HasTrigger || !trigFeatures.TriggerType.DisplaysTriggerCount()) ? Visibility.Collapsed : Visibility.Visible;
+        }
+    }
+}
