@@ -16,6 +16,7 @@ using ActiproSoftware.Windows.Controls.Docking;
 using static LORRIRIA.Extensions;
 using ActiproSoftware.Windows.Controls.Grids;
 using System.Data;
+using MTCommon;
 
 namespace LORRIRIA.Reports.Graph
 {

@@ -30,7 +30,6 @@ using LORRIRIA.Security.Models;
 using MTCommon.Extensions;
 using LORRIRIA.Wizards.Models;
 using MTControls;
-using MTControls.Controls;
 using MTControls.Dialogs;
 using LORRIRIA.Cloud;
 using LORRIRIA.UserControls;

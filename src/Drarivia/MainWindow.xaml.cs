@@ -32,7 +32,6 @@ using LORRIRIA.UsageStatistics;
 using MT.Cloud.Common;
 using MT.Cloud.Common.Requests;
 using MTCommon.Extensions;
-using MTControls.Filters.Numeric;
 using LORRIRIA.Controls.PropertyGrid.Logger.Device;
 using LORRIRIA.EditorLicensing;
 using Xceed.Wpf.Toolkit.PropertyGrid;

@@ -4,7 +4,6 @@ using VelleNix.Channels;
 using VelleNix.Communications;
 using MTCommon;
 using MTCommon.Extensions;
-using MTControls.DotNetBar;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -5,7 +5,6 @@ using System.Linq;
 using VelleNix.Framework.Graph;
 using VelleNix.Units;
 using MTCommon;
-using MTCommon.Converters;
 using MTCommon.Extensions;
 
 namespace LORRIRIA.Reports.Graph

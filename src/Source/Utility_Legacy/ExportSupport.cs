@@ -3,7 +3,7 @@ using System.IO.Packaging;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Xps.Packaging;
-using LORRIRIA.Interfaces.Reports;
+using MTCommon;
 
 namespace LORRIRIA
 {

@@ -3,9 +3,9 @@
 using System.Linq;
 using System.Collections.ObjectModel;
 
-using SyleLio;
-using SyleLio.Extensions;
-using ObdaLio.ViewModels;
+using MTCommon;
+using MTCommon.Extensions;
+using MTControls.ViewModels;
 using LORRIRIA.Security;
 using LORRIRIA.Reports.Statistics.StatTypes;
 

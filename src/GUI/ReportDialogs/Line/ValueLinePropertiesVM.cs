@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LORRIRIA.Reports.Graph;
 using VelleNix;
 using MTCommon;
-using MTControls.Validation.Rules;
 using LORRIRIA.Reports.DSViewStates;
 using MTControls.ViewModels;
 using LORRIRIA.Scanners;

@@ -2,7 +2,6 @@ namespace LORRIRIA.Reports
 {
     using Microsoft.Research.DynamicDataDisplay;
     using Microsoft.Research.DynamicDataDisplay.DataSources;
-    using MTCommon.ViewModels;
     using LORRIRIA.Reports.Graph;
     using System;
     using System.ComponentModel;

@@ -5,7 +5,6 @@ using LORRIRIA.Reports.Graph;
 using LORRIRIA.Scripting;
 using MTCommon;
 using MTControls;
-using MTControls.BindableLists;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -24,7 +24,6 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Threading;
 using System.Windows;
-using MTCommon.Window_Classes;
 
 
 #endregion

@@ -1,4 +1,3 @@
-using MTCommon.Reports;
 using LORRIRIA.Datasets;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Statistics;

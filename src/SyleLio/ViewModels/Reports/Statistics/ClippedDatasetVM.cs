@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Helper_Classes;
 
-using SyleLio;
+using MTCommon;
 
 #region Custom Imports
 
