@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Media;
-using MadgeTech.Units;
+using VelleNix.Units;
 using MTCommon;
 using MTCommon.Extensions;
 

@@ -2,9 +2,9 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
-using MadgeTech.Channels;
-using MadgeTech.Configuration;
-using MadgeTech.Units;
+using VelleNix.Channels;
+using VelleNix.Configuration;
+using VelleNix.Units;
 using MTCommon.Extensions;
 namespace LORRIRIA
 {

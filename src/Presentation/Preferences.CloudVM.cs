@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Threading;
-using C = MadgeTech.DebugOut;
+using C = VelleNix.DebugOut;
 using LORRIRIA.Cloud;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;

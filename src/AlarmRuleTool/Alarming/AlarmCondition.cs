@@ -1,5 +1,5 @@
-using DeviceModel = MadgeTech.Device.DeviceModel;
-using MadgeTech.Units;
+using DeviceModel = VelleNix.Device.DeviceModel;
+using VelleNix.Units;
 using MTCommon.Extensions;
 using System;
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
 using MTCommon;
-using DeviceModel = MadgeTech.Device.DeviceModel;
+using DeviceModel = VelleNix.Device.DeviceModel;
 using LORRIRIA.Properties;
 using System;
 
@@ -15,7 +15,7 @@ namespace LORRIRIA.Alarming
         /// <summary>
         /// device.
         /// </summary>
-        private MadgeTech.Device device;
+        private VelleNix.Device device;
 
         /// <summary>
         /// serial number.
@@ -35,7 +35,7 @@ namespace LORRIRIA.Alarming
         /// Initilizes a new instance of the ConditionDevice class.
         /// </summary>
         /// <param name="dev">device</param>
-        internal ConditionDevice(MadgeTech.Device dev)
+        internal ConditionDevice(VelleNix.Device dev)
         {
             this.device = dev;
             this.serialNum = dev.SerialNumber;
@@ -73,7 +73,7 @@ namespace LORRIRIA.Alarming
         /// <summary>
         /// Gets the device
         /// </summary>
-        public MadgeTech.Device Device
+        public VelleNix.Device Device
         {
             get { return this.device; }
         }
@@ -111,7 +111,7 @@ namespace LORRIRIA.Alarming
         /// <param name="model">device model</param>
         internal void ChangeDevice(DeviceModel model)
         {
-            this.device = MadgeTech.Device.CreateVirtualDevice(model);
+            this.device = VelleNix.Device.CreateVirtualDevice(model);
             this.OnPropertyChanged("Device");
         }
 
@@ -131,9 +131,9 @@ namespace LORRIRIA.Alarming
                     return temp.Serial.Equals(this.Serial);
                 }
             }
-            else if (obj is MadgeTech.Device)
+            else if (obj is VelleNix.Device)
             {
-                MadgeTech.Device temp = obj as MadgeTech.Device;
+                VelleNix.Device temp = obj as VelleNix.Device;
 
                 if (temp.ModelInformation.Model == this.device.ModelInformation.Model)
                 {

@@ -58,7 +58,7 @@ namespace LORRIRIA
             {
                 if (Path.GetExtension(filesToProcess.ReportFileNames[0]).ToLower() == Constants.FileExtensions.DEVICE)
                 {
-                    var metDevice = new MadgeTech.Device(filesToProcess.ReportFileNames[0]);
+                    var metDevice = new VelleNix.Device(filesToProcess.ReportFileNames[0]);
                     MTDevice = metDevice;
                     return;
                 }
@@ -112,12 +112,12 @@ namespace LORRIRIA
         private void BulkReportBtn_Click(object sender, RoutedEventArgs e)
         {
             var fileNameList = new List<string>();
-            var datasetCollection = new Dictionary<MadgeTech.Dataset, Reports.Grid.ReportWindow>();
+            var datasetCollection = new Dictionary<VelleNix.Dataset, Reports.Grid.ReportWindow>();
             var forcedFileNames = new List<Reports.Grid.ReportWindow>();
 
             if (MTDevice != null && MTDevice.IsWirelessDevice)
             {
-                var miWiDeviceList = Reports.reportList.Where(x => x != null && x.HasDevices).Select(x => x.MTReport.MTDevice).Where(y => y.IsWirelessDevice).Cast<MadgeTech.MiWiDevice>().Where(h => h.Parent != null);
+                var miWiDeviceList = Reports.reportList.Where(x => x != null && x.HasDevices).Select(x => x.MTReport.MTDevice).Where(y => y.IsWirelessDevice).Cast<VelleNix.MiWiDevice>().Where(h => h.Parent != null);
                 var parentList = miWiDeviceList.Select(x => x.Parent).Distinct();
                 foreach (var parent in parentList)
                 {
@@ -136,15 +136,15 @@ namespace LORRIRIA
                             if (cloudDevice.Item2.Readings.Count > 0)
                             {
                                 var dataSet = cloudDevice.Item1.CreateDataset(cloudDevice.Item2.Readings.Select(x => x as Csv.IReading).ToList(), false);
-                                var foundDevice = parent.DeviceList.FindByNodeAddress(cloudDevice.Item1.NodeAddress) as MadgeTech.MiWiDevice;
+                                var foundDevice = parent.DeviceList.FindByNodeAddress(cloudDevice.Item1.NodeAddress) as VelleNix.MiWiDevice;
                                 var statusIds = cloudVM.DataMappingLegacyStatusList.Where(d => dataSet.RowGroup.Data.Select(ds => ds.Key.ToString()).ToList().Contains(d.Field)).OrderBy(x => x.SortOrder).Select(x => x.StatusId.ToString()).ToList();
-                                dataSet.StatusFlagsText = new MadgeTech.Definitions.MiWiDeviceStatus(foundDevice.ProductId, UInt16.Parse(statusIds.FirstOrDefault(), System.Globalization.NumberStyles.AllowHexSpecifier)).GetFlagsText();
+                                dataSet.StatusFlagsText = new VelleNix.Definitions.MiWiDeviceStatus(foundDevice.ProductId, UInt16.Parse(statusIds.FirstOrDefault(), System.Globalization.NumberStyles.AllowHexSpecifier)).GetFlagsText();
                             }
                         }
                         var str = (new Device.MetReport(parent)) as Reports.IMTReport;
                         var result = str.Generate();
 
-                        if (result.Status == MadgeTech.Reports.ReportStatus.Success)
+                        if (result.Status == VelleNix.Reports.ReportStatus.Success)
                         {
                             fileNameList.Add(result.Filename);
                         }
@@ -233,7 +233,7 @@ namespace LORRIRIA
                     var plotWindow = new LORRIRIA.MTPlot.MTPlotWindow(MTDevice, activeDataset) { Owner = Application.Current.MainWindow, Left = 0, Top = 0 };
                     Helpers.SetupPlotWindow();
                     PlotWindow = plotWindow;
-                    Dictionary<string, MadgeTech.Plot> plotCollection = new Dictionary<string, MadgeTech.Plot>();
+                    Dictionary<string, VelleNix.Plot> plotCollection = new Dictionary<string, VelleNix.Plot>();
 
 
                     double plottedChannels = 0.0;
@@ -259,10 +259,10 @@ namespace LORRIRIA
 
                             if (parentItems.Count > 0)
                             {
-                                List<MadgeTech.Channels.Channel> usedChannels = new List<MadgeTech.Channels.Channel>();
+                                List<VelleNix.Channels.Channel> usedChannels = new List<VelleNix.Channels.Channel>();
                                 foreach (var childDevice in PlotWindow.DvPlotting.Devices.Where(dev => dev.IsWirelessDevice && dev.Parent == reportWindow.MTReport.MTDevice))
                                 {
-                                    var dpvm = cloudVM.DeviceProfiles.FirstOrDefault(d => d.ProductID == (childDevice as MadgeTech.MiWiDevice).ProductId.ToString());
+                                    var dpvm = cloudVM.DeviceProfiles.FirstOrDefault(d => d.ProductID == (childDevice as VelleNix.MiWiDevice).ProductId.ToString());
                                     if (dpvm != null)
                                     {
                                         foreach (var channel in childDevice.ChannelList.Where(x => x.Visible == true && x.ChannelInfo.Rounding > 0 && x.ChannelInfo.Rounding < 5))
@@ -271,11 +271,11 @@ namespace LORRIRIA
                                             {
                                                 case "relative humidity":
                                                 case "temperature":
-                                                    var unit = MadgeTech.Helper.ComponentDescriptorList.GetUnit(channel.ChannelInfo.Name);
+                                                    var unit = VelleNix.Helper.ComponentDescriptorList.GetUnit(channel.ChannelInfo.Name);
                                                     var channelTypeID = MTCommon.Extensions.RoundingValue.GetRounding(channel.ChannelInfo.Rounding);
                                                     var childDVM = new LORRIRIA.DeviceVM(childDevice.Serial, Guid.Parse(dpvm.Id), unit.Code, (short)(int)channelTypeID, dpvm.MaxLogIntervalSeconds);
 
-                                                    MadgeTech.Channels.Channel matchingChannel = parentItems.First().Dataset.Device.Channels[channel.ChannelInfo.Name];
+                                                    VelleNix.Channels.Channel matchingChannel = parentItems.First().Dataset.Device.Channels[channel.ChannelInfo.Name];
                                                     if (matchingChannel != null)
                                                     {
                                                         PlotWindow.AddChildDVPlot(reportWindow.MTReport.MTDevice, matchingChannel, childDVM);
@@ -303,26 +303,26 @@ namespace LORRIRIA
                                         var unit = wirelessParentChannels.FirstOrDefault(c => c.Units[0].Equals(Drarivia.VM.DrariviaParentVM.getFullUnitOfMeasure()));
                                         if (unit != null)
                                         {
-                                            var virtualDataset = parentItem.Dataset.GetChannelDataset(unit as MadgeTech.ChannelAnalog);
+                                            var virtualDataset = parentItem.Dataset.GetChannelDataset(unit as VelleNix.ChannelAnalog);
 
-                                            MadgeTech.Dataset newFilteredDataset = new MadgeTech.Dataset(virtualDataset.Device, parentItem.Dataset.Prefix + "_" + parentItem.Dataset.ChannelName, parentItem.Dataset.StartDate, parentItem.Dataset.EndDate);
+                                            VelleNix.Dataset newFilteredDataset = new VelleNix.Dataset(virtualDataset.Device, parentItem.Dataset.Prefix + "_" + parentItem.Dataset.ChannelName, parentItem.Dataset.StartDate, parentItem.Dataset.EndDate);
                                             var nds = virtualDataset.Readings.GetReadings(r => r.TimeStamp > PlotWindow.StartDate && r.TimeStamp <= PlotWindow.EndDate);
                                             foreach (var r in nds)
                                             {
-                                                MadgeTech.Device.ReadingValue nr = new MadgeTech.Device.ReadingValue(r.TimeStamp, r.Value);
+                                                VelleNix.Device.ReadingValue nr = new VelleNix.Device.ReadingValue(r.TimeStamp, r.Value);
                                                 newFilteredDataset.Readings.Add(nr);
                                             }
 
-                                            Dictionary<string, MadgeTech.Plot> newPlotCollection = new Dictionary<string, MadgeTech.Plot>();
+                                            Dictionary<string, VelleNix.Plot> newPlotCollection = new Dictionary<string, VelleNix.Plot>();
 
-                                            var key = MadgeTech.Plot.GetPlots().Where(x => x.Name.Equals((wirelessParentChannels.First() as MadgeTech.ChannelAnalog).Description) && x.Units.Contains(unit.Units[0].Symbol) && x.Format.ToString().Equals(unit.Format)).FirstOrDefault();
+                                            var key = VelleNix.Plot.GetPlots().Where(x => x.Name.Equals((wirelessParentChannels.First() as VelleNix.ChannelAnalog).Description) && x.Units.Contains(unit.Units[0].Symbol) && x.Format.ToString().Equals(unit.Format)).FirstOrDefault();
                                             if (key == null)
                                             {
-                                                key = MadgeTech.Plot.GetPlots().Where(x => x.Name.Equals((wirelessParentChannels.First() as MadgeTech.ChannelAnalog).Description) && x.Format.ToString().Equals(unit.Format)).FirstOrDefault();
+                                                key = VelleNix.Plot.GetPlots().Where(x => x.Name.Equals((wirelessParentChannels.First() as VelleNix.ChannelAnalog).Description) && x.Format.ToString().Equals(unit.Format)).FirstOrDefault();
                                             }
                                             if (key == null)
                                             {
-                                                key = MadgeTech.Plot.GetPlot(unit.Name + "_" + unit.Format);
+                                                key = VelleNix.Plot.GetPlot(unit.Name + "_" + unit.Format);
                                             }
                                             if (key != null)
                                             {

@@ -15,7 +15,7 @@ namespace LORRIRIA
                 if (Debugger.IsAttached)
                     Debugger.Break();
             }
-            return date1.ToUniversalTime() == MadgeTech.Extensions.MTEPOCH || date1.ToUniversalTime() == MTCommon.Extensions.DateTimeExtensions.MinValueUTC;
+            return date1.ToUniversalTime() == VelleNix.Extensions.MTEPOCH || date1.ToUniversalTime() == MTCommon.Extensions.DateTimeExtensions.MinValueUTC;
         }
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

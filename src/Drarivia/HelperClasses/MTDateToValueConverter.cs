@@ -16,9 +16,9 @@ namespace LORRIRIA
                 if (Debugger.IsAttached)
                     Debugger.Break();
             }
-            if (date1.ToUniversalTime() == MadgeTech.Extensions.MTEPOCH || date1.ToUniversalTime() == MTCommon.Extensions.DateTimeExtensions.MinValueUTC)
+            if (date1.ToUniversalTime() == VelleNix.Extensions.MTEPOCH || date1.ToUniversalTime() == MTCommon.Extensions.DateTimeExtensions.MinValueUTC)
                 return LORRIRIA.Properties.Resources.Notset;
-            return date1.ToString(Helpers.GetDateTimeFormat()) + " " + MadgeTech.MTTimeZone.GetSystemTimezoneAbbreviation();
+            return date1.ToString(Helpers.GetDateTimeFormat()) + " " + VelleNix.MTTimeZone.GetSystemTimezoneAbbreviation();
         }
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

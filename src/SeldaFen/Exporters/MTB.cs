@@ -1,8 +1,8 @@
-using MadgeTech;
-using MadgeTech.Channels;
-using MadgeTech.Communications.OctPro;
-using MadgeTech.Configuration;
-using MadgeTech.Units;
+using VelleNix;
+using VelleNix.Channels;
+using VelleNix.Communications.OctPro;
+using VelleNix.Configuration;
+using VelleNix.Units;
 using LORRIRIA.Properties;
 using System;
 using System.Collections.Generic;
@@ -397,11 +397,11 @@ namespace LORRIRIA.Exporters
                 ChannelMode offsetOccupiedModeS8 = device.ModelInformation.Model == Device.DeviceModel.MiniMTA ? ChannelMode.OccupiedS8 : ChannelMode.OccupiedS20;
 
                 channel.Mode =
-                    chanMode == offsetPulseModeS8 ? MadgeTech.Communications.OctPro.ChannelMode.Pulse :
-                    chanMode == offsetOccupiedModeS8 ? MadgeTech.Communications.OctPro.ChannelMode.Disabled : (MadgeTech.Communications.OctPro.ChannelMode)chanMode;
+                    chanMode == offsetPulseModeS8 ? VelleNix.Communications.OctPro.ChannelMode.Pulse :
+                    chanMode == offsetOccupiedModeS8 ? VelleNix.Communications.OctPro.ChannelMode.Disabled : (VelleNix.Communications.OctPro.ChannelMode)chanMode;
 
                 double gain, offsetVal;
-                if (channel.Mode == MadgeTech.Communications.OctPro.ChannelMode.Pulse || channel.Mode == MadgeTech.Communications.OctPro.ChannelMode.Frequency)
+                if (channel.Mode == VelleNix.Communications.OctPro.ChannelMode.Pulse || channel.Mode == VelleNix.Communications.OctPro.ChannelMode.Frequency)
                 {
                     //same calibration values for frequency and pulse mode
                     gain = 1;

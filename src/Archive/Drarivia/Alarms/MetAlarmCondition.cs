@@ -16,12 +16,12 @@ namespace LORRIRIA
         #region Fields
         private string _description;
         private DateTime _triggerTime;
-        private readonly MadgeTech.Dataset _dataset;
+        private readonly VelleNix.Dataset _dataset;
         private readonly int _lastReadingIndex;
         #endregion
 
         #region Methods
-        protected abstract IEnumerable<MadgeTech.Device.ReadingData> GetReadings(MadgeTech.Device.ReadingValue reading);
+        protected abstract IEnumerable<VelleNix.Device.ReadingData> GetReadings(VelleNix.Device.ReadingValue reading);
         protected abstract string GetDescription();
         #endregion
 
@@ -48,7 +48,7 @@ namespace LORRIRIA
             }
         }
 
-        public MetAlarmCondition(MadgeTech.Dataset dataset, int lastReadingIndex)
+        public MetAlarmCondition(VelleNix.Dataset dataset, int lastReadingIndex)
         {
             _dataset = dataset;
             _lastReadingIndex = lastReadingIndex;
@@ -68,7 +68,7 @@ namespace LORRIRIA
                 return _description;
             }
         }
-        public MadgeTech.Dataset Dataset { get { return _dataset; } }
+        public VelleNix.Dataset Dataset { get { return _dataset; } }
         public int LastReadingIndex { get { return _lastReadingIndex; } }
         public DateTime TriggerTime { get { return _triggerTime; } }
         #endregion
@@ -83,7 +83,7 @@ namespace LORRIRIA
         public void Annotate(string annotation)
         {
             var readingToAnnotate = Dataset.Readings[LastReadingIndex];
-            MadgeTech.Device.ReadingData currentReading = default(MadgeTech.Device.ReadingData);
+            VelleNix.Device.ReadingData currentReading = default(VelleNix.Device.ReadingData);
             foreach (var reading in GetReadings(readingToAnnotate))
             {
                 currentReading = reading;

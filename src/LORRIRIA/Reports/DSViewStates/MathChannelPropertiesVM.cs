@@ -1,7 +1,7 @@
 using Dss.Sterilization.Logic;
-using MadgeTech.Math;
-using MadgeTech.Statistics;
-using MadgeTech.Units;
+using VelleNix.Math;
+using VelleNix.Statistics;
+using VelleNix.Units;
 using MTCommon;
 using MTControls.Helpers;
 using LORRIRIA.Controls;

@@ -1,4 +1,4 @@
-using MadgeTech.Units;
+using VelleNix.Units;
 using MTCommon;
 using MTControls.ViewModels;
 using LORRIRIA.Reports.DSViewStates.Statistics;

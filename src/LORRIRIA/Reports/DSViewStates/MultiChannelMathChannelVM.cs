@@ -1,5 +1,5 @@
-using MadgeTech.Math;
-using MadgeTech.Statistics;
+using VelleNix.Math;
+using VelleNix.Statistics;
 using MTCommon;
 using MTControls.Helpers;
 using MTControls.ViewModels;
@@ -146,7 +146,7 @@ namespace LORRIRIA.Reports.DSViewStates
                 foreach (var item in AvailableChannels.SelectableItems)
                 {
                     var i = item.Item;
-                    (item as SelectedEnableItemVM).IsEnabled = i.ViewBaseUnit.Type == selectedChannel.ViewBaseUnit.Type && ((i.Unit is MadgeTech.Units.RateUnit) ? selectedChannel.Unit is MadgeTech.Units.RateUnit : i.Unit == selectedChannel.Unit)
+                    (item as SelectedEnableItemVM).IsEnabled = i.ViewBaseUnit.Type == selectedChannel.ViewBaseUnit.Type && ((i.Unit is VelleNix.Units.RateUnit) ? selectedChannel.Unit is VelleNix.Units.RateUnit : i.Unit == selectedChannel.Unit)
                         && (item.IsSelected ? true : AvailableChannels.SelectableItems.Count(a => a.IsSelected) < MathChannel.MaxAllowedChannels);
                 }
             }

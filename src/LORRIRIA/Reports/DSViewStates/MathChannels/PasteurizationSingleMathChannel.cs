@@ -1,5 +1,5 @@
-using MadgeTech.Statistics;
-using MadgeTech.Units;
+using VelleNix.Statistics;
+using VelleNix.Units;
 using LORRIRIA.Properties;
 using System;
 

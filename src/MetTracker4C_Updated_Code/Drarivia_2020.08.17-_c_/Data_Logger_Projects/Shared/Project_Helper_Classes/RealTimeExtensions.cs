@@ -12,7 +12,7 @@ namespace LORRIRIA
         /// </summary>
         /// <param name="device">The device.</param>
         /// <returns></returns>
-        public static IEnumerable<Alarming.AlarmCondition> GetEnabledAlarmConditions(this MadgeTech.Device device)
+        public static IEnumerable<Alarming.AlarmCondition> GetEnabledAlarmConditions(this VelleNix.Device device)
         {
             var conditions = new List<Alarming.AlarmCondition>();
             for (int i = 0; i < device.Channels.Count; i++)

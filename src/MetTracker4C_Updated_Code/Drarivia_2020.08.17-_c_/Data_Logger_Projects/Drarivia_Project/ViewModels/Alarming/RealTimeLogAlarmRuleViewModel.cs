@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using MadgeTech;
+using VelleNix;
 using MTControls.Helpers;
 
 namespace LORRIRIA

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using VelleNix;
+using VelleNix.Communications;
+
+namespace LORRIRIA.Definitions
+{
+    /// <summary>
+    /// The device acquirers of the program and the devices loaded from files.
+    /// </summary>
+    public static class MTDevices
+    {
+        private static readonly List<DeviceProviderBase> acquirers = new List<DeviceProviderBase>
+        {
+            new SimulatedProvider(new SimulatedLogger("S1000001", "Simulated Logger 1", 60), new SimulatedLogger("S1000002", "Simulated Logger 2", 300)),
+            new MiWiManager(),
+        };
+
+        private static readonly List<Device> loadedDevices = new List<Device>();
+
+        static MTDevices()
+        {
+            foreach (var acquirer in acquirers)
+            {
+                CommManager.Register(acquirer);
+            }
+        }
+
+        /// <summary>
+        /// The interfaces devices are acquired through.
+        /// </summary>
+        public static IEnumerable<DeviceProviderBase> Acquirers
+        {
+            get { return acquirers; }
+        }
+
+        /// <summary>
+        /// The devices last loaded from files.
+        /// </summary>
+        public static IEnumerable<Device> LoadedDevices
+        {
+            get { return loadedDevices; }
+        }
+
+        /// <summary>
+        /// Loads a device from each file; keeps the devices loaded before when append is set.
+        /// </summary>
+        public static void LoadDevices(string[] files, bool append)
+        {
+            if (!append)
+            {
+                loadedDevices.Clear();
+            }
+            loadedDevices.AddRange(files.Select(f => new Device(f)));
+        }
+    }
+}

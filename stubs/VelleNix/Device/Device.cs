@@ -1,0 +1,556 @@
+// Stand-in for the maker's VelleNix device SDK: a logger, its settings and the operations on it.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using VelleNix.Channels;
+using VelleNix.Communications;
+using VelleNix.Configuration;
+using VelleNix.Helpers;
+using VelleNix.ModelInformation;
+
+namespace VelleNix
+{
+    public delegate void DeviceEventHandler<T>(Device sender, T e);
+
+    /// <summary>
+    /// A data logger. The logger's memory is what it sampled at its reading rate since its start
+    /// date (see <see cref="Sample"/>); a device with nothing behind it answers from the readings it holds.
+    /// </summary>
+    [Serializable]
+    public partial class Device
+    {
+        private readonly object sync = new object();
+        private List<ReadingValue> memory = new List<ReadingValue>();
+        private bool isBusy;
+        private int progress = -1;
+        private DeviceStatus status = DeviceStatus.Stopped;
+        [NonSerialized] private Task realtime;
+        [NonSerialized] private volatile bool realtimeRunning;
+
+        public Device()
+        {
+            Features = new DeviceFeatures();
+            Channels = new ChannelCollection { Owner = this };
+            ConfigParameters = new Dictionary<ConfigTypes, ConfigParameter>();
+            ModelInformation = new ModelData(DeviceModel.Unknown, 0, new ModelRevision(1, 0));
+            ReadingRate = new ReadingRateInfo(60);
+            ID = string.Empty;
+            SerialNumber = string.Empty;
+            Name = string.Empty;
+            Password = new PasswordConfigParameter();
+            EngineeringUnitStatus = new EngineeringUnitStatus();
+            TriggerSettings = new TriggerSettings();
+            StartDate = Extensions.MTEPOCH;
+            StopDate = Extensions.MTEPOCH;
+            CalibrationDate = Extensions.MTEPOCH;
+            MaxReadings = 32768;
+        }
+
+        /// <summary>Loads a device and its readings from a comma-separated file written by <see cref="SaveData"/>.</summary>
+        public Device(string fileName)
+            : this()
+        {
+            FileName = fileName;
+            var lines = File.ReadAllLines(fileName);
+            var header = lines.First().Split(',');
+            for (int i = 1; i < header.Length; i++)
+                Channels.Add(new ChannelAnalog(header[i], Units.Unit.AllUnits.FirstOrDefault(u => header[i].EndsWith("(" + u.Label + ")")) ?? Units.None.Instance));
+            Name = SerialNumber = Path.GetFileNameWithoutExtension(fileName);
+            memory = lines.Skip(1).Where(l => l.Length > 0).Select(l => l.Split(','))
+                .Select(p => new ReadingValue(DateTime.Parse(p[0], CultureInfo.InvariantCulture), p.Skip(1).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray())).ToList();
+            if (memory.Count > 0)
+            {
+                StartDate = memory[0].TimeStamp;
+                StopDate = memory[memory.Count - 1].TimeStamp;
+                if (memory.Count > 1)
+                    ReadingRate = new ReadingRateInfo((memory[1].TimeStamp - memory[0].TimeStamp).TotalSeconds);
+            }
+        }
+
+        #region Events
+        [field: NonSerialized] public event DeviceEventHandler<AsyncCompletedEventArgs> StartCompleted;
+        [field: NonSerialized] public event DeviceEventHandler<AsyncCompletedEventArgs> StopCompleted;
+        [field: NonSerialized] public event DeviceEventHandler<AsyncCompletedEventArgs> ResetCompleted;
+        [field: NonSerialized] public event DeviceEventHandler<AsyncCompletedEventArgs> RefreshCompleted;
+        [field: NonSerialized] public event DeviceEventHandler<AsyncCompletedEventArgs> FirmwareUpdateCompleted;
+        [field: NonSerialized] public event DeviceEventHandler<DownloadCompletedEventArgs> DownloadCompleted;
+        [field: NonSerialized] public event DeviceEventHandler<StatusChangedEventArgs> StatusChanged;
+        [field: NonSerialized] public event DeviceEventHandler<ProgressChangedEventArgs> ProgressChanged;
+        [field: NonSerialized] public event DeviceEventHandler<Exception> ErrorThrown;
+        [field: NonSerialized] public event EventHandler IsBusyChanged;
+        [field: NonSerialized] public event EventHandler<RealTimeReadingsRetrievedEventArgs> RealtimeReadingRetrieved;
+        #endregion
+
+        #region Identity and settings
+        public string ID { get; set; }
+        public string SerialNumber { get; set; }
+        public string Name { get; private set; }
+        public string FullName { get; private set; }
+        public string FileName { get; private set; }
+        public virtual string DisplayName { get { return string.IsNullOrEmpty(ID) ? SerialNumber : ID + " (" + SerialNumber + ")"; } }
+        public long Address { get; private set; }
+        public ModelData ModelInformation { get; protected set; }
+        public ModelData ModelInfo { get { return ModelInformation; } }
+        public DeviceFeatures Features { get; protected set; }
+        public ChannelCollection Channels { get; protected set; }
+        public Dictionary<ConfigTypes, ConfigParameter> ConfigParameters { get; private set; }
+        public PasswordConfigParameter Password { get; set; }
+        public EngineeringUnitStatus EngineeringUnitStatus { get; set; }
+        public TriggerSettings TriggerSettings { get; set; }
+        public PowerStatusInfo PowerStatus { get; set; }
+        public ThermocoupleTypes ThermocoupleType { get; set; }
+        public byte[] Configuration { get; set; }
+        public Device Parent { get; set; }
+        public DeviceProviderBase Provider { get; set; }
+        public CommStream Stream { get; set; }
+        public ReadingRateInfo ReadingRate { get; set; }
+        public virtual IEnumerable<ReadingRateInfo> SupportedReadingRates
+        {
+            get { return new double[] { 1, 2, 5, 10, 15, 30, 60, 120, 300, 600, 900, 1800, 3600, 7200, 21600, 43200, 86400 }.Select(s => new ReadingRateInfo(s)); }
+        }
+        public DateTime StartDate { get; set; }
+        public DateTime StopDate { get; set; }
+        public DateTime StartTime { get; set; }
+        public DateTime StopTime { get; set; }
+        public DateTime CalibrationDate { get; set; }
+        public TimeSpan TimeZoneOffset { get; set; }
+        public Version HardwareRevision { get; set; }
+        public Version DigitalHardwareVersion { get; set; }
+        public Version DigitalSoftwareVersion { get; set; }
+        public long MaxReadings { get; set; }
+        public int StopReading { get; set; }
+        public bool IsWrapEnabled { get; set; }
+        public bool IsPushbuttonEnabled { get; set; }
+        public bool FastTimeoutCheck { get; set; }
+        public bool IsPasswordSet { get { return !string.IsNullOrEmpty(Password.Password); } }
+        public int TriggerCount { get; protected set; }
+        public int Wraps { get { return (int)(memory.Count / System.Math.Max(1, MaxReadings)); } }
+        public ReadingValue LastRealTimeValue { get; private set; }
+        #endregion
+
+        #region State
+        public bool COMConnected { get { return Provider != null; } }
+        public bool IsReady { get { return !IsBusy; } }
+        public bool IsRunning { get { return CurrentStatus == DeviceStatus.Running || CurrentStatus == DeviceStatus.DelayedStart; } }
+        public bool IsArmed { get { return CurrentStatus == DeviceStatus.DelayedStart; } }
+        public bool IsRealtimeReading { get { return realtimeRunning; } }
+        public bool HasData { get { return IsRunning ? StartDate <= DateTime.Now : memory.Count > 0; } }
+        public DeviceStatus PreviousStatus { get; private set; }
+
+        /// <summary>The status as text, e.g. "Running" or "Downloading 50%".</summary>
+        public string Status
+        {
+            get { return progress >= 0 ? string.Format(Properties.Resources.DownloadingNumFormat, progress) : CurrentStatus.ToString(); }
+        }
+
+        public DeviceStatus CurrentStatus
+        {
+            get { return status == DeviceStatus.DelayedStart && StartDate <= DateTime.Now ? DeviceStatus.Running : status; }
+            private set
+            {
+                if (status == value)
+                    return;
+                PreviousStatus = status;
+                status = value;
+                var handler = StatusChanged;
+                if (handler != null)
+                    handler(this, new StatusChangedEventArgs(PreviousStatus, value));
+            }
+        }
+
+        public bool IsBusy
+        {
+            get { return isBusy; }
+            private set
+            {
+                isBusy = value;
+                var handler = IsBusyChanged;
+                if (handler != null)
+                    handler(this, EventArgs.Empty);
+            }
+        }
+
+        public IList<ReadingValue> Readings
+        {
+            get { lock (sync) { return Logged().ToList(); } }
+        }
+        #endregion
+
+        #region Setters
+        public void SetName(string name) { Name = name; }
+        public void SetFullName(string name) { FullName = name; }
+        public void SetAddress(long address) { Address = address; }
+        public void SetStartDelay(double seconds) { StartDate = DateTime.Now.AddSeconds(seconds); }
+        public void UpdateDeviceID(string id) { ID = id; }
+        public void UpdateConfigurationParameters(byte[] configuration) { Configuration = configuration; }
+        public bool IsCloudEnabled() { return Features.IsWireless; }
+        public bool ValidatePassword(string password) { return !IsPasswordSet || Password.Password == password; }
+        public void ForceStatus(bool stopped) { CurrentStatus = stopped ? DeviceStatus.Stopped : DeviceStatus.Running; }
+        public void UpdateTriggerSettings(TriggerMode mode) { TriggerSettings.Status.TriggerMode = mode; }
+        #endregion
+
+        #region Simulation
+        /// <summary>What the logger reads at a time; null when nothing is behind the device.</summary>
+        protected virtual ReadingValue Sample(DateTime time)
+        {
+            return null;
+        }
+
+        private IEnumerable<ReadingValue> Logged()
+        {
+            if (!HasSensor)
+                return memory;
+            var end = IsRunning ? DateTime.Now : StopDate;
+            if (StartDate <= Extensions.MTEPOCH || end < StartDate)
+                return Enumerable.Empty<ReadingValue>();
+            long count = System.Math.Min(MaxReadings, (long)((end - StartDate).TotalSeconds / ReadingRate.Seconds) + 1);
+            if (StopReading > 0)
+                count = System.Math.Min(count, StopReading);
+            return Enumerable.Range(0, (int)count).Select(i => Sample(StartDate.AddSeconds(i * ReadingRate.Seconds)));
+        }
+
+        private bool HasSensor
+        {
+            get { return Sample(DateTime.Now) != null; }
+        }
+
+        private void Run(Action work, DeviceEventHandler<AsyncCompletedEventArgs> completed)
+        {
+            Task.Factory.StartNew(() =>
+            {
+                Exception error = null;
+                try
+                {
+                    IsBusy = true;
+                    work();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                finally
+                {
+                    IsBusy = false;
+                }
+                if (completed != null)
+                    completed(this, new AsyncCompletedEventArgs(error, false, null));
+            });
+        }
+        #endregion
+
+        #region Operations
+        public void Start()
+        {
+            if (!HasSensor)
+                throw new DeviceNotFoundException("There is no logger behind this device.");
+            lock (sync)
+            {
+                if (StartDate <= DateTime.Now)
+                    StartDate = DateTime.Now;
+                StopDate = Extensions.MTEPOCH;
+                memory.Clear();
+                CurrentStatus = StartDate > DateTime.Now ? DeviceStatus.DelayedStart : DeviceStatus.Running;
+            }
+        }
+
+        public void StartAsync()
+        {
+            Run(Start, StartCompleted);
+        }
+
+        /// <summary>Starts with the settings of a template device, now or at its start date.</summary>
+        public void StartAsync(bool delayed, Device template)
+        {
+            Run(() =>
+            {
+                WriteSettings(template);
+                if (!delayed)
+                    StartDate = DateTime.Now;
+                Start();
+            }, StartCompleted);
+        }
+
+        public void Stop()
+        {
+            lock (sync)
+            {
+                memory = Logged().ToList();
+                StopDate = memory.Count > 0 ? memory[memory.Count - 1].TimeStamp : DateTime.Now;
+                CurrentStatus = DeviceStatus.Stopped;
+            }
+        }
+
+        public void StopAsync()
+        {
+            Run(Stop, StopCompleted);
+        }
+
+        public void Reset()
+        {
+            lock (sync)
+            {
+                memory.Clear();
+                StartDate = StopDate = Extensions.MTEPOCH;
+                CurrentStatus = DeviceStatus.Stopped;
+            }
+        }
+
+        public void ResetAsync()
+        {
+            Run(Reset, ResetCompleted);
+        }
+
+        public void Refresh()
+        {
+            var handler = ProgressChanged;
+            if (handler != null)
+                handler(this, new ProgressChangedEventArgs(100, null));
+        }
+
+        public void RefreshAsync()
+        {
+            Run(Refresh, RefreshCompleted);
+        }
+
+        /// <summary>Reads the readings in the logger into a new dataset.</summary>
+        public Dataset Download()
+        {
+            var dataset = new Dataset(this, ReadingRate, Readings, false);
+            dataset.UpdateDownloadDate(DateTime.Now);
+            return dataset;
+        }
+
+        public void DownloadAsync(bool all = true)
+        {
+            Task.Factory.StartNew(() =>
+            {
+                Dataset result = null;
+                Exception error = null;
+                try
+                {
+                    IsBusy = true;
+                    progress = 0;
+                    result = Download();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                finally
+                {
+                    progress = -1;
+                    IsBusy = false;
+                }
+                var handler = DownloadCompleted;
+                if (handler != null)
+                    handler(this, new DownloadCompletedEventArgs(result, error));
+            });
+        }
+
+        public Dataset GetDownloadedDataFromDevice()
+        {
+            return Download();
+        }
+
+        /// <summary>Whether the readings in the logger were already downloaded (same start date and count).</summary>
+        public bool CheckForDuplicateDataset()
+        {
+            return LastDownload != null && LastDownload.StartTime == StartDate && LastDownload.Readings.Count == Readings.Count;
+        }
+
+        internal Dataset LastDownload { get; set; }
+
+        /// <summary>Reads the logger every interval until <see cref="StopRealtime"/>.</summary>
+        public void StartRealtime(int seconds)
+        {
+            if (!HasSensor)
+                throw new DeviceNotFoundException("There is no logger behind this device.");
+            realtimeRunning = true;
+            realtime = Task.Factory.StartNew(() =>
+            {
+                while (realtimeRunning)
+                {
+                    var reading = Sample(DateTime.Now);
+                    LastRealTimeValue = reading;
+                    var handler = RealtimeReadingRetrieved;
+                    if (handler != null)
+                        handler(this, new RealTimeReadingsRetrievedEventArgs(new List<ReadingValue> { reading }));
+                    for (int i = 0; i < seconds * 10 && realtimeRunning; i++)
+                        System.Threading.Thread.Sleep(100);
+                }
+            }, TaskCreationOptions.LongRunning);
+        }
+
+        public void StopRealtime()
+        {
+            realtimeRunning = false;
+        }
+
+        /// <summary>Takes the settings of another device (the properties dialog's copy).</summary>
+        public void WriteSettings(Device settings)
+        {
+            if (settings == null || ReferenceEquals(settings, this))
+                return;
+            ID = settings.ID;
+            ReadingRate = settings.ReadingRate;
+            StartDate = settings.StartDate;
+            StopDate = settings.StopDate;
+            StopReading = settings.StopReading;
+            IsWrapEnabled = settings.IsWrapEnabled;
+            Password = settings.Password;
+            TriggerSettings = settings.TriggerSettings;
+            EngineeringUnitStatus = settings.EngineeringUnitStatus;
+            for (int i = 0; i < System.Math.Min(Channels.Count, settings.Channels.Count); i++)
+                Channels[i].CopySettings(settings.Channels[i]);
+        }
+
+        public bool RequiresResetBeforeWriteSettings(Device settings)
+        {
+            return IsRunning || !Equals(settings.ReadingRate, ReadingRate);
+        }
+
+        public IEnumerable<ConfigTypes> GetChangedConfigParameters(Device other)
+        {
+            return ConfigParameters.Where(p => !other.ConfigParameters.ContainsKey(p.Key) || !Equals(other.ConfigParameters[p.Key], p.Value)).Select(p => p.Key).ToList();
+        }
+
+        public void WriteSerialNumber(string serialNumber)
+        {
+            SerialNumber = serialNumber;
+        }
+
+        public void WriteCalibration()
+        {
+            WriteCalibration(DateTime.Today);
+        }
+
+        public void WriteCalibration(DateTime date, bool resetFirst = false)
+        {
+            if (resetFirst)
+                Reset();
+            CalibrationDate = date;
+        }
+
+        public void FirmwareUpdateAsync(string fileName)
+        {
+            Run(() => { if (!File.Exists(fileName)) throw new FileNotFoundException(fileName); }, FirmwareUpdateCompleted);
+        }
+
+        /// <summary>A copy to change settings on before they are written.</summary>
+        public Device Clone()
+        {
+            var copy = (Device)MemberwiseClone();
+            copy.Channels = new ChannelCollection { Owner = copy };
+            foreach (var channel in Channels)
+                copy.Channels.Add(channel.Clone());
+            copy.ConfigParameters = ConfigParameters.ToDictionary(p => p.Key, p => p.Value.Clone());
+            copy.Password = (PasswordConfigParameter)Password.Clone();
+            copy.TriggerSettings = TriggerSettings.Clone();
+            return copy;
+        }
+
+        public bool IsCompatibleWithDevice(Device other)
+        {
+            return other != null && other.ModelInformation.Model == ModelInformation.Model && other.Channels.Count == Channels.Count;
+        }
+
+        /// <summary>One line describing the logger and its memory, for a memory dump.</summary>
+        public string RetrieveMemory(bool includeReadings)
+        {
+            var parts = new List<string> { SerialNumber, ID, ModelInformation.Model.ToString(), Status, StartDate.ToString("o"), ReadingRate.Seconds.ToString(CultureInfo.InvariantCulture), Readings.Count.ToString() };
+            if (includeReadings)
+                parts.AddRange(Readings.SelectMany(r => r.ChannelValues.Select(v => v.Value.ToString(CultureInfo.InvariantCulture))));
+            return string.Join(",", parts);
+        }
+        #endregion
+
+        #region Files and raw data
+        /// <summary>Appends the rows (all lines after the header) of one comma-separated stream to another.</summary>
+        public MemoryStream CombineFile(MemoryStream first, MemoryStream second, CultureInfo culture)
+        {
+            var result = new MemoryStream();
+            var writer = new StreamWriter(result);
+            foreach (var line in ReadLines(first))
+                writer.WriteLine(line);
+            foreach (var line in ReadLines(second).Skip(1))
+                writer.WriteLine(line);
+            writer.Flush();
+            result.Position = 0;
+            return result;
+        }
+
+        /// <summary>Writes a comma-separated stream to the device's file, split every maxRows rows with the header repeated; returns the first file.</summary>
+        public string SaveData(MemoryStream data, int maxRows)
+        {
+            var lines = ReadLines(data).ToList();
+            string baseName = Path.Combine(Path.GetDirectoryName(FileName) ?? Path.GetTempPath(), Path.GetFileNameWithoutExtension(FileName ?? SerialNumber));
+            string first = baseName + ".csv";
+            var rows = lines.Skip(1).ToList();
+            for (int part = 0, name = 0; part == 0 || part < rows.Count; part += System.Math.Max(1, maxRows), name++)
+            {
+                var file = name == 0 ? first : baseName + new string('^', name) + ".csv";
+                File.WriteAllLines(file, lines.Take(1).Concat(rows.Skip(part).Take(System.Math.Max(1, maxRows))));
+            }
+            return first;
+        }
+
+        private static IEnumerable<string> ReadLines(MemoryStream stream)
+        {
+            stream.Position = 0;
+            var reader = new StreamReader(stream);
+            string line;
+            while ((line = reader.ReadLine()) != null)
+                yield return line;
+        }
+
+        /// <summary>Decodes raw logger data: per reading, one little-endian Int16 per channel, in hundredths.</summary>
+        public Dataset TranslateDataToReading(byte[] data, bool isRealTime = false, object progress = null)
+        {
+            int width = System.Math.Max(1, Channels.Count) * 2;
+            var readings = new List<ReadingValue>();
+            for (int i = 0; i + width <= data.Length; i += width)
+                readings.Add(TranslateRealTimeReading(data.Skip(i).Take(width).ToArray(), StartDate.AddSeconds(readings.Count * ReadingRate.Seconds)));
+            return new Dataset(this, ReadingRate, readings, isRealTime);
+        }
+
+        public ReadingValue TranslateRealTimeReading(byte[] data)
+        {
+            return TranslateRealTimeReading(data, DateTime.Now);
+        }
+
+        private static ReadingValue TranslateRealTimeReading(byte[] data, DateTime time)
+        {
+            var values = new double[data.Length / 2];
+            for (int c = 0; c < values.Length; c++)
+                values[c] = BitConverter.ToInt16(data, c * 2) / 100.0;
+            return new ReadingValue(time, values);
+        }
+
+        /// <summary>A device of the model named by the first type byte, with one channel per following nonzero byte.</summary>
+        public static Device CreateVirtualDevice(byte[] types, byte[] addresses)
+        {
+            var device = CreateVirtualDevice((DeviceModel)(types.Length > 0 ? types[0] : 0));
+            foreach (var type in types.Skip(1).Where(t => t != 0))
+                device.Channels.Add(new ChannelAnalog("Channel " + (device.Channels.Count + 1), Units.Unit.AllUnits[type % Units.Unit.AllUnits.Count]));
+            device.Configuration = addresses;
+            return device;
+        }
+
+        public static Device CreateVirtualDevice(DeviceModel model)
+        {
+            var device = model == DeviceModel.OctPro || model == DeviceModel.MiniMTA ? new OctProAnalog() : new Device();
+            device.ModelInformation = new ModelData(model, 0, new ModelRevision(1, 0));
+            return device;
+        }
+        #endregion
+
+        public override string ToString()
+        {
+            return DisplayName;
+        }
+    }
+}

@@ -1,0 +1,153 @@
+// Stand-in for the maker's VelleNix device SDK: a user-defined unit scaled linearly from a reference unit.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+
+namespace VelleNix.Units
+{
+    /// <summary>
+    /// An engineering unit: value = reference value * Gain + Offset.
+    /// </summary>
+    [Serializable]
+    public class EngineeringUnit : Unit, INotifyPropertyChanged
+    {
+        private readonly bool isReadOnly;
+        private Unit referenceUnit;
+        private double gain = 1;
+        private double offset;
+
+        public EngineeringUnit(bool isReadOnly)
+            : this(None.Instance, isReadOnly)
+        {
+        }
+
+        public EngineeringUnit(UnitBase referenceBase)
+            : this(GetUnitFromBase(referenceBase), false)
+        {
+        }
+
+        public EngineeringUnit(Unit referenceUnit, bool isReadOnly)
+            : base(UnitType.EngineeringType, UnitBase.Linear, string.Empty, string.Empty)
+        {
+            this.referenceUnit = referenceUnit;
+            this.isReadOnly = isReadOnly;
+            ReferenceUnitScale = new Scale(0, 1);
+            EngineeringUnitScale = new Scale(0, 1);
+        }
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public override bool IsReadOnly
+        {
+            get { return isReadOnly; }
+        }
+
+        public Unit ReferenceUnit
+        {
+            get { return referenceUnit; }
+            set { referenceUnit = value; OnPropertyChanged("ReferenceUnit"); }
+        }
+
+        public new double Gain
+        {
+            get { return gain; }
+            set { gain = value; OnPropertyChanged("Gain"); }
+        }
+
+        public double Offset
+        {
+            get { return offset; }
+            set { offset = value; OnPropertyChanged("Offset"); }
+        }
+
+        /// <summary>The gain shown to the user (the same as Gain).</summary>
+        public double DisplayGain
+        {
+            get { return Gain; }
+            set { Gain = value; }
+        }
+
+        public string Name { get { return Description; } set { Description = value; } }
+        public string ShortDescription { get { return Label; } }
+        public Scale ReferenceUnitScale { get; set; }
+        public Scale EngineeringUnitScale { get; set; }
+
+        protected internal override UnitType Family
+        {
+            get { return referenceUnit.Family; }
+        }
+
+        public override double ToReference(double value)
+        {
+            return referenceUnit.ToReference((value - Offset) / Gain);
+        }
+
+        public override double FromReference(double value)
+        {
+            return referenceUnit.FromReference(value) * Gain + Offset;
+        }
+
+        public bool IsSimilar(EngineeringUnit other)
+        {
+            return other != null && other.Label == Label && other.Description == Description && other.Gain == Gain && other.Offset == Offset;
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as EngineeringUnit;
+            return other != null && IsSimilar(other) && Equals(other.ReferenceUnit, ReferenceUnit);
+        }
+
+        public override int GetHashCode()
+        {
+            return (Label ?? string.Empty).GetHashCode() ^ Gain.GetHashCode() ^ Offset.GetHashCode();
+        }
+
+        /// <summary>The units an engineering unit may be shown in for a reference type.</summary>
+        public static IEnumerable<Unit> GetCompatibleUnits(UnitType type)
+        {
+            return GetUnitsByType(type);
+        }
+
+        protected void OnPropertyChanged(string name)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(name));
+        }
+    }
+
+    /// <summary>
+    /// An engineering unit shown in another unit of its reference family.
+    /// </summary>
+    [Serializable]
+    public class DerivedUnit : Unit
+    {
+        public DerivedUnit(EngineeringUnit baseUnit, Unit unit)
+            : base(unit.Type, unit.Base, unit.Label, unit.Description, 1, 0, unit.RoundDigits)
+        {
+            BaseUnit = baseUnit;
+            Unit = unit;
+        }
+
+        public EngineeringUnit BaseUnit { get; private set; }
+        public Unit Unit { get; private set; }
+
+        protected internal override UnitType Family
+        {
+            get { return Unit.Family; }
+        }
+
+        public override double ToReference(double value)
+        {
+            return Unit.ToReference(value);
+        }
+
+        public override double FromReference(double value)
+        {
+            return Unit.FromReference(value);
+        }
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for the maker's VelleNix device SDK: temperature and thermocouple voltage units and the conversion between them.
+using System;
+using System.Linq;
+using VelleNix.Configuration;
+
+namespace VelleNix.Units
+{
+    /// <summary>
+    /// Marks a temperature unit.
+    /// </summary>
+    public interface ITemp
+    {
+    }
+
+    public enum TemperatureConversionMethod
+    {
+        Standard,
+        VoltageOnly,
+    }
+
+    [Serializable]
+    public abstract class Temperature : Unit, ITemp
+    {
+        protected Temperature(UnitType type, UnitBase unitBase, string label, string description, double factor, double offset, int roundDigits, uint rgb)
+            : base(type, unitBase, label, description, factor, offset, roundDigits, rgb)
+        {
+        }
+
+        /// <summary>The thermocouple voltage for a temperature, with the cold junction at the ambient temperature.</summary>
+        public double ConvertReadingToVoltage(double reading, ThermocoupleTypes type, double ambient, Unit ambientUnit, VoltageTC toUnit)
+        {
+            double c = Convert(reading, TemperatureC.Instance);
+            double ambientC = ambientUnit == null ? ambient : ambientUnit.Convert(ambient, TemperatureC.Instance);
+            return TCMillivolts.Instance.Convert((c - ambientC) * ThermocoupleInfo.GetThermocoupleInfo(type).Seebeck / 1000, toUnit);
+        }
+    }
+
+    [Serializable]
+    public abstract class VoltageTC : Unit
+    {
+        protected VoltageTC(UnitType type, UnitBase unitBase, string label, string description, double factor, double offset, int roundDigits, uint rgb)
+            : base(type, unitBase, label, description, factor, offset, roundDigits, rgb)
+        {
+        }
+    }
+
+    internal static class ThermocoupleConversion
+    {
+        /// <summary>
+        /// Converts between thermocouple volts and temperature. The arguments hold the thermocouple type,
+        /// then the ambient (cold junction) temperature and its unit (0 C when missing).
+        /// </summary>
+        public static double Convert(Unit from, double value, Unit to, object[] args)
+        {
+            var type = (args ?? new object[0]).OfType<ThermocoupleTypes>().Select(t => (ThermocoupleTypes?)t).FirstOrDefault();
+            if (type == null)
+                throw new InvalidOperationException("A thermocouple conversion needs the thermocouple type.");
+            int i = Array.IndexOf(args, type.Value);
+            double ambient = args.Length > i + 1 ? System.Convert.ToDouble(args[i + 1]) : 0;
+            var ambientUnit = args.Length > i + 2 ? args[i + 2] as Unit : null;
+            double ambientC = ambientUnit == null ? ambient : ambientUnit.Convert(ambient, TemperatureC.Instance);
+            double seebeck = ThermocoupleInfo.GetThermocoupleInfo(type.Value).Seebeck;
+            if (from.Family == UnitType.Thermocouple)
+                return TemperatureC.Instance.Convert(ambientC + from.Convert(value, TCMillivolts.Instance) * 1000 / seebeck, to);
+            return ((Temperature)TemperatureC.Instance).ConvertReadingToVoltage(from.Convert(value, TemperatureC.Instance), type.Value, ambientC, TemperatureC.Instance, (VoltageTC)to);
+        }
+    }
+}
