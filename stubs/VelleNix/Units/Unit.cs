@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Media;
+using System.Drawing;
 
 namespace VelleNix.Units
 {
@@ -40,7 +40,7 @@ namespace VelleNix.Units
         /// <summary>The size of one of this unit in its family's reference unit.</summary>
         public double Gain { get { return factor; } }
         public virtual bool IsReadOnly { get { return true; } }
-        public Color Color { get { return Color.FromRgb((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb); } }
+        public Color Color { get { return Color.FromArgb((int)(0xFF000000 | rgb)); } }
 
         /// <summary>The family this unit converts within.</summary>
         protected internal virtual UnitType Family
@@ -57,11 +57,6 @@ namespace VelleNix.Units
         public IEnumerable<Unit> AllConversions
         {
             get { return AllUnits.Where(CanConvert); }
-        }
-
-        public IEnumerable<Unit> AllConversionsEU()
-        {
-            return this is EngineeringUnit ? AllConversions.Concat(new[] { this }).Distinct() : AllConversions;
         }
 
         public virtual double ToReference(double value)
