@@ -8,7 +8,7 @@ namespace LORRIRIA.Properties {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal class CloudRes {
+    internal partial class CloudRes {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -3,7 +3,7 @@ namespace LORRIRIA.Properties {
     
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
-    internal class StatisticsRes {
+    internal partial class StatisticsRes {
         
         private static System.Resources.ResourceManager _resourceMan;
         

@@ -422,7 +422,7 @@ namespace LORRIRIA.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class OptionsRes {
+    internal partial class OptionsRes {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -1,6 +1,7 @@
 using VelleNix;
 using VelleNix.Communications.MiWi;
 using LORRIRIA.Reports;
+using LORRIRIA.Properties;
 using LORRIRIA.Reports.Graph;
 using LORRIRIA.Scripting;
 using MTCommon;

@@ -1,0 +1,10 @@
+namespace LORRIRIA.Properties {
+    internal partial class AuditTrailRes {
+        
+        internal static string InitializedDownloadFormat {
+            get {
+                return ResourceManager.GetString("InitializedDownloadFormat", resourceCulture);
+            }
+        }
+    }
+}
