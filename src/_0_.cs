@@ -18,9 +18,7 @@ using System.Windows.Xps.Serialization;
 using System.Collections.ObjectModel;
 using System.Windows.Threading;
 
-using Microsoft.WindowsAPICodePack.Taskbar;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Dialogs.Controls;
 
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;

@@ -16,7 +16,6 @@ using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using Auth;
-using DynamicDataDisplay;
 using VelleNix;
 using Microsoft.VisualBasic;
 using MTControls;
@@ -35,8 +34,6 @@ using MTCommon.Extensions;
 using MTControls.Filters.Numeric;
 using LORRIRIA.Controls.PropertyGrid.Logger.Device;
 using LORRIRIA.EditorLicensing;
-using Xceed.Wpf.Toolkit.PropertyGrid;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using Microsoft.CSharp.RuntimeBinder;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.Primitives;
-using DynamicDataDisplay.Views;
 using Microsoft.Exchange.WebServices.Data;
 using MTControls;
 using LORRIRIA.FileFormat;

@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
 using Microsoft.Research.DynamicDataDisplay.Navigation;
-using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using VelleNix;
 using VelleNix.Units;
 using Microsoft.Research.DynamicDataDisplay.Charts;
