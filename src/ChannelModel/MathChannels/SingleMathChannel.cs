@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using System;
 using System.Windows;

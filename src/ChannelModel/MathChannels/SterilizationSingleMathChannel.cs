@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 
 namespace LORRIRIA.Reports.DSViewStates

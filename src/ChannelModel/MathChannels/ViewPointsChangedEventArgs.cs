@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using VelleNix.Device;
+using static VelleNix.Device;
 using System;
 
 namespace LORRIRIA.Reports.DSViewStates

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Text;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using LORRIRIA.Reports;
 

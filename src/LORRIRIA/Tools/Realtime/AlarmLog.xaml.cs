@@ -1,7 +1,7 @@
 using LORRIRIA.Alarming;
 using LORRIRIA.Reports;
 using Microsoft.VisualBasic.FileIO;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,6 @@
 using VelleNix;
 using VelleNix.Channels;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using MTCommon.Extensions;
 using LORRIRIA.Helper_Classes;

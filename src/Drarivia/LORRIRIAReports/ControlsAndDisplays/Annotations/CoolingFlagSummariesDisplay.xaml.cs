@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Docking;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 
 namespace LORRIRIA.Reports

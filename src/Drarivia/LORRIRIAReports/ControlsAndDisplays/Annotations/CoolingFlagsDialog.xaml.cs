@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using MTControls;
 using LORRIRIA.Properties;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using MTCommon;
 using MTControls;

@@ -1,6 +1,6 @@
 using LORRIRIA.Reports;
 using VelleNix;
-using VelleNix.Device;
+using static VelleNix.Device;
 using VelleNix.Units;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Linq;
 
 using LORRIRIA.Reports.Alarms;
 
-using VelleNix.Device;
+using static VelleNix.Device;
 
 
 namespace LORRIRIA.Reports.DSViewStates
