@@ -14,7 +14,6 @@ using static LORRIRIA.Helpers;
 using LORRIRIA.Reports.DSViewStates;
 using ActiproSoftware.Windows.Controls.Docking;
 using static LORRIRIA.Extensions;
-using ActiproSoftware.Windows.Controls.Grids;
 using System.Data;
 
 namespace LORRIRIA.Reports.Graph

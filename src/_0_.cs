@@ -26,7 +26,6 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.UI;
 using ActiproSoftware.Windows.Controls.Docking;
-using ActiproSoftware.Windows.Controls.Docking.Interop;
 using ActiproSoftware.Windows.Controls.Docking.Primitives;
 using ActiproSoftware.Windows.Controls.Docking.Serialization;
 

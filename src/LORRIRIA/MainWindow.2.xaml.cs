@@ -36,7 +36,6 @@ using LORRIRIA.Rest.Configuration;
 using LORRIRIA.Extensions;
 using VelleNix.DataAccess;
 using System.Windows.Forms;
-using ActiproSoftware.Shared.Input;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Cloud;
 using MT.Cloud.DB.API;

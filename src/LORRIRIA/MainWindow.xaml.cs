@@ -1,6 +1,5 @@
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Controls.Ribbon.Primitives;
 using DynamicDataDisplay.Views;
 using Microsoft.Exchange.WebServices.Data;
 using MTControls;

@@ -13,8 +13,6 @@ using System.Windows.Controls;
 using System.Threading;
 using System.Threading.Tasks;
 
-using ActiproSoftware.Windows.Controls.Grids;
-using ActiproSoftware.Wizard.Wpf;
 
 using VelleNix;
 using MTCommon;

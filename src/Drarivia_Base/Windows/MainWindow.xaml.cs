@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Input;
 using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using Auth;

@@ -25,7 +25,6 @@ using LORRIRIA.Reports.Grid.ReportElements;
 using LORRIRIA.Reports.Controls.DevAxCharts;
 using LORRIRIA.Reports.Forms;
 using MT.Cloud.DB.API;
-using ActiproSoftware.Text.Utility;
 using Microsoft.Research.DynamicDataDisplay;
 using System.Windows.Threading;
 using Microsoft.VisualBasic.Logging;
@@ -41,7 +40,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using LORRIRIA.Reports.Forms.RevisionHistory;
 using LORRIRIA.Reports.Grid.Audit;
 using LORRIRIA.Reports.Forms.DeferredAccuracies;
-using ActiproSoftware.Windows.Themes.Docking;
 using System.Windows.Media.Animation;
 
 namespace LORRIRIA
