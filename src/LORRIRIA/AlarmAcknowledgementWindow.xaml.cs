@@ -8,6 +8,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class AlarmAcknowledgementWindow : IconlessWindow
     {
+        public AlarmAcknowledgementWindow()
+        {
+            InitializeComponent();
+        }
+
         private void OK_Click(object sender, RoutedEventArgs e)
         {
             DialogResult = true;

@@ -1,6 +1,5 @@
 using VelleNix;
 using LORRIRIA.Database;
-using LORRIRIA.Extensions;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
@@ -17,6 +16,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using WPFLocalizeExtension.Engine;
+using Dataset = VelleNix.Dataset;
 
 namespace LORRIRIA.Workflows.WorkFlowActions
 {

@@ -2,9 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using LORRIRIA.Properties;
 using LORRIRIA.Database;
-using LORRIRIA.Exceptions;
 using LORRIRIA.UsageStatistics;
-using LORRIRIA.Extensions;
 using VelleNix;
 using LORRIRIA.Security;
 

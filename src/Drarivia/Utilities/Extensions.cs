@@ -460,5 +460,13 @@ namespace LORRIRIA
             settings.EmailRecipients = target.EmailRecipients.ToArray();
             return settings;
         }
+
+        /// <summary>
+        /// Imports a dataset into a repository folder.
+        /// </summary>
+        internal static long ImportDataset(this Dataset dataset, Database.DSDirectory directory)
+        {
+            return MTDB.ImportDataset(dataset, directory);
+        }
     }
 }

@@ -75,5 +75,21 @@ namespace LORRIRIA
 				this.stopTimer = value;
 			}
 		}
+
+		/// <summary>
+		/// Gets the device the readings come from
+		/// </summary>
+		public Device Device
+		{
+			get { return this.set.Device; }
+		}
+
+		/// <summary>
+		/// Gets the device used for the real-time run
+		/// </summary>
+		public Device DeviceUsed
+		{
+			get { return this.set.Device; }
+		}
 	}
 }

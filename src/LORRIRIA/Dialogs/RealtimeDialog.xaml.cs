@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using VelleNix;
-using VelleNix.Num;
 using MTCommon.Extensions;
 using LORRIRIA.Alarming;
 using LORRIRIA.Security;

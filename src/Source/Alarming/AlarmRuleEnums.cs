@@ -23,6 +23,9 @@ namespace LORRIRIA.Alarming
 
         [System.ComponentModel.Description("Ignore further alarm rules")]
         IgnoreFurtherRules,
+
+        [System.ComponentModel.Description("No action")]
+        None,
     }
 
     /// <summary>

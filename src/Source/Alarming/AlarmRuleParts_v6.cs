@@ -1,7 +1,6 @@
 using VelleNix;
 using LORRIRIA.Workflows.WorkFlowActions;
 using MTCommon;
-using LORRIRIA.UserInterface.Classes;
 
 namespace LORRIRIA.Alarming
 {

@@ -115,5 +115,9 @@ namespace LORRIRIA.Workflows.WorkFlowActions
             base.GetObjectData(info, context);
             info.AddValue(DatabaseFolderPropertyString, DatabaseFolder);
         }
+
+        public RealTimeStartDeviceWorkFlowAction()
+        {
+        }
     }
 }

@@ -42,5 +42,13 @@ namespace LORRIRIA.Workflows.WorkFlowActions
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
         }
+
+        protected WorkFlowAction()
+        {
+        }
+
+        protected WorkFlowAction(SerializationInfo info, StreamingContext context)
+        {
+        }
     }
 }

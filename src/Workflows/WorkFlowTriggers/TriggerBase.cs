@@ -36,5 +36,12 @@ namespace LORRIRIA.Workflows
                 return Triggers.SelectMany(t => t.Devices).Distinct();
             }
         }
+
+        public WorkFlowExecutionResult(WorkFlow workFlow, IList<TriggerExecutionResult> triggers)
+        {
+            WorkFlow = workFlow;
+            Triggers = triggers;
+            TriggerTime = DateTime.Now;
+        }
     }
 }

@@ -119,5 +119,13 @@ namespace LORRIRIA.Workflows
             info.AddValue(FailureEmailEnabledSerializationName, IsFailureEmailEnabled);
             info.AddValue(EmailListSerializationName, EmailRecipients);
         }
+
+        /// <summary>
+        /// Settings with no retries and no e-mail recipients
+        /// </summary>
+        public WorkflowSettings()
+        {
+            EmailRecipients = new List<Contact>();
+        }
     }
 }

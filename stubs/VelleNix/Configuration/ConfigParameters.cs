@@ -177,8 +177,25 @@ namespace VelleNix.Configuration
         /// <summary>How long a value stays past a limit before the alarm goes off.</summary>
         public TimeSpan Delay { get; set; }
 
-        /// <summary>Whether the alarm has gone off.</summary>
-        public bool Status { get; set; }
+        /// <summary>Which limits are armed and which have gone off.</summary>
+        public AlarmStatus Status { get; private set; } = new AlarmStatus();
+    }
+
+    /// <summary>
+    /// The armed and tripped state of a channel's alarm limits.
+    /// </summary>
+    [Serializable]
+    public class AlarmStatus
+    {
+        public bool IsHighAlarmEnabled { get; set; }
+        public bool IsLowAlarmEnabled { get; set; }
+        public bool IsCumulativeDelayEnabled { get; set; }
+        public bool IsHighActive { get; set; }
+        public bool IsLowActive { get; set; }
+        public bool IsWarnActive { get; set; }
+
+        /// <summary>Whether either limit has gone off.</summary>
+        public bool IsActive { get { return IsHighActive || IsLowActive; } }
     }
 
     /// <summary>

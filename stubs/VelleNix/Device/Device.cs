@@ -544,6 +544,11 @@ namespace VelleNix
         {
             var device = model == DeviceModel.OctPro || model == DeviceModel.MiniMTA ? new OctProAnalog() : new Device();
             device.ModelInformation = new ModelData(model, 0, new ModelRevision(1, 0));
+            if (model == DeviceModel.RHTx2001)
+            {
+                device.Channels.Add(new ChannelAnalog("Temperature", Units.TemperatureC.Instance));
+                device.Channels.Add(new ChannelAnalog("Humidity", Units.HumidityRH.Instance));
+            }
             return device;
         }
         #endregion

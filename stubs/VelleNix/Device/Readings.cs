@@ -40,12 +40,11 @@ namespace VelleNix
         /// One channel's value in a reading, in the channel's sensor unit.
         /// </summary>
         [Serializable]
-        public struct ReadingData
+        public class ReadingData
         {
             private List<ReadingAlarmThreshold> thresholds;
 
             public ReadingData(double value, ReadingStatus status = ReadingStatus.Normal)
-                : this()
             {
                 Value = value;
                 Status = double.IsNaN(value) ? ReadingStatus.IsInvalid : status;
@@ -82,7 +81,7 @@ namespace VelleNix
             public event EventHandler AnnotationChanged;
 
             public DateTime TimeStamp { get; set; }
-            public ReadingData[] ChannelValues { get; private set; }
+            public IList<ReadingData> ChannelValues { get; private set; }
 
             /// <summary>The reading's index in its dataset.</summary>
             public int Number { get; set; }

@@ -99,7 +99,7 @@ namespace VelleNix
     public static class Utils
     {
         /// <summary>Whether an exception must not be caught and carried on from.</summary>
-        public static bool IsCriticalException(Exception ex)
+        public static bool IsCriticalException(this Exception ex)
         {
             return ex is OutOfMemoryException || ex is StackOverflowException || ex is AccessViolationException || ex is System.Threading.ThreadAbortException;
         }

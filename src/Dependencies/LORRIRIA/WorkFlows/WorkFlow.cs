@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using VelleNix;
 using LORRIRIA.Email;
-using LORRIRIA.Main;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using LORRIRIA.Workflows.WorkFlowActions;

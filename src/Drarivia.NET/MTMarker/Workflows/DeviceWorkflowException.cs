@@ -28,5 +28,10 @@ namespace LORRIRIA.Workflows
                 return this._devices;
             }
         }
+
+        public DeviceWorkflowException(Exception innerException, Device device)
+            : this(innerException, new[] { device })
+        {
+        }
     }
 }

@@ -31,6 +31,11 @@ namespace LORRIRIA.Workflows.VMs
         {
             return false;
         }
+
+        public override bool IncludeInRule(VelleNix.Device d)
+        {
+            return false;
+        }
     }
     public class WorkFlowTargetVM : Helper_Classes.ViewModelViewServiceBase
     {

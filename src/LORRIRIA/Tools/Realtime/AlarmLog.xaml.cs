@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
 using LORRIRIA;
-using LORRIRIA.DeviceHelperLibrary;
 namespace LORRIRIA.Realtime
 {
     /// <summary>

@@ -20,5 +20,14 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
         /// </summary>
         public bool TriggerPassed { get; private set; }
 
+        /// <summary>
+        /// Creates the result of a trigger for the devices that passed it; the trigger passed when any did.
+        /// </summary>
+        public TriggerExecutionResult(WorkFlowTrigger trigger, System.Collections.Generic.IList<VelleNix.Device> devices)
+        {
+            Trigger = trigger;
+            Devices = devices;
+            TriggerPassed = devices.Count > 0;
+        }
     }
 } // end namespace

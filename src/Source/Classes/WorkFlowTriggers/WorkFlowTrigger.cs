@@ -27,6 +27,18 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
                     Target = (WorkFlowTarget)info.GetValue(se.Name, typeof(WorkFlowTarget));
             }
         }
+
+        protected WorkFlowTrigger()
+        {
+        }
+
+        /// <summary>
+        /// Copies another trigger's target.
+        /// </summary>
+        protected WorkFlowTrigger(WorkFlowTrigger trigger)
+        {
+            Target = trigger.Target == null ? null : trigger.Target.Clone();
+        }
         #endregion Constructors
 
         #region Properties

@@ -291,5 +291,14 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
         }
 
         #endregion
+
+        ///<summary>
+        /// Creates a <see cref="DeviceAndSerialWorkFlowTarget"/> for a model and serial number
+        ///</summary>
+        public DeviceAndSerialWorkFlowTarget(Device.DeviceModel model, string serial)
+        {
+            Model = model;
+            Serial = serial;
+        }
     }
 }

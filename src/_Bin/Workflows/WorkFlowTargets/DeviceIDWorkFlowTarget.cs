@@ -199,5 +199,9 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
         }
 
         #endregion
+
+        public DeviceIDWorkFlowTarget()
+        {
+        }
     }
 }

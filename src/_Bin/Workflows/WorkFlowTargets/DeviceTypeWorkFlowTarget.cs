@@ -212,5 +212,13 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
         }
 
         #endregion
+
+        ///<summary>
+        /// Creates a <see cref="DeviceTypeWorkFlowTarget"/> for a model
+        ///</summary>
+        public DeviceTypeWorkFlowTarget(Device.DeviceModel model)
+        {
+            DeviceModel = model;
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using MTCommon;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
-using LORRIRIA.Reporting.Management.DataLoggers;
 using LORRIRIA.Workflows.WorkFlowActions;
 using MTControls;
 using MTControls.Helpers;

@@ -1,5 +1,4 @@
 using VelleNix;
-using LORRIRIA.Extensions;
 using LORRIRIA.Properties;
 using LORRIRIA.Workflows.WorkFlowTriggers;
 using System;

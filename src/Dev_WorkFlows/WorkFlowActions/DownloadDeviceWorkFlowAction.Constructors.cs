@@ -1,0 +1,9 @@
+namespace LORRIRIA.Workflows.WorkFlowActions
+{
+    public partial class DownloadDeviceWorkFlowAction
+    {
+        public DownloadDeviceWorkFlowAction()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using VelleNix;
+
+namespace LORRIRIA.Workflows.WorkFlowTriggers
+{
+    public partial class DeviceTriggerEventArgs
+    {
+        public DeviceTriggerEventArgs(Device device)
+        {
+            Device = device;
+        }
+    }
+}
