@@ -91,5 +91,13 @@ namespace LORRIRIA
 		{
 			get { return this.set.Device; }
 		}
+
+		/// <summary>
+		/// Gets the repository key of the dataset
+		/// </summary>
+		public long LegacyDatasetId
+		{
+			get { return this.set.DatabaseKey; }
+		}
 	}
 }
