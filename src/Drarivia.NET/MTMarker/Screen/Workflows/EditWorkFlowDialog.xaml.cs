@@ -16,6 +16,11 @@ namespace LORRIRIA.Workflows.UI
     /// </summary>
     public partial class EditWorkFlowDialog : IconlessWindow
     {
+        public EditWorkFlowDialog()
+        {
+            InitializeComponent();
+        }
+
         protected void SelectCurrentItem(object sender, KeyboardFocusChangedEventArgs e)
         {
             ((ListBoxItem)sender).IsSelected = true;
