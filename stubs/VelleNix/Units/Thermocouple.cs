@@ -6,7 +6,7 @@ using VelleNix.Configuration;
 namespace VelleNix.Units
 {
     /// <summary>
-    /// Marks a temperature unit.
+    /// Marks a thermocouple unit, whose conversion takes the ambient (cold junction) temperature.
     /// </summary>
     public interface ITemp
     {
@@ -19,7 +19,7 @@ namespace VelleNix.Units
     }
 
     [Serializable]
-    public abstract class Temperature : Unit, ITemp
+    public abstract class Temperature : Unit
     {
         protected Temperature(UnitType type, UnitBase unitBase, string label, string description, double factor, double offset, int roundDigits, uint rgb)
             : base(type, unitBase, label, description, factor, offset, roundDigits, rgb)
@@ -36,7 +36,7 @@ namespace VelleNix.Units
     }
 
     [Serializable]
-    public abstract class VoltageTC : Unit
+    public abstract class VoltageTC : Unit, ITemp
     {
         protected VoltageTC(UnitType type, UnitBase unitBase, string label, string description, double factor, double offset, int roundDigits, uint rgb)
             : base(type, unitBase, label, description, factor, offset, roundDigits, rgb)

@@ -1,16 +1,15 @@
 // Stand-in for the maker's MTControls library: a collection-changed relay that holds its source weakly.
 using System;
 using System.Collections.Specialized;
-using System.Windows;
 
 namespace MTControls.Helpers.WeakEventListener
 {
     /// <summary>
     /// Re-raises the CollectionChanged event of a source collection; neither side keeps the other alive.
     /// </summary>
-    public class CollectionChangedWeakEventSource : IWeakEventListener
+    public class CollectionChangedWeakEventSource
     {
-        private WeakReference _source;
+        private Relay _relay;
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
@@ -19,19 +18,38 @@ namespace MTControls.Helpers.WeakEventListener
         /// </summary>
         public void SetEventSource(INotifyCollectionChanged source)
         {
-            if (_source?.Target is INotifyCollectionChanged old)
-                CollectionChangedEventManager.RemoveListener(old, this);
-            _source = source == null ? null : new WeakReference(source);
-            if (source != null)
-                CollectionChangedEventManager.AddListener(source, this);
+            _relay?.Detach();
+            _relay = source == null ? null : new Relay(source, this);
         }
 
-        bool IWeakEventListener.ReceiveWeakEvent(Type managerType, object sender, EventArgs e)
+        /// <summary>
+        /// Handles the source's event for the listener while the listener lives, then lets go.
+        /// </summary>
+        private sealed class Relay
         {
-            if (managerType != typeof(CollectionChangedEventManager))
-                return false;
-            CollectionChanged?.Invoke(sender, (NotifyCollectionChangedEventArgs)e);
-            return true;
+            private readonly WeakReference _source;
+            private readonly WeakReference _listener;
+
+            public Relay(INotifyCollectionChanged source, CollectionChangedWeakEventSource listener)
+            {
+                _source = new WeakReference(source);
+                _listener = new WeakReference(listener);
+                source.CollectionChanged += OnCollectionChanged;
+            }
+
+            public void Detach()
+            {
+                if (_source.Target is INotifyCollectionChanged source)
+                    source.CollectionChanged -= OnCollectionChanged;
+            }
+
+            private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+            {
+                if (_listener.Target is CollectionChangedWeakEventSource listener)
+                    listener.CollectionChanged?.Invoke(sender, e);
+                else
+                    Detach();
+            }
         }
     }
 }
