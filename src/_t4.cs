@@ -14,7 +14,7 @@ namespace LORRIRIA
     /// <summary>
     /// Access to the local repository database of datasets and reports.
     /// </summary>
-    internal static class MTDB
+    internal static partial class MTDB
     {
         #region Members
 

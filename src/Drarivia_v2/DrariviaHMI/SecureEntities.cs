@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 
 namespace LORRIRIA.Security
 {
-    public class SecureEntities : ObjectContext
+    public partial class SecureEntities : ObjectContext
     {
         private ObjectSet<Group> _Groups;
         private ObjectSet<User> _Users;

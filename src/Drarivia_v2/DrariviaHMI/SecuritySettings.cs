@@ -1,7 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using DeviceComm.EventLogging;
-using MT.Cloud.Common;
 using MTCommon;
 
 namespace LORRIRIA.Security

@@ -1,0 +1,34 @@
+using System;
+
+namespace LORRIRIA.Security
+{
+    public static partial class Secure
+    {
+        private static bool? trialExpired;
+
+        /// <summary>
+        /// Raised once the trial state has been read.
+        /// </summary>
+        public static event EventHandler TrialCheckInitialized;
+
+        /// <summary>
+        /// Whether the secure edition's trial is over for the active private label.
+        /// </summary>
+        public static bool IsTrialExpired
+        {
+            get
+            {
+                if (!IsEnabled)
+                    return false;
+                if (trialExpired == null)
+                {
+                    string vid = PrivateLabel.PrivateLabel.LabelingInformation.VID;
+                    string pid = PrivateLabel.PrivateLabel.LabelingInformation.PID;
+                    trialExpired = Auth.Authorise.IsTrial(vid, pid) && Auth.Authorise.GetDaysRemaining(vid, pid) <= 0;
+                    TrialCheckInitialized?.Invoke(null, EventArgs.Empty);
+                }
+                return trialExpired.Value;
+            }
+        }
+    }
+}
