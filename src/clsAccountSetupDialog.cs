@@ -54,17 +54,17 @@ namespace LORRIRIA.Security
                 // If we are setting up a new account or changing the password, validate the passwords and requirements...
                 if (string.IsNullOrWhiteSpace(txtPassword.Password))
                 {
-                    System.Windows.MessageBox.Show(Resources.PasswordCannotBeEmpty, Resources.EmptyPassword);
+                    System.Windows.MessageBox.Show(Properties.Resources.PasswordCannotBeEmpty, Properties.Resources.EmptyPassword);
                     return;
                 }
                 if (!txtPassword.Password.Equals(txtPasswordConfirm.Password))
                 {
-                    System.Windows.MessageBox.Show(Resources.PasswordConfirmationDoesNotMatch, Resources.PasswordMismatch);
+                    System.Windows.MessageBox.Show(Properties.Resources.PasswordConfirmationDoesNotMatch, Properties.Resources.PasswordMismatch);
                     return;
                 }
                 if (Password.Any(a => a.IsWhiteSpaceExtended()))
                 {
-                    System.Windows.MessageBox.Show(Resources.PasswordCannotHaveSpaces, LORRIRIA.Properties.SecurityRes.InvalidPasswordCharacters);
+                    System.Windows.MessageBox.Show(Properties.Resources.PasswordCannotHaveSpaces, LORRIRIA.Properties.SecurityRes.InvalidPasswordCharacters);
                     return;
                 }
                 if (Password.Length < Secure.Settings.MinimumPasswordLength ||
@@ -88,7 +88,7 @@ namespace LORRIRIA.Security
             // Always validate the email
             if (!Extensions.IsValidEmail(txtEmail.Text))
             {
-                System.Windows.MessageBox.Show(Resources.EmailMustBeInAValidFormat, Resources.InvalidEmailFormat);
+                System.Windows.MessageBox.Show(Properties.Resources.EmailMustBeInAValidFormat, Properties.Resources.InvalidEmailFormat);
                 return;
             }
 

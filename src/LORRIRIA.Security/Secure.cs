@@ -285,13 +285,15 @@ namespace LORRIRIA.Security
 
         public static bool CurrentUserHasPermission(UserPermissions permission)
         {
-            return !IsEnabled || HasPermission(CurrentUser, permission);
+            return !IsEnabled || (CurrentUser != null && HasPermission(CurrentUser, CurrentUser.Group, permission));
         }
 
-        internal static bool HasPermission(User user, UserPermissions permission)
+        /// <summary>
+        /// Whether an active user of the group may do what the permission covers.
+        /// </summary>
+        internal static bool HasPermission(User user, Group group, UserPermissions permission)
         {
-            return user != null && user.IsActive && user.Group != null &&
-                   ((UserPermissions)user.Group.PermissionFlags & permission) == permission;
+            return user.IsActive && group != null && ((UserPermissions)group.PermissionFlags & permission) == permission;
         }
 
         #endregion

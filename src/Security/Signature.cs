@@ -9,7 +9,7 @@ namespace LORRIRIA.Security
     /// enters their password to confirm/lock the report.
     /// </summary>
     [Serializable]
-    public class Signature : ISerializable
+    public partial class Signature : ISerializable
     {
         #region Fields
         private const string USERNAME = "UserName";

@@ -29,7 +29,7 @@ namespace LORRIRIA
             }
             else
             {
-                Title = Resources.SetPassword;
+                Title = Properties.Resources.SetPassword;
                 pnlEnterPassword.Visibility = Visibility.Collapsed;
                 txtPassword.Focus();
             }            
@@ -61,12 +61,12 @@ namespace LORRIRIA
             {
                 if (string.IsNullOrWhiteSpace(Input))
                 {
-                    MessageBox.Show(Resources.PasswordCannotBeEmpty, Resources.EmptyPassword);
+                    MessageBox.Show(Properties.Resources.PasswordCannotBeEmpty, Properties.Resources.EmptyPassword);
                     return;
                 }
                 if (!txtPassword.Password.Equals(txtConfirmPassword.Password))
                 {
-                    MessageBox.Show(Resources.PasswordConfirmationDoesNotMatch, Resources.PasswordMismatch);
+                    MessageBox.Show(Properties.Resources.PasswordConfirmationDoesNotMatch, Properties.Resources.PasswordMismatch);
                     return;
                 }
             }
