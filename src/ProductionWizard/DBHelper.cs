@@ -7,7 +7,7 @@ using System.Data;
 using System.Data.SQLite;
 
 namespace LORRIRIA {
-    internal static class DBHelper {
+    internal static partial class DBHelper {
         internal static void CheckDBSchema(string localDbFile, string upgradeDir, byte[] password) {
             string localDataPath = Preferences.PrefDir + localDbFile;
             string upgradeDataPath = upgradeDir + localDbFile;
@@ -198,6 +198,8 @@ namespace LORRIRIA {
                 if (newLibVer > userPrefVer) {
                     CheckDBSchema(dbName, libFolder, pwrd);
                 }
+            } else if (!File.Exists(Preferences.PrefDir + dbName)) {
+                CreateDatabase(Preferences.PrefDir + dbName, pwrd);
             }
         }
 

@@ -110,11 +110,11 @@ namespace LORRIRIA.Database
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<DatasetViewState>("MTDBModel.Assoc_AnnotationTodatasetview", "DatasetViewState").Value;
+                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<DatasetViewState>("MTDBModel.FK_Annotations_0", "DatasetViewState").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<DatasetViewState>("MTDBModel.Assoc_AnnotationTodatasetview", "DatasetViewState").Value = value;
+                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<DatasetViewState>("MTDBModel.FK_Annotations_0", "DatasetViewState").Value = value;
             }
         }
 
@@ -127,13 +127,13 @@ namespace LORRIRIA.Database
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<DatasetViewState>("MTDBModel.Assoc_AnnotationTodatasetview", "DatasetViewState");
+                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<DatasetViewState>("MTDBModel.FK_Annotations_0", "DatasetViewState");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<DatasetViewState>("MTDBModel.Assoc_AnnotationTodatasetview", "DatasetViewState", value);
+                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<DatasetViewState>("MTDBModel.FK_Annotations_0", "DatasetViewState", value);
                 }
             }
         }
@@ -349,11 +349,11 @@ namespace LORRIRIA.Database
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<Dataset>("MTDBModel.Assoc_ChanneToTDataset", "Dataset").Value;
+                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<Dataset>("MTDBModel.FK_Channel_0", "Dataset").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<Dataset>("MTDBModel.Assoc_ChanneToTDataset", "Dataset").Value = value;
+                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<Dataset>("MTDBModel.FK_Channel_0", "Dataset").Value = value;
             }
         }
 
@@ -366,13 +366,13 @@ namespace LORRIRIA.Database
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<Dataset>("MTDBModel.Assoc_ChanneToTDataset", "Dataset");
+                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<Dataset>("MTDBModel.FK_Channel_0", "Dataset");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<Dataset>("MTDBModel.Assoc_ChanneToTDataset", "Dataset", value);
+                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<Dataset>("MTDBModel.FK_Channel_0", "Dataset", value);
                 }
             }
         }
