@@ -44,8 +44,6 @@ using LORRIRIA.Security;
 using LORRIRIA.Security.Legacy;
 using LORRIRIA.Reports.Alarms;
 using LORRIRIA.Reports.Graph;
-using LORRIRIA.CFR.GxP;
-using LORRIRIA.CFR.GxP.Conversion;    
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Wireless;
 
@@ -168,7 +166,7 @@ namespace LORRIRIA
                 System.Windows.Input.Mouse.OverrideCursor = Cursors.Wait;
                 foreach (string file in toOpen)
                 {
-                    this.WriteStatus(string.Format(Properties.Resources.LoadingFileFormat, file));
+                    WriteStatus(string.Format(Properties.Resources.LoadingFileFormat, file));
                     string ext = Path.GetExtension(file).ToUpper();
                     if (Secure.IsEnabled && LegacyFileParser.SupportedExtensions.Contains(ext))
                     {
@@ -300,7 +298,7 @@ namespace LORRIRIA
         #region button handlers
         private void CreateCollection_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            this.MTDB.RPTRoot.Children.Add(new RPTCollectionDirectory()
+            MTDB.RPTRoot.Children.Add(new RPTCollectionDirectory()
             {
                 Name = Properties.Resources.NewCollection
             });
@@ -440,7 +438,7 @@ namespace LORRIRIA
                 }
                 try
                 {
-                    this.MTDB.MassExport(fbd.SelectedPath);
+                    MTDB.MassExport(fbd.SelectedPath);
                 }
                 catch (Exception ex)
                 {

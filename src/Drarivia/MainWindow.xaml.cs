@@ -21,18 +21,13 @@ using Microsoft.VisualBasic;
 using MTControls;
 using LORRIRIA.Alarms;
 using LORRIRIA.Cloud;
-using LORRIRIA.DBMaintenance;
-using LORRIRIA.DeviceConfiguration;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Security;
 using LORRIRIA.UsageStatistics;
 using MT.Cloud.Common;
-using MT.Cloud.Common.Requests;
 using MTCommon.Extensions;
-using LORRIRIA.Controls.PropertyGrid.Logger.Device;
-using LORRIRIA.EditorLicensing;
 using Microsoft.CSharp.RuntimeBinder;
 
 /// <summary>
@@ -107,7 +102,7 @@ namespace LORRIRIA
                         }
                         catch (Exception ex)
                         {
-                            AppendLogError(new MTDeviceError(device, string.Format(Resources.ErrorRefreshingFormat, ex.Message)));
+                            AppendLogError(new MTDeviceError(device, string.Format(Properties.Resources.ErrorRefreshingFormat, ex.Message)));
                             return;
                         }
                     }
@@ -265,13 +260,13 @@ namespace LORRIRIA
                     string title = string.Empty;
                     if (e.Events.HasFlag(WirelessAlarm.AlarmEvents.Battery))
                     {
-                        msg = String.Format(Resources.LowBatteryAlarmFormat, sender);
-                        title = Resources.LowBatteryAlarm;
+                        msg = String.Format(Properties.Resources.LowBatteryAlarmFormat, sender);
+                        title = Properties.Resources.LowBatteryAlarm;
                     }
                     else if (e.Events.HasFlag(WirelessAlarm.AlarmEvents.Internal))
                     {
-                        msg = string.Format(Resources.InternalLimitAudioAlarmFormat, sender);
-                        title = Resources.InternalSensorLimitAlarm;
+                        msg = string.Format(Properties.Resources.InternalLimitAudioAlarmFormat, sender);
+                        title = Properties.Resources.InternalSensorLimitAlarm;
                     }
                     else if (e.Events.HasFlag(WirelessAlarm.AlarmEvents.Radio) || e.Events.HasFlag(WirelessAlarm.AlarmEvents.Range))
                     {
@@ -535,7 +530,7 @@ namespace LORRIRIA
             if (e.Error != null) //not cancelled and we have an error so try to report it
             {
                 MarkDownloadComplete(sender);
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorDownloadingDataset, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorDownloadingDataset, e.Error.Message)));
             }
             else
             {
@@ -561,7 +556,7 @@ namespace LORRIRIA
         {
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorStartingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorStartingFormat, e.Error.Message)));
             }
             else
             {
@@ -586,7 +581,7 @@ namespace LORRIRIA
         {
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorStoppingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorStoppingFormat, e.Error.Message)));
             }
             else
             {
@@ -607,7 +602,7 @@ namespace LORRIRIA
                             interval = offset;
                         MessageBoxResult result =
                             ((StyledMessageBox)
-                                TaskDialog.CreateStyledMessageBox(string.Format(Resources.DownloadStoppedFormat, interval.HumanReadableFormat(), sender.DisplayName), Resources.DownloadStoppedHeader,
+                                TaskDialog.CreateStyledMessageBox(string.Format(Properties.Resources.DownloadStoppedFormat, interval.HumanReadableFormat(), sender.DisplayName), Properties.Resources.DownloadStoppedHeader,
                                     MessageBoxButton.OKCancel)).UnderlyingMessageBox.Show();
                         if (result == MessageBoxResult.OK)
                         {
@@ -639,7 +634,7 @@ namespace LORRIRIA
             busyThreads--;
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorResettingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorResettingFormat, e.Error.Message)));
             }
             StatisticsManager.UsageStats.AppendResetStatistics(sender);
 
@@ -651,7 +646,7 @@ namespace LORRIRIA
 
             if (e.Error != null)
             {
-                AppendLogError(new MTDeviceError(sender, string.Format(Resources.ErrorRefreshingFormat, e.Error.Message)));
+                AppendLogError(new MTDeviceError(sender, string.Format(Properties.Resources.ErrorRefreshingFormat, e.Error.Message)));
             }
         }
     }

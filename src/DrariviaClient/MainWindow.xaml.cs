@@ -5,10 +5,8 @@ using System.Windows;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
-using TTM = DrariviaTranslationManager;
 using VelleNix;
 using WPFLocalizeExtension.Engine;
-using LORRIRIA.Calculated_Channels;
 
 namespace LORRIRIA
 {

@@ -5,7 +5,6 @@ using MTControls;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
-using LORRIRIA.Views;
 using LORRIRIA.Wireless;
 using System;
 using System.Collections.Generic;

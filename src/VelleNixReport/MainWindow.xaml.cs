@@ -25,10 +25,8 @@ using Microsoft.Win32;
 using LORRIRIA;
 using LORRIRIA.Controls;
 using LORRIRIA.Security;
-using LORRIRIA.Security.UI;
 using LORRIRIA.Wizards;
 using WPFLocalizeExtension.Engine;
-using LORRIRIA.UI;
 using LORRIRIA.UsageStatistics;
 using MTLibrary = VelleNix;
 using System.Xml.Linq;
@@ -36,23 +34,17 @@ using System.Security.Cryptography.X509Certificates;
 using MT.Cloud.Common;
 using LORRIRIA.Properties;
 using System.Drawing.Drawing2D;
-using Ansyn.Classes;
-using MTDataBase;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Windows;
-using MT.Cloud.CloudMTThread;
 using Microsoft.VisualBasic;
-using MT.Cloud.PQCalculation;
 using MTControls;
 using VelleNix.Calibration;
 using MT.Cloud.DB.API;
 using CircularDependencyTool;
 using Microsoft.Win32.SafeHandles;
 using WPFLocalizeExtension.Extensions;
-using LORRIRIA.Reporting;
 using static LORRIRIA.Utils;
 using Microsoft.VisualBasic.Logging;
-using static VelleNix.RangeAlarm;
 
 
 namespace LORRIRIA

@@ -3,29 +3,24 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using Auth;
 using VelleNix;
 using VelleNix.Channels;
-using VelleNix.Forms.MsgBox;
 using VelleNix.Units;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using MT.Cloud.API;
 using MT.Cloud.Common;
 using MT.Cloud.DB.API;
 using MTControls;
 using LORRIRIA.Cloud;
 using LORRIRIA.Database;
-using LORRIRIA.DatabaseMigration;
+using Dataset = VelleNix.Dataset;
+using DatasetViewState = LORRIRIA.Reports.DatasetViewState;
 using LORRIRIA.Exporters;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Models;
-using LORRIRIA.Plugins;
-using LORRIRIA.Plugins.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Graph;
 using LORRIRIA.Reports.Grid;
 using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Security;
-using LORRIRIA.UI.DataSetViews;
 using Microsoft.Win32;
 using System;
 using System.Collections;
@@ -47,8 +42,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Windows.Media.TextFormatting;
-using LORRIRIA.TUT;
-using LORRIRIA.UI.Dialogs;
 
 namespace LORRIRIA
 {
@@ -64,7 +57,7 @@ namespace LORRIRIA
 
         private static void ShowNoDataToDownload(Device device)
         {
-            System.Windows.MessageBox.Show(string.Format(Resources.DeviceDoesNotContainDataFormat, device.SerialNumber, device.ID), Resources.NoDataToDownload);
+            System.Windows.MessageBox.Show(string.Format(Properties.Resources.DeviceDoesNotContainDataFormat, device.SerialNumber, device.ID), Properties.Resources.NoDataToDownload);
         }
 
         private static bool IsPendingDownloadOf(DeviceDownloadStatus status, Dataset dataset)
@@ -132,13 +125,13 @@ namespace LORRIRIA
             string change = string.Empty;
             string propertyName = e.PropertyName;
             if (propertyName == "<unreadable group property>")
-                change = Resources.GroupLowercase;
+                change = Properties.Resources.GroupLowercase;
             else if (propertyName == "<unreadable first name property>")
-                change = Resources.FirstNameLowercase;
+                change = Properties.Resources.FirstNameLowercase;
             else if (propertyName == "<unreadable last name property>")
-                change = Resources.LastNameLowercase;
+                change = Properties.Resources.LastNameLowercase;
             else if (propertyName == "<unreadable email property>")
-                change = Resources.EmailLowercase;
+                change = Properties.Resources.EmailLowercase;
 
             if (!changes.Contains(change))
                 changes.Add(change);
@@ -282,7 +275,7 @@ namespace LORRIRIA
                 }
                 catch (Exception ex)
                 {
-                    System.Windows.MessageBox.Show(file + Environment.NewLine + string.Format(Resources.UnableToExportToExcelFormat, ex.Message), Resources.UnableToExport);
+                    System.Windows.MessageBox.Show(file + Environment.NewLine + string.Format(Properties.Resources.UnableToExportToExcelFormat, ex.Message), Properties.Resources.UnableToExport);
                 }
             }
         }

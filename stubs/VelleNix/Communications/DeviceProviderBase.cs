@@ -44,7 +44,7 @@ namespace VelleNix.Communications
     /// <summary>
     /// An interface that finds loggers and tells when one attaches or goes away.
     /// </summary>
-    public abstract class DeviceProviderBase
+    public abstract class DeviceProviderBase : ICOMStreamProvider
     {
         private readonly ObservableCollection<Device> attached = new ObservableCollection<Device>();
         private bool enabled = true;
@@ -54,6 +54,7 @@ namespace VelleNix.Communications
             Name = name;
             HardwareName = hardwareName;
             Kind = kind;
+            Stream = new CommStream(name, hardwareName);
         }
 
         public event LoggerEventHandler LoggerAttached;
@@ -61,6 +62,9 @@ namespace VelleNix.Communications
 
         public string Name { get; private set; }
         public string HardwareName { get; private set; }
+
+        /// <summary>The stream the interface talks through.</summary>
+        public CommStream Stream { get; protected set; }
 
         /// <summary>The search interface this provider belongs to.</summary>
         public SearchInterfaces Kind { get; private set; }

@@ -41,7 +41,6 @@ namespace VelleNix.Communications
             MyRevision = new ModelInformation.ModelRevision(1, 0);
         }
 
-        public CommStream Stream { get; private set; }
         public MiWiAddress MyAddress { get; private set; }
         public ModelInformation.ModelRevision MyRevision { get; private set; }
 

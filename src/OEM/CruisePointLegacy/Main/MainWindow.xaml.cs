@@ -15,28 +15,16 @@ using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Graph;
 using VelleNix;
-using VelleNix.Devices;
 using LORRIRIA.Cloud;
 using MT.Cloud.Common;
-using MT.Cloud.Common.SharedTypes;
-using MT.Cloud.DB.Exceptions;
-using MT.Cloud.DB.API.ApiData;
 using LORRIRIA.Exporters;
 using LORRIRIA.Helper_Classes;
-using LORRIRIA.Factories;
-using LORRIRIA.Factories.Factories;
-using LORRIRIA.Factories.Products;
-using LORRIRIA.Mail;
-using LORRIRIA.Reports.BatchDownLoad;
-using LORRIRIA.Reports.Print.Popups;
 using LORRIRIA.Security;
 using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls.Docking;
 using System.Security.Cryptography;
 using ActiproSoftware.Windows.Data;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using LORRIRIA.Reports.Print;
-using LORRIRIA.Helper_Classes.Cloud;
 using CloudRes = LORRIRIA.Properties.CloudRes;
 
 namespace LORRIRIA

@@ -9,16 +9,11 @@ using VelleNix.Communications.MiWi;
 using MTCommon;
 using MTCommon.Extensions;
 using LORRIRIA.Cloud;
-using LORRIRIA.Configuration_Dialogs;
-using LORRIRIA.DeviceHelpers;
-using LORRIRIA.Dialogs;
-using LORRIRIA.Dialogs.MiWi;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.Grid;
-using LORRIRIA.Reports.Wizard;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -33,7 +28,6 @@ using System.Windows.Shell;
 using System.Windows.Threading;
 using Forms = System.Windows.Forms;
 using Microsoft.Win32;
-using LORRIRIA.Help;
 using LORRIRIA.Security;
 
 namespace LORRIRIA
