@@ -75,5 +75,18 @@ namespace LORRIRIA
 				this.stopTimer = value;
 			}
 		}
+
+		/// <summary>
+		/// The device whose readings the dataset holds.
+		/// </summary>
+		public Device Device
+		{
+			get { return this.set.Device; }
+		}
+
+		public Device DeviceUsed
+		{
+			get { return this.set.Device; }
+		}
 	}
 }
