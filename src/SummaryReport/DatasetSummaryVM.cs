@@ -16,7 +16,7 @@ namespace LORRIRIA.Reports
     /// <summary>
     /// View model representing a Dataset Summary.
     /// </summary>
-    public class DatasetSummaryVM : NotifyPropertyChangedBase
+    public partial class DatasetSummaryVM : NotifyPropertyChangedBase
     {
         private DatasetViewState _datasetViewState;
         private DataViewChildrenCollection _reportChildren;

@@ -6,7 +6,7 @@ namespace LORRIRIA.Reports
     using VelleNix.Units;
     using Reports.Statistics.StatTypes;
 
-    public sealed class SterilizationData : MTCommon.NotifyPropertyChangedBase
+    public sealed partial class SterilizationData : MTCommon.NotifyPropertyChangedBase
     {
         private readonly DataViewChildrenCollection _children;
         private readonly SterilizationStatistic _statistic;

@@ -1,7 +1,5 @@
-using LORRIRIA.Datasets;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Reports.Statistics;
-using LORRIRIA.Reports.Statistics.StatTypes.DerivedStatTypes;
 using System;
 using System.Xml.Serialization;
 

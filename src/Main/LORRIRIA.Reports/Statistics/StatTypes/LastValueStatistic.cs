@@ -1,5 +1,4 @@
 using LORRIRIA.Reports.Statistics;
-using LORRIRIA.Reports.Statistics.StatTypes.DerivedStatTypes;
 using System;
 using System.Linq;
 using System.Xml.Serialization;
@@ -19,7 +18,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
             get { return "LastValueStatisticDescription"; }
         }
 
-        public override object GetResult(LORRIRIA.Reports.DSViewStates.ClippedDatasetVM set, bool appendUnit)
+        public override object GetResult(LORRIRIA.Reports.Statistics.ClippedDatasetVM set, bool appendUnit)
         {
             var last = set.Values.LastOrDefault();
 

@@ -1,6 +1,5 @@
 using VelleNix.Units;
 using LORRIRIA.Reports.Statistics;
-using LORRIRIA.Reports.Statistics.StatTypes.DerivedStatTypes;
 using System;
 using System.Linq;
 using System.Text;
@@ -67,7 +66,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
 
         #region Methods
 
-        public override object GetResult(LORRIRIA.Reports.DSViewStates.ClippedDatasetVM set, bool appendUnit)
+        public override object GetResult(LORRIRIA.Reports.Statistics.ClippedDatasetVM set, bool appendUnit)
         {
             if (set.ViewState.Unit.Type != UnitType.Temperature) return LORRIRIA.Properties.StatisticsRes.StatisticNoData;
 

@@ -1,5 +1,4 @@
 using LORRIRIA.Reports.Statistics;
-using LORRIRIA.Reports.Statistics.StatTypes.DerivedStatTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +19,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
             get { return "MedianStatisticDescription"; }
         }
 
-        public override object GetResult(LORRIRIA.Reports.DSViewStates.ClippedDatasetVM set, bool appendUnit)
+        public override object GetResult(LORRIRIA.Reports.Statistics.ClippedDatasetVM set, bool appendUnit)
         {
             if (set.Values.Count == 0) return "--";
             return FormatDouble(set.ViewState, Median(from a in set.Values select a.Value), appendUnit);

@@ -1,4 +1,3 @@
-using VelleNix.Data.Reports;
 using System;
 using System.Xml.Serialization;
 

@@ -1,6 +1,5 @@
 using MTCommon.Extensions;
 using LORRIRIA.Reports.Statistics;
-using LORRIRIA.Reports.Statistics.StatTypes.DerivedStatTypes;
 using System;
 using System.Linq;
 using System.Xml.Serialization;
@@ -20,7 +19,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
             get { return "RelativeStandardDeviationStatisticsDescription"; }
         }
 
-        public override object GetResult(LORRIRIA.Reports.DSViewStates.ClippedDatasetVM set, bool appendUnit)
+        public override object GetResult(LORRIRIA.Reports.Statistics.ClippedDatasetVM set, bool appendUnit)
         {
             if (set.Values.Count == 0) return "--";
 

@@ -1,5 +1,4 @@
 using LORRIRIA.Reports.Statistics;
-using LORRIRIA.Reports.Statistics.StatTypes.DerivedStatTypes;
 using System;
 using System.Linq;
 using System.Xml.Serialization;
@@ -19,7 +18,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
             get { return "RowDeltaStatisticDescription"; }
         }
 
-        public override object GetResult(LORRIRIA.Reports.DSViewStates.ClippedDatasetVM set, bool appendUnit)
+        public override object GetResult(LORRIRIA.Reports.Statistics.ClippedDatasetVM set, bool appendUnit)
         {
             if (set.Values.Count == 0) return "--";
             return FormatDouble(set.ViewState, (from a in set.Values select a.Value).Max() - (from a in set.Values select a.Value).Min(), appendUnit);
