@@ -8,11 +8,10 @@ using System.Windows;
 using VelleNix;
 using LORRIRIA.Reports.Grid;
 using LORRIRIA.Properties;
-using LORRIRIA.Reports.ViewModel;
 
 namespace LORRIRIA.Exporters
 {
-    public sealed class ExcelExporter : DataExporter
+    public sealed partial class ExcelExporter : DataExporter
     {
         private Microsoft.Office.Interop.Excel.Application app;
         private Microsoft.Office.Interop.Excel.Workbook currentWorkbook;

@@ -11,7 +11,7 @@ using OfficeOpenXml.Style;
 
 namespace LORRIRIA.Exporters
 {
-    public sealed class OpenXmlExporter : DataExporter
+    public sealed partial class OpenXmlExporter : DataExporter
     {
         #region Private Fields
 

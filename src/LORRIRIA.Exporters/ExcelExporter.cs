@@ -1,0 +1,12 @@
+using LORRIRIA.Reports;
+
+namespace LORRIRIA.Exporters
+{
+    public sealed partial class ExcelExporter
+    {
+        public ExcelExporter(MTReport report)
+            : base(report)
+        {
+        }
+    }
+}
