@@ -47,5 +47,14 @@ namespace LORRIRIA.Reports
             byte[] tempStream = PrintTicket.GetXmlStream().ToArray();
             info.AddValue("PrintTicket", tempStream);
         }
+
+        /// <summary>
+        /// A new printer ticket with one-inch margins.
+        /// </summary>
+        public PrintOptions()
+        {
+            PrintTicket = new PrintTicket();
+            Margin = new Thickness(96);
+        }
     }
 }
