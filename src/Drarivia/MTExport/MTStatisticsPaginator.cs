@@ -562,7 +562,7 @@ namespace LORRIRIA.Printing
                 if (format != null)
                 {
                     max = strings.Max(a =>
-						MeasureTextWidth((a is DateTime && format.Contains(LORRIRIA.Settings.GlobalSettings.MonthFormat, StringComparison.InvariantCultureIgnoreCase) ? ((DateTime) a).ToString(format) : string.Format(format, a)), FontSize, TypeFace) + 12);
+						MeasureTextWidth((a is DateTime && format.Contains("M", StringComparison.InvariantCultureIgnoreCase) ? ((DateTime) a).ToString(format) : string.Format(format, a)), FontSize, TypeFace) + 12);
                 }
                 else
                 {

@@ -177,8 +177,22 @@ namespace VelleNix.Configuration
         /// <summary>How long a value stays past a limit before the alarm goes off.</summary>
         public TimeSpan Delay { get; set; }
 
+        /// <summary>Which limits are checked and whether the alarm has gone off.</summary>
+        public AlarmStatus Status { get; private set; } = new AlarmStatus();
+    }
+
+    /// <summary>
+    /// The state of a channel's alarm.
+    /// </summary>
+    [Serializable]
+    public class AlarmStatus
+    {
         /// <summary>Whether the alarm has gone off.</summary>
-        public bool Status { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsLowActive { get; set; }
+        public bool IsHighAlarmEnabled { get; set; }
+        public bool IsLowAlarmEnabled { get; set; }
+        public bool IsCumulativeDelayEnabled { get; set; }
     }
 
     /// <summary>

@@ -25,6 +25,11 @@ namespace VelleNix.ModelInformation
         {
             return Major + "." + Minor;
         }
+
+        public static implicit operator ModelRevision(Version version)
+        {
+            return new ModelRevision(version.Major, version.Minor);
+        }
     }
 
     [Serializable]

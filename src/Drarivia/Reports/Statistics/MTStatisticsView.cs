@@ -18,7 +18,7 @@ using System.Windows.Data;
 namespace LORRIRIA.Reports.Statistics 
 {
     [Serializable]
-    public class MTStatisticsView : MTReport
+    public partial class MTStatisticsView : MTReport
     {
         private MTStatisticsView(bool useDefaultStats)
         {

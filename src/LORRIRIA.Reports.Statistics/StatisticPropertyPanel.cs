@@ -1,0 +1,10 @@
+namespace LORRIRIA.Reports.Statistics
+{
+    public partial class StatisticPropertyPanel
+    {
+        public StatisticPropertyPanel()
+        {
+            InitializeComponent();
+        }
+    }
+}
