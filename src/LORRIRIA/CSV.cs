@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -8,7 +9,7 @@ namespace LORRIRIA
 {
     /// <summary>
     /// A logger's readings as comma-separated text: a header line (date and time, then each enabled channel
-    /// with its display unit), then one line per reading with the values in display units.
+    /// with its display unit), then one line per reading with the values in display units, rounded to the unit's digits.
     /// </summary>
     public class CSV
     {
@@ -36,7 +37,7 @@ namespace LORRIRIA
                 foreach (var reading in Readings)
                 {
                     writer.WriteLine(string.Join(",", new[] { reading.TimeStamp.ToString(TimeFormat, CultureInfo.InvariantCulture) }
-                        .Concat(channels.Select(i => Device.Channels[i].ConvertToDisplayUnit(reading.ChannelValues[i].Value).ToString("R", CultureInfo.InvariantCulture)))));
+                        .Concat(channels.Select(i => Math.Round(Device.Channels[i].ConvertToDisplayUnit(reading.ChannelValues[i].Value), Device.Channels[i].DisplayUnit.RoundDigits).ToString(CultureInfo.InvariantCulture)))));
                 }
             }
         }
