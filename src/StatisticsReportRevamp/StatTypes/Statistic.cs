@@ -72,7 +72,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
 
         protected static string FormatDouble(ViewStateBase view, double value, bool appendUnit)
         {
-            var toReturn = string.Format(view.ValueStringFormat, value);
+            var toReturn = value.ToString(view.ValueStringFormat);
             if (appendUnit)
                 toReturn += " " + view.Unit.Label;
             return toReturn;
