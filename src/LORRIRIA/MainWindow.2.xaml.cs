@@ -33,7 +33,7 @@ using LORRIRIA.Properties;
 using System.Drawing.Printing;
 using LORRIRIA.Security;
 using LORRIRIA.Rest.Configuration;
-using LORRIRIA.Extensions;
+using static LORRIRIA.Extensions;
 using VelleNix.DataAccess;
 using System.Windows.Forms;
 using LORRIRIA.PrivateLabel;

@@ -1,6 +1,6 @@
 using VelleNix;
 using LORRIRIA.Database;
-using LORRIRIA.Extensions;
+using static LORRIRIA.Extensions;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;

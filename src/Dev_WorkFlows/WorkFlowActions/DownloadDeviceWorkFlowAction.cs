@@ -4,7 +4,7 @@ using LORRIRIA.Properties;
 using LORRIRIA.Database;
 using LORRIRIA.Exceptions;
 using LORRIRIA.UsageStatistics;
-using LORRIRIA.Extensions;
+using static LORRIRIA.Extensions;
 using VelleNix;
 using LORRIRIA.Security;
 

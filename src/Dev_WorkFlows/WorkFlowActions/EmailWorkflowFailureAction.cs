@@ -1,7 +1,7 @@
 using VelleNix;
 using LORRIRIA.Email;
 using LORRIRIA.Exceptions;
-using LORRIRIA.Extensions;
+using static LORRIRIA.Extensions;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using System;

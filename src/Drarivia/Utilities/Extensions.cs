@@ -29,7 +29,7 @@ namespace LORRIRIA
     /// <summary>
     /// Defines a class that contains extension methods.
     /// </summary>
-    internal static class Extensions
+    internal static partial class Extensions
     {
         #region Delegates
 

@@ -2,7 +2,7 @@ namespace LORRIRIA.Reports.DSViewStates
 {
 	using System;
 
-	using VelleNix.Extensions;
+	using static VelleNix.Extensions;
 	using VelleNix.Units;
 
 	[Serializable]

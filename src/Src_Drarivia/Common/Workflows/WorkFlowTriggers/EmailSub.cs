@@ -1,5 +1,5 @@
 using VelleNix;
-using LORRIRIA.Extensions;
+using static LORRIRIA.Extensions;
 using LORRIRIA.Properties;
 using LORRIRIA.Workflows.WorkFlowTriggers;
 using System;
