@@ -28,9 +28,9 @@ namespace LORRIRIA
         /// <summary>
         /// Sets a property of the target to the localized string of a key. When <paramref name="propertyName"/>
         /// names a string property of the target, that property gets the string (or the key itself when it is
-        /// not a resource name, i.e. already the text); otherwise <paramref name="propertyName"/> names the
-        /// dictionary of the key and the target's text property (Name, Header, Label, Content, Text or Title) gets it.
-        /// A key may be qualified ("Dictionary:Key" or "Namespace.Resources.Key").
+        /// not a resource name, i.e. already the text). Otherwise <paramref name="propertyName"/> names the
+        /// dictionary of the key, and the text property of a command view model, or of an element whose key is
+        /// qualified with its dictionary ("Dictionary:Key"), gets the string: Header, Label, Content, Text or Title.
         /// </summary>
         public static void BindLocalizedStringToObject(this object target, string key, string propertyName)
         {
@@ -49,6 +49,8 @@ namespace LORRIRIA
                     command.Name = text;
                     return;
                 }
+                if (key.IndexOf(':') < 0)
+                    return;
                 property = TextProperties.Select(p => target.GetType().GetProperty(p)).FirstOrDefault(p => p != null && p.CanWrite && p.PropertyType.IsAssignableFrom(typeof(string)));
                 if (property == null)
                     return;
