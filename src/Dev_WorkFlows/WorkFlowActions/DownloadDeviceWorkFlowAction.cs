@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using LORRIRIA.Properties;
 using LORRIRIA.Database;
-using LORRIRIA.Exceptions;
 using LORRIRIA.UsageStatistics;
 using static LORRIRIA.Extensions;
 using VelleNix;
