@@ -1,7 +1,6 @@
 using MTCommon;
 using MTCommon.Extensions;
 using VelleNix;
-using VelleNix.Exceptions;
 using VelleNix.Units;
 using System;
 using System.Linq;

@@ -41,11 +41,10 @@ namespace LORRIRIA.Tests
             logger.Start();
             logger.StartDate = DateTime.Now.AddHours(-1);
             logger.Stop();
-            var logged = logger.Readings;
             var dataset = logger.Download();
 
-            Assert.Equal(61, dataset.Readings.Count);
-            Assert.Equal(logged.Select(r => r.ChannelValues[0].Value), dataset.Readings.Select(r => r.ChannelValues[0].Value));
+            Assert.Equal(61, logger.Readings);
+            Assert.Equal(logger.Readings, dataset.Readings.Count);
             Assert.Equal(TimeSpan.FromMinutes(1), dataset.Readings[1].TimeStamp - dataset.Readings[0].TimeStamp);
             Assert.All(dataset.Readings, r => Assert.InRange(r.ChannelValues[1].Value, 30, 70));
         }

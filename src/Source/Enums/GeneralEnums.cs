@@ -66,6 +66,10 @@ namespace LORRIRIA
         [LocalizableDescription("None", typeof(LORRIRIA.Properties.Resources))]
         None = 0,
 
+        Unspecified = None,
+
+        PerPulse = None,
+
         [LocalizableDescription("Second", typeof(LORRIRIA.Properties.Resources))]
         Second = 1,
 

@@ -35,5 +35,13 @@ namespace MTCommon.Extensions
             double mean = list.Average();
             return Math.Sqrt(list.Sum(v => (v - mean) * (v - mean)) / (list.Count - 1));
         }
+
+        /// <summary>
+        /// Whether bit number <paramref name="bit"/> is set.
+        /// </summary>
+        public static bool BitTest(this int value, int bit)
+        {
+            return (value & (1 << bit)) != 0;
+        }
     }
 }

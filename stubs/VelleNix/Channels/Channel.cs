@@ -22,6 +22,11 @@ namespace VelleNix.Channels
 
         public double Minimum { get; private set; }
         public double Maximum { get; private set; }
+
+        public static implicit operator MTCommon.Range(ValueRange range)
+        {
+            return new MTCommon.Range(range.Minimum, range.Maximum);
+        }
     }
 
     /// <summary>
@@ -65,10 +70,16 @@ namespace VelleNix.Channels
         public Device Device { get; internal set; }
 
         /// <summary>Offset (index 0) and gain (index 1) applied to the raw reading.</summary>
-        public double[] Calibration { get; private set; }
+        public double[] Calibration { get; set; }
 
         public ConfigParameter AlarmSettingsConfigParameter { get; set; }
         public ConfigParameter EngineeringUnitConfigParameter { get; set; }
+
+        /// <summary>The range of values the channel reads, in the unit its alarms are set in.</summary>
+        public virtual MTCommon.Range GetRange()
+        {
+            return SensorRange;
+        }
 
         /// <summary>Rounds a reading to the channel's resolution.</summary>
         public double Round(double value)
@@ -159,6 +170,15 @@ namespace VelleNix.Channels
         public ValueRange TemperatureRange
         {
             get { return ThermocoupleInfo.GetThermocoupleInfo(ThermocoupleType).TemperatureRange; }
+        }
+
+        /// <summary>The temperature range in the display unit for a temperature type, else the millivolt range.</summary>
+        public override MTCommon.Range GetRange()
+        {
+            if (!ThermocoupleType.IsTemperature())
+                return base.GetRange();
+            var range = TemperatureRange;
+            return new MTCommon.Range(TemperatureC.Instance.Convert(range.Minimum, DisplayUnit), TemperatureC.Instance.Convert(range.Maximum, DisplayUnit));
         }
     }
 

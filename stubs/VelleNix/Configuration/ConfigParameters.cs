@@ -1,6 +1,11 @@
 // Stand-in for the maker's VelleNix device SDK: the settings a logger keeps in its configuration memory.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Text;
 
 namespace VelleNix.Configuration
 {
@@ -16,7 +21,17 @@ namespace VelleNix.Configuration
         TriggerSettings,
         DeviceID,
         Password,
-        UpdateOn,
+        Logging,
+    }
+
+    /// <summary>
+    /// When a written setting takes effect.
+    /// </summary>
+    public enum UpdateOn
+    {
+        Never,
+        Immediately,
+        Restart,
     }
 
     /// <summary>
@@ -25,19 +40,80 @@ namespace VelleNix.Configuration
     [Serializable]
     public abstract class ConfigParameter
     {
-        public byte[] Bytes { get; protected set; }
+        protected ConfigParameter()
+        {
+            UpdateOn = UpdateOn.Immediately;
+        }
+
+        public byte[] ConfigBytes { get; protected set; }
+
+        public ConfigTypes Type { get; internal set; }
+
+        public UpdateOn UpdateOn { get; protected set; }
 
         /// <summary>Whether the setting's values are in the channel's display unit (else its sensor unit).</summary>
         public bool UsesDisplayUnit { get; set; }
 
-        /// <summary>Brings <see cref="Bytes"/> up to date with the setting's values.</summary>
+        /// <summary>Brings <see cref="ConfigBytes"/> up to date with the setting's values.</summary>
         public virtual void UpdateBytes()
         {
+        }
+
+        /// <summary>Takes the setting's values from the bytes it is written as.</summary>
+        public virtual void Update(byte[] bytes)
+        {
+            ConfigBytes = bytes == null ? null : (byte[])bytes.Clone();
+        }
+
+        /// <summary>The bytes of the setting's current values.</summary>
+        public byte[] GetBytes()
+        {
+            UpdateBytes();
+            return ConfigBytes ?? new byte[0];
         }
 
         public virtual ConfigParameter Clone()
         {
             return (ConfigParameter)MemberwiseClone();
+        }
+    }
+
+    /// <summary>
+    /// A device's configuration parameters by type; null for a type the device does not have.
+    /// </summary>
+    [Serializable]
+    public class ConfigParameterCollection : IEnumerable<ConfigParameter>
+    {
+        private readonly Dictionary<ConfigTypes, ConfigParameter> items = new Dictionary<ConfigTypes, ConfigParameter>();
+
+        public ConfigParameter this[ConfigTypes type]
+        {
+            get { ConfigParameter p; return items.TryGetValue(type, out p) ? p : null; }
+            set { Add(type, value); }
+        }
+
+        public void Add(ConfigTypes type, ConfigParameter parameter)
+        {
+            parameter.Type = type;
+            items[type] = parameter;
+        }
+
+        public ConfigParameterCollection Clone()
+        {
+            var copy = new ConfigParameterCollection();
+            foreach (var item in items)
+                copy.Add(item.Key, item.Value.Clone());
+            return copy;
+        }
+
+        public IEnumerator<ConfigParameter> GetEnumerator()
+        {
+            return items.Values.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 
@@ -48,7 +124,13 @@ namespace VelleNix.Configuration
 
         public override void UpdateBytes()
         {
-            Bytes = BitConverter.GetBytes(Value);
+            ConfigBytes = BitConverter.GetBytes(Value);
+        }
+
+        public override void Update(byte[] bytes)
+        {
+            Value = BitConverter.ToUInt16(bytes, 0);
+            UpdateBytes();
         }
     }
 
@@ -59,7 +141,13 @@ namespace VelleNix.Configuration
 
         public override void UpdateBytes()
         {
-            Bytes = BitConverter.GetBytes(Value);
+            ConfigBytes = BitConverter.GetBytes(Value);
+        }
+
+        public override void Update(byte[] bytes)
+        {
+            Value = BitConverter.ToUInt32(bytes, 0);
+            UpdateBytes();
         }
     }
 
@@ -69,22 +157,163 @@ namespace VelleNix.Configuration
     [Serializable] public class TotalMeasurementsConfigParameter : UInt32ConfigParameter { public uint TotalMeasurements { get { return Value; } set { Value = value; } } }
     [Serializable] public class EnhancedErrorCodeConfigParameter : UInt16ConfigParameter { }
 
+    /// <summary>
+    /// A setting written as text: a length byte, then UTF-8.
+    /// </summary>
     [Serializable]
-    public class LaunchDateTimeZoneConfigParameter : ConfigParameter
+    public abstract class TextConfigParameter : ConfigParameter
+    {
+        protected abstract string Text { get; set; }
+
+        public override void UpdateBytes()
+        {
+            var text = Encoding.UTF8.GetBytes(Text ?? string.Empty);
+            ConfigBytes = new[] { (byte)Math.Min(255, text.Length) }.Concat(text.Take(255)).ToArray();
+        }
+
+        public override void Update(byte[] bytes)
+        {
+            Read(bytes);
+        }
+
+        /// <summary>Reads the text at the start of the bytes; returns how many bytes it took (0 when they hold none).</summary>
+        public int Read(byte[] bytes)
+        {
+            if (bytes == null || bytes.Length == 0 || bytes[0] >= bytes.Length)
+                return 0;
+            Text = Encoding.UTF8.GetString(bytes, 1, bytes[0]);
+            UpdateBytes();
+            return bytes[0] + 1;
+        }
+    }
+
+    [Serializable]
+    public class LaunchDateTimeZoneConfigParameter : TextConfigParameter
     {
         public TimeZoneInfo TimeZone { get; set; }
+
+        protected override string Text
+        {
+            get { return TimeZone == null ? null : TimeZone.Id; }
+            set { TimeZone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(z => z.Id == value); }
+        }
     }
 
     [Serializable]
-    public class PasswordConfigParameter : ConfigParameter
+    public class PasswordConfigParameter : TextConfigParameter
     {
         public string Password { get; set; }
+
+        protected override string Text
+        {
+            get { return Password; }
+            set { Password = value; }
+        }
     }
 
     [Serializable]
-    public class DeviceIDConfigParameter : ConfigParameter
+    public class DeviceIDConfigParameter : TextConfigParameter
     {
         public string ID { get; set; }
+
+        protected override string Text
+        {
+            get { return ID; }
+            set { ID = value; }
+        }
+    }
+
+    /// <summary>
+    /// The logging settings (reading rate, wrap, stop, channels), written as one block; see Device.UpdateConfigurationParameters().
+    /// </summary>
+    [Serializable]
+    public class LoggingConfigParameter : ConfigParameter
+    {
+        public LoggingConfigParameter()
+        {
+            UpdateOn = UpdateOn.Restart;
+        }
+    }
+
+    /// <summary>
+    /// The alarm settings of a wireless board's channel, kept in the channel's display unit.
+    /// </summary>
+    [Serializable]
+    public class BoardWAlarmSettingsParameter : ConfigParameter
+    {
+        public BoardWAlarmSettingsParameter()
+        {
+            UsesDisplayUnit = true;
+        }
+    }
+
+    /// <summary>
+    /// The coefficients of the polynomial that linearises a pressure sensor.
+    /// </summary>
+    [Serializable]
+    public class Pressure140LinearisationConfigParameter : ConfigParameter
+    {
+        [Serializable]
+        public class LinearisationCoefficients : List<double>
+        {
+        }
+    }
+
+    /// <summary>
+    /// The trigger settings of a triggered logger.
+    /// </summary>
+    [Serializable]
+    public class TriggerSettingsConfigParameter : ConfigParameter
+    {
+        public TriggerSettingsConfigParameter()
+        {
+            UpdateOn = UpdateOn.Restart;
+            Settings = new TriggerSettings();
+        }
+
+        public TriggerSettings Settings { get; set; }
+
+        public override void UpdateBytes()
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            var t = Settings;
+            writer.Write((int)t.Status.TriggerMode);
+            writer.Write(t.Status.FillMemoryOnFirstTrigger);
+            writer.Write(t.Status.IsHighTriggerEnabled);
+            writer.Write(t.Status.IsLowTriggerEnabled);
+            writer.Write(t.Samples);
+            foreach (var scale in t.Scales)
+            {
+                writer.Write(scale.Low);
+                writer.Write(scale.High);
+            }
+            ConfigBytes = stream.ToArray();
+        }
+
+        public override void Update(byte[] bytes)
+        {
+            var reader = new BinaryReader(new MemoryStream(bytes));
+            var t = Settings;
+            t.Status.TriggerMode = (TriggerMode)reader.ReadInt32();
+            t.Status.FillMemoryOnFirstTrigger = reader.ReadBoolean();
+            t.Status.IsHighTriggerEnabled = reader.ReadBoolean();
+            t.Status.IsLowTriggerEnabled = reader.ReadBoolean();
+            t.Samples = reader.ReadInt32();
+            foreach (var scale in t.Scales)
+            {
+                scale.Low = reader.ReadDouble();
+                scale.High = reader.ReadDouble();
+            }
+            UpdateBytes();
+        }
+
+        public override ConfigParameter Clone()
+        {
+            var copy = (TriggerSettingsConfigParameter)base.Clone();
+            copy.Settings = Settings.Clone();
+            return copy;
+        }
     }
 
     /// <summary>
@@ -97,12 +326,34 @@ namespace VelleNix.Configuration
 
         /// <summary>Signal strength of the last message, in dBm.</summary>
         public int RSSI { get; set; }
+
+        public override void UpdateBytes()
+        {
+            ConfigBytes = BitConverter.GetBytes(SlowUpdateInterval);
+        }
+
+        public override void Update(byte[] bytes)
+        {
+            SlowUpdateInterval = BitConverter.ToInt32(bytes, 0);
+            UpdateBytes();
+        }
     }
 
     [Serializable]
     public class MiWiBoardWWirelessStatusConfigParameter : MiWiWirelessStatusConfigParameter
     {
         public int Channel { get; set; }
+
+        public override void UpdateBytes()
+        {
+            ConfigBytes = BitConverter.GetBytes(SlowUpdateInterval).Concat(BitConverter.GetBytes(Channel)).ToArray();
+        }
+
+        public override void Update(byte[] bytes)
+        {
+            Channel = BitConverter.ToInt32(bytes, 4);
+            base.Update(bytes);
+        }
     }
 
     /// <summary>
@@ -129,6 +380,11 @@ namespace VelleNix.Configuration
         public bool FillMemoryOnFirstTrigger { get; set; }
         public bool IsHighTriggerEnabled { get; set; }
         public bool IsLowTriggerEnabled { get; set; }
+
+        internal object MemberwiseCopy()
+        {
+            return MemberwiseClone();
+        }
     }
 
     /// <summary>
@@ -144,18 +400,28 @@ namespace VelleNix.Configuration
 
         public TriggerStatus Status { get; private set; }
         public int Samples { get; set; }
-        public double StartSetpoint { get; set; }
-        public double StopSetpoint { get; set; }
+        public Units.Scale StartSetpoint { get; private set; } = new Units.Scale();
+        public Units.Scale StopSetpoint { get; private set; } = new Units.Scale();
 
-        /// <summary>Whether each shock axis takes part in the trigger.</summary>
-        public bool XAxis { get; set; }
-        public bool YAxis { get; set; }
-        public bool ZAxis { get; set; }
+        /// <summary>The shock limits of each axis.</summary>
+        public Units.Scale XAxis { get; private set; } = new Units.Scale();
+        public Units.Scale YAxis { get; private set; } = new Units.Scale();
+        public Units.Scale ZAxis { get; private set; } = new Units.Scale();
+
+        internal Units.Scale[] Scales
+        {
+            get { return new[] { StartSetpoint, StopSetpoint, XAxis, YAxis, ZAxis }; }
+        }
 
         public TriggerSettings Clone()
         {
             var copy = (TriggerSettings)MemberwiseClone();
-            copy.Status = new TriggerStatus { TriggerMode = Status.TriggerMode };
+            copy.Status = (TriggerStatus)Status.MemberwiseCopy();
+            copy.StartSetpoint = new Units.Scale(StartSetpoint.Low, StartSetpoint.High);
+            copy.StopSetpoint = new Units.Scale(StopSetpoint.Low, StopSetpoint.High);
+            copy.XAxis = new Units.Scale(XAxis.Low, XAxis.High);
+            copy.YAxis = new Units.Scale(YAxis.Low, YAxis.High);
+            copy.ZAxis = new Units.Scale(ZAxis.Low, ZAxis.High);
             return copy;
         }
     }

@@ -35,15 +35,20 @@ namespace VelleNix
         {
             Features = new DeviceFeatures();
             Channels = new ChannelCollection { Owner = this };
-            ConfigParameters = new Dictionary<ConfigTypes, ConfigParameter>();
+            ConfigParameters = new ConfigParameterCollection
+            {
+                { ConfigTypes.DeviceID, new DeviceIDConfigParameter() },
+                { ConfigTypes.Password, new PasswordConfigParameter() },
+                { ConfigTypes.TriggerSettings, new TriggerSettingsConfigParameter() },
+                { ConfigTypes.Logging, new LoggingConfigParameter() },
+                { ConfigTypes.LaunchDateTimeZone, new LaunchDateTimeZoneConfigParameter { TimeZone = TimeZoneInfo.Local } },
+            };
             ModelInformation = new ModelData(DeviceModel.Unknown, 0, new ModelRevision(1, 0));
             ReadingRate = new ReadingRateInfo(60);
             ID = string.Empty;
             SerialNumber = string.Empty;
             Name = string.Empty;
-            Password = new PasswordConfigParameter();
             EngineeringUnitStatus = new EngineeringUnitStatus();
-            TriggerSettings = new TriggerSettings();
             StartDate = Extensions.MTEPOCH;
             StopDate = Extensions.MTEPOCH;
             CalibrationDate = Extensions.MTEPOCH;
@@ -86,7 +91,11 @@ namespace VelleNix
         #endregion
 
         #region Identity and settings
-        public string ID { get; set; }
+        public string ID
+        {
+            get { return ((DeviceIDConfigParameter)ConfigParameters[ConfigTypes.DeviceID]).ID; }
+            set { ((DeviceIDConfigParameter)ConfigParameters[ConfigTypes.DeviceID]).ID = value; }
+        }
         public string SerialNumber { get; set; }
         public string Name { get; private set; }
         public string FullName { get; private set; }
@@ -94,16 +103,34 @@ namespace VelleNix
         public virtual string DisplayName { get { return string.IsNullOrEmpty(ID) ? SerialNumber : ID + " (" + SerialNumber + ")"; } }
         public long Address { get; private set; }
         public ModelData ModelInformation { get; protected set; }
-        public ModelData ModelInfo { get { return ModelInformation; } }
+        /// <summary>The model (two bytes) and each channel's sensor unit, as <see cref="CreateVirtualDevice(byte[], byte[])"/> reads them.</summary>
+        public byte[] ModelInfo
+        {
+            get { return BitConverter.GetBytes((ushort)ModelInformation.Model).Concat(Channels.Select(c => (byte)(Units.Unit.AllUnits.IndexOf(c.SensorUnit) + 1))).ToArray(); }
+        }
         public DeviceFeatures Features { get; protected set; }
         public ChannelCollection Channels { get; protected set; }
-        public Dictionary<ConfigTypes, ConfigParameter> ConfigParameters { get; private set; }
-        public PasswordConfigParameter Password { get; set; }
+        public ConfigParameterCollection ConfigParameters { get; private set; }
+
+        public PasswordConfigParameter Password
+        {
+            get { return (PasswordConfigParameter)ConfigParameters[ConfigTypes.Password]; }
+            set { ConfigParameters[ConfigTypes.Password] = value; }
+        }
         public EngineeringUnitStatus EngineeringUnitStatus { get; set; }
-        public TriggerSettings TriggerSettings { get; set; }
+        public TriggerSettings TriggerSettings
+        {
+            get { return ((TriggerSettingsConfigParameter)ConfigParameters[ConfigTypes.TriggerSettings]).Settings; }
+            set { ((TriggerSettingsConfigParameter)ConfigParameters[ConfigTypes.TriggerSettings]).Settings = value; }
+        }
         public PowerStatusInfo PowerStatus { get; set; }
         public ThermocoupleTypes ThermocoupleType { get; set; }
-        public byte[] Configuration { get; set; }
+        /// <summary>The settings as the logger keeps them: ID, then the logging settings.</summary>
+        public byte[] Configuration
+        {
+            get { return ConfigParameters[ConfigTypes.DeviceID].GetBytes().Concat(EncodeSettings()).ToArray(); }
+            set { UpdateConfigurationParameters(value); }
+        }
         public Device Parent { get; set; }
         public DeviceProviderBase Provider { get; set; }
         public CommStream Stream { get; set; }
@@ -174,9 +201,10 @@ namespace VelleNix
             }
         }
 
-        public IList<ReadingValue> Readings
+        /// <summary>The number of readings in the logger.</summary>
+        public int Readings
         {
-            get { lock (sync) { return Logged().ToList(); } }
+            get { lock (sync) { return Logged().Count(); } }
         }
         #endregion
 
@@ -186,7 +214,19 @@ namespace VelleNix
         public void SetAddress(long address) { Address = address; }
         public void SetStartDelay(double seconds) { StartDate = DateTime.Now.AddSeconds(seconds); }
         public void UpdateDeviceID(string id) { ID = id; }
-        public void UpdateConfigurationParameters(byte[] configuration) { Configuration = configuration; }
+        public void UpdateConfigurationParameters(byte[] configuration)
+        {
+            var id = (DeviceIDConfigParameter)ConfigParameters[ConfigTypes.DeviceID];
+            int used = id.Read(configuration);
+            if (used > 0)
+                DecodeSettings(configuration.Skip(used).ToArray());
+        }
+
+        /// <summary>Takes the logging settings from their configuration parameter.</summary>
+        public void UpdateConfigurationParameters()
+        {
+            DecodeSettings(ConfigParameters[ConfigTypes.Logging].ConfigBytes);
+        }
         public bool IsCloudEnabled() { return Features.IsWireless; }
         public bool ValidatePassword(string password) { return !IsPasswordSet || Password.Password == password; }
         public void ForceStatus(bool stopped) { CurrentStatus = stopped ? DeviceStatus.Stopped : DeviceStatus.Running; }
@@ -200,7 +240,7 @@ namespace VelleNix
             return null;
         }
 
-        private IEnumerable<ReadingValue> Logged()
+        internal IEnumerable<ReadingValue> Logged()
         {
             if (!HasSensor)
                 return memory;
@@ -319,7 +359,10 @@ namespace VelleNix
         /// <summary>Reads the readings in the logger into a new dataset.</summary>
         public Dataset Download()
         {
-            var dataset = new Dataset(this, ReadingRate, Readings, false);
+            List<ReadingValue> readings;
+            lock (sync)
+                readings = Logged().ToList();
+            var dataset = new Dataset(this, ReadingRate, readings, false);
             dataset.UpdateDownloadDate(DateTime.Now);
             return dataset;
         }
@@ -359,7 +402,7 @@ namespace VelleNix
         /// <summary>Whether the readings in the logger were already downloaded (same start date and count).</summary>
         public bool CheckForDuplicateDataset()
         {
-            return LastDownload != null && LastDownload.StartTime == StartDate && LastDownload.Readings.Count == Readings.Count;
+            return LastDownload != null && LastDownload.StartTime == StartDate && LastDownload.Readings.Count == Readings;
         }
 
         internal Dataset LastDownload { get; set; }
@@ -401,8 +444,8 @@ namespace VelleNix
             StopDate = settings.StopDate;
             StopReading = settings.StopReading;
             IsWrapEnabled = settings.IsWrapEnabled;
-            Password = settings.Password;
-            TriggerSettings = settings.TriggerSettings;
+            Password = (PasswordConfigParameter)settings.Password.Clone();
+            TriggerSettings = settings.TriggerSettings.Clone();
             EngineeringUnitStatus = settings.EngineeringUnitStatus;
             for (int i = 0; i < System.Math.Min(Channels.Count, settings.Channels.Count); i++)
                 Channels[i].CopySettings(settings.Channels[i]);
@@ -413,9 +456,12 @@ namespace VelleNix
             return IsRunning || !Equals(settings.ReadingRate, ReadingRate);
         }
 
-        public IEnumerable<ConfigTypes> GetChangedConfigParameters(Device other)
+        /// <summary>The configuration parameters whose bytes differ from another device's.</summary>
+        public IList<ConfigParameter> GetChangedConfigParameters(Device other)
         {
-            return ConfigParameters.Where(p => !other.ConfigParameters.ContainsKey(p.Key) || !Equals(other.ConfigParameters[p.Key], p.Value)).Select(p => p.Key).ToList();
+            ConfigParameters[ConfigTypes.Logging].Update(EncodeSettings());
+            other.ConfigParameters[ConfigTypes.Logging].Update(other.EncodeSettings());
+            return ConfigParameters.Where(p => other.ConfigParameters[p.Type] == null || !p.GetBytes().SequenceEqual(other.ConfigParameters[p.Type].GetBytes())).ToList();
         }
 
         public void WriteSerialNumber(string serialNumber)
@@ -447,9 +493,8 @@ namespace VelleNix
             copy.Channels = new ChannelCollection { Owner = copy };
             foreach (var channel in Channels)
                 copy.Channels.Add(channel.Clone());
-            copy.ConfigParameters = ConfigParameters.ToDictionary(p => p.Key, p => p.Value.Clone());
-            copy.Password = (PasswordConfigParameter)Password.Clone();
-            copy.TriggerSettings = TriggerSettings.Clone();
+            copy.ConfigParameters = ConfigParameters.Clone();
+            copy.EngineeringUnitStatus = new EngineeringUnitStatus { Enabled = EngineeringUnitStatus.Enabled };
             return copy;
         }
 
@@ -461,9 +506,9 @@ namespace VelleNix
         /// <summary>One line describing the logger and its memory, for a memory dump.</summary>
         public string RetrieveMemory(bool includeReadings)
         {
-            var parts = new List<string> { SerialNumber, ID, ModelInformation.Model.ToString(), Status, StartDate.ToString("o"), ReadingRate.Seconds.ToString(CultureInfo.InvariantCulture), Readings.Count.ToString() };
+            var parts = new List<string> { SerialNumber, ID, ModelInformation.Model.ToString(), Status, StartDate.ToString("o"), ReadingRate.Seconds.ToString(CultureInfo.InvariantCulture), Readings.ToString() };
             if (includeReadings)
-                parts.AddRange(Readings.SelectMany(r => r.ChannelValues.Select(v => v.Value.ToString(CultureInfo.InvariantCulture))));
+                parts.AddRange(Logged().SelectMany(r => r.ChannelValues.Select(v => v.Value.ToString(CultureInfo.InvariantCulture))));
             return string.Join(",", parts);
         }
         #endregion
@@ -530,13 +575,15 @@ namespace VelleNix
             return new ReadingValue(time, values);
         }
 
-        /// <summary>A device of the model named by the first type byte, with one channel per following nonzero byte.</summary>
-        public static Device CreateVirtualDevice(byte[] types, byte[] addresses)
+        /// <summary>A device of the model in the first two type bytes, with one channel per following nonzero byte (its unit), set up from its configuration.</summary>
+        public static Device CreateVirtualDevice(byte[] types, byte[] configuration)
         {
-            var device = CreateVirtualDevice((DeviceModel)(types.Length > 0 ? types[0] : 0));
-            foreach (var type in types.Skip(1).Where(t => t != 0))
-                device.Channels.Add(new ChannelAnalog("Channel " + (device.Channels.Count + 1), Units.Unit.AllUnits[type % Units.Unit.AllUnits.Count]));
-            device.Configuration = addresses;
+            var device = CreateVirtualDevice((DeviceModel)(types.Length > 1 ? BitConverter.ToUInt16(types, 0) : 0));
+            if (types.Length > 2)
+                device.Channels.Clear();
+            foreach (var type in types.Skip(2).Where(t => t != 0))
+                device.Channels.Add(new ChannelAnalog("Channel " + (device.Channels.Count + 1), Units.Unit.AllUnits[(type - 1) % Units.Unit.AllUnits.Count]));
+            device.Configuration = configuration;
             return device;
         }
 

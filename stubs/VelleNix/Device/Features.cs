@@ -74,7 +74,7 @@ namespace VelleNix
                 TriggerFeatures = new TriggerFeatures();
                 AlarmFeatures = new AlarmFeatures();
                 RealTime = new RealTimeFeatures { MinInterval = 1, MaxInterval = 86400 };
-                MaxStartDelayInterval = TimeSpan.FromDays(180);
+                MaxStartDelayInterval = TimeSpan.FromDays(180).TotalSeconds;
             }
 
             public TriggerFeatures TriggerFeatures { get; private set; }
@@ -82,7 +82,8 @@ namespace VelleNix
             public RealTimeFeatures RealTime { get; private set; }
             public SpecialDeviceType DeviceType { get; set; }
             public DevicePushbuttonType PushbuttonType { get; set; }
-            public TimeSpan MaxStartDelayInterval { get; set; }
+            /// <summary>The longest start delay, in seconds.</summary>
+            public double MaxStartDelayInterval { get; set; }
             public bool RealtimeSupported { get { return RealTime.SupportsRealTime; } }
             public bool HasDisplay { get; set; }
             public bool HasEngineeringUnits { get; set; }

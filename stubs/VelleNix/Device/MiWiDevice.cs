@@ -75,7 +75,17 @@ namespace VelleNix
         public DateTime LastCommunication { get; set; }
         public bool UpdatedConfiguration { get; set; }
         public ReadingRateInfo RealtimeRateInfo { get; set; }
-        public MiWiWirelessStatusConfigParameter WirelessStatus { get; set; }
+        public MiWiWirelessStatusConfigParameter WirelessStatus
+        {
+            get { return (MiWiWirelessStatusConfigParameter)ConfigParameters[ConfigTypes.MiWiWirelessStatus]; }
+            set { ConfigParameters[ConfigTypes.MiWiWirelessStatus] = value; }
+        }
+
+        /// <summary>Whether the logger belongs to this network's user.</summary>
+        public bool IsMine
+        {
+            get { return owner == enumOwner.Mine; }
+        }
 
         public enumDeviceOnlineStatus OnlineStatus
         {

@@ -34,7 +34,7 @@ namespace VelleNix
             using (var font = new Font(FontFamily.GenericMonospace, 10))
             {
                 g.Clear(Color.White);
-                var last = Readings.LastOrDefault();
+                var last = Logged().LastOrDefault();
                 string text = Channels.Count == 0 ? SerialNumber : Channels[page] + Environment.NewLine + (last == null ? "---" : last.ChannelValues[page].Value + " " + Channels[page].SensorUnit.Label);
                 g.DrawString(text, font, Brushes.Black, 2, 2);
             }
@@ -82,10 +82,10 @@ namespace VelleNix
 
         public PR140()
         {
-            LinearisationCoefficients = new List<double> { 0, 1, 0, 0 };
+            LinearisationCoefficients = new Configuration.Pressure140LinearisationConfigParameter.LinearisationCoefficients { 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
         }
 
-        public IList<double> LinearisationCoefficients { get; private set; }
+        public Configuration.Pressure140LinearisationConfigParameter.LinearisationCoefficients LinearisationCoefficients { get; private set; }
 
         /// <summary>Writes the coefficients to the logger (after a reset when asked).</summary>
         public void WriteLinearisationCoefficients(bool reset)

@@ -1,5 +1,4 @@
 using VelleNix;
-using LORRIRIA.PrivateLabeling;
 using System.Collections;
 
 namespace LORRIRIA.PrivateLabel

@@ -1,6 +1,5 @@
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.PreferenceUI;
-using LORRIRIA.PrivateLabeling;
 
 namespace LORRIRIA.PrivateLabel
 {

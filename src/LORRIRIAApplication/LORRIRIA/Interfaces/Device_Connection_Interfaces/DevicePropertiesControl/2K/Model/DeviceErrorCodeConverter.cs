@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows.Data;
 using VelleNix;
 using VelleNix.Configuration;
-using VelleNix.Configuration.PowerStatus;
 using LORRIRIA.Properties;
 
 namespace LORRIRIA.Device_Properties_UI

@@ -1,0 +1,9 @@
+namespace LORRIRIA
+{
+    public partial class DevTemplate
+    {
+        public DevTemplate()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace LORRIRIA
+{
+    public partial class EngineeringUnitsDialog
+    {
+        /// <summary>
+        /// Manages the engineering units without devices to import from.
+        /// </summary>
+        public EngineeringUnitsDialog()
+            : this(false)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using VelleNix;
+
+namespace LORRIRIA
+{
+    public partial class StartDialog
+    {
+        public StartDialog(Device[] devices)
+            : this(devices, false)
+        {
+        }
+    }
+}

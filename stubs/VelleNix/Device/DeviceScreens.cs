@@ -1,0 +1,117 @@
+// Stand-in for the maker's VelleNix device SDK: the members the program's device screens and labels use.
+using System;
+using System.IO;
+using System.Linq;
+using VelleNix.Configuration;
+
+namespace VelleNix
+{
+    public partial class Device
+    {
+        private const byte SettingsMark = 0x4C;
+
+        /// <summary>What the logger is, as its private label describes it.</summary>
+        public string Description { get; private set; }
+
+        public void SetDescription(string description)
+        {
+            Description = description;
+        }
+
+        public void ClearPassword()
+        {
+            Password = new PasswordConfigParameter();
+        }
+
+        /// <summary>The logging settings as written to the logger.</summary>
+        internal byte[] EncodeSettings()
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(SettingsMark);
+            writer.Write(ReadingRate.Seconds);
+            writer.Write(IsWrapEnabled);
+            writer.Write(StopReading);
+            writer.Write(IsPushbuttonEnabled);
+            writer.Write(EngineeringUnitStatus.Enabled);
+            writer.Write((byte)Channels.Count);
+            foreach (var channel in Channels)
+            {
+                writer.Write(channel.Name ?? string.Empty);
+                writer.Write(channel.Enabled);
+            }
+            return stream.ToArray();
+        }
+
+        /// <summary>Takes logging settings written by <see cref="EncodeSettings"/>; other bytes are ignored.</summary>
+        private void DecodeSettings(byte[] bytes)
+        {
+            if (bytes == null || bytes.Length == 0 || bytes[0] != SettingsMark)
+                return;
+            var reader = new BinaryReader(new MemoryStream(bytes, 1, bytes.Length - 1));
+            ReadingRate = new ReadingRateInfo(reader.ReadDouble());
+            IsWrapEnabled = reader.ReadBoolean();
+            StopReading = reader.ReadInt32();
+            IsPushbuttonEnabled = reader.ReadBoolean();
+            EngineeringUnitStatus.Enabled = reader.ReadBoolean();
+            int count = reader.ReadByte();
+            for (int i = 0; i < count; i++)
+            {
+                string name = reader.ReadString();
+                bool enabled = reader.ReadBoolean();
+                if (i < Channels.Count)
+                {
+                    Channels[i].Name = name;
+                    Channels[i].Enabled = enabled;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A shock logger that can record peaks only when it samples fast.
+    /// </summary>
+    public interface IShockRecordingModeDevice
+    {
+        Device.ReadingRateInfo PeakSampleRate { get; }
+        ShockRecordingMode ShockRecordingMode { get; set; }
+    }
+
+    /// <summary>
+    /// A CO2 logger whose sensor is zeroed against fresh air or nitrogen.
+    /// </summary>
+    public interface ICO2
+    {
+        void TriggerFreshAirCalibration();
+        void TriggerNitrogenCalibration();
+    }
+
+    public static partial class Extensions
+    {
+        /// <summary>Whether the user may operate the device (a wireless one must be claimed).</summary>
+        public static bool IsMine(this Device device)
+        {
+            var wireless = device as MiWiDevice;
+            return wireless == null || wireless.IsMine;
+        }
+
+        /// <summary>The number of decimal places the value needs (at most 15).</summary>
+        public static int GetPrecision(this double value)
+        {
+            int digits = 0;
+            value = System.Math.Abs(value);
+            while (digits < 15 && System.Math.Abs(value - System.Math.Round(value)) > 1e-9 * System.Math.Max(1, value))
+            {
+                value *= 10;
+                digits++;
+            }
+            return digits;
+        }
+
+        /// <summary>Rounds the value to the decimal places of a step.</summary>
+        public static double RemoveExtraDigits(this double value, double step)
+        {
+            return System.Math.Round(value, step.GetPrecision());
+        }
+    }
+}
