@@ -22,6 +22,7 @@ using System.Windows.Input;
 using VelleNix.Channels;
 using VelleNix.Definitions;
 using MTCommon;
+using LORRIRIA.ExtensionMethods;
 using MTCommon.Extensions;
 using MTControls;
 using MTControls.Dialogs;

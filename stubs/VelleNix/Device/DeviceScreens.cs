@@ -85,33 +85,4 @@ namespace VelleNix
         void TriggerFreshAirCalibration();
         void TriggerNitrogenCalibration();
     }
-
-    public static partial class Extensions
-    {
-        /// <summary>Whether the user may operate the device (a wireless one must be claimed).</summary>
-        public static bool IsMine(this Device device)
-        {
-            var wireless = device as MiWiDevice;
-            return wireless == null || wireless.IsMine;
-        }
-
-        /// <summary>The number of decimal places the value needs (at most 15).</summary>
-        public static int GetPrecision(this double value)
-        {
-            int digits = 0;
-            value = System.Math.Abs(value);
-            while (digits < 15 && System.Math.Abs(value - System.Math.Round(value)) > 1e-9 * System.Math.Max(1, value))
-            {
-                value *= 10;
-                digits++;
-            }
-            return digits;
-        }
-
-        /// <summary>Rounds the value to the decimal places of a step.</summary>
-        public static double RemoveExtraDigits(this double value, double step)
-        {
-            return System.Math.Round(value, step.GetPrecision());
-        }
-    }
 }

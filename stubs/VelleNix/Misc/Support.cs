@@ -56,7 +56,7 @@ namespace VelleNix
         }
     }
 
-    public static partial class Extensions
+    public static class Extensions
     {
         /// <summary>The date a logger reports when it holds no date.</summary>
         public static readonly DateTime MTEPOCH = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
