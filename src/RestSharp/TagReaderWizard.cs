@@ -1,15 +1,8 @@
 using ActiproSoftware.Windows.Controls.Wizard;
 using VelleNix;
 using VelleNix.Configuration;
-using VelleNix.Exceptions;
-using VelleNix.Reporting;
 using VelleNix.Units;
-using VelleNix.Wireless;
 using MTCommon;
-using LORRIRIAControls;
-using LORRIRIAControls.Windows;
-using LORRIRIAControls.Wizards;
-using LORRIRIAPlugins;
 using System;
 using System.Collections.Generic;
 using System.Linq;

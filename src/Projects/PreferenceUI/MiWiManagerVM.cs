@@ -11,7 +11,6 @@ using VelleNix.Channels;
 using System.IO;
 using Microsoft.Win32;
 using System.Windows;
-using VelleNix.MetaData;
 using System.Windows.Input;
 
 namespace LORRIRIA.PreferenceUI

@@ -13,10 +13,10 @@ namespace LORRIRIA.Wizards
 
         private Dictionary<PulseInterval, string> pulseIntervals = new Dictionary<PulseInterval, string>()
         {
-            { PulseInterval.Second, Resources.Second },
-            { PulseInterval.Minute, Resources.Minute },
-            { PulseInterval.Hour, Resources.Hour },
-            { PulseInterval.Day, Resources.Day }
+            { PulseInterval.Second, Properties.Resources.Second },
+            { PulseInterval.Minute, Properties.Resources.Minute },
+            { PulseInterval.Hour, Properties.Resources.Hour },
+            { PulseInterval.Day, Properties.Resources.Day }
         };
         public Dictionary<PulseInterval, string> PulseIntervals
         {
@@ -32,7 +32,7 @@ namespace LORRIRIA.Wizards
             InitializeComponent();
 
             var tempList = new List<object>();
-            tempList.Add(Resources.CustomParentheses);
+            tempList.Add(Properties.Resources.CustomParentheses);
             tempList.AddRange(EngineeringUnit.GetCompatibleUnits(UnitType.Pulse).Cast<object>());
 
             this.comboDestUnit.ItemsSource = tempList;

@@ -45,7 +45,7 @@ namespace VelleNix.Channels
             Enabled = Visible = true;
             Resolution = System.Math.Pow(10, -sensorUnit.RoundDigits);
             SensorRange = new ValueRange(double.MinValue, double.MaxValue);
-            Calibration = new double[] { 0, 1 };
+            Calibration = new List<double> { 0, 1 };
         }
 
         public string Name { get; set; }
@@ -70,7 +70,7 @@ namespace VelleNix.Channels
         public Device Device { get; internal set; }
 
         /// <summary>Offset (index 0) and gain (index 1) applied to the raw reading.</summary>
-        public double[] Calibration { get; set; }
+        public IList<double> Calibration { get; set; }
 
         public ConfigParameter AlarmSettingsConfigParameter { get; set; }
         public ConfigParameter EngineeringUnitConfigParameter { get; set; }
@@ -101,7 +101,7 @@ namespace VelleNix.Channels
         internal Channel Clone()
         {
             var copy = (Channel)MemberwiseClone();
-            copy.Calibration = (double[])Calibration.Clone();
+            copy.Calibration = new List<double>(Calibration);
             return copy;
         }
 
@@ -112,7 +112,7 @@ namespace VelleNix.Channels
             DisplayUnit = other.displayUnit;
             EngineeringUnit = other.EngineeringUnit;
             IsEngineeringUnitEnabled = other.IsEngineeringUnitEnabled;
-            Array.Copy(other.Calibration, Calibration, Calibration.Length);
+            Calibration = new List<double>(other.Calibration);
         }
 
         public override string ToString()

@@ -36,7 +36,7 @@ namespace VelleNix.Communications
         public MiWiManager()
             : base("Wireless", "VelleNix MiWi Stream", SearchInterfaces.UsbInterface)
         {
-            Stream = new CommStream("MiWi", HardwareName);
+            Stream = new RFC1000Stream("MiWi", HardwareName);
             MyAddress = new MiWiAddress(0x1234, 0x0000, 0x0004A30000000001);
             MyRevision = new ModelInformation.ModelRevision(1, 0);
         }

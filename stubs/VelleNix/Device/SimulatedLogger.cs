@@ -28,6 +28,13 @@ namespace VelleNix
             phase = serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
         }
 
+        /// <summary>A sensor value through the channel's calibration (offset, gain).</summary>
+        private double Calibrate(int channel, double value)
+        {
+            var calibration = Channels[channel].Calibration;
+            return calibration[0] + calibration[1] * value;
+        }
+
         /// <summary>Temperature (C) and relative humidity (%) at a time.</summary>
         protected override ReadingValue Sample(DateTime time)
         {
@@ -35,7 +42,7 @@ namespace VelleNix
             double hour = time.TimeOfDay.TotalMinutes / 60 * 2 * System.Math.PI;
             double temperature = System.Math.Round(21 + 4 * System.Math.Sin(day) + 0.3 * System.Math.Sin(hour), 2);
             double humidity = System.Math.Round(50 - 12 * System.Math.Sin(day) + 1.5 * System.Math.Cos(hour), 1);
-            return new ReadingValue(time, temperature, humidity);
+            return new ReadingValue(time, Calibrate(0, temperature), Calibrate(1, humidity));
         }
     }
 }

@@ -34,6 +34,11 @@ namespace VelleNix
             WriteLine(level.ToString(), format, args);
         }
 
+        public static void WriteLine(string message)
+        {
+            WriteLine(DebugLevel.Debug, message);
+        }
+
         public static void WriteLine(string category, string format, params object[] args)
         {
             string text = args == null || args.Length == 0 ? format : string.Format(format, args);

@@ -5,8 +5,6 @@ using System.Windows;
 using VelleNix;
 using VelleNix.Units;
 using VelleNix.Channels;
-using VelleNix.Records;
-using VelleNix.Alarms;
 using MTCommon;
 
 namespace LORRIRIA

@@ -1,4 +1,3 @@
-using RemoteDevice;
 using System;
 using System.Linq;
 using System.Threading;

@@ -1,16 +1,15 @@
 using ActiproSoftware.Windows.Controls.Wizard;
 using VelleNix;
 using VelleNix.Channels;
-using VelleNix.Data;
 using VelleNix.Units;
 using MTCommon;
-using LORRIRIA.Pages;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Base = VelleNix.Units.UnitBase;
 
 namespace LORRIRIA.Wizards
 {

@@ -1,5 +1,6 @@
 using VelleNix;
 using VelleNix.Configuration;
+using LORRIRIA.Properties;
 using System;
 using System.Windows.Data;
 
