@@ -17,6 +17,10 @@ namespace LORRIRIA.Helper_Classes
     /// </summary>
     public partial class TCConverterHelper : Window
     {
+        public TCConverterHelper()
+        {
+            InitializeComponent();
+        }
     }
 
     public class TCConverterVM : NotifyPropertyChangedBase
@@ -160,6 +164,14 @@ namespace LORRIRIA.Helper_Classes
             {
                 MessageBox.Show(ex.Message);
             }
+        }
+
+        public TCConverterVM()
+        {
+            ConvertCommand = new RelayCommand(Convert);
+            TCTypes = new Collection<ThermocoupleTypes>(Enum.GetValues(typeof(ThermocoupleTypes)).Cast<ThermocoupleTypes>().Where(VelleNix.Extensions.IsTemperature).ToList());
+            SelectedTCType = TCTypes.First();
+            MVVals = AmbientVals = string.Empty;
         }
     }
 
