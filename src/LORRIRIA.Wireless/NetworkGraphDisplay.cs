@@ -46,7 +46,7 @@ namespace LORRIRIA.Wireless
         }
 
         /// <summary>
-        /// The graph of the loggers' signal strength (dBm) over time.
+        /// The graph of the loggers' signal strength over time.
         /// </summary>
         public MTGraph Graph { get; private set; }
 
@@ -55,7 +55,7 @@ namespace LORRIRIA.Wireless
             root.Items.Clear();
             foreach (var logger in manager.AttachedDevices.OfType<MiWiDevice>())
             {
-                root.Items.Add(string.Format("{0}  {1:X4}  {2} dBm", logger.DisplayName, logger.MyAddress.ShortAddress, logger.WirelessStatus.RSSI));
+                root.Items.Add(string.Format("{0}  {1:X4}  RSSI {2}", logger.DisplayName, logger.MyAddress.ShortAddress, logger.WirelessStatus.RSSI));
             }
             signals.AddReading(new Device.ReadingValue(DateTime.Now, loggers.Select(l => (double)l.WirelessStatus.RSSI).ToArray()));
         }

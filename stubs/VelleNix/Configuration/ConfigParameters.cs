@@ -324,8 +324,8 @@ namespace VelleNix.Configuration
     {
         public int SlowUpdateInterval { get; set; }
 
-        /// <summary>Signal strength of the last message, in dBm.</summary>
-        public int RSSI { get; set; }
+        /// <summary>Signal strength of the last message (0 to 255).</summary>
+        public byte RSSI { get; set; }
 
         public override void UpdateBytes()
         {
@@ -454,7 +454,7 @@ namespace VelleNix.Configuration
     public class PowerStatusInfo
     {
         /// <summary>Battery left, in percent.</summary>
-        public double BatteryLife { get; set; }
+        public int BatteryLife { get; set; }
         public bool WallPower { get; set; }
     }
 
