@@ -494,6 +494,7 @@ namespace VelleNix
             foreach (var channel in Channels)
                 copy.Channels.Add(channel.Clone());
             copy.ConfigParameters = ConfigParameters.Clone();
+            copy.downloadWorker = null;
             copy.EngineeringUnitStatus = new EngineeringUnitStatus { Enabled = EngineeringUnitStatus.Enabled };
             return copy;
         }

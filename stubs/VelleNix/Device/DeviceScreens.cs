@@ -23,6 +23,11 @@ namespace VelleNix
             Password = new PasswordConfigParameter();
         }
 
+        public void WritePassword(string password)
+        {
+            Password = new PasswordConfigParameter { Password = password };
+        }
+
         /// <summary>The logging settings as written to the logger.</summary>
         internal byte[] EncodeSettings()
         {

@@ -1,0 +1,63 @@
+// Stand-in for the maker's VelleNix device SDK: a logger's download in the background.
+using System;
+using System.ComponentModel;
+
+namespace VelleNix
+{
+    /// <summary>
+    /// What a background operation ended with.
+    /// </summary>
+    public class BackgroundWorkerResult
+    {
+        public BackgroundWorkerResult(object result, Exception error)
+        {
+            Result = result;
+            Error = error;
+        }
+
+        public object Result { get; private set; }
+        public Exception Error { get; private set; }
+    }
+
+    /// <summary>
+    /// Downloads one logger in the background and keeps the outcome for the caller to collect.
+    /// </summary>
+    public class DeviceDownloadWorker : BackgroundWorker
+    {
+        private readonly Device device;
+
+        internal DeviceDownloadWorker(Device device)
+        {
+            this.device = device;
+            WorkerSupportsCancellation = true;
+        }
+
+        /// <summary>The outcome of the last download; set before the worker stops being busy.</summary>
+        public BackgroundWorkerResult GetResult { get; private set; }
+
+        public void DownloadWirelessDeviceInBackground(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                var dataset = device.Download();
+                GetResult = new BackgroundWorkerResult(dataset, null);
+                e.Result = dataset;
+            }
+            catch (Exception ex)
+            {
+                GetResult = new BackgroundWorkerResult(null, ex);
+                throw;
+            }
+        }
+    }
+
+    public partial class Device
+    {
+        [NonSerialized] private DeviceDownloadWorker downloadWorker;
+
+        public DeviceDownloadWorker DownloadDataBackgroundWorker
+        {
+            get { return downloadWorker ?? (downloadWorker = new DeviceDownloadWorker(this)); }
+        }
+    }
+}
