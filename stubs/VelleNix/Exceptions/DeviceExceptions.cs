@@ -13,10 +13,10 @@ namespace VelleNix
     }
 
     [Serializable] public class DeviceNotFoundException : DeviceException { public DeviceNotFoundException(string message) : base(message) { } }
-    [Serializable] public class DeviceOfflineException : DeviceException { public DeviceOfflineException(string message) : base(message) { } }
+    [Serializable] public class DeviceOfflineException : DeviceException { public DeviceOfflineException() : base(null) { } public DeviceOfflineException(string message) : base(message) { } }
     [Serializable] public class DeviceDisconnectedException : DeviceException { public DeviceDisconnectedException(string message) : base(message) { } }
-    [Serializable] public class CommunicationLostException : DeviceException { public CommunicationLostException(string message) : base(message) { } }
-    [Serializable] public class RealTimeNotAvailableException : DeviceException { public RealTimeNotAvailableException(string message) : base(message) { } }
+    [Serializable] public class CommunicationLostException : DeviceException { public CommunicationLostException() : base(null) { } public CommunicationLostException(string message) : base(message) { } }
+    [Serializable] public class RealTimeNotAvailableException : DeviceException { public RealTimeNotAvailableException() : base(null) { } public RealTimeNotAvailableException(string message) : base(message) { } }
     [Serializable] public class DeviceRevisionNotSupportedException : DeviceNotSupportedException { public DeviceRevisionNotSupportedException(string message, ModelInformation.ModelData model) : base(message, model) { } }
 
     /// <summary>

@@ -43,6 +43,11 @@ namespace VelleNix
             if (handler != null)
                 handler(category, text);
         }
+
+        public static void WriteLine(System.Reflection.MethodBase method, string format, params object[] args)
+        {
+            WriteLine(method.DeclaringType.Name + "." + method.Name, format, args);
+        }
     }
 
     public static class MTTimeZone
@@ -99,7 +104,7 @@ namespace VelleNix
     public static class Utils
     {
         /// <summary>Whether an exception must not be caught and carried on from.</summary>
-        public static bool IsCriticalException(Exception ex)
+        public static bool IsCriticalException(this Exception ex)
         {
             return ex is OutOfMemoryException || ex is StackOverflowException || ex is AccessViolationException || ex is System.Threading.ThreadAbortException;
         }

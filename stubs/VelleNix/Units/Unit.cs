@@ -31,7 +31,7 @@ namespace VelleNix.Units
         }
 
         public virtual UnitType Type { get; set; }
-        public virtual UnitBase Base { get; protected set; }
+        public virtual UnitBase Base { get; set; }
         public virtual string Label { get; set; }
         public virtual string Description { get; set; }
         public string Symbol { get { return Label; } }
