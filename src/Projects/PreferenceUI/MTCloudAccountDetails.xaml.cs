@@ -1,5 +1,4 @@
 using LORRIRIA.MTCloud;
-using LORRIRIA.MTCloud.Common;
 using System.Windows;
 using System.Windows.Controls;
 

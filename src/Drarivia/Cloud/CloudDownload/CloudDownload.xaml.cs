@@ -22,6 +22,7 @@ namespace LORRIRIA.Cloud
         private readonly string _dateTimeFormat;
 
         private bool? _allSelected;
+        private bool? _shouldDownload = true;
         private Action _lastAction;
 
         #endregion
@@ -156,6 +157,21 @@ namespace LORRIRIA.Cloud
             }
         }
 
+        /// <summary>
+        /// Whether the selected devices are to be downloaded when the dialog closes.
+        /// </summary>
+        public bool? ShouldDownload
+        {
+            get => _shouldDownload;
+            set
+            {
+                if (Equals(_shouldDownload, value)) return;
+
+                _shouldDownload = value;
+                OnPropertyChanged(nameof(ShouldDownload));
+            }
+        }
+
         #endregion // Public (UI-bound) Properties
 
         #region Action Methods
@@ -211,6 +227,7 @@ namespace LORRIRIA.Cloud
                                 var latestSummary = group.Aggregate((a, b) => a.NewestTimestamp > b.NewestTimestamp ? a : b);
                                 
                                 var device = Device.CreateVirtualDevice(latestSummary.ModelBytes, latestSummary.ConfigBytes);
+                                device.SerialNumber = group.Key;
                                 var readings = group.Sum(a => a.NumReadings);
                                 
                                 var deviceVM = CreateVM(device, readings);

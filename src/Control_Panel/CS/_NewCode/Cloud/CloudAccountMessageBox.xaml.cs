@@ -12,5 +12,10 @@ namespace LORRIRIA.Cloud
 
             DataContext = new CloudAccountMessageVM(new ViewService(this), title, message, url, urlText);
         }
+
+        public CloudAccountMessageBox()
+        {
+            InitializeComponent();
+        }
     }
 }

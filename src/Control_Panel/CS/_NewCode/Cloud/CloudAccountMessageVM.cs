@@ -20,6 +20,10 @@ namespace LORRIRIA.Cloud
             _okCommand = new RelayCommand(a => ViewService.Close(true));
         }
 
+        public CloudAccountMessageVM(ViewService service, string title, string message) : this(service, title, message, null, null)
+        {
+        }
+
         public string Title
         {
             get { return _title; }

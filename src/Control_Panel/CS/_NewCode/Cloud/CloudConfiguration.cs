@@ -19,6 +19,11 @@ namespace LORRIRIA.Cloud
         public bool IsEnabled
         {
             get { return !string.IsNullOrWhiteSpace(Key); }
+            set
+            {
+                if (!value)
+                    Key = string.Empty;
+            }
         }
 
         /// <summary>
