@@ -9,10 +9,8 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using CircularDependencyTool;
 using VelleNix;
 using VelleNix.Communications;
-using VelleNix.Database;
 using Microsoft.VisualBasic.Devices;
 using LORRIRIA.ErrorReporting;
 using LORRIRIA.Properties;
@@ -709,6 +707,19 @@ namespace LORRIRIA.UsageStatistics
             }
         }
 
+        public void AppendDownloadStatistics(Device device)
+        {
+            try
+            {
+                AddOrUpdateDeviceUsageInfo(device).DownloadCount++;
+            }
+            catch (Exception ex)
+            {
+                if (ex.IsCriticalException())
+                    throw;
+            }
+        }
+
         public void AppendRealTimeReadingStatistics(Device device, IList<Device.ReadingValue> readings)
         {
             try
@@ -763,7 +774,7 @@ namespace LORRIRIA.UsageStatistics
             {
                 info = new LoggerInfoUsageStatistic {Model = (int) device.ModelInformation.Model};
 
-                foreach (Channels.Channel channel in device.Channels)
+                foreach (VelleNix.Channels.Channel channel in device.Channels)
                 {
                     info.ChannelStats.Add(new ChannelInfoUsageStatistic());
                 }

@@ -102,7 +102,7 @@ namespace LORRIRIA.WCF
             if (Settings.Default.InteropEnableMaster && Settings.Default.InteropEnableHTTP)
             {
                 Settings settings = Settings.Default;
-                Uri serviceLocation = new Uri(string.Format(System.Globalization.CultureInfo.InvariantCulture, Lex.HttpLocationFormat, settings.InteropUseHTTPS ? Lex.s : string.Empty, settings.InteropHTTPPort, settings.InteropServiceName));
+                Uri serviceLocation = new UriBuilder(string.Format(System.Globalization.CultureInfo.InvariantCulture, Lex.HttpLocationFormat, settings.InteropUseHTTPS ? Lex.s : string.Empty, settings.InteropHTTPPort, settings.InteropServiceName)) { Host = settings.InteropHostName }.Uri;
                 httpHost = new ServiceHost(typeof(MT4RealTimeNotifierService), serviceLocation);
 
                 WSHttpBinding httpBinding = new WSHttpBinding(settings.InteropUseHTTPS ? SecurityMode.TransportWithMessageCredential : SecurityMode.Message);

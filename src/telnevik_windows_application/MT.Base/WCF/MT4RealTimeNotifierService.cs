@@ -1,9 +1,7 @@
 using VelleNix;
-using VelleNix.Communications.MiWi;
 using LORRIRIA.Reports;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports.Graph;
-using LORRIRIA.Scripting;
 using MTCommon;
 using MTControls;
 using System;
@@ -116,7 +114,7 @@ namespace LORRIRIA.WCF
                 if (reading != null)
                 {
                     List<RealTimeChannelData> channelDataList = new List<RealTimeChannelData>();
-                    for (int i = 0; i < reading.ChannelValues.Count; i++)
+                    for (int i = 0; i < reading.ChannelValues.Length; i++)
                     {
                         double c = DatasetConversionHelper.ConvertSingleReading(reading, device, i, device.Channels[i].DisplayUnit, 0);
                         channelDataList.Add(new RealTimeChannelData(c, reading.ChannelValues[i].Status, device.Channels[i].DisplayUnit));

@@ -3,6 +3,7 @@ using System.Security;
 using System.Net;
 using System.IO;
 using System.Text;
+using LORRIRIA.Properties;
 
 namespace LORRIRIA.ErrorReporting
 {
@@ -17,7 +18,7 @@ namespace LORRIRIA.ErrorReporting
         {
             try
             {
-                string url = "https://errors.vendor.example/reporting/errpt.php";
+                string url = Settings.Default.ErrorReportUrl;
                 string fileString = reportFileString;
                 long ticks = DateTime.Now.Ticks;
                 HttpUploadFile(url, fileString, ticks.ToString() + ".txt");
@@ -32,7 +33,7 @@ namespace LORRIRIA.ErrorReporting
         {
             try
             {
-                string url = "https://errors.vendor.example/reporting/errpt.php";
+                string url = Settings.Default.ErrorReportUrl;
                 string fileString = reportFileString;
                 long ticks = DateTime.Now.Ticks;
                 HttpUploadFile(url, fileString, ticks.ToString() + ".txt");

@@ -5,5 +5,9 @@ namespace LORRIRIA
 {
     public partial class ErrorDeviceParseDialog : MTControls.IconlessWindow
     {
+        public ErrorDeviceParseDialog()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using VelleNix.Device.Decoder;
 using MTControls.Helpers;
 using LORRIRIA.Helper_Classes;
 

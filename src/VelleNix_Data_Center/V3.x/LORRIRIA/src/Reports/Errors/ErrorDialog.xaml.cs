@@ -17,5 +17,10 @@ namespace LORRIRIA
         {
             Close();
         }
+
+        public ErrorDialog()
+        {
+            InitializeComponent();
+        }
     }
 }
