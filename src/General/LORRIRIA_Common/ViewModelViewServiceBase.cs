@@ -51,5 +51,11 @@ namespace LORRIRIA.Helper_Classes
         protected virtual void OnClosing(bool dialogResult)
         {
         }
+
+        protected ViewModelViewServiceBase(ViewService viewService)
+        {
+            ViewService = viewService;
+            CloseCommand = new RelayCommand(DoClose);
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using LORRIRIA.Database;
-using MTK;
 using MTControls.Helpers;
 using System.Windows;
 using LORRIRIA.Reports;

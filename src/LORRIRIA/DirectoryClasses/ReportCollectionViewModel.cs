@@ -7,7 +7,6 @@ using LORRIRIA.Reports;
 using System.Windows;
 using LORRIRIA.Properties;
 using System.Collections.Specialized;
-using MTK;
 
 namespace LORRIRIA.DirectoryClasses
 {

@@ -2,10 +2,8 @@ using System.Linq;
 using VelleNix;
 using MTCommon;
 using LORRIRIA.Security;
-using LORRIRIA.UserInterface.Classes;
 using MTControls;
 using System.Windows;
-using LORRIRIA.ViewModels;
 
 namespace LORRIRIA.PreferenceUI
 {

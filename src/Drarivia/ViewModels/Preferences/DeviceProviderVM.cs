@@ -21,12 +21,17 @@ namespace LORRIRIA.PreferenceUI
 
         public int ConnectedDevices
         {
-            get { return Provider.AttachedDevices; }
+            get { return Provider.AttachedDevices.Count; }
         }
 
         public bool Enabled
         {
             get { return Provider.Enabled; }
+        }
+
+        internal DeviceProviderVM(DeviceProviderBase provider)
+        {
+            Provider = provider;
         }
     }
 

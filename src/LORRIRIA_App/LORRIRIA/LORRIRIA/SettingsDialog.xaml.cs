@@ -513,7 +513,7 @@ namespace LORRIRIA
 
             var itemsToSave = items.Select(a => a.Item);
 
-            Preferences.DefaultStatistics = itemsToSave.DeepCopy();
+            Preferences.DefaultStatistics = new ObservableCollection<Statistic>(itemsToSave).DeepCopy();
         }
 
         public string GetPassword()

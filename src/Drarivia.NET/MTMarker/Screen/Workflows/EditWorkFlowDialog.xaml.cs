@@ -6,11 +6,8 @@ using System.Windows.Input;
 using VelleNix;
 using VelleNix.Reports;
 using MTControls;
-using MTMail;
-using MTW;
 using MTCommon;
 using Microsoft.Win32;
-using MTV.Dialogs;
 
 namespace LORRIRIA.Workflows.UI
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Printing;
 using System.Windows.Media.Animation;
 using VelleNix;
-using MTW;
 
 namespace LORRIRIA.Workflows.UI
 {

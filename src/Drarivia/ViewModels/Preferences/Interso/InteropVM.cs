@@ -126,14 +126,14 @@ namespace LORRIRIA.PreferenceUI
 
         private void UpdateHTTPAddress()
         {
-            string addressFormat = "://localhost:8000/Service";
+            string addressFormat = "http{0}://{3}:{1}/{2}";
             string securePrefix = string.Empty;
             if (UseHTTPS)
             {
                 securePrefix = "s";
             }
 
-            HTTPAddress = string.Format(addressFormat, securePrefix, HTTPPort, ServiceName);
+            HTTPAddress = string.Format(addressFormat, securePrefix, HTTPPort, ServiceName, Settings.Default.InteropHostName);
         }
 
         private void UpdateNamedPipeAddress()
