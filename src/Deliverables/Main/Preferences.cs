@@ -100,32 +100,6 @@ namespace LORRIRIA
                 Settings.Default.Save();
             }
 
-            // Set up the default units
-            defaultUnits = new List<UnitItem>();
-
-            foreach (var unitType in Unit.GetAvailableUnits().OrderBy(a => (int)a.Key))
-            {
-                var item =
-                        new UnitItem(unitType.Key)
-                        {
-                            Subitems = new List<object> { Resources.NoPreference }
-                        };
-
-                item.Subitems.AddRange(unitType.Value.ToArray());
-                System.Drawing.Color color;
-
-                if (unitType.Value[0].Type == UnitType.Temperature)
-                {
-                    color = System.Drawing.Color.FromArgb(215, 99, 99);
-                }
-                else
-                {
-                    color = unitType.Value[0].Color;
-                }
-                item.Color = new SolidColorBrush(Color.FromArgb(255, color.R, color.G, color.B));
-                item.PrefIndex = 0;
-                defaultUnits.Add(item);
-            }
             workflows = LoadFile<ObservableCollection<Workflows.WorkFlow>>(workflowsfile);
         }
 
@@ -433,8 +407,41 @@ namespace LORRIRIA
             SaveFile(reportGridLayoutFile, reportGridColumnInfo);
         }
 
+        private static void CreateDefaultUnits()
+        {
+            // Set up the default units
+            defaultUnits = new List<UnitItem>();
+
+            foreach (var unitType in Unit.GetAvailableUnits().OrderBy(a => (int)a.Key))
+            {
+                var item =
+                        new UnitItem(unitType.Key)
+                        {
+                            Subitems = new List<object> { Resources.NoPreference }
+                        };
+
+                item.Subitems.AddRange(unitType.Value.ToArray());
+                System.Drawing.Color color;
+
+                if (unitType.Value[0].Type == UnitType.Temperature)
+                {
+                    color = System.Drawing.Color.FromArgb(215, 99, 99);
+                }
+                else
+                {
+                    color = unitType.Value[0].Color;
+                }
+                item.Color = new SolidColorBrush(Color.FromArgb(255, color.R, color.G, color.B));
+                item.PrefIndex = 0;
+                defaultUnits.Add(item);
+            }
+        }
+
         private static void ReloadUnits()
         {
+            if (defaultUnits == null)
+                CreateDefaultUnits();
+
             units = new ObservableCollection<UnitItem>();
 
             foreach (UnitItem item in defaultUnits)

@@ -9,7 +9,6 @@ using System.Windows;
 using System.IO;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Exporters;
-using LORRIRIA.Paperless;
 using LORRIRIA.Security;
 
 namespace LORRIRIA.Helper_Classes
