@@ -48,6 +48,11 @@ namespace VelleNix
             if (handler != null)
                 handler(category, text);
         }
+
+        public static void WriteLine(System.Reflection.MethodBase method, string format, params object[] args)
+        {
+            WriteLine(method.DeclaringType.Name + "." + method.Name, format, args);
+        }
     }
 
     public static class MTTimeZone
