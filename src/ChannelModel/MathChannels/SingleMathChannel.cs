@@ -10,6 +10,15 @@ namespace LORRIRIA.Reports.DSViewStates
 {
     public abstract class SingleMathChannel : ViewStateMathChannel
     {
+        protected SingleMathChannel()
+        {
+        }
+
+        protected SingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         protected abstract void DoCalculation(int startIndex);
 
         public override int MaxAllowedChannels { get { return 1; } }

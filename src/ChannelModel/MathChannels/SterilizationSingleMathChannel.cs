@@ -14,6 +14,15 @@ namespace LORRIRIA.Reports.DSViewStates
         private double _Tref;
         private int _trefSeconds;
 
+        protected SterilizationSingleMathChannel()
+        {
+            this.SetTitle();
+            this.InitializePrecisionResolution();
+            this.InitializeSterilizationValues();
+            this.UpdateUnit(null, null);
+            this.Modified = false;
+        }
+
         protected SterilizationSingleMathChannel(SerializationInfo info, StreamingContext ctx)
             : base(info, ctx)
         {

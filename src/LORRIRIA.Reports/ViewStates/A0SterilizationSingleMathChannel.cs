@@ -1,9 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using VelleNix;
-using LORRIRIA.Reports.LibraryData;
-using LORRIRIA.Reports.DSSettings;
-using LORRIRIA.Reports.DSViewStates.PropertyPanel.Controls;
 using System.Windows.Controls;
 
 namespace LORRIRIA.Reports.DSViewStates

@@ -489,7 +489,23 @@ namespace LORRIRIA.Reports.DSViewStates
                 this.precision = preci;
                 this.resolution = Math.Pow(10, -preci);
             }
+
+            internal double Resolution { get { return resolution; } }
+            internal int Precision { get { return precision; } }
+            internal double AsDouble() { return resolution; }
         }
+
+        protected struct rf
+        {
+            private readonly PrecisionResolution value;
+            internal rf(int precision) { value = new PrecisionResolution(precision); }
+            internal int fbz() { return value.Precision; }
+            internal double dlb() { return value.Resolution; }
+        }
+
+        public const string PropIsSelected = "IsSelected";
+        public Unit BaseUnit { get { return ViewBaseUnit; } }
+        public Unit DisplayUnit { get { return Unit; } }
     }
     #endregion
 }

@@ -76,7 +76,9 @@ namespace LORRIRIA
         Hour = 3,
 
         [LocalizableDescription("Day", typeof(LORRIRIA.Properties.Resources))]
-        Day = 4
+        Day = 4,
+
+        PerPulse = None
     }
 
     /// <summary>

@@ -79,7 +79,7 @@ namespace VelleNix
             }
 
             [field: NonSerialized]
-            public event EventHandler AnnotationChanged;
+            public event Action<ReadingValue, Helpers.AnnotationChangedEventArgs> AnnotationChanged;
 
             public DateTime TimeStamp { get; set; }
             public ReadingData[] ChannelValues { get; private set; }
@@ -92,7 +92,7 @@ namespace VelleNix
                 ChannelValues[channel].Annotation = annotation;
                 var handler = AnnotationChanged;
                 if (handler != null)
-                    handler(this, EventArgs.Empty);
+                    handler(this, new Helpers.AnnotationChangedEventArgs(channel));
             }
         }
 

@@ -94,6 +94,19 @@ namespace VelleNix
         {
             return string.Equals((a ?? string.Empty).Trim().TrimStart('0'), (b ?? string.Empty).Trim().TrimStart('0'), StringComparison.OrdinalIgnoreCase);
         }
+
+        /// <summary>The number of decimals a resolution step shows (at most 15).</summary>
+        public static int GetPrecision(this double value)
+        {
+            value = Math.Abs(value);
+            int digits = 0;
+            while (digits < 15 && Math.Abs(value - Math.Round(value)) > 1e-9 * Math.Max(1, value))
+            {
+                value *= 10;
+                digits++;
+            }
+            return digits;
+        }
     }
 
     public static class Utils

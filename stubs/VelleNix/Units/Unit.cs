@@ -109,9 +109,9 @@ namespace VelleNix.Units
         }
 
         /// <summary>How much one step of this unit is in the other unit.</summary>
-        public double GetRelativeGain(Unit toUnit)
+        public double GetRelativeGain(Unit toUnit, params object[] args)
         {
-            return Convert(1, toUnit) - Convert(0, toUnit);
+            return Convert(1, toUnit, args) - Convert(0, toUnit, args);
         }
 
         /// <summary>The extra arguments a conversion from this unit needs for a channel's values.</summary>

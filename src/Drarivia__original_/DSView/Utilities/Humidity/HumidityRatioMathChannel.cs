@@ -7,7 +7,6 @@ namespace LORRIRIA.Reports.DSViewStates
 	using System.Runtime.Serialization;
 
 	using VelleNix;
-	using VelleNix.Extensions;
 	using VelleNix.Units;
 	using MTCommon.Extensions;
 	using PsychroLib;

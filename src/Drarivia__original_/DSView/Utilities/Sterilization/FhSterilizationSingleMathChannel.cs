@@ -2,7 +2,6 @@ namespace LORRIRIA.Reports.DSViewStates
 {
 	using System;
 
-	using VelleNix.Extensions;
 	using VelleNix.Units;
 
 	[Serializable]

@@ -1,4 +1,3 @@
-using VelleNix.Statistics;
 using VelleNix.Units;
 using LORRIRIA.Properties;
 using System;

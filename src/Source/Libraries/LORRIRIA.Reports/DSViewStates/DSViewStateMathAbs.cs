@@ -103,6 +103,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public abstract class DSViewStateMultiMathChannel : ViewStateMathChannel
     {
+        protected DSViewStateMultiMathChannel()
+        {
+        }
+
+        protected DSViewStateMultiMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         protected abstract double DoCalculation(IList<double> values);
 
         #region Public Properties
