@@ -28,6 +28,11 @@ namespace LORRIRIA.Reports.Graph
         public int Index { get; private set; }
 
         #endregion
+
+        public GraphSelectionChangedEventArgs(int index)
+        {
+            Index = index;
+        }
     }
 
     #endregion
@@ -321,6 +326,11 @@ namespace LORRIRIA.Reports.Graph
 
     public sealed class MKTChannelSelectValueLineVM : SingleChannelSelectValueLineVM
     {
+        public MKTChannelSelectValueLineVM(MeanKineticTemperatureValueLine item, IEnumerable<DataGraphProvider> channels)
+            : base(item, channels)
+        {
+        }
+
         #region Methods
 
         protected override bool FilterItem(ViewStateBase channel)

@@ -143,6 +143,20 @@ namespace MTControls.ViewModels
             get { return SelectedItemVMs.Select(i => i.Item); }
         }
 
+        /// <summary>
+        /// Deselects every item.
+        /// </summary>
+        public void DeselectAll()
+        {
+            foreach (SelectedItemVM2<T> item in _items.ToArray())
+                item.IsSelected = false;
+        }
+
+        protected virtual SelectedItemVM2<T> GetItemContainer(T item)
+        {
+            return new SelectedItemVM2<T>(item);
+        }
+
         private void Refresh()
         {
             var selected = new HashSet<T>(SelectedItems);
@@ -151,7 +165,8 @@ namespace MTControls.ViewModels
             _items.Clear();
             foreach (T item in _source)
             {
-                var vm = new SelectedItemVM2<T>(item) { IsSelected = selected.Contains(item) };
+                var vm = GetItemContainer(item);
+                vm.IsSelected = selected.Contains(item);
                 vm.PropertyChanged += Item_PropertyChanged;
                 _items.Add(vm);
             }

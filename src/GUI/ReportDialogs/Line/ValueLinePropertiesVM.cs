@@ -12,6 +12,11 @@ namespace LORRIRIA.Reports.Graph
 {
     public sealed class ValueLinePropertiesVM : ReportItemManagementVM<ValueLine, MTGraph>
     {
+        public ValueLinePropertiesVM(MTGraph report)
+            : base(report)
+        {
+        }
+
         #region Overrides
         public override string DialogTitle
         {

@@ -27,32 +27,8 @@ using System.Runtime.Remoting.Contexts;
 
 namespace LORRIRIA.Reports.Graph
 {
-    [Serializable]
-	public class MTGraph : MTReport
+	public partial class MTGraph : MTReport
     {
-        DataGraphProviderViewModel _aggregator = null;
-        ChartPlotter _chart;
-        DataGraphProvider _cursorGraph;
-        bool _smallHeight = false;
-        double _hysteresisHeight = 0;
-
-        IList<DataGraphProvider> _tempDeserializationProviders;
-
-        public DataGraphProviderViewModel DGVAggregator { get { return _aggregator; } }
-        public ObservableCollection<DataGraphProvider> Providers { get; set; }
-        public ObservableCollection<GraphAnnotation> Annotations { get; set; }
-        public DataGraphProvider SelectedGraph { get; set; }
-        public eMouseFunction MouseFunction { get; set; }
-        public DataRect View { get; set; }
-        public override ReportType Type { get { return ReportType.Graph; } }
-
-        List<AxisInfo> axes;
-        public IEnumerable<AxisInfo> Axes { get { return axes; } }
-
-        public ObservableCollection<ValueLine> ValueLines { get; private set; }
-
-        public ChartPlotter Chart { get { return _chart; } }
-
         private bool MatchesUnits(AxisInfo info, Unit baseUnit, Unit displayUnit)
         {
             if (info.BaseUnit == baseUnit && info.DisplayUnit.Equals(displayUnit))

@@ -33,7 +33,6 @@ using LORRIRIA.Helper_Classes;
 
 namespace LORRIRIA.Reports.Graph
 {
-	[Serializable()]
 	public partial class MTGraph : MTReport
 	{
 		private LORRIRIA.Reports.Grid.Models.DataGraphProviderViewModel _aggregator;

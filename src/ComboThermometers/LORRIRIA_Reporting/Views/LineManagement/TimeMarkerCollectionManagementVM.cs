@@ -5,6 +5,11 @@ namespace LORRIRIA.Reports
 
     public sealed class TimeMarkerCollectionManagementVM : ReportItemManagementVM<TimeMarkerCollection, MTReport>
     {
+        public TimeMarkerCollectionManagementVM(MTReport report)
+            : base(report)
+        {
+        }
+
         #region Text
 
         public override string DialogTitle

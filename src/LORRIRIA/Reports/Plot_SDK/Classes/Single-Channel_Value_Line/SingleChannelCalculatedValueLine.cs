@@ -18,6 +18,10 @@ namespace LORRIRIA.Reports.Graph
         private DataGraphProvider _channel = null;
 
 
+        protected SingleChannelCalculatedValueLine()
+        {
+        }
+
         protected SingleChannelCalculatedValueLine(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {

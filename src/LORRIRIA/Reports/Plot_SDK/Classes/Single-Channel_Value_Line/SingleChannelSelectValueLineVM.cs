@@ -12,6 +12,14 @@ namespace LORRIRIA.Reports.Graph
     {
         private SelectedItemVM2<DataGraphProvider> _selectedChannel;
 
+        public SingleChannelSelectValueLineVM(SingleChannelCalculatedValueLine item, System.Collections.Generic.IEnumerable<DataGraphProvider> channels)
+            : base(item, channels)
+        {
+            foreach (var channel in ChannelsVM.Items)
+                if (channel.Item == item.Channel)
+                    _selectedChannel = channel;
+        }
+
         /// <summary>
         /// The visible item that indicates the channel that is selected for the value line
         /// </summary>
