@@ -79,6 +79,16 @@ namespace LORRIRIA
 			get { return _type; }
 		}
 
+		public UnitType UnitType
+		{
+			get { return _type; }
+		}
+
+		public Unit Unit
+		{
+			get { return GetUnit(); }
+		}
+
 		public string Name
 		{
 			get

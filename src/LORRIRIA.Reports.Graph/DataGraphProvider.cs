@@ -174,6 +174,14 @@ namespace LORRIRIA.Reports.Graph
             }
         }
 
+        /// <summary>
+        /// The origin of the time axis the line is drawn against.
+        /// </summary>
+        public TimeAxisOrigin Channel
+        {
+            get { return TimeAxisOrigin.Instance; }
+        }
+
         public int Count
         {
             get { return Math.Min(_view.Time.Count, _view.Values.Count); }
@@ -329,6 +337,30 @@ namespace LORRIRIA.Reports.Graph
                 _annotations.Add(annotation);
                 _plotter.Children.Add(annotation);
             }
+        }
+    }
+
+    /// <summary>
+    /// The origin of a graph's time axis, whose values are UTC ticks. Callers reach it as the line's
+    /// first log time and add an axis value to it; the result is the local time the value stands for.
+    /// </summary>
+    public sealed class TimeAxisOrigin
+    {
+        public static readonly TimeAxisOrigin Instance = new TimeAxisOrigin();
+
+        public TimeAxisOrigin FirstLog
+        {
+            get { return this; }
+        }
+
+        public TimeAxisOrigin Time
+        {
+            get { return this; }
+        }
+
+        public DateTime AddSeconds(double axisValue)
+        {
+            return new DateTime((long)axisValue, DateTimeKind.Utc).ToLocalTime();
         }
     }
 }

@@ -16,6 +16,11 @@ namespace LORRIRIA.Reports
         {
             _annotationText = annotation;
         }
+
+        public GraphAnnotation()
+            : this(string.Empty)
+        {
+        }
         public string AnnotationText
         {
             get

@@ -8,7 +8,6 @@ using System.Threading;
 using MTCommon;
 using MTControls.Helpers;
 using MTControls.ViewModels;
-using LORRIRIA.Controls;
 
 namespace LORRIRIA.Reports
 {

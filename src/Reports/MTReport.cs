@@ -20,6 +20,7 @@ using LORRIRIA.Security;
 using LORRIRIA.Undo;
 using LORRIRIA.Reports;
 using System.Collections;
+using Dataset = VelleNix.Dataset;
 
 namespace LORRIRIA.Reports
 {
@@ -476,6 +477,13 @@ namespace LORRIRIA.Reports
             _title = (generateTitle) ? GetDefaultTitle() : Properties.Resources.UntitledReport;
 
             _modified = true;
+        }
+
+        /// <summary>
+        /// New report constructor (marks it as modified).
+        /// </summary>
+        protected MTReport() : this(true)
+        {
         }
 
         /// <summary>

@@ -15,6 +15,21 @@ namespace LORRIRIA.Reports
         public DataViewChildrenCollection Children
         {
             get { return _children; }
+            protected set
+            {
+                if (_children == value)
+                    return;
+                Detach();
+                _children = value;
+                if (_children == null)
+                    return;
+                _children.CollectionChanged += Children_CollectionChanged;
+                ((INotifyPropertyChanged)_children).PropertyChanged += Children_pPropertyChanged;
+                foreach (var item in _children)
+                    item.PropertyChanged += View_PropertyChanged;
+                if (_children.Count > 0)
+                    OnViewStateAdded(_children.ToList());
+            }
         }
 
         private void Children_pPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -106,6 +121,24 @@ namespace LORRIRIA.Reports
         public object GetUndoRoot()
         {
             return this;
+        }
+
+        /// <summary>
+        /// Stops listening to the children.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            Detach();
+        }
+
+        private void Detach()
+        {
+            if (_children == null)
+                return;
+            _children.CollectionChanged -= Children_CollectionChanged;
+            ((INotifyPropertyChanged)_children).PropertyChanged -= Children_pPropertyChanged;
+            foreach (var item in _children)
+                item.PropertyChanged -= View_PropertyChanged;
         }
     }
 }

@@ -22,6 +22,14 @@ namespace LORRIRIA.Reports
             _annotation = annotation;
         }
 
+        /// <summary>
+        /// The annotation this view model shows.
+        /// </summary>
+        public GraphAnnotation CreateAnnotation()
+        {
+            return _annotation;
+        }
+
         public override bool IsSticky
         {
             get { return _isSticky; }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using VelleNix.Framework.Graph;
 using VelleNix.Units;
 using MTCommon;
 using MTCommon.Extensions;

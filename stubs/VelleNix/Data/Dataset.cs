@@ -92,6 +92,12 @@ namespace VelleNix
             }
         }
 
+        /// <summary>The dataset's key as older reports stored it.</summary>
+        public long LegacyDatasetId
+        {
+            get { return databaseKey; }
+        }
+
         public void AddReading(Device.ReadingValue reading)
         {
             AddReadingRange(new[] { reading });

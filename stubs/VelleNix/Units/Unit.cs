@@ -108,6 +108,12 @@ namespace VelleNix.Units
             return unit == null ? t : unit.Convert(t, TemperatureC.Instance);
         }
 
+        /// <summary>Whether the unit measures pressure against a set point (gauge or differential pressure).</summary>
+        public bool HasPressureSetPoints()
+        {
+            return Type == UnitType.GaugePressure || Type == UnitType.DifferentialPressure;
+        }
+
         /// <summary>How much one step of this unit is in the other unit.</summary>
         public double GetRelativeGain(Unit toUnit, params object[] args)
         {

@@ -1,12 +1,20 @@
 using System.ComponentModel;
 using VelleNix.Units;
 using VelleNix;
-using VelleNix.Calibration;
 
 namespace LORRIRIA.Reports.DSViewStates
 {
     public class SingleChannelMathChannelVM : MathChannelVM<SingleMathChannel>
     {
+        public SingleChannelMathChannelVM(SingleMathChannel mathChannel, System.Collections.Generic.IEnumerable<DatasetViewState> channels)
+            : base(mathChannel, channels)
+        {
+            _channelsView = new System.Windows.Data.CollectionViewSource { Source = channels }.View;
+            foreach (var channel in channels)
+                if (mathChannel.HasDataset(channel.Dataset, channel.ChannelIndex))
+                    _selectedChannel = channel;
+        }
+
         private DatasetViewState _selectedChannel;
         private readonly ICollectionView _channelsView;
         public ICollectionView ChannelsView

@@ -14,11 +14,8 @@ using Microsoft.Research.DynamicDataDisplay.Charts;
 using System.Windows.Input;
 using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
 using System.Windows.Controls.Primitives;
-using MT.Cloud.Common.Models;
-using MT.Cloud.DB.DataAccess;
 using MTControls;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Reports.BaseViewStates;
 
 
 namespace LORRIRIA.Reports.Graph

@@ -32,6 +32,11 @@ namespace LORRIRIA.Reports
             this._Index = index;
         }
 
+        public VSAnnotation(int index)
+            : this(index, string.Empty)
+        {
+        }
+
         /// <summary>
         /// The annotation text.
         /// </summary>

@@ -4,7 +4,6 @@ using VelleNix;
 using MTCommon;
 using LORRIRIA.Reports.DSViewStates;
 using MTControls.ViewModels;
-using LORRIRIA.Scanners;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 

@@ -1,10 +1,6 @@
-using Dss.Sterilization.Logic;
-using VelleNix.Math;
-using VelleNix.Statistics;
 using VelleNix.Units;
 using MTCommon;
 using MTControls.Helpers;
-using LORRIRIA.Controls;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using System;

@@ -1,7 +1,6 @@
 using VelleNix.Units;
 using MTCommon;
 using MTControls.ViewModels;
-using LORRIRIA.Reports.DSViewStates.Statistics;
 using System.Collections.Generic;
 
 namespace LORRIRIA.Reports.DSViewStates

@@ -1,9 +1,6 @@
-using VelleNix.Math;
-using VelleNix.Statistics;
 using MTCommon;
 using MTControls.Helpers;
 using MTControls.ViewModels;
-using LORRIRIA.Controls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

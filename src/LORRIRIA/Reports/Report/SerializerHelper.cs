@@ -1,7 +1,7 @@
 using VelleNix.Configuration;
-using VelleNix.Configuration.AlarmZone;
+using DataViewChildrenCollectionHelper = Drarivia.DataViewChildrenCollectionSurrogate;
 using VelleNix.Reports;
-using VelleNix.Transport.SerialPort;
+using FileSerializationHelper = Drarivia.DataViewDateRangeSurrogate;
 using System;
 using System.IO;
 using System.IO.Compression;

@@ -38,6 +38,11 @@ namespace LORRIRIA.Reports
             Title = string.IsNullOrWhiteSpace(Channel.Name) ? Channel.Description : Channel.Name;
         }
 
+        public DatasetViewState(Dataset set, int channel)
+            : this(set, channel, SelectUnit(set, channel))
+        {
+        }
+
         protected DatasetViewState(SerializationInfo info, StreamingContext ctxt)
             : base(info, ctxt)
         {

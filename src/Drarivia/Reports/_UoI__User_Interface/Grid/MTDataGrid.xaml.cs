@@ -1,9 +1,5 @@
 using ActiproSoftware.Windows.Controls.DataGrid;
 using LORRIRIA.Reports.Alarms;
-using LORRIRIA.Reports.Drawing;
-using LORRIRIA.Reports.Grid.Rows;
-using LORRIRIA.Reports.Interfaces;
-using LORRIRIA.Reports.Tabs;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -140,6 +136,12 @@ namespace LORRIRIA.Reports.Grid
             MTGridRow row = e.Item as MTGridRow;
             e.Accepted = (row != null) ? row.Visibility == Visibility.Visible : false;
         }
+
+        public MTDataGrid()
+        {
+            AdornerCollection = new Dictionary<DBox, DTag>();
+            InitializeComponent();
+        }
     }
 
     public class MTDataGridCell : DataGridCell
@@ -163,6 +165,14 @@ namespace LORRIRIA.Reports.Grid
         {
             OnPropertyChanged("Values");
             AlarmAggregator.ReAggregate();
+        }
+
+        public MTDataGridRow(int rowNumber, DateTime time, IList<DBox> values, ReportAlarmAggregator alarmAggregator)
+            : base(time)
+        {
+            RowNumber = rowNumber;
+            Values = values;
+            AlarmAggregator = alarmAggregator;
         }
     }    
 }

@@ -9,7 +9,6 @@ using VelleNix.Units;
 using MTControls.Helpers;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Reports.DSViewStates.Filter;
 using Microsoft.Research.DynamicDataDisplay.Navigation;
 using MTCommon;
 
@@ -313,6 +312,15 @@ namespace LORRIRIA.Reports.Grid.Models
         {
             RecalculateUnits();
             return true;
+        }
+
+        public ReportUnitViewModel(DataViewChildrenCollection report)
+        {
+            _report = report;
+            _PotentialUnitCommands = new ObjectCollection();
+            _rPotentialUnits = new Collection<Unit>();
+            _report.CollectionChanged += _providers_CollectionChanged;
+            AddProviders(_report);
         }
     }
 }

@@ -6,7 +6,6 @@ using VelleNix.Units;
 
 using MTCommon.Extensions;
 
-using LORRIRIA.Reports.Models;
 
 
 namespace LORRIRIA.Reports.DSViewStates

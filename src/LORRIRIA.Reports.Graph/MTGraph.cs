@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.Windows;
+using LORRIRIA.Security;
+
+namespace LORRIRIA.Reports.Graph
+{
+    /// <summary>
+    /// The graph's context menu commands for its value lines, time markers and scrolling.
+    /// </summary>
+    public partial class MTGraph
+    {
+        private bool CanAccessLineOptions(object parameter)
+        {
+            return !IsLocked && !IsReadOnly && !Secure.IsTrialExpired;
+        }
+
+        private void ToggleLineCommand_Executed(object parameter)
+        {
+            var line = parameter as ValueLine;
+            if (line != null)
+                line.IsUserVisible = !line.IsUserVisible;
+        }
+
+        private void ToggleTimeMarkerCollectionCommand_Executed(object parameter)
+        {
+            var collection = parameter as TimeMarkerCollection;
+            if (collection != null)
+                collection.IsVisible = !collection.IsVisible;
+        }
+
+        private void ToggleHorizontalAutoscrollCommand_Executed(object parameter)
+        {
+            if (IsHorizontalAutoscrolling)
+                DisableHorizontalAutoscrolling();
+            else
+                EnableHorizontalAutoscrolling();
+        }
+
+        private void AddValueLineCommand_Executed(object parameter)
+        {
+            ShowItemManagement(new ValueLinePropertiesVM(this) { AddOnLoad = true });
+        }
+
+        private void ManageLinesCommand_Executed(object parameter)
+        {
+            ShowItemManagement(new ValueLinePropertiesVM(this));
+        }
+
+        private void AddTimeMarkerCollectionCommand_Executed(object parameter)
+        {
+            ShowItemManagement(new TimeMarkerCollectionManagementVM(this) { AddOnLoad = true });
+        }
+
+        private void ManageTimeMarkerCollectionsCommand_Executed(object parameter)
+        {
+            ShowItemManagement(new TimeMarkerCollectionManagementVM(this));
+        }
+
+        private static void ShowItemManagement(IDisposable viewModel)
+        {
+            var dialog = new ItemManagementDialog { DataContext = viewModel, Owner = Application.Current.MainWindow };
+            dialog.Closed += (s, e) => viewModel.Dispose();
+            dialog.Show();
+        }
+
+        /// <summary>
+        /// The label of a time on the time axis.
+        /// </summary>
+        private static string GetTimeBaseString(string timeBase, string timeDateFormat, DataGraphProvider provider, DateTime time)
+        {
+            return string.Format(timeDateFormat, time);
+        }
+    }
+}
