@@ -1,5 +1,6 @@
 using VelleNix;
 using VelleNix.Units;
+using Model = VelleNix.Device.DeviceModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

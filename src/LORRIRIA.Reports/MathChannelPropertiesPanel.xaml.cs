@@ -8,6 +8,11 @@ namespace LORRIRIA.Reports.DSViewStates
     /// </summary>
     public partial class MathChannelPropertiesPanel : UserControl
     {
+        public MathChannelPropertiesPanel()
+        {
+            InitializeComponent();
+        }
+
         private void TemperatureChannels_Filter(object sender, System.Windows.Data.FilterEventArgs e)
         {
             var item = e.Item as SelectedEnableItemVM;

@@ -10,6 +10,11 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class ItemManagementDialog : IconlessWindow
     {
+        public ItemManagementDialog()
+        {
+            InitializeComponent();
+        }
+
         private void window_Loaded(object sender, RoutedEventArgs e)
         {
             var context = DataContext as IAddRemove;

@@ -314,5 +314,10 @@ namespace LORRIRIA
 
 			return (!report.IsLocked && !report.IsReadOnly) ? true : false;
 		}
+
+		public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+		{
+			throw new System.NotSupportedException();
+		}
 	}
 }

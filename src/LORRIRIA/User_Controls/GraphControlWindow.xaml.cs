@@ -1,15 +1,11 @@
 using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Docking.Primitives;
-using VelleNix.Plugins;
 using VelleNix.Units;
-using VelleNix.Units.Areas;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Security;
-using LORRIRIA.ViewModels.Graph;
-using LORRIRIA.Windows;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +23,17 @@ namespace LORRIRIA
     /// </summary>
     public partial class GraphControlWindow : UserControl
     {
+        public GraphControlWindow()
+        {
+            InitializeComponent();
+            DataContextChanged += GraphControlWindow_DataContextChanged;
+            CommandBindings.Add(new CommandBinding(ReportCommands.ToggleChannelVisibility, ToggleVisible_Executed, ToggleVisible_CanExecute));
+            CommandBindings.Add(new CommandBinding(ReportCommands.ManageMathChannels, ManageMathChannelsCommand_Executed, ManageMathChannelsCommand_CanExecute));
+            CommandBindings.Add(new CommandBinding(ReportCommands.RemoveChannel, RemoveChannelCommand_Executed, RemoveChannelCommand_CanExecute));
+            CommandBindings.Add(new CommandBinding(ReportCommands.SelectLikeChannels, SelectLikeChannelsCommand_Executed, SelectLikeChannelsCommand_CanExecute));
+            CommandBindings.Add(new CommandBinding(ReportCommands.ReportDeviceProperties, ReportDevicePropertiesCommand_Executed, ReportDevicePropertiesCommand_CanExecute));
+        }
+
         private PropertyObserver<DataViewChildrenCollection> _observer;
 
         private void GraphControlWindow_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)

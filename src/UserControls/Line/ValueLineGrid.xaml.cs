@@ -11,6 +11,11 @@ namespace LORRIRIA.Reports.Graph
     /// </summary>
     public partial class ValueLineGrid : UserControl
     {
+        public ValueLineGrid()
+        {
+            InitializeComponent();
+        }
+
         private void ValueLinesSource_Filter(object sender, FilterEventArgs e)
         {
             var line = e.Item as ValueLine;

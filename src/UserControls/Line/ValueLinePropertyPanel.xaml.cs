@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using LORRIRIA.Reports.Graph;
 using VelleNix;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Reports.Graph.Calculations;
 using System.Windows;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
@@ -14,5 +13,10 @@ namespace LORRIRIA.Reports.Graph
     /// </summary>
     public partial class ValueLinePropertyPanel : UserControl
     {
+        public ValueLinePropertyPanel()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -14,7 +14,7 @@ namespace VelleNix
             EL_USB_TC_I, EL_USB_TC_II, EL_USB_TC_LCD, EventLogRH, EventLogRHLCD, HiTempUx, Hx94C_2Temp_Plus, Hx94C_Graph,
             Hx94C_Jack_2Temp, Hx94C_Jack_RH, Hx94C_Jack_T, Hx94C_RH_Trend, Hx94C_T, Hx94C_TS, Hx94C_Trend, Hx94C_V,
             Hx94C_VS, ICEMicroTempRH_TC, ICEMicroTempRH_TC2, ICEMicroTemp_TC, ICEUSB_I, ICEUSB_II, ICE_TC, KSC10,
-            LogBook, MicroTemp, MicroTempLR, MicroTempRH, Microlite, MiniMTA, Mx2001, OM_5R1_Analog,
+            LCS, LogBook, MicroTemp, MicroTempLR, MicroTempRH, Microlite, MiniMTA, Mx2001, OM_5R1_Analog,
             OM_AC_ACDC200, OM_CP_Current, OM_CP_CustTemp, OM_CP_CustV, OM_CP_Mini, OM_CP_Mux28, OM_CP_Mux28_T, OM_CP_RH,
             OM_CP_RTD, OM_CP_StrainGauge, OM_CP_TC, OM_CP_Therm0, OM_CP_Therm1, OM_CP_Therm_T, OM_CP_Thermocouple, OM_CP_V,
             OM_CP_V_1, OM_CP_Volt1, OM_CP_Volt_1, OM_HAH_1002, OM_HAH_1012, OM_HAH_1032, OM_HAH_1042, OM_HAH_Certified,

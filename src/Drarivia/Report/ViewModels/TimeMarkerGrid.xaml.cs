@@ -13,6 +13,11 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class TimeMarkerGrid : UserControl
     {
+        public TimeMarkerGrid()
+        {
+            InitializeComponent();
+        }
+
         #region Private Methods
 
         private void UserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)

@@ -7,10 +7,8 @@ using System.Windows.Input;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Threading;
 using MTCommon;
 using MTControls.Helpers;
-using LORRIRIA.Windows;
 
 namespace LORRIRIA.Reports.Grid
 {

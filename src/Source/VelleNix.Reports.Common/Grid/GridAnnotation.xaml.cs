@@ -10,6 +10,11 @@ namespace LORRIRIA.Reports.Grid
     /// </summary>
     public partial class GridAnnotation : UserControl
     {
+        public GridAnnotation()
+        {
+            InitializeComponent();
+        }
+
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             MessageBox.Show(LORRIRIA.Properties.Resources.ConfirmDeleteAnnotation, LORRIRIA.Properties.Resources.DeleteAnnotation, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes);

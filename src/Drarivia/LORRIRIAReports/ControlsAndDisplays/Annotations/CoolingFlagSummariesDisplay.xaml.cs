@@ -10,6 +10,11 @@ namespace LORRIRIA.Reports
 {
     public partial class CoolingFlagsSummaryDisplay : UserControl
     {
+        public CoolingFlagsSummaryDisplay()
+        {
+            InitializeComponent();
+        }
+
         private void UserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             DatasetViewState dsvs = this.DataContext as DatasetViewState;

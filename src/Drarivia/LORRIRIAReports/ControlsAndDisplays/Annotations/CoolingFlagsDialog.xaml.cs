@@ -13,6 +13,11 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class CoolingFlagsDialog : IconlessWindow
     {
+        public CoolingFlagsDialog()
+        {
+            InitializeComponent();
+        }
+
         #region fields
         private bool _editingDefault = false;
         #endregion
