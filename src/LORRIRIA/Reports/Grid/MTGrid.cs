@@ -48,6 +48,25 @@ namespace LORRIRIA.Reports.Grid
             }
         }
 
+        public MTGrid(MTReport baseReport)
+            : this(baseReport != null)
+        {
+            if (baseReport != null)
+            {
+                Children = baseReport.Children;
+                CoolingFlags = baseReport.CoolingFlags;
+                TimeMarkerCollections = baseReport.TimeMarkerCollections;
+                IsReadOnly = baseReport.IsReadOnly;
+                InitializeTimesliceObserver();
+            }
+        }
+
+        public MTGrid(Dataset dataset)
+            : this(false)
+        {
+            AddDataset(dataset);
+        }
+
         public MTGrid(SerializationInfo info, StreamingContext ctxt)
             : base(info, ctxt)
         {
