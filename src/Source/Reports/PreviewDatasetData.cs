@@ -2,7 +2,6 @@ using System;
 using VelleNix;
 using LORRIRIA.Reports;
 using LORRIRIA.Security;
-using LORRIRIA.UserInterface.Classes;
 
 namespace LORRIRIA.DirectoryClasses
 {
