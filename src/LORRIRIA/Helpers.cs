@@ -25,14 +25,20 @@ namespace LORRIRIA
         private const string InternalDomain = "vellenix.local";
 
         /// <summary>
-        /// Whether the advanced (engineering) commands are unlocked.
+        /// Whether the advanced (engineering) commands are unlocked: the program was started with "advanced".
         /// </summary>
-        public static bool IsAdvancedModeEnabled { get; set; }
+        public static bool IsAdvancedModeEnabled
+        {
+            get { return HasArgument("advanced"); }
+        }
 
         /// <summary>
-        /// Whether the technical support commands are unlocked.
+        /// Whether the technical support commands are unlocked: advanced mode, or started with "techsupport".
         /// </summary>
-        public static bool IsTechSupportModeEnabled { get; set; }
+        public static bool IsTechSupportModeEnabled
+        {
+            get { return IsAdvancedModeEnabled || HasArgument("techsupport"); }
+        }
 
         public static bool IsVista
         {
@@ -67,6 +73,11 @@ namespace LORRIRIA
                 var name = typeof(Helpers).Assembly.GetName();
                 return name.Name + " " + name.Version;
             }
+        }
+
+        private static bool HasArgument(string name)
+        {
+            return Environment.GetCommandLineArgs().Any(a => string.Equals(a.TrimStart('-', '/'), name, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>
