@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using CircularDependencyTool;
 using VelleNix;
 using VelleNix.Communications;
 using VelleNix.Database;

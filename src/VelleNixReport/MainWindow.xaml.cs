@@ -40,7 +40,6 @@ using Microsoft.VisualBasic;
 using MTControls;
 using VelleNix.Calibration;
 using MT.Cloud.DB.API;
-using CircularDependencyTool;
 using Microsoft.Win32.SafeHandles;
 using WPFLocalizeExtension.Extensions;
 using static LORRIRIA.Utils;
