@@ -225,7 +225,7 @@ namespace LORRIRIA
         /// <summary>
         /// The nearest ancestor of the given type, or null.
         /// </summary>
-        public static T FindParent<T>(DependencyObject child) where T : DependencyObject
+        public static T FindParent<T>(this DependencyObject child) where T : DependencyObject
         {
             for (var parent = GetParentObject(child); parent != null; parent = GetParentObject(parent))
             {
