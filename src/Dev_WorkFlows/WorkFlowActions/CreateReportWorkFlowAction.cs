@@ -17,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using WPFLocalizeExtension.Engine;
+using Dataset = VelleNix.Dataset;
 
 namespace LORRIRIA.Workflows.WorkFlowActions
 {

@@ -1,6 +1,5 @@
 using VelleNix;
 using LORRIRIA.Email;
-using LORRIRIA.Exceptions;
 using static LORRIRIA.Extensions;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;

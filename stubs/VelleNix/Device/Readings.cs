@@ -40,12 +40,11 @@ namespace VelleNix
         /// One channel's value in a reading, in the channel's sensor unit.
         /// </summary>
         [Serializable]
-        public struct ReadingData
+        public class ReadingData
         {
             private List<ReadingAlarmThreshold> thresholds;
 
             public ReadingData(double value, ReadingStatus status = ReadingStatus.Normal)
-                : this()
             {
                 Value = value;
                 Status = double.IsNaN(value) ? ReadingStatus.IsInvalid : status;
@@ -79,10 +78,10 @@ namespace VelleNix
             }
 
             [field: NonSerialized]
-            public event EventHandler AnnotationChanged;
+            public event Action<ReadingValue, Helpers.AnnotationChangedEventArgs> AnnotationChanged;
 
             public DateTime TimeStamp { get; set; }
-            public ReadingData[] ChannelValues { get; private set; }
+            public IList<ReadingData> ChannelValues { get; private set; }
 
             /// <summary>The reading's index in its dataset.</summary>
             public int Number { get; set; }
@@ -92,7 +91,7 @@ namespace VelleNix
                 ChannelValues[channel].Annotation = annotation;
                 var handler = AnnotationChanged;
                 if (handler != null)
-                    handler(this, EventArgs.Empty);
+                    handler(this, new Helpers.AnnotationChangedEventArgs(channel));
             }
         }
 

@@ -31,7 +31,7 @@ namespace VelleNix.Units
         }
 
         public virtual UnitType Type { get; set; }
-        public virtual UnitBase Base { get; protected set; }
+        public virtual UnitBase Base { get; set; }
         public virtual string Label { get; set; }
         public virtual string Description { get; set; }
         public string Symbol { get { return Label; } }
@@ -108,10 +108,16 @@ namespace VelleNix.Units
             return unit == null ? t : unit.Convert(t, TemperatureC.Instance);
         }
 
-        /// <summary>How much one step of this unit is in the other unit.</summary>
-        public double GetRelativeGain(Unit toUnit)
+        /// <summary>Whether the unit measures pressure against a set point (gauge or differential pressure).</summary>
+        public bool HasPressureSetPoints()
         {
-            return Convert(1, toUnit) - Convert(0, toUnit);
+            return Type == UnitType.GaugePressure || Type == UnitType.DifferentialPressure;
+        }
+
+        /// <summary>How much one step of this unit is in the other unit.</summary>
+        public double GetRelativeGain(Unit toUnit, params object[] args)
+        {
+            return Convert(1, toUnit, args) - Convert(0, toUnit, args);
         }
 
         /// <summary>The extra arguments a conversion from this unit needs for a channel's values.</summary>
