@@ -20,12 +20,12 @@ namespace LORRIRIA
             return VelleNix.Extensions.HexIDsEqual(a, b);
         }
 
-        internal static bool ListAny<T>(this List<T> list)
+        internal static bool ListAny<T>(this IList<T> list)
         {
             return list != null && list.Count > 0;
         }
 
-        internal static T ListFirstOrDefault<T>(this List<T> list)
+        internal static T ListFirstOrDefault<T>(this IList<T> list)
         {
             return list != null && list.Count > 0 ? list[0] : default(T);
         }
