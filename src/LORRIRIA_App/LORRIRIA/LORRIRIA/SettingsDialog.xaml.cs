@@ -26,7 +26,6 @@ using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Reports.Statistics.StatTypes;
 using VelleNix;
 using VelleNix.Communications;
-using VelleNix.Devices.Database;
 using ActiproSoftware.Windows.Themes;
 
 namespace LORRIRIA

@@ -114,7 +114,7 @@ namespace LORRIRIA.WCF
                 if (reading != null)
                 {
                     List<RealTimeChannelData> channelDataList = new List<RealTimeChannelData>();
-                    for (int i = 0; i < reading.ChannelValues.Length; i++)
+                    for (int i = 0; i < reading.ChannelValues.Count; i++)
                     {
                         double c = DatasetConversionHelper.ConvertSingleReading(reading, device, i, device.Channels[i].DisplayUnit, 0);
                         channelDataList.Add(new RealTimeChannelData(c, reading.ChannelValues[i].Status, device.Channels[i].DisplayUnit));
