@@ -1,6 +1,6 @@
 using VelleNix;
 using LORRIRIA.Database;
-using LORRIRIA.Extensions;
+using static LORRIRIA.Extensions;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
@@ -17,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using WPFLocalizeExtension.Engine;
+using Dataset = VelleNix.Dataset;
 
 namespace LORRIRIA.Workflows.WorkFlowActions
 {

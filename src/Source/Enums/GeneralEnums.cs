@@ -66,6 +66,10 @@ namespace LORRIRIA
         [LocalizableDescription("None", typeof(LORRIRIA.Properties.Resources))]
         None = 0,
 
+        Unspecified = None,
+
+        PerPulse = None,
+
         [LocalizableDescription("Second", typeof(LORRIRIA.Properties.Resources))]
         Second = 1,
 
@@ -76,7 +80,9 @@ namespace LORRIRIA
         Hour = 3,
 
         [LocalizableDescription("Day", typeof(LORRIRIA.Properties.Resources))]
-        Day = 4
+        Day = 4,
+
+        PerPulse = None
     }
 
     /// <summary>

@@ -34,6 +34,11 @@ namespace VelleNix
             WriteLine(level.ToString(), format, args);
         }
 
+        public static void WriteLine(string message)
+        {
+            WriteLine(DebugLevel.Debug, message);
+        }
+
         public static void WriteLine(string category, string format, params object[] args)
         {
             string text = args == null || args.Length == 0 ? format : string.Format(format, args);
@@ -98,6 +103,19 @@ namespace VelleNix
         public static bool SerialIDsEqual(string a, string b)
         {
             return string.Equals((a ?? string.Empty).Trim().TrimStart('0'), (b ?? string.Empty).Trim().TrimStart('0'), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>The number of decimals a resolution step shows (at most 15).</summary>
+        public static int GetPrecision(this double value)
+        {
+            value = Math.Abs(value);
+            int digits = 0;
+            while (digits < 15 && Math.Abs(value - Math.Round(value)) > 1e-9 * Math.Max(1, value))
+            {
+                value *= 10;
+                digits++;
+            }
+            return digits;
         }
     }
 

@@ -6,7 +6,6 @@ using VelleNix.Units;
 
 using MTCommon.Extensions;
 
-using LORRIRIA.Reports.Models;
 
 
 namespace LORRIRIA.Reports.DSViewStates
@@ -103,6 +102,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public abstract class DSViewStateMultiMathChannel : ViewStateMathChannel
     {
+        protected DSViewStateMultiMathChannel()
+        {
+        }
+
+        protected DSViewStateMultiMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         protected abstract double DoCalculation(IList<double> values);
 
         #region Public Properties
