@@ -378,12 +378,11 @@ namespace MT.Cloud.DB.API
             return CloudResult.Success;
         }
 
-        /// <summary>Takes the logger's ID, model (two bytes, then each channel's unit) and settings from the device.</summary>
+        /// <summary>Takes the logger's ID, model and settings from the device.</summary>
         private static void Describe(CloudLogger logger, Device device)
         {
             logger.ID = device.ID;
-            logger.ModelBytes = BitConverter.GetBytes((ushort)device.ModelInformation.Model)
-                .Concat(device.Channels.Select(c => (byte)(Unit.AllUnits.IndexOf(c.SensorUnit) + 1))).ToArray();
+            logger.ModelBytes = device.ModelInfo;
             logger.ConfigBytes = device.Configuration ?? new byte[0];
         }
 

@@ -38,8 +38,8 @@ namespace LORRIRIA
         /// <summary>
         /// Mapping from HeaderMode enum to user-readable names.
         /// </summary>
-        public Dictionary<DSViewStates.ViewStateHeaderMode, string> HeaderModes { get { return this.headerModes; } }
-        private Dictionary<DSViewStates.ViewStateHeaderMode, string> headerModes;
+        public Dictionary<Reports.DSViewStates.ViewStateHeaderMode, string> HeaderModes { get { return this.headerModes; } }
+        private Dictionary<Reports.DSViewStates.ViewStateHeaderMode, string> headerModes;
 
         public Dictionary<string, string> Themes { get { return this.themes; } }
         private Dictionary<string, string> themes;
