@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using LORRIRIA.Properties;
 using LORRIRIA.Database;
 using LORRIRIA.UsageStatistics;
+using static LORRIRIA.Extensions;
 using VelleNix;
 using LORRIRIA.Security;
 

@@ -1,5 +1,6 @@
 using VelleNix;
 using LORRIRIA.Email;
+using static LORRIRIA.Extensions;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Properties;
 using System;

@@ -36,12 +36,11 @@ namespace VelleNix.Communications
         public MiWiManager()
             : base("Wireless", "VelleNix MiWi Stream", SearchInterfaces.UsbInterface)
         {
-            Stream = new CommStream("MiWi", HardwareName);
+            Stream = new RFC1000Stream("MiWi", HardwareName);
             MyAddress = new MiWiAddress(0x1234, 0x0000, 0x0004A30000000001);
             MyRevision = new ModelInformation.ModelRevision(1, 0);
         }
 
-        public CommStream Stream { get; private set; }
         public MiWiAddress MyAddress { get; private set; }
         public ModelInformation.ModelRevision MyRevision { get; private set; }
 

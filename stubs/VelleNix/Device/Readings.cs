@@ -78,7 +78,7 @@ namespace VelleNix
             }
 
             [field: NonSerialized]
-            public event EventHandler AnnotationChanged;
+            public event Action<ReadingValue, Helpers.AnnotationChangedEventArgs> AnnotationChanged;
 
             public DateTime TimeStamp { get; set; }
             public IList<ReadingData> ChannelValues { get; private set; }
@@ -91,7 +91,7 @@ namespace VelleNix
                 ChannelValues[channel].Annotation = annotation;
                 var handler = AnnotationChanged;
                 if (handler != null)
-                    handler(this, EventArgs.Empty);
+                    handler(this, new Helpers.AnnotationChangedEventArgs(channel));
             }
         }
 

@@ -4,7 +4,6 @@ using VelleNix;
 using MTCommon;
 using LORRIRIA.Reports.DSViewStates;
 using MTControls.ViewModels;
-using LORRIRIA.Scanners;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
 
@@ -12,6 +11,11 @@ namespace LORRIRIA.Reports.Graph
 {
     public sealed class ValueLinePropertiesVM : ReportItemManagementVM<ValueLine, MTGraph>
     {
+        public ValueLinePropertiesVM(MTGraph report)
+            : base(report)
+        {
+        }
+
         #region Overrides
         public override string DialogTitle
         {

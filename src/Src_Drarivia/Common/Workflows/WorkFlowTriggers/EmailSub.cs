@@ -1,4 +1,5 @@
 using VelleNix;
+using static LORRIRIA.Extensions;
 using LORRIRIA.Properties;
 using LORRIRIA.Workflows.WorkFlowTriggers;
 using System;
