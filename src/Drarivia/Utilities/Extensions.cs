@@ -468,5 +468,13 @@ namespace LORRIRIA
         {
             return MTDB.ImportDataset(dataset, directory);
         }
+
+        /// <summary>
+        /// A file name from a name and the time, e.g. "Daily 2024-05-01 13-45-00".
+        /// </summary>
+        internal static string ToFileFormatStyle(this DateTime time, string name)
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:yyyy-MM-dd HH-mm-ss}", name, time);
+        }
     }
 }
