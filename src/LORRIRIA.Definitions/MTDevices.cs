@@ -13,7 +13,7 @@ namespace LORRIRIA.Definitions
         private static readonly List<DeviceProviderBase> acquirers = new List<DeviceProviderBase>
         {
             new SimulatedProvider(new SimulatedLogger("S1000001", "Simulated Logger 1", 60), new SimulatedLogger("S1000002", "Simulated Logger 2", 300)),
-            new MiWiManager(),
+            WirelessNetwork(),
         };
 
         private static readonly List<Device> loadedDevices = new List<Device>();
@@ -24,6 +24,16 @@ namespace LORRIRIA.Definitions
             {
                 CommManager.Register(acquirer);
             }
+        }
+
+        /// <summary>
+        /// The wireless coordinator, with a simulated wireless logger on its network.
+        /// </summary>
+        private static MiWiManager WirelessNetwork()
+        {
+            var coordinator = new MiWiManager();
+            coordinator.Join(new SimulatedWirelessLogger("W1000001", "Simulated Wireless 1", 60, 0x0101, 200));
+            return coordinator;
         }
 
         /// <summary>

@@ -16,33 +16,61 @@ namespace VelleNix
 
         public SimulatedLogger(string serialNumber, string id, double readingRateSeconds)
         {
-            SerialNumber = serialNumber;
-            ID = id;
-            SetName("Simulated RHTemp");
-            ReadingRate = new ReadingRateInfo(readingRateSeconds);
+            phase = SetUp(this, serialNumber, id, readingRateSeconds);
             ModelInformation = new ModelInformation.ModelData(DeviceModel.RHTx2001, 0, new ModelInformation.ModelRevision(1, 0));
-            Features.RealTime.SupportsRealTime = true;
-            Features.DeviceType = SpecialDeviceType.Humidity;
-            Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance));
-            Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
-            phase = serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
         }
 
-        /// <summary>A sensor value through the channel's calibration (offset, gain).</summary>
-        private double Calibrate(int channel, double value)
+        /// <summary>Makes a device a simulated temperature/humidity logger; returns the phase of its daily curve.</summary>
+        internal static double SetUp(Device device, string serialNumber, string id, double readingRateSeconds)
         {
-            var calibration = Channels[channel].Calibration;
-            return calibration[0] + calibration[1] * value;
+            device.SerialNumber = serialNumber;
+            device.ID = id;
+            device.SetName("Simulated RHTemp");
+            device.ReadingRate = new ReadingRateInfo(readingRateSeconds);
+            device.Features.RealTime.SupportsRealTime = true;
+            device.Features.DeviceType = SpecialDeviceType.Humidity;
+            device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance));
+            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
+            return serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
         }
 
-        /// <summary>Temperature (C) and relative humidity (%) at a time.</summary>
         protected override ReadingValue Sample(DateTime time)
+        {
+            return Sample(this, time, phase);
+        }
+
+        /// <summary>Temperature (C) and relative humidity (%) at a time, through each channel's calibration (offset, gain).</summary>
+        internal static ReadingValue Sample(Device device, DateTime time, double phase)
         {
             double day = time.TimeOfDay.TotalHours / 24 * 2 * System.Math.PI + phase;
             double hour = time.TimeOfDay.TotalMinutes / 60 * 2 * System.Math.PI;
             double temperature = System.Math.Round(21 + 4 * System.Math.Sin(day) + 0.3 * System.Math.Sin(hour), 2);
             double humidity = System.Math.Round(50 - 12 * System.Math.Sin(day) + 1.5 * System.Math.Cos(hour), 1);
-            return new ReadingValue(time, Calibrate(0, temperature), Calibrate(1, humidity));
+            var t = device.Channels[0].Calibration;
+            var h = device.Channels[1].Calibration;
+            return new ReadingValue(time, t[0] + t[1] * temperature, h[0] + h[1] * humidity);
+        }
+    }
+
+    /// <summary>
+    /// A simulated temperature and humidity logger on the wireless network, heard at a fixed signal strength.
+    /// </summary>
+    [Serializable]
+    public class SimulatedWirelessLogger : Definitions.BoardWMiWiDevice
+    {
+        private readonly double phase;
+
+        public SimulatedWirelessLogger(string serialNumber, string id, double readingRateSeconds, ushort shortAddress, byte rssi)
+        {
+            phase = SimulatedLogger.SetUp(this, serialNumber, id, readingRateSeconds);
+            ModelInformation = new ModelInformation.ModelData(DeviceModel.RHTx2001, 0, new ModelInformation.ModelRevision(1, 0));
+            MyEndPointAddress = MyAddress = new MiWiAddress(0x1234, shortAddress, 0x0004A30000000100UL + shortAddress);
+            WirelessStatus.RSSI = rssi;
+        }
+
+        protected override ReadingValue Sample(DateTime time)
+        {
+            return SimulatedLogger.Sample(this, time, phase);
         }
     }
 }
