@@ -29,7 +29,7 @@ namespace LORRIRIA
     /// <summary>
     /// Defines a class that contains extension methods.
     /// </summary>
-    internal static class Extensions
+    internal static partial class Extensions
     {
         #region Delegates
 
@@ -459,6 +459,14 @@ namespace LORRIRIA
             settings.ActionRetryCount = target.ActionRetryCount;
             settings.EmailRecipients = target.EmailRecipients.ToArray();
             return settings;
+        }
+
+        /// <summary>
+        /// Imports a dataset into a repository folder.
+        /// </summary>
+        internal static long ImportDataset(this Dataset dataset, Database.DSDirectory directory)
+        {
+            return MTDB.ImportDataset(dataset, directory);
         }
     }
 }

@@ -48,6 +48,11 @@ namespace VelleNix
             if (handler != null)
                 handler(category, text);
         }
+
+        public static void WriteLine(System.Reflection.MethodBase method, string format, params object[] args)
+        {
+            WriteLine(method.DeclaringType.Name + "." + method.Name, format, args);
+        }
     }
 
     public static class MTTimeZone
@@ -99,12 +104,25 @@ namespace VelleNix
         {
             return string.Equals((a ?? string.Empty).Trim().TrimStart('0'), (b ?? string.Empty).Trim().TrimStart('0'), StringComparison.OrdinalIgnoreCase);
         }
+
+        /// <summary>The number of decimals a resolution step shows (at most 15).</summary>
+        public static int GetPrecision(this double value)
+        {
+            value = Math.Abs(value);
+            int digits = 0;
+            while (digits < 15 && Math.Abs(value - Math.Round(value)) > 1e-9 * Math.Max(1, value))
+            {
+                value *= 10;
+                digits++;
+            }
+            return digits;
+        }
     }
 
     public static class Utils
     {
         /// <summary>Whether an exception must not be caught and carried on from.</summary>
-        public static bool IsCriticalException(Exception ex)
+        public static bool IsCriticalException(this Exception ex)
         {
             return ex is OutOfMemoryException || ex is StackOverflowException || ex is AccessViolationException || ex is System.Threading.ThreadAbortException;
         }

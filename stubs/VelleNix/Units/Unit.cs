@@ -31,7 +31,7 @@ namespace VelleNix.Units
         }
 
         public virtual UnitType Type { get; set; }
-        public virtual UnitBase Base { get; protected set; }
+        public virtual UnitBase Base { get; set; }
         public virtual string Label { get; set; }
         public virtual string Description { get; set; }
         public string Symbol { get { return Label; } }
@@ -106,6 +106,12 @@ namespace VelleNix.Units
             double t = System.Convert.ToDouble(args[0]);
             var unit = args.Length > 1 ? args[1] as Unit : null;
             return unit == null ? t : unit.Convert(t, TemperatureC.Instance);
+        }
+
+        /// <summary>Whether the unit measures pressure against a set point (gauge or differential pressure).</summary>
+        public bool HasPressureSetPoints()
+        {
+            return Type == UnitType.GaugePressure || Type == UnitType.DifferentialPressure;
         }
 
         /// <summary>How much one step of this unit is in the other unit.</summary>

@@ -3,14 +3,8 @@ using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
 using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
 using Microsoft.Research.DynamicDataDisplay.Navigation;
-using LORRIRIA.Data;
-using LORRIRIA.Interop.Data.Modern;
 using LORRIRIA.Reports.DSViewStates;
-using LORRIRIA.Reports.Graph.Data;
 using LORRIRIA.Reports.Grid.Models;
-using LORRIRIA.Reports.Grid.Support.CustomColumns;
-using LORRIRIA.Reports.IO;
-using LORRIRIA.Reports.SpecService;
 using LORRIRIA.Security;
 using MTControls;
 using System;
@@ -27,13 +21,12 @@ using System.Windows.Media;
 using System.Windows.Data;
 using System.Runtime.ExceptionServices;
 using System.Windows.Threading;
-using LORRIRIA.Exceptions;
+using LogLevels = VelleNix.DebugLevel;
 using VelleNix;
 using LORRIRIA.Helper_Classes;
 
 namespace LORRIRIA.Reports.Graph
 {
-	[Serializable()]
 	public partial class MTGraph : MTReport
 	{
 		private LORRIRIA.Reports.Grid.Models.DataGraphProviderViewModel _aggregator;

@@ -6,11 +6,8 @@ using System.Windows.Input;
 using VelleNix;
 using VelleNix.Reports;
 using MTControls;
-using MTMail;
-using MTW;
 using MTCommon;
 using Microsoft.Win32;
-using MTV.Dialogs;
 
 namespace LORRIRIA.Workflows.UI
 {
@@ -19,6 +16,11 @@ namespace LORRIRIA.Workflows.UI
     /// </summary>
     public partial class EditWorkFlowDialog : IconlessWindow
     {
+        public EditWorkFlowDialog()
+        {
+            InitializeComponent();
+        }
+
         protected void SelectCurrentItem(object sender, KeyboardFocusChangedEventArgs e)
         {
             ((ListBoxItem)sender).IsSelected = true;
