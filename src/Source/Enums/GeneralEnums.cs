@@ -68,8 +68,6 @@ namespace LORRIRIA
 
         Unspecified = None,
 
-        PerPulse = None,
-
         [LocalizableDescription("Second", typeof(LORRIRIA.Properties.Resources))]
         Second = 1,
 
