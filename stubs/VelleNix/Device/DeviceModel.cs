@@ -41,6 +41,7 @@ namespace VelleNix
             lt9, miWave, mt45, mt46, mt47, mt48, mt49, mt50,
             mt6, mt7, rc12, rc13, rc17, rc21, rc22, rc29,
             rc31, rc32, rc33, rc34, rc36, rc4, rc7, ut1,
+            IntelliFlex,
         }
     }
 }

@@ -83,6 +83,14 @@ namespace VelleNix
     }
 
     /// <summary>
+    /// Logger models by the names the program compares a logger's model with.
+    /// </summary>
+    public static class ModelType
+    {
+        public const Device.DeviceModel IntelliFlex = Device.DeviceModel.IntelliFlex;
+    }
+
+    /// <summary>
     /// A CO2 logger whose sensor is zeroed against fresh air or nitrogen.
     /// </summary>
     public interface ICO2
