@@ -5,6 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using LORRIRIA.Wizards;
 using VelleNix;
+using VelleNix.Units;
 using Xunit;
 
 namespace LORRIRIA.Tests
@@ -68,6 +69,23 @@ namespace LORRIRIA.Tests
 
             Assert.Equal(1.02, model.Setting.Gain, 9);
             Assert.Equal(1, model.Setting.Offset, 9);
+        }
+
+        [Fact]
+        public void CalibrationPointsEnteredInFahrenheitAreRecomputedInTheSensorUnit()
+        {
+            var setting = new CalibrationSetting { Unit = TemperatureF.Instance };
+            setting.ExpectedScale.Low = 32;
+            setting.ExpectedScale.High = 212;
+            setting.ActualScale.Low = 33.8;
+            setting.ActualScale.High = 215.6;
+
+            setting.ConvertScaleUnit(TemperatureC.Instance);
+
+            Assert.Same(TemperatureC.Instance, setting.Unit);
+            Assert.Equal(100, setting.ExpectedScale.High, 9);
+            Assert.Equal(1.01, setting.Gain, 9);
+            Assert.Equal(1, setting.Offset, 9);
         }
     }
 }
