@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using MT.Cloud.Common;
 
 namespace LORRIRIA
 {

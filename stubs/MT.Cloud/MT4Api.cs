@@ -233,13 +233,13 @@ namespace MT.Cloud.DB.API
         }
 
         /// <summary>Refreshes the logger's description from the device; when it went away, marks it offline.</summary>
-        public CloudResult UpdateLoggerInfo(Device device, bool wentAway, bool includeConfiguration)
+        public CloudResult UpdateLoggerInfo(Device device, bool dispose, bool forceUpdate)
         {
             return Mine(device.SerialNumber, (logger, server) =>
             {
-                if (includeConfiguration)
+                if (forceUpdate)
                     Describe(logger, device);
-                if (wentAway)
+                if (dispose)
                     logger.State = LoggerStates.Offline;
             });
         }
