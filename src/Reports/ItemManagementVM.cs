@@ -8,6 +8,7 @@ using System.Threading;
 using MTCommon;
 using MTControls.Helpers;
 using MTControls.ViewModels;
+using LORRIRIA.Controls;
 
 namespace LORRIRIA.Reports
 {

@@ -38,11 +38,6 @@ namespace LORRIRIA
 			get { return this.set; }
 		}
 
-		public long LegacyDatasetId
-		{
-			get { return this.set.LegacyDatasetId; }
-		}
-
 		/// <summary>
 		/// Gets the scheduled end time
 		/// </summary>

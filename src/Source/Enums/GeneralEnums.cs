@@ -76,9 +76,7 @@ namespace LORRIRIA
         Hour = 3,
 
         [LocalizableDescription("Day", typeof(LORRIRIA.Properties.Resources))]
-        Day = 4,
-
-        PerPulse = None
+        Day = 4
     }
 
     /// <summary>

@@ -77,7 +77,7 @@ namespace VelleNix
             return type == Device.DeviceTriggerType.Shock;
         }
 
-        public static bool IsEngineeringUnitEnabled(Device device, int channel)
+        public static bool IsEngineeringUnitEnabled(this Device device, int channel)
         {
             var c = device.Channels[channel];
             return c.HasEngineeringUnits && (c.IsEngineeringUnitEnabled || device.EngineeringUnitStatus.Enabled);

@@ -1,6 +1,7 @@
 using VelleNix.Units;
 using MTCommon;
 using MTControls.Helpers;
+using LORRIRIA.Controls;
 using LORRIRIA.Properties;
 using LORRIRIA.Security;
 using System;

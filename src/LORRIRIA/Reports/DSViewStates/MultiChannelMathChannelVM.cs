@@ -1,6 +1,7 @@
 using MTCommon;
 using MTControls.Helpers;
 using MTControls.ViewModels;
+using LORRIRIA.Controls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
