@@ -1,4 +1,4 @@
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
@@ -24,7 +24,7 @@ namespace LORRIRIA.Reports.Graph
             Axis = axis;
             Title = title;
             Navigation = navigation;
-            Providers = new ObservableCollection<DataGraphProvider>();
+            Providers = new List<DataGraphProvider>();
         }
 
         public Unit BaseUnit { get; private set; }
@@ -54,7 +54,7 @@ namespace LORRIRIA.Reports.Graph
         public NumericAxis Axis { get; private set; }
         public VerticalAxisTitle Title { get; private set; }
         public AxisNavigation Navigation { get; private set; }
-        public ObservableCollection<DataGraphProvider> Providers { get; private set; }
+        public List<DataGraphProvider> Providers { get; private set; }
 
         public MTNumericTicksProvider TicksProvider
         {
