@@ -67,23 +67,11 @@ namespace LORRIRIA.Reports
         GraphDateRange = 10,
     }
 
-    public delegate void MarkerTimeChangedEventHandler(TimeMarker marker, MarkerTimeChangedEventArgs e);
-
     /// <summary>
     /// Something whose changes since it was last saved are tracked.
     /// </summary>
     public interface IReportModifications
     {
         bool Modified { get; }
-    }
-
-    public class ReportSavedEventArgs : EventArgs
-    {
-        public ReportSavedEventArgs(MTReport report)
-        {
-            Report = report;
-        }
-
-        public MTReport Report { get; private set; }
     }
 }
