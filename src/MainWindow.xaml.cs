@@ -24,6 +24,9 @@ using LORRIRIA.Definitions;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
+using LORRIRIA.Reports.Graph;
+using LORRIRIA.Reports.Grid;
+using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Security;
 using LORRIRIA.UsageStatistics;
 using LORRIRIA.WCF;
@@ -68,13 +71,14 @@ namespace LORRIRIA
         private readonly List<Tuple<Device, Timer>> delayStartTimers = new List<Tuple<Device, Timer>>();
         private readonly List<Timer> restartRealtimeList = new List<Timer>();
         private readonly List<Device> lstStopDateDevices = new List<Device>();
-        private readonly List<ModelInformation.ModelData> alreadyWarnedModelbytes = new List<ModelInformation.ModelData>();
+        private readonly List<VelleNix.ModelInformation.ModelData> alreadyWarnedModelbytes = new List<VelleNix.ModelInformation.ModelData>();
         private readonly List<Dictionary<Device, List<DeviceDownloadStatus>>> batchDownloadDeviceGroups = new List<Dictionary<Device, List<DeviceDownloadStatus>>>();
         private readonly List<List<Pair<Device, bool>>> wirelessBatchShowData = new List<List<Pair<Device, bool>>>();
         private readonly BlockingCollection<Tuple<Dataset, bool>> datasetImportQueue = new BlockingCollection<Tuple<Dataset, bool>>();
         private readonly BlockingCollection<Tuple<Device, IList<Device.ReadingValue>>> realtimeReadingsQueue = new BlockingCollection<Tuple<Device, IList<Device.ReadingValue>>>();
         private readonly ConcurrentQueue<Tuple<Device, IEnumerable<Device.ReadingValue>>> cloudReadingsUploadQueue = new ConcurrentQueue<Tuple<Device, IEnumerable<Device.ReadingValue>>>();
         private Timer cloudReadingsUploadTimer;
+        private readonly MaintenanceLogBook _maintenanceLogList = new MaintenanceLogBook(Path.Combine(Preferences.PrefDir, "MaintenanceLog.xml"));
 
         #endregion
 
@@ -258,6 +262,12 @@ namespace LORRIRIA
             get { return HasArgument("serialset"); }
         }
 
+        /// <summary>The device the device commands work on: the one selected in the list.</summary>
+        private Device currentProduct
+        {
+            get { return lstDevices.SelectedItem as Device; }
+        }
+
         /// <summary>Whether the expired trial locks the program.</summary>
         public bool IsLocked { get; private set; }
 
@@ -365,6 +375,19 @@ namespace LORRIRIA
             if (!devices.Any(d => d.IsRunning && d.Features.RequiresStopOnDownload))
                 return false;
             return Dispatcher.Invoke(() => MessageBox.Show(this, Properties.Resources.DownloadWhileRunningPrompt, Properties.Resources.DownloadWhileRunning, MessageBoxButton.OKCancel, MessageBoxImage.Question)) == MessageBoxResult.Cancel;
+        }
+
+        /// <summary>
+        /// Shows the message with a progress bar while the action runs.
+        /// </summary>
+        private void ShowProgressMessage(string message, Action action)
+        {
+            new MTControls.ProgressDialog(message, false) { Owner = this, IsIndeterminate = true }.RunWorkerThreadShowDialog((s, e) => action());
+        }
+
+        private void OnStreamBufferChanged(object sender, ProgressChangedEventArgs e)
+        {
+            StatusText = string.Format(VelleNix.Properties.Resources.DownloadingNumFormat, e.UserState);
         }
 
         private static string FormatUnitList(IEnumerable<Unit> units)

@@ -17,7 +17,7 @@ namespace LORRIRIA
     /// <summary>
     /// General helpers shared by the windows and view models.
     /// </summary>
-    public static class Helpers
+    public static partial class Helpers
     {
         /// <summary>
         /// The domain of the maker's own network, whose shares hold internal files.

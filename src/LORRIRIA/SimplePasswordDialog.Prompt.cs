@@ -10,5 +10,14 @@ namespace LORRIRIA
         {
             Title = prompt;
         }
+
+        /// <summary>
+        /// The text above the password box, e.g. why the last password was refused.
+        /// </summary>
+        public string Label
+        {
+            get { return lblPassword.Text; }
+            set { lblPassword.Text = value; }
+        }
     }
 }

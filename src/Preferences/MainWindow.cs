@@ -19,6 +19,7 @@ using MTCommon;
 
 using MT.Cloud.Common;
 using MT.Cloud.DB.API;
+using static MT.Cloud.DB.API.MT4Api;
 using MT.Cloud.Common.DB.ModelDefs;
 using L = LORRIRIA.Properties.CloudRes;
 

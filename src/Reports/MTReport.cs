@@ -1404,5 +1404,11 @@ namespace LORRIRIA.Reports
 
             base.Dispose();
         }
+
+        /// <summary>The control that shows the report.</summary>
+        public object GridControl
+        {
+            get { return Content; }
+        }
     }
 }

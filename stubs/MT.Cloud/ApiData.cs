@@ -17,6 +17,16 @@ namespace MT.Cloud.DB.API.ApiData
         public int NumReadings { get; internal set; }
     }
 
+    public class DataDownloadReading
+    {
+        /// <summary>The reading's time, in UTC.</summary>
+        public DateTime Timestamp { get; internal set; }
+        public byte[] Data { get; internal set; }
+    }
+}
+
+namespace MT.Cloud.Common
+{
     /// <summary>
     /// One series of a logger with its readings, as the logger sent them.
     /// </summary>
@@ -24,13 +34,6 @@ namespace MT.Cloud.DB.API.ApiData
     {
         public byte[] ModelBytes { get; internal set; }
         public byte[] ConfigBytes { get; internal set; }
-        public List<DataDownloadReading> Readings { get; } = new List<DataDownloadReading>();
-    }
-
-    public class DataDownloadReading
-    {
-        /// <summary>The reading's time, in UTC.</summary>
-        public DateTime Timestamp { get; internal set; }
-        public byte[] Data { get; internal set; }
+        public List<MT.Cloud.DB.API.ApiData.DataDownloadReading> Readings { get; } = new List<MT.Cloud.DB.API.ApiData.DataDownloadReading>();
     }
 }

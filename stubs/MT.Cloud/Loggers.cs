@@ -33,6 +33,10 @@ namespace MT.Cloud.DB.API
         public IList<QueriedLogger> QueriedLoggers { get; private set; }
     }
 
+}
+
+namespace MT.Cloud.Common
+{
     public class DeviceCloudResult
     {
         public DeviceCloudResult(Device device, CloudResult result)

@@ -1,6 +1,6 @@
 using ActiproSoftware.Windows.Controls.Docking;
 using ActiproSoftware.Windows.Controls.Ribbon;
-using Auth;
+using LORRIRIA.Auth;
 using VelleNix;
 using VelleNix.Channels;
 using VelleNix.Units;

@@ -40,7 +40,8 @@ namespace LORRIRIA
     public enum DialogType
     {
         AlarmRules = 0,
-        RealtimeStart = 1
+        RealtimeStart = 1,
+        Manager = AlarmRules
     }
 
     /// <summary>

@@ -144,6 +144,11 @@ namespace VelleNix.Communications
 
         public static SearchInterfaces EnabledInterfaces { get; set; }
 
+        internal static DeviceProviderBase[] FoundProviders
+        {
+            get { return Found.ToArray(); }
+        }
+
         /// <summary>Makes an interface known to the search.</summary>
         public static void Register(DeviceProviderBase provider)
         {

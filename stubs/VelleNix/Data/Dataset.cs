@@ -66,6 +66,14 @@ namespace VelleNix
             get { return readings; }
         }
 
+        /// <summary>The readings as the download buffered them.</summary>
+        public IList<Device.ReadingValue> DataBuffer
+        {
+            get { return readings; }
+        }
+
+        public DatasetHeader Header { get; } = new DatasetHeader();
+
         public IList<DateTime> Time
         {
             get { return readings.Select(r => r.TimeStamp).ToList(); }
@@ -135,5 +143,12 @@ namespace VelleNix
             for (int i = 0; i < readings.Count; i++)
                 readings[i].Number = i;
         }
+    }
+
+    /// <summary>What identifies a dataset wherever it is copied.</summary>
+    [Serializable]
+    public class DatasetHeader
+    {
+        public Guid Guid { get; } = Guid.NewGuid();
     }
 }

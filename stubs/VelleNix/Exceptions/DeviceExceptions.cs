@@ -35,3 +35,22 @@ namespace VelleNix
     }
     [Serializable] public class ChannelsInUseException : DeviceException { public ChannelsInUseException(string message) : base(message) { } }
 }
+
+namespace VelleNix
+{
+    /// <summary>A real-time dataset reached its end; its real time may be restarted.</summary>
+    [Serializable] public class EndOfDataset : DeviceException { public EndOfDataset(string message) : base(message) { } }
+
+    /// <summary>How a download of a real-time dataset ended: the dataset and the error or end that stopped it.</summary>
+    public class DownloadEventArgs : EventArgs
+    {
+        public DownloadEventArgs(Dataset dataset, Exception downloadArgs)
+        {
+            Dataset = dataset;
+            DownloadArgs = downloadArgs;
+        }
+
+        public Dataset Dataset { get; private set; }
+        public Exception DownloadArgs { get; private set; }
+    }
+}

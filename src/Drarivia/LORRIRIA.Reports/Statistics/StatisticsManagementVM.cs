@@ -17,6 +17,11 @@ namespace LORRIRIA.Reports.Statistics
         private ObservableCollection<Unit> _units;
         #endregion
 
+        public StatisticsManagementVM(MTStatisticsView report)
+            : base(report, true)
+        {
+        }
+
         #region Properties
         public override string DialogTitle
         {

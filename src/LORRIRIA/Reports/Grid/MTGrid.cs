@@ -1083,6 +1083,13 @@ namespace LORRIRIA.Reports.Grid
 
         #endregion
 
+        /// <summary>
+        /// An empty data table.
+        /// </summary>
+        public MTGrid()
+            : this(false)
+        {
+        }
     }
     #endregion
 }

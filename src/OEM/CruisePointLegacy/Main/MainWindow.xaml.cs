@@ -162,7 +162,7 @@ namespace LORRIRIA
 
 			Device_1000R device = currentProduct as Device_1000R;
 			ConnectionManager.PauseCommunication();
-			ShowProgressMessage(Resources.ClickCancelToOperationStopFormat.FormatString(Resources.PassivationTest), () => device.PassivationTest());
+			ShowProgressMessage(Properties.Resources.ClickCancelToOperationStopFormat.FormatString(Properties.Resources.PassivationTest), () => device.PassivationTest());
 			ConnectionManager.ResumeCommunications();
 		}
 
@@ -183,7 +183,7 @@ namespace LORRIRIA
 				}
 				catch (Exception ex)
 				{
-					MessageBox.Show(String.Format(Resources.UnableToExportToExcelFormat, ex.Message), Resources.UnableToExport);
+					MessageBox.Show(String.Format(Properties.Resources.UnableToExportToExcelFormat, ex.Message), Properties.Resources.UnableToExport);
 				}
 			}), DispatcherPriority.Background);
 		}

@@ -5,7 +5,7 @@ using System.Linq;
 using VelleNix;
 using LORRIRIA.Properties;
 
-namespace LORRIRIA.ExchangeConnection.ManualEmail
+namespace LORRIRIA.Cloud
 {
     /// <summary>
     /// Opens a message in the user's own e-mail program.
