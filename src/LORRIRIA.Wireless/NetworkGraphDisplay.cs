@@ -33,7 +33,8 @@ namespace LORRIRIA.Wireless
                 network.Channels.Add(new ChannelAnalog(logger.DisplayName, None.Instance));
             }
             signals = new Dataset(network, new Device.ReadingRateInfo(5), true);
-            Graph = new MTGraph(signals);
+            Graph = new MTGraph();
+            Graph.Children.AddMany(loggers.Select((l, i) => new RSSIViewState(signals, i)));
 
             root = new TreeViewItem { Header = manager.Name + " " + manager.MyAddress.ToLongString(), IsExpanded = true };
             Content = new TreeView { Items = { root } };
