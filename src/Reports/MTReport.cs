@@ -51,6 +51,14 @@ namespace LORRIRIA.Reports
         public abstract object Content { get; }
 
         /// <summary>
+        /// The control showing the report.
+        /// </summary>
+        public object GridControl
+        {
+            get { return Content; }
+        }
+
+        /// <summary>
         /// Whether or not the report is marked read-only. Group reports use this property to prevent changes
         /// while opened.
         /// </summary>
@@ -1403,6 +1411,12 @@ namespace LORRIRIA.Reports
             ProcessRemovedTimeMarkerCollections(TimeMarkerCollections);
 
             base.Dispose();
+        }
+
+        /// <summary>The control that shows the report.</summary>
+        public object GridControl
+        {
+            get { return Content; }
         }
     }
 }

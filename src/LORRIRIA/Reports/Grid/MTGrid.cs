@@ -48,6 +48,11 @@ namespace LORRIRIA.Reports.Grid
             }
         }
 
+        public MTGrid()
+            : this(false)
+        {
+        }
+
         public MTGrid(MTReport baseReport)
             : this(baseReport != null)
         {
@@ -1083,6 +1088,13 @@ namespace LORRIRIA.Reports.Grid
 
         #endregion
 
+        /// <summary>
+        /// An empty data table.
+        /// </summary>
+        public MTGrid()
+            : this(false)
+        {
+        }
     }
     #endregion
 }
