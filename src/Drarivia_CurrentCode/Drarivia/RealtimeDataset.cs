@@ -77,16 +77,27 @@ namespace LORRIRIA
 		}
 
 		/// <summary>
-		/// The device whose readings the dataset holds.
+		/// Gets the device the readings come from
 		/// </summary>
 		public Device Device
 		{
 			get { return this.set.Device; }
 		}
 
+		/// <summary>
+		/// Gets the device used for the real-time run
+		/// </summary>
 		public Device DeviceUsed
 		{
 			get { return this.set.Device; }
+		}
+
+		/// <summary>
+		/// Gets the repository key of the dataset
+		/// </summary>
+		public long LegacyDatasetId
+		{
+			get { return this.set.DatabaseKey; }
 		}
 	}
 }

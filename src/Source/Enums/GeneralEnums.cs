@@ -40,7 +40,8 @@ namespace LORRIRIA
     public enum DialogType
     {
         AlarmRules = 0,
-        RealtimeStart = 1
+        RealtimeStart = 1,
+        Manager = AlarmRules
     }
 
     /// <summary>
@@ -65,6 +66,8 @@ namespace LORRIRIA
     {
         [LocalizableDescription("None", typeof(LORRIRIA.Properties.Resources))]
         None = 0,
+
+        Unspecified = None,
 
         [LocalizableDescription("Second", typeof(LORRIRIA.Properties.Resources))]
         Second = 1,

@@ -7,6 +7,7 @@ namespace LORRIRIA.Reports.DSViewStates
 	using System.Runtime.Serialization;
 
 	using VelleNix;
+	using static VelleNix.Extensions;
 	using VelleNix.Units;
 	using MTCommon.Extensions;
 	using PsychroLib;

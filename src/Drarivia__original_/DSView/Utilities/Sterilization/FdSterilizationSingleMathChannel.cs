@@ -2,6 +2,7 @@ namespace LORRIRIA.Reports.DSViewStates
 {
 	using System;
 
+	using static VelleNix.Extensions;
 	using VelleNix.Units;
 
 	[Serializable]
