@@ -91,14 +91,6 @@ namespace LORRIRIA.Reports.Graph
         }
 
         /// <summary>
-        /// What supplies the line's readings: the real-time run logging them, else their dataset.
-        /// </summary>
-        public object Provider
-        {
-            get { return (object)RealtimeAlarming.RealtimeDatasets.FirstOrDefault(a => a.Dataset == Dataset) ?? Dataset; }
-        }
-
-        /// <summary>
         /// The unit choices of the report the line belongs to.
         /// </summary>
         public ReportUnitViewModel UnitsView

@@ -51,14 +51,6 @@ namespace LORRIRIA.Reports
         public abstract object Content { get; }
 
         /// <summary>
-        /// The control showing the report.
-        /// </summary>
-        public object GridControl
-        {
-            get { return Content; }
-        }
-
-        /// <summary>
         /// Whether or not the report is marked read-only. Group reports use this property to prevent changes
         /// while opened.
         /// </summary>

@@ -504,9 +504,6 @@ namespace LORRIRIA.Reports.DSViewStates
         }
 
         public const string PropIsSelected = "IsSelected";
-        public ViewStateBase DSViewState { get { return this; } }
-        public DateTime StartingTime { get { return Time.Count > 0 ? Time[0].ToUniversalTime() : DateTime.MinValue; } }
-        public DateTime EndingTime { get { return Time.Count > 0 ? Time[Time.Count - 1].ToUniversalTime() : DateTime.MinValue; } }
         public Unit BaseUnit { get { return ViewBaseUnit; } }
         public Unit DisplayUnit { get { return Unit; } }
 

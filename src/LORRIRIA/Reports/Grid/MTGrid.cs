@@ -48,11 +48,6 @@ namespace LORRIRIA.Reports.Grid
             }
         }
 
-        public MTGrid()
-            : this(false)
-        {
-        }
-
         public MTGrid(MTReport baseReport)
             : this(baseReport != null)
         {

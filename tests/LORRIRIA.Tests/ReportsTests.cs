@@ -1,0 +1,40 @@
+using System;
+using System.Linq;
+using LORRIRIA.Reports.DSViewStates;
+using VelleNix;
+using Xunit;
+
+namespace LORRIRIA.Tests
+{
+    public class ReportsTests
+    {
+        private static Dataset TemperatureDataset(params double[] temperatures)
+        {
+            var start = new DateTime(2024, 1, 1, 8, 0, 0);
+            var readings = temperatures.Select((t, i) => new Device.ReadingValue(start.AddMinutes(i), t, 50.0)).ToList();
+            return new Dataset(new SimulatedLogger("S1000009", "Oven", 60), new Device.ReadingRateInfo(60), readings, false);
+        }
+
+        [Fact]
+        public void F0LethalityAccumulatesOnceTheTemperatureCrossesTmin()
+        {
+            var f0 = new F0SterilizationSingleMathChannel { Tref = 121 };
+            f0.AddDataset(TemperatureDataset(100, 121, 121, 131), 0);
+
+            // Each minute adds 10^((T - Tref) / z) at the lower of its two temperatures: 10^-2.1, then 1, then 1.
+            Assert.Equal(new[] { 0.0079433, 1.0079433, 2.0079433 }, f0.Values.Select(v => Math.Round(v.Value, 7)));
+        }
+
+        [Fact]
+        public void RelativeHumidityComesFromDryAndWetBulbAtOneAtmosphere()
+        {
+            var rh = new RHMathChannel();
+            rh.AssignDataset(TemperatureDataset(25, 25), 0, HumidityRatioMathChannel.DryBulbIndex);
+            rh.AssignDataset(TemperatureDataset(20, 20), 0, HumidityRatioMathChannel.WetBulbIndex);
+
+            // 25 °C dry bulb, 20 °C wet bulb, 101325 Pa: W = 0.012598 kg/kg, vapour pressure 2011.7 Pa of 3169.2 Pa.
+            Assert.Equal(2, rh.Values.Count);
+            Assert.All(rh.Values, v => Assert.Equal(63.48, v.Value, 2));
+        }
+    }
+}
