@@ -393,7 +393,7 @@ namespace LORRIRIA
             CurrentReport = (sender as ReportWindow)?.ReportItem;
         }
 
-        private void CreateAndDisplayReportFromDatasets(ReportType type, List<Dataset> datasets)
+        internal void CreateAndDisplayReportFromDatasets(ReportType type, List<Dataset> datasets)
         {
             foreach (Dataset dataset in datasets)
             {

@@ -24,5 +24,13 @@ namespace LORRIRIA
             };
             return entity.ToString();
         }
+
+        /// <summary>
+        /// Whether the folder's datasets are still to be loaded from the repository.
+        /// </summary>
+        internal static bool CanLoadDatasets(Database.DSDirectory directory)
+        {
+            return !directory.Datasets.IsLoaded;
+        }
     }
 }

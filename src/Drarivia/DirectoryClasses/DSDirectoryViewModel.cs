@@ -5,7 +5,6 @@ using System.Data.Objects.DataClasses;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using DirectoryClasses;
 using VelleNix;
 using VelleNix.Channels;
 using VelleNix.Units;
@@ -192,7 +191,7 @@ namespace LORRIRIA.DirectoryClasses
             {
                 if (null == _sets)
                 {
-                    if (global::LORRIRIA.Reports.MTDB.CanLoadDatasets(Directory))
+                    if (global::LORRIRIA.MTDB.CanLoadDatasets(Directory))
                     {
                         MTDB.PopulateFolder(_directory);
                     }

@@ -8,7 +8,7 @@ using LORRIRIA.Security;
 
 namespace LORRIRIA.DirectoryClasses
 {
-    public class RPTRecycleDirectoryViewModel : RPTDirectoryViewModel
+    public partial class RPTRecycleDirectoryViewModel : RPTDirectoryViewModel
     {
         protected override void InitializeCommandsInternal()
         {

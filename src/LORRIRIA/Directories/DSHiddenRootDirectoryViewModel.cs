@@ -10,7 +10,7 @@ using LORRIRIA.Security;
 
 namespace LORRIRIA.DirectoryClasses
 {
-    public class DSHiddenRootDirectoryViewModel : DSDirectoryViewModel
+    public partial class DSHiddenRootDirectoryViewModel : DSDirectoryViewModel
     {
         protected override Uri IconURI
         {

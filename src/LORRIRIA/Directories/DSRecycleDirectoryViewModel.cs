@@ -12,7 +12,7 @@ using LORRIRIA.Security;
 
 namespace LORRIRIA.DirectoryClasses
 {
-    public class DSRecycleDirectoryViewModel:DSDirectoryViewModel
+    public partial class DSRecycleDirectoryViewModel:DSDirectoryViewModel
     {
         protected override void InitializeCommandsInternal()
         {

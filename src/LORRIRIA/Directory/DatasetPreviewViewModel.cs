@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using VelleNix;
 using LORRIRIA.Database;
+using Dataset = LORRIRIA.Database.Dataset;
 using LORRIRIA.Helper_Classes;
 using MTCommon;
 using MTCommon.Extensions;

@@ -9,7 +9,7 @@ using LORRIRIA.Properties;
 
 namespace LORRIRIA.DirectoryClasses
 {
-    public class DSSearchResultsViewModel : DSDirectoryViewModel
+    public partial class DSSearchResultsViewModel : DSDirectoryViewModel
     {
         String _Name;
         ObservableCollection<DatasetPreviewViewModel> _SearchSets;

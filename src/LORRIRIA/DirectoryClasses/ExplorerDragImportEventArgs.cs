@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace LORRIRIA.DirectoryClasses
 {
-    public class ExplorerDragImportEventArgs : RoutedEventArgs
+    public partial class ExplorerDragImportEventArgs : RoutedEventArgs
     {
         private IEnumerable<string> _files;
         private IEnumerable<string> _folders;

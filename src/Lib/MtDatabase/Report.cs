@@ -7,7 +7,7 @@ namespace LORRIRIA.Database
     using System.Xml.Serialization;
 
     [DataContract(IsReference=true), Serializable, EdmEntityType(NamespaceName="MTDBModel", Name="Report")]
-    public class Report : EntityObject
+    public partial class Report : EntityObject
     {
         private string _Comment;
         private long _CollectionID;

@@ -6,7 +6,7 @@ using MTControls.Helpers;
 
 namespace LORRIRIA.DirectoryClasses
 {
-    public class RPTSearchResultsViewModel : RPTDirectoryViewModel
+    public partial class RPTSearchResultsViewModel : RPTDirectoryViewModel
     {
         private string _Name;
         private ObservableCollection<ReportDBPreviewViewModel> _SearchReports = new ObservableCollection<ReportDBPreviewViewModel>();

@@ -2,6 +2,8 @@ using VelleNix.Configuration;
 using DataViewChildrenCollectionHelper = Drarivia.DataViewChildrenCollectionSurrogate;
 using VelleNix.Reports;
 using FileSerializationHelper = Drarivia.DataViewDateRangeSurrogate;
+using UnitSerializationHelper = Drarivia.UnitSurrogate;
+using UnitSurrogateSelector = Drarivia.UnitSurrogateSelector;
 using System;
 using System.IO;
 using System.IO.Compression;

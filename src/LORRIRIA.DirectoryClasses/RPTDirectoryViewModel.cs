@@ -1,0 +1,156 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using LORRIRIA.Database;
+using LORRIRIA.Helper_Classes;
+using LORRIRIA.Properties;
+using LORRIRIA.Security;
+using MTControls.Helpers;
+
+namespace LORRIRIA.DirectoryClasses
+{
+    /// <summary>
+    /// A folder of reports in the repository.
+    /// </summary>
+    public class RPTDirectoryViewModel : DBDirectoryViewModel
+    {
+        protected CommandsViewModel _childCommands;
+        private ObservableCollection<ReportDBPreviewViewModel> _reports;
+        private CommandViewModel _deleteReportsCommand;
+
+        public RPTDirectoryViewModel(RPTDirectory directory, DirectoryViewModel parent)
+            : base(directory, parent)
+        {
+        }
+
+        public new RPTDirectory Directory
+        {
+            get { return _directory as RPTDirectory; }
+        }
+
+        /// <summary>
+        /// The selected reports of the folder.
+        /// </summary>
+        public ObservableCollection<object> SelectedSets { get; } = new ObservableCollection<object>();
+
+        public virtual ReadOnlyObservableCollection<ReportDBPreviewViewModel> Reports
+        {
+            get
+            {
+                if (_reports == null)
+                {
+                    if (!Directory.Reports.IsLoaded)
+                        MTDB.PopulateFolder(_directory);
+                    _reports = new ObservableCollection<ReportDBPreviewViewModel>(Directory.Reports.Select(a => new ReportDBPreviewViewModel(a, _childCommands)).ToList());
+                    Directory.Reports.AssociationChanged += Reports_AssociationChanged;
+                }
+                return new ReadOnlyObservableCollection<ReportDBPreviewViewModel>(_reports);
+            }
+        }
+
+        public CommandViewModel DeleteReportsCommand
+        {
+            get
+            {
+                return _deleteReportsCommand ?? (_deleteReportsCommand = new CommandViewModel(new RelayCommand(
+                    a => UIResponseHelpers.ConfirmReportDelete(SelectedReports.Select(r => r.Report).ToArray(), IsRecycleBin), CanChange), Resources.Delete));
+            }
+        }
+
+        private ReportDBPreviewViewModel[] SelectedReports
+        {
+            get { return SelectedSets.OfType<ReportDBPreviewViewModel>().ToArray(); }
+        }
+
+        protected override void InitializeCommandsInternal()
+        {
+            base.InitializeCommandsInternal();
+            _menuItems.Add(null);
+            _menuItems.Add(new CommandViewModel(new RelayCommand(a => MTDB.MoveReportFolderToRecycleBin(Directory),
+                a => CanDeleteFolder && Secure.CurrentUserHasPermission(UserPermissions.MoveDeleteReports)), Resources.DeleteFolder));
+
+            _childCommands = new CommandsViewModel(
+                new CommandViewModel(new RelayCommand(a => OpenReports(), Open_CanExecute), Resources.OpenReport),
+                null,
+                new CommandViewModel(new RelayCommand(a => MoveReports(), Move_CanExecute), Resources.MoveToFolder),
+                new CommandViewModel(new RelayCommand(a => UIResponseHelpers.UISave(SelectedReports[0].GetReport()), SaveToFile_CanExecute), Resources.SaveToFile),
+                null,
+                DeleteReportsCommand);
+        }
+
+        protected override DBDirectoryViewModel CreateViewModelChild(LORRIRIA.Database.Directory child)
+        {
+            if (child is RPTRecycleDirectory)
+                return new RPTRecycleDirectoryViewModel((RPTDirectory)child, this);
+            return new RPTDirectoryViewModel((RPTDirectory)child, this);
+        }
+
+        protected virtual bool Open_CanExecute(object obj)
+        {
+            return SelectedSets.Count > 0 && !Secure.IsTrialExpired;
+        }
+
+        protected virtual bool Move_CanExecute(object obj)
+        {
+            return CanChange(obj);
+        }
+
+        protected virtual bool SaveToFile_CanExecute(object obj)
+        {
+            return SelectedSets.Count == 1 && !Secure.IsTrialExpired;
+        }
+
+        private bool CanChange(object obj)
+        {
+            return SelectedSets.Count > 0 && !Secure.IsTrialExpired && Secure.CurrentUserHasPermission(UserPermissions.MoveDeleteReports);
+        }
+
+        private void OpenReports()
+        {
+            var window = Application.Current.MainWindow as MainWindow;
+            foreach (var model in SelectedReports)
+            {
+                try
+                {
+                    window.OpenReport(model.GetReport());
+                }
+                catch (Exception exc)
+                {
+                    window.AppendLogError(new MTError(Resources.UnableToLoadReport, exc, null, exc.Message));
+                }
+            }
+        }
+
+        private void MoveReports()
+        {
+            var window = new TreeViewSelectWindow(false, true) { AllowDeletedItemsSelection = false };
+            if (window.ShowDialog() == true)
+                window.SelectedDirectory.CopyObjectsHere(SelectedReports);
+        }
+
+        private void Reports_AssociationChanged(object sender, CollectionChangeEventArgs e)
+        {
+            var report = e.Element as Report;
+            Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                if (e.Action == CollectionChangeAction.Add)
+                    _reports.Add(new ReportDBPreviewViewModel(report, _childCommands));
+                else if (e.Action == CollectionChangeAction.Remove)
+                    _reports.Remove(_reports.First(a => a.Report == report));
+            }));
+        }
+
+        public override bool CanCopyHere(DirectoryViewModel folder)
+        {
+            return base.CanCopyHere(folder) && folder is RPTDirectoryViewModel
+                && !Secure.IsTrialExpired && Secure.CurrentUserHasPermission(UserPermissions.MoveDeleteReports);
+        }
+
+        public override void CopyObjectsHere(System.Collections.Generic.IEnumerable<object> o)
+        {
+            MTDB.MoveReports(o.OfType<ReportDBPreviewViewModel>().Select(a => a.Report).ToArray(), Directory);
+        }
+    }
+}

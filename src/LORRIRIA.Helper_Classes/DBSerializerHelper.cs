@@ -1,0 +1,51 @@
+using System;
+using LORRIRIA.Reports;
+using LORRIRIA.Reports.DSViewStates;
+using LORRIRIA.Server.DataServer;
+using VelleNix;
+
+namespace LORRIRIA.Helper_Classes
+{
+    /// <summary>
+    /// Stores the objects that a serialized object refers to as rows of the repository, and fetches them by their keys.
+    /// </summary>
+    internal sealed class DBSerializerHelper : ISerializerDestination
+    {
+        public long StoreObject(object o)
+        {
+            switch (o)
+            {
+                case ViewStateBase view:
+                    return MTDB.ImportViewState(view);
+                case MTReport report:
+                    return MTDB.ImportReport(report);
+                case DataViewChildrenCollection children:
+                    return MTDB.ImportDataViewChildrenCollection(children);
+                case Dataset dataset:
+                    return dataset.DatabaseKey > 0 ? dataset.DatabaseKey : MTDB.ImportDataset(dataset);
+                default:
+                    throw new ArgumentException(o == null ? null : o.GetType().FullName, "o");
+            }
+        }
+
+        public ViewStateBase FetchDSVS(long key)
+        {
+            return Database.DataView.Fetch(key);
+        }
+
+        public MTReport FetchReport(long key)
+        {
+            return Database.Report.Fetch(key);
+        }
+
+        public DataViewChildrenCollection FetchChildrenCollection(long key)
+        {
+            return DataCache.ChildrenCollection.GetOrAdd(key, () => MTDB.GetDataViewChildrenCollection(key));
+        }
+
+        public Dataset FetchDataset(long key)
+        {
+            return DataCache.Dataset.GetOrAdd(key, () => MTDB.GetDatasetByID(key));
+        }
+    }
+}
