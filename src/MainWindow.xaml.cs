@@ -40,6 +40,8 @@ namespace LORRIRIA
     {
         #region Fields
 
+        /// <summary>The program's main window, for the static members.</summary>
+        private static MainWindow current;
         private MTReport currentReport;
         private string titleBase;
         private DateTime startTime = DateTime.Now;
@@ -88,6 +90,7 @@ namespace LORRIRIA
         {
             InitializeFile();
             InitializeComponent();
+            current = this;
             titleBase = Title;
             TitleSuffix = string.Empty;
             ErrorsVM = new MTErrorsVM();
@@ -237,10 +240,9 @@ namespace LORRIRIA
         {
             get
             {
-                MainWindow window = (Application.Current as App)?.PrimaryWindow;
-                if (window == null)
+                if (current == null)
                     return Enumerable.Empty<MTReport>();
-                return window.dockSite.DocumentWindows.OfType<ReportWindow>().Select(a => a.ReportItem).ToList();
+                return current.dockSite.DocumentWindows.OfType<ReportWindow>().Select(a => a.ReportItem).ToList();
             }
         }
 
@@ -310,9 +312,8 @@ namespace LORRIRIA
         /// </summary>
         public static void WriteStatus(string text)
         {
-            MainWindow window = (Application.Current as App)?.PrimaryWindow;
-            if (window != null)
-                window.StatusText = text;
+            if (current != null)
+                current.StatusText = text;
         }
 
         private void AppendLogMTError(MTError error)
