@@ -233,13 +233,13 @@ namespace MT.Cloud.DB.API
         }
 
         /// <summary>Refreshes the logger's description from the device; when it went away, marks it offline.</summary>
-        public CloudResult UpdateLoggerInfo(Device device, bool wentAway, bool includeConfiguration)
+        public CloudResult UpdateLoggerInfo(Device device, bool dispose, bool forceUpdate)
         {
             return Mine(device.SerialNumber, (logger, server) =>
             {
-                if (includeConfiguration)
+                if (forceUpdate)
                     Describe(logger, device);
-                if (wentAway)
+                if (dispose)
                     logger.State = LoggerStates.Offline;
             });
         }
@@ -378,12 +378,11 @@ namespace MT.Cloud.DB.API
             return CloudResult.Success;
         }
 
-        /// <summary>Takes the logger's ID, model (two bytes, then each channel's unit) and settings from the device.</summary>
+        /// <summary>Takes the logger's ID, model and settings from the device.</summary>
         private static void Describe(CloudLogger logger, Device device)
         {
             logger.ID = device.ID;
-            logger.ModelBytes = BitConverter.GetBytes((ushort)device.ModelInformation.Model)
-                .Concat(device.Channels.Select(c => (byte)(Unit.AllUnits.IndexOf(c.SensorUnit) + 1))).ToArray();
+            logger.ModelBytes = device.ModelInfo;
             logger.ConfigBytes = device.Configuration ?? new byte[0];
         }
 

@@ -69,8 +69,6 @@ namespace LORRIRIA
 
         Unspecified = None,
 
-        PerPulse = None,
-
         [LocalizableDescription("Second", typeof(LORRIRIA.Properties.Resources))]
         Second = 1,
 
@@ -81,9 +79,7 @@ namespace LORRIRIA
         Hour = 3,
 
         [LocalizableDescription("Day", typeof(LORRIRIA.Properties.Resources))]
-        Day = 4,
-
-        PerPulse = None
+        Day = 4
     }
 
     /// <summary>
