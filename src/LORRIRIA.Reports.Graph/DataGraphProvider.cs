@@ -346,12 +346,6 @@ namespace LORRIRIA.Reports.Graph
                 _plotter.Children.Add(annotation);
             }
         }
-
-        /// <summary>What feeds the line: the real-time dataset while its dataset is read live, else the dataset.</summary>
-        public object Provider
-        {
-            get { return (object)RealtimeAlarming.RealtimeDatasets.FirstOrDefault(r => r.Dataset == Dataset) ?? Dataset; }
-        }
     }
 
     /// <summary>

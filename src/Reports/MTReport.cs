@@ -1412,11 +1412,5 @@ namespace LORRIRIA.Reports
 
             base.Dispose();
         }
-
-        /// <summary>The control that shows the report.</summary>
-        public object GridControl
-        {
-            get { return Content; }
-        }
     }
 }

@@ -509,15 +509,6 @@ namespace LORRIRIA.Reports.DSViewStates
         public DateTime EndingTime { get { return Time.Count > 0 ? Time[Time.Count - 1].ToUniversalTime() : DateTime.MinValue; } }
         public Unit BaseUnit { get { return ViewBaseUnit; } }
         public Unit DisplayUnit { get { return Unit; } }
-
-        /// <summary>The view as the dataset view state that spans its readings.</summary>
-        public ViewStateBase DSViewState { get { return this; } }
-
-        /// <summary>The time of the first reading (the latest possible when there is none).</summary>
-        public DateTime StartingTime { get { return Time.Count > 0 ? Time[0] : DateTime.MaxValue; } }
-
-        /// <summary>The time of the last reading (the earliest possible when there is none).</summary>
-        public DateTime EndingTime { get { return Time.Count > 0 ? Time[Time.Count - 1] : DateTime.MinValue; } }
     }
     #endregion
 }

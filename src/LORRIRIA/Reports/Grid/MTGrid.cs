@@ -1088,13 +1088,6 @@ namespace LORRIRIA.Reports.Grid
 
         #endregion
 
-        /// <summary>
-        /// An empty data table.
-        /// </summary>
-        public MTGrid()
-            : this(false)
-        {
-        }
     }
     #endregion
 }
