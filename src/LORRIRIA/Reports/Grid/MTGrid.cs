@@ -1083,13 +1083,6 @@ namespace LORRIRIA.Reports.Grid
 
         #endregion
 
-        /// <summary>
-        /// An empty data table.
-        /// </summary>
-        public MTGrid()
-            : this(false)
-        {
-        }
     }
     #endregion
 }
