@@ -9,19 +9,18 @@ using VelleNix;
 namespace LORRIRIA.Helper_Classes
 {
     /// <summary>
-    /// Writes a dataset in its stored form, a <see cref="DatasetAlarmsStore"/>, which is what reading it back gives.
+    /// Writes a dataset in its stored form; reading it back gives that form, a <see cref="DatasetAlarmsStore"/>.
     /// </summary>
     internal sealed class DatasetSerializationHelper : ISerializationSurrogate
     {
         public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
         {
             new DatasetAlarmsStore((Dataset)obj).GetObjectData(info, context);
-            info.SetType(typeof(DatasetAlarmsStore));
         }
 
         public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector)
         {
-            return new Store(info, context).GetPopulatedDataset();
+            return new Store(info, context);
         }
 
         [Serializable]
@@ -35,7 +34,8 @@ namespace LORRIRIA.Helper_Classes
     }
 
     /// <summary>
-    /// Writes a device field by field, leaving out its live link (provider, stream), and reads back the fields a stream holds.
+    /// Writes a device field by field, leaving out its live link (provider, stream) and the datasets it was last read into,
+    /// and reads back the fields a stream holds.
     /// </summary>
     internal sealed class DeviceSerializationHelper : ISerializationSurrogate
     {
@@ -45,7 +45,7 @@ namespace LORRIRIA.Helper_Classes
             object[] values = FormatterServices.GetObjectData(obj, members);
             for (int i = 0; i < members.Length; i++)
             {
-                if (values[i] == null || values[i].GetType().IsSerializable)
+                if (values[i] == null || values[i].GetType().IsSerializable && !(values[i] is Dataset))
                     info.AddValue(NameOf(members[i]), values[i]);
             }
         }
