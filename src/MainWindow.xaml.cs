@@ -24,6 +24,9 @@ using LORRIRIA.Definitions;
 using LORRIRIA.DirectoryClasses;
 using LORRIRIA.Properties;
 using LORRIRIA.Reports;
+using LORRIRIA.Reports.Graph;
+using LORRIRIA.Reports.Grid;
+using LORRIRIA.Reports.Statistics;
 using LORRIRIA.Security;
 using LORRIRIA.UsageStatistics;
 using LORRIRIA.WCF;
@@ -37,6 +40,8 @@ namespace LORRIRIA
     {
         #region Fields
 
+        /// <summary>The program's main window, for the static members.</summary>
+        private static MainWindow current;
         private MTReport currentReport;
         private string titleBase;
         private DateTime startTime = DateTime.Now;
@@ -68,13 +73,14 @@ namespace LORRIRIA
         private readonly List<Tuple<Device, Timer>> delayStartTimers = new List<Tuple<Device, Timer>>();
         private readonly List<Timer> restartRealtimeList = new List<Timer>();
         private readonly List<Device> lstStopDateDevices = new List<Device>();
-        private readonly List<ModelInformation.ModelData> alreadyWarnedModelbytes = new List<ModelInformation.ModelData>();
+        private readonly List<VelleNix.ModelInformation.ModelData> alreadyWarnedModelbytes = new List<VelleNix.ModelInformation.ModelData>();
         private readonly List<Dictionary<Device, List<DeviceDownloadStatus>>> batchDownloadDeviceGroups = new List<Dictionary<Device, List<DeviceDownloadStatus>>>();
         private readonly List<List<Pair<Device, bool>>> wirelessBatchShowData = new List<List<Pair<Device, bool>>>();
         private readonly BlockingCollection<Tuple<Dataset, bool>> datasetImportQueue = new BlockingCollection<Tuple<Dataset, bool>>();
         private readonly BlockingCollection<Tuple<Device, IList<Device.ReadingValue>>> realtimeReadingsQueue = new BlockingCollection<Tuple<Device, IList<Device.ReadingValue>>>();
         private readonly ConcurrentQueue<Tuple<Device, IEnumerable<Device.ReadingValue>>> cloudReadingsUploadQueue = new ConcurrentQueue<Tuple<Device, IEnumerable<Device.ReadingValue>>>();
         private Timer cloudReadingsUploadTimer;
+        private readonly MaintenanceLogBook _maintenanceLogList = new MaintenanceLogBook(Path.Combine(Preferences.PrefDir, "MaintenanceLog.xml"));
 
         #endregion
 
@@ -84,6 +90,7 @@ namespace LORRIRIA
         {
             InitializeFile();
             InitializeComponent();
+            current = this;
             titleBase = Title;
             TitleSuffix = string.Empty;
             ErrorsVM = new MTErrorsVM();
@@ -233,10 +240,9 @@ namespace LORRIRIA
         {
             get
             {
-                MainWindow window = (Application.Current as App)?.PrimaryWindow;
-                if (window == null)
+                if (current == null)
                     return Enumerable.Empty<MTReport>();
-                return window.dockSite.DocumentWindows.OfType<ReportWindow>().Select(a => a.ReportItem).ToList();
+                return current.dockSite.DocumentWindows.OfType<ReportWindow>().Select(a => a.ReportItem).ToList();
             }
         }
 
@@ -256,6 +262,12 @@ namespace LORRIRIA
         public bool IsSerialSetModeEnabled
         {
             get { return HasArgument("serialset"); }
+        }
+
+        /// <summary>The device the device commands work on: the one selected in the list.</summary>
+        private Device currentProduct
+        {
+            get { return lstDevices.SelectedItem as Device; }
         }
 
         /// <summary>Whether the expired trial locks the program.</summary>
@@ -300,9 +312,8 @@ namespace LORRIRIA
         /// </summary>
         public static void WriteStatus(string text)
         {
-            MainWindow window = (Application.Current as App)?.PrimaryWindow;
-            if (window != null)
-                window.StatusText = text;
+            if (current != null)
+                current.StatusText = text;
         }
 
         private void AppendLogMTError(MTError error)
@@ -365,6 +376,19 @@ namespace LORRIRIA
             if (!devices.Any(d => d.IsRunning && d.Features.RequiresStopOnDownload))
                 return false;
             return Dispatcher.Invoke(() => MessageBox.Show(this, Properties.Resources.DownloadWhileRunningPrompt, Properties.Resources.DownloadWhileRunning, MessageBoxButton.OKCancel, MessageBoxImage.Question)) == MessageBoxResult.Cancel;
+        }
+
+        /// <summary>
+        /// Shows the message with a progress bar while the action runs.
+        /// </summary>
+        private void ShowProgressMessage(string message, Action action)
+        {
+            new MTControls.ProgressDialog(message, false) { Owner = this, IsIndeterminate = true }.RunWorkerThreadShowDialog((s, e) => action());
+        }
+
+        private void OnStreamBufferChanged(object sender, ProgressChangedEventArgs e)
+        {
+            StatusText = string.Format(VelleNix.Properties.Resources.DownloadingNumFormat, e.UserState);
         }
 
         private static string FormatUnitList(IEnumerable<Unit> units)

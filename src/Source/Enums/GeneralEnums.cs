@@ -40,7 +40,8 @@ namespace LORRIRIA
     public enum DialogType
     {
         AlarmRules = 0,
-        RealtimeStart = 1
+        RealtimeStart = 1,
+        Manager = AlarmRules
     }
 
     /// <summary>
@@ -68,8 +69,6 @@ namespace LORRIRIA
 
         Unspecified = None,
 
-        PerPulse = None,
-
         [LocalizableDescription("Second", typeof(LORRIRIA.Properties.Resources))]
         Second = 1,
 
@@ -80,9 +79,7 @@ namespace LORRIRIA
         Hour = 3,
 
         [LocalizableDescription("Day", typeof(LORRIRIA.Properties.Resources))]
-        Day = 4,
-
-        PerPulse = None
+        Day = 4
     }
 
     /// <summary>
