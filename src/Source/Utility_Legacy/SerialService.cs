@@ -1,6 +1,5 @@
 using System.IO.Ports;
 using LORRIRIA.Security;
-using LORRIRIA.Security.ViewModels;
 
 namespace LORRIRIA
 {

@@ -236,18 +236,6 @@ namespace VelleNix.Configuration
     }
 
     /// <summary>
-    /// The alarm settings of a wireless board's channel, kept in the channel's display unit.
-    /// </summary>
-    [Serializable]
-    public class BoardWAlarmSettingsParameter : ConfigParameter
-    {
-        public BoardWAlarmSettingsParameter()
-        {
-            UsesDisplayUnit = true;
-        }
-    }
-
-    /// <summary>
     /// The coefficients of the polynomial that linearises a pressure sensor.
     /// </summary>
     [Serializable]
