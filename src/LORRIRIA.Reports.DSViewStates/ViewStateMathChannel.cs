@@ -38,7 +38,6 @@ namespace LORRIRIA.Reports.DSViewStates
         protected ViewStateMathChannel(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            _values = new ObservableCollection<DBox>();
             var keys = (long[])info.GetValue("Datasets", typeof(long[]));
             var indices = (int[])info.GetValue("ChannelIndices", typeof(int[]));
             var destination = context.Context as ISerializerDestination;
@@ -164,6 +163,8 @@ namespace LORRIRIA.Reports.DSViewStates
         /// </summary>
         public void Recalculate()
         {
+            if (_values == null)
+                _values = new ObservableCollection<DBox>();
             ClearAndRecalculate();
             _statusList = null;
             _roValues = null;
@@ -229,7 +230,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
         protected void set_DataPointAdded(object sender, DataPointsAddedEventArgs e)
         {
-            int before = _values.Count;
+            int before = Values.Count;
             OnDataPointAdded(sender as Dataset, e);
             _statusList = null;
             _roValues = null;

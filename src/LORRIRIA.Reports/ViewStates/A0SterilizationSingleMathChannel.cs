@@ -8,6 +8,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class A0SterilizationSingleMathChannel : SterilizationSingleMathChannel
     {
+        public A0SterilizationSingleMathChannel()
+        {
+        }
+
+        protected A0SterilizationSingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         protected override void SetTitle()
         {
             this.Title = "Instantaneous A-0";

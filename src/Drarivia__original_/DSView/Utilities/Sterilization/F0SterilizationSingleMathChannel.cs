@@ -8,6 +8,15 @@ namespace LORRIRIA.Reports.DSViewStates
 	[Serializable]
 	public class F0SterilizationSingleMathChannel : SterilizationSingleMathChannel
 	{
+		public F0SterilizationSingleMathChannel()
+		{
+		}
+
+		protected F0SterilizationSingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
+		{
+		}
+
 		override protected void SetTitle()
 		{
 			Title = "Title_FZero";

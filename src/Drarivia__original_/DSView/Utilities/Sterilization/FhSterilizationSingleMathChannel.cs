@@ -8,6 +8,15 @@ namespace LORRIRIA.Reports.DSViewStates
 	[Serializable]
 	public class FhSterilizationSingleMathChannel : SterilizationSingleMathChannel
 	{
+		public FhSterilizationSingleMathChannel()
+		{
+		}
+
+		protected FhSterilizationSingleMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
+		{
+		}
+
 		override protected void SetTitle()
 		{
 			Title = "Title_FH";

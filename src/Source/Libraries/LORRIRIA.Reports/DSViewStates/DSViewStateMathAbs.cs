@@ -13,6 +13,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathAbs : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathAbs()
+        {
+        }
+
+        protected DSViewStateMathAbs(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         #region Protected Methods
 
         public override string Description
@@ -31,6 +40,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathAverage : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathAverage()
+        {
+        }
+
+        protected DSViewStateMathAverage(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         public override string Description
         {
             get { return Properties.MathChannelRes.AverageChannelDesc; }
@@ -45,6 +63,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathDelta : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathDelta()
+        {
+        }
+
+        protected DSViewStateMathDelta(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         public override string Description
         {
             get { return Properties.MathChannelRes.DeltaChannelDesc; }
@@ -59,6 +86,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMathStandardDeviation : DSViewStateMultiMathChannel
     {
+        public DSViewStateMathStandardDeviation()
+        {
+        }
+
+        protected DSViewStateMathStandardDeviation(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         public override string Description
         {
             get { return Properties.MathChannelRes.StandardDeviationChannelDesc; }
@@ -73,6 +109,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMaxChannel : DSViewStateMultiMathChannel
     {
+        public DSViewStateMaxChannel()
+        {
+        }
+
+        protected DSViewStateMaxChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         public override string Description
         {
             get { return Properties.MathChannelRes.MaxChannelDesc; }
@@ -87,6 +132,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateMinChannel : DSViewStateMultiMathChannel
     {
+        public DSViewStateMinChannel()
+        {
+        }
+
+        protected DSViewStateMinChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
 
         public override string Description
         {
@@ -109,6 +163,7 @@ namespace LORRIRIA.Reports.DSViewStates
         protected DSViewStateMultiMathChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
+            _AveragingMode = (AveragingMode)info.GetValue(nameof(AveragingMode), typeof(AveragingMode));
         }
 
         protected abstract double DoCalculation(IList<double> values);
@@ -382,6 +437,15 @@ namespace LORRIRIA.Reports.DSViewStates
     [Serializable]
     public class DSViewStateSubChannel : DSViewStateMultiMathChannel
     {
+        public DSViewStateSubChannel()
+        {
+        }
+
+        protected DSViewStateSubChannel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         public override string Description
         {
             get { return Properties.MathChannelRes.SubtractionChannelDesc; }
