@@ -1412,5 +1412,11 @@ namespace LORRIRIA.Reports
 
             base.Dispose();
         }
+
+        /// <summary>The file the report was last saved to or opened from.</summary>
+        public string FullFileName
+        {
+            get { return LastSaveLocation; }
+        }
     }
 }

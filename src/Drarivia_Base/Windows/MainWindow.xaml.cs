@@ -12,6 +12,7 @@ using LORRIRIA.Cloud;
 using LORRIRIA.Database;
 using Dataset = VelleNix.Dataset;
 using DatasetViewState = LORRIRIA.Reports.DatasetViewState;
+using Channel = VelleNix.Channels.Channel;
 using LORRIRIA.Exporters;
 using LORRIRIA.FileFormat;
 using LORRIRIA.Helper_Classes;
