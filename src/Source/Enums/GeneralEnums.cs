@@ -69,6 +69,8 @@ namespace LORRIRIA
 
         Unspecified = None,
 
+        PerPulse = None,
+
         [LocalizableDescription("Second", typeof(LORRIRIA.Properties.Resources))]
         Second = 1,
 
