@@ -291,7 +291,7 @@ namespace LORRIRIA
 
         private void miCloseCurrent_Click(object sender, RoutedEventArgs e)
         {
-            dockSite.DocumentWindows.OfType<ReportWindow>().First(a => object.Equals(a.Content, CurrentReport.GridControl)).Close();
+            dockSite.DocumentWindows.OfType<ReportWindow>().First(a => object.Equals(a.Content, CurrentReport.Content)).Close();
         }
         #endregion
 

@@ -349,8 +349,8 @@ namespace LORRIRIA
 
             if (vs.ArrayAny())
             {
-                startDateTime = vs.Min(a => a.DSViewState.StartingTime);
-                endDateTime = vs.Max(a => a.DSViewState.EndingTime);
+                startDateTime = vs.Min(a => a.Time.FirstOrDefault());
+                endDateTime = vs.Max(a => a.Time.LastOrDefault());
             }
 
             graph.Children.DateRangeVM.Zoom(startDateTime, endDateTime, vs);

@@ -56,7 +56,7 @@ namespace LORRIRIA
                 {
                     var graphProviders = ((MTGraph)CurrentReport).Providers.ToList();
                     var realTimeDatasets = RealtimeAlarming.RealtimeDatasets.ToList();
-                    isButtonActive = graphProviders.Any(provider => realTimeDatasets.Contains(provider.Provider as RealtimeDataset));
+                    isButtonActive = graphProviders.Any(provider => realTimeDatasets.Any(r => r.Dataset == provider.Dataset));
                 }
             }
 

@@ -48,6 +48,11 @@ namespace LORRIRIA.Reports.Grid
             }
         }
 
+        internal MTGrid()
+            : this(false)
+        {
+        }
+
         public MTGrid(MTReport baseReport)
             : this(baseReport != null)
         {

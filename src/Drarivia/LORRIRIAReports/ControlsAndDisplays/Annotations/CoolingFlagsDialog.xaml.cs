@@ -18,6 +18,12 @@ namespace LORRIRIA.Reports
             InitializeComponent();
         }
 
+        public CoolingFlagsDialog(CoolingFlagCollection flags)
+            : this()
+        {
+            FlagsVM = new CoolingFlagsViewModel(flags);
+        }
+
         #region fields
         private bool _editingDefault = false;
         #endregion
