@@ -580,12 +580,24 @@ namespace LORRIRIA.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Normal")]
-        public global::System.Windows.WindowState WindowState {
+        public string WindowStateName {
             get {
-                return ((global::System.Windows.WindowState)(this["WindowState"]));
+                return ((string)(this["WindowStateName"]));
             }
             set {
-                this["WindowState"] = value;
+                this["WindowStateName"] = value;
+            }
+        }
+        
+        /// <summary>
+        /// The main window's state, kept by its name so that the settings also load where WPF is missing.
+        /// </summary>
+        public global::System.Windows.WindowState WindowState {
+            get {
+                return ((global::System.Windows.WindowState)(global::System.Enum.Parse(typeof(global::System.Windows.WindowState), this.WindowStateName)));
+            }
+            set {
+                this.WindowStateName = value.ToString();
             }
         }
         

@@ -20,9 +20,8 @@ namespace LORRIRIA.Tests
             logger.Start();
             logger.StartDate = DateTime.Now.AddMinutes(-10);
             logger.Stop();
-            var readings = logger.Readings;
-            var dataset = new Dataset(logger, logger.ReadingRate, true);
-            dataset.AddReadingRange(readings.ToArray());
+            var dataset = logger.Download();
+            var readings = dataset.Readings;
             RealtimeAlarming.UpdateReadingAlarms(dataset, readings);
 
             var condition = new AlarmCondition { ConditionIndex = logger.Channels.Count };

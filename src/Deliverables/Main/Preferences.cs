@@ -80,6 +80,14 @@ namespace LORRIRIA
 
         // Preferences
 
+        /// <summary>
+        /// The private label's folder, read apart from the static constructor so that the label's images load only when it is needed.
+        /// </summary>
+        private static string LabelDirectoryRelativePath()
+        {
+            return PrivateLabel.PrivateLabel.LabelingInformation.DirectoryRelativePath;
+        }
+
         static Preferences()
         {
             // Load in the relevant directories from user settings
@@ -87,7 +95,7 @@ namespace LORRIRIA
             {
                 PrefDir = Settings.Default.PrefDir =
                     Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
-                    "\\VelleNix\\" + PrivateLabel.PrivateLabel.LabelingInformation.DirectoryRelativePath;
+                    "\\VelleNix\\" + LabelDirectoryRelativePath();
                 Settings.Default.Save();
 
                 if (!Directory.Exists(PrefDir))

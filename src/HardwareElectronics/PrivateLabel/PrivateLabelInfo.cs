@@ -72,9 +72,9 @@ namespace LORRIRIA.PrivateLabel
 
         private ReadOnlyCollection<DeviceModel> supportedDevices;
 
-        private ImageSource logoSource;
+        private object logoSource; // typed object so that the label loads where the imaging assemblies are missing
 
-        private ImageSource iconSource;
+        private object iconSource;
 
         private Dictionary<DeviceModel, DeviceLabelingInfo> deviceLabels;
 
@@ -371,7 +371,7 @@ namespace LORRIRIA.PrivateLabel
                     this.logoSource = this.GetLogoSource();
                 }
 
-                return this.logoSource;
+                return (ImageSource)this.logoSource;
             }
         }
 
@@ -387,7 +387,7 @@ namespace LORRIRIA.PrivateLabel
                     this.iconSource = this.GetIconSource();
                 }
 
-                return this.iconSource;
+                return (ImageSource)this.iconSource;
             }
         }
 

@@ -10,6 +10,10 @@ namespace LORRIRIA.Email {
         const string RecipientsSerializationName = nameof(Recipients);
         const string TestIntervalTypeSerializationName = nameof(TestIntervalType);
 
+        public EmailTestNotificationSettings()
+        {
+        }
+
         EmailTestNotificationSettings(SerializationInfo info, StreamingContext context)
         {
             foreach (var entry in info) {
