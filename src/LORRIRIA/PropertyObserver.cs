@@ -3,47 +3,35 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Windows;
 
 namespace LORRIRIA
 {
     /// <summary>
-    /// Calls a handler when a property of a source changes, without keeping the source alive.
+    /// Calls a handler when a property of a source changes, without the source keeping the observer alive.
     /// </summary>
-    public class PropertyObserver<TPropertySource> : IWeakEventListener
+    public class PropertyObserver<TPropertySource>
         where TPropertySource : INotifyPropertyChanged
     {
         private readonly Dictionary<string, Action<TPropertySource>> _handlers = new Dictionary<string, Action<TPropertySource>>();
-        private readonly WeakReference _source;
 
         public PropertyObserver(TPropertySource propertySource)
         {
             if (propertySource == null)
                 throw new ArgumentNullException("propertySource");
-            _source = new WeakReference(propertySource);
+            propertySource.PropertyChanged += new Relay(this).OnPropertyChanged;
         }
 
         public PropertyObserver<TPropertySource> RegisterHandler(Expression<Func<TPropertySource, object>> expression, Action<TPropertySource> handler)
         {
             if (handler == null)
                 throw new ArgumentNullException("handler");
-            string propertyName = GetPropertyName(expression);
-            var source = (INotifyPropertyChanged)_source.Target;
-            if (source != null)
-            {
-                if (!_handlers.ContainsKey(propertyName))
-                    PropertyChangedEventManager.AddListener(source, this, propertyName);
-                _handlers[propertyName] = handler;
-            }
+            _handlers[GetPropertyName(expression)] = handler;
             return this;
         }
 
         public PropertyObserver<TPropertySource> UnregisterHandler(Expression<Func<TPropertySource, object>> expression)
         {
-            string propertyName = GetPropertyName(expression);
-            var source = (INotifyPropertyChanged)_source.Target;
-            if (source != null && _handlers.Remove(propertyName))
-                PropertyChangedEventManager.RemoveListener(source, this, propertyName);
+            _handlers.Remove(GetPropertyName(expression));
             return this;
         }
 
@@ -56,12 +44,8 @@ namespace LORRIRIA
             return member.Member.Name;
         }
 
-        bool IWeakEventListener.ReceiveWeakEvent(Type managerType, object sender, EventArgs e)
+        private void OnPropertyChanged(TPropertySource source, string propertyName)
         {
-            if (managerType != typeof(PropertyChangedEventManager))
-                return false;
-            string propertyName = ((PropertyChangedEventArgs)e).PropertyName;
-            var source = (TPropertySource)sender;
             if (string.IsNullOrEmpty(propertyName))
             {
                 foreach (var handler in _handlers.Values.ToArray())
@@ -71,7 +55,27 @@ namespace LORRIRIA
             {
                 handler(source);
             }
-            return true;
+        }
+
+        /// <summary>
+        /// Hands the source's changes to the observer while the observer lives, then lets go of the source.
+        /// </summary>
+        private sealed class Relay
+        {
+            private readonly WeakReference _observer;
+
+            public Relay(PropertyObserver<TPropertySource> observer)
+            {
+                _observer = new WeakReference(observer);
+            }
+
+            public void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
+            {
+                if (_observer.Target is PropertyObserver<TPropertySource> observer)
+                    observer.OnPropertyChanged((TPropertySource)sender, e.PropertyName);
+                else
+                    ((INotifyPropertyChanged)sender).PropertyChanged -= OnPropertyChanged;
+            }
         }
     }
 }
