@@ -150,11 +150,33 @@ namespace LORRIRIA
         {
             if (!Secure.IsEnabled)
                 return true;
+            // the first run sets up the administrator, who then logs in
+            bool firstRun = !Secure.HasUsers;
+            if (firstRun)
+            {
+                var setup = new AccountSetupDialog();
+                if (setup.ShowDialog() != true)
+                    return false;
+                Secure.CreateAdministrator(setup.Password, setup.FirstName, setup.LastName, setup.Email);
+            }
             bool loggedIn = false;
-            var login = new LoginWindow();
+            var login = new LoginWindow { IsAdminLogin = firstRun };
             login.LoginSuccessful += (s, e) => loggedIn = true;
             login.ShowDialog();
             return loggedIn;
+        }
+
+        /// <summary>
+        /// Opens the users, groups and audit trail once the current user has confirmed the password.
+        /// </summary>
+        private void SecuritySettings_Click(object sender, RoutedEventArgs e)
+        {
+            bool confirmed = false;
+            var check = new LoginWindow { IsPasswordCheck = true, Owner = this };
+            check.LoginSuccessful += (s, a) => confirmed = true;
+            check.ShowDialog();
+            if (confirmed)
+                new SecuritySettingsDialog { Owner = this }.ShowDialog();
         }
 
         /// <summary>
@@ -187,6 +209,8 @@ namespace LORRIRIA
 
             // loading the workflows enables their triggers
             Preferences.Workflows.Count();
+            if (Preferences.EmailTestSettings.IsAutoTestEnabled)
+                LORRIRIA.Email.EmailSettingsTestTimer.Start();
             StatisticsManager.UsageStats.Runs++;
             StatisticsManager.UsageStats.UpdateSystemInfo();
 
