@@ -275,8 +275,8 @@ namespace LORRIRIA.Reports.Statistics
 
             var c = new TaggableDataGridTextColumn { Tag = s };
             BindingOperations.SetBinding(c, DataGridColumn.HeaderProperty, new CultureAwareBinding("Name") { Source = s });
-            c.Binding = new CultureAwareBinding("b" + s.UniqueName + ".DisplayValue");
-            c.SortMemberPath = "b" + s.UniqueName + ".Value";
+            c.Binding = new CultureAwareBinding("Stats[" + s.UniqueName + "].Result");
+            c.SortMemberPath = "Stats[" + s.UniqueName + "].Value";
             c.HeaderStyle = _window.StatGrid.Resources["GreyGridColumnHeaderStyle"] as Style;
             _window.StatGrid.Columns.Insert(Math.Max(_window.StatGrid.Columns.Count - 1, 0), c);
             DisplayIndices.Add(c);
