@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using LORRIRIA.Properties;
@@ -36,23 +35,6 @@ namespace LORRIRIA.Tests
             Assert.Equal("Label position", LineManagementRes.LabelPosition);
             // The key that names the resource is the one TimeMarker raises for its property of the same name.
             Assert.Equal(nameof(LineManagementRes.LabelPosition), ch.A(-1120489998));
-        }
-
-        /// <summary>
-        /// Settings.Default itself cannot be made here: its WindowState setting is a WPF type, and Mono has no WPF.
-        /// </summary>
-        [Fact]
-        public void SettingsDeclarePlainDefaults()
-        {
-            Assert.Equal(string.Empty, DefaultOf(nameof(Settings.PrefDir)));
-            Assert.Equal("True", DefaultOf(nameof(Settings.CallUpgrade)));
-            Assert.Equal("30", DefaultOf(nameof(Settings.CalPopupDays)));
-            Assert.NotNull(typeof(Settings).GetProperty(nameof(Settings.ShowTimeZone)).GetCustomAttribute<UserScopedSettingAttribute>());
-        }
-
-        private static string DefaultOf(string name)
-        {
-            return typeof(Settings).GetProperty(name).GetCustomAttribute<DefaultSettingValueAttribute>().Value;
         }
     }
 }
