@@ -496,6 +496,11 @@ namespace LORRIRIA
                                 throw new Exception($"{LORRIRIA.Cloud.API.ApiRes.CannotRetrieveCloudDevice} {VelleNix.Properties.Resources.SupportLORRIRIATechSupport}");
                             }
                         }
+                        else
+                        {
+                            DownloadCloudDevices(senderInner, workingParams.deviceInfos, startVal, endVal, downloadedDatasets, deviceChecklist, ref result);
+                            return;
+                        }
 
                         Device[] downloadedDevices = deviceChecklist.Select(DevicePair => DevicePair.Key).ToArray();
 

@@ -22,7 +22,7 @@ namespace LORRIRIA.Cloud
         private readonly string _dateTimeFormat;
 
         private bool? _allSelected;
-        private bool? _shouldDownload = true;
+        private bool? _shouldDownload = false;
         private Action _lastAction;
 
         #endregion
@@ -158,7 +158,7 @@ namespace LORRIRIA.Cloud
         }
 
         /// <summary>
-        /// Whether the selected devices are to be downloaded when the dialog closes.
+        /// Whether the selected loggers are downloaded and their readings uploaded, instead of their cloud readings downloaded, when the dialog closes.
         /// </summary>
         public bool? ShouldDownload
         {
