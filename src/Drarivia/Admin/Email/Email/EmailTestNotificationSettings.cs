@@ -77,6 +77,6 @@ namespace LORRIRIA.Email {
         bool _autoTestEnabled;
         TimeSpan _testInterval;
         EmailTestIntervalType _testIntervalType;
-        IEnumerable<Contact> _recipients;
+        IEnumerable<Contact> _recipients = new Contact[0];
     }
 }
