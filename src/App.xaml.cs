@@ -25,6 +25,8 @@ namespace LORRIRIA
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            DispatcherUnhandledException += (s, args) => new ErrorHandler(args.Exception).ShowDialog();
+            ActiproSoftware.Windows.Themes.ThemeManager.RegisterThemeCatalog(new CustomThemeCatalog());
             ShutdownMode = ShutdownMode.OnExplicitShutdown;
             if (!LORRIRIA.MainWindow.LogIn())
             {
