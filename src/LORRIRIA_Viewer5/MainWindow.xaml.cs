@@ -168,7 +168,7 @@ namespace LORRIRIA
                 maxDeviceCount = CloudManager.Manager.MaximumAllowedLoggers
             };
             _devicesToCloud.AddMany(addParams.selected);
-            Task.Factory.StartNew(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 var dialog = new UploadLoggersDialog(addParams.currentDeviceCount, addParams.maxDeviceCount)
                 {
@@ -238,7 +238,7 @@ namespace LORRIRIA
                     });
 
                 }
-            });
+            }));
         }
 
         private void CloudRemoveDevice_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -263,7 +263,7 @@ namespace LORRIRIA
             };
 
             _devicesToUncloud.AddMany(removeParams.selected);
-            Task.Factory.StartNew(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 var dialog = new UploadLoggersDialog()
                 {
@@ -286,7 +286,7 @@ namespace LORRIRIA
                 {
                     UpdateDeviceDisplay();
                 }
-            });
+            }));
         }
 
         private bool HandleGenericCloudResult(CloudResult result, bool notifyOnException = true)
