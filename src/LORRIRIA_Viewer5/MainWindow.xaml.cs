@@ -168,7 +168,7 @@ namespace LORRIRIA
                 maxDeviceCount = CloudManager.Manager.MaximumAllowedLoggers
             };
             _devicesToCloud.AddMany(addParams.selected);
-            Task.Factory.StartNew(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 var dialog = new UploadLoggersDialog(addParams.currentDeviceCount, addParams.maxDeviceCount)
                 {
@@ -238,7 +238,7 @@ namespace LORRIRIA
                     });
 
                 }
-            });
+            }));
         }
 
         private void CloudRemoveDevice_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -263,7 +263,7 @@ namespace LORRIRIA
             };
 
             _devicesToUncloud.AddMany(removeParams.selected);
-            Task.Factory.StartNew(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 var dialog = new UploadLoggersDialog()
                 {
@@ -286,7 +286,7 @@ namespace LORRIRIA
                 {
                     UpdateDeviceDisplay();
                 }
-            });
+            }));
         }
 
         private bool HandleGenericCloudResult(CloudResult result, bool notifyOnException = true)
@@ -495,6 +495,11 @@ namespace LORRIRIA
                             {
                                 throw new Exception($"{LORRIRIA.Cloud.API.ApiRes.CannotRetrieveCloudDevice} {VelleNix.Properties.Resources.SupportLORRIRIATechSupport}");
                             }
+                        }
+                        else
+                        {
+                            DownloadCloudDevices(senderInner, workingParams.deviceInfos, startVal, endVal, downloadedDatasets, deviceChecklist, ref result);
+                            return;
                         }
 
                         Device[] downloadedDevices = deviceChecklist.Select(DevicePair => DevicePair.Key).ToArray();
