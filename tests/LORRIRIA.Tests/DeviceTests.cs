@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using LORRIRIA.PrivateLabel;
 using LORRIRIA.Wizards;
 using VelleNix;
 using VelleNix.Units;
@@ -86,6 +87,18 @@ namespace LORRIRIA.Tests
             Assert.Equal(100, setting.ExpectedScale.High, 9);
             Assert.Equal(1.01, setting.Gain, 9);
             Assert.Equal(1, setting.Offset, 9);
+        }
+
+        [Fact]
+        public void TheDrariviaLabelIsPickedAndOffersOnlyItsLabeledLoggers()
+        {
+            var label = LORRIRIA.PrivateLabel.PrivateLabel.LabelingInformation;
+
+            var models = label.GetSupportedDevicesList();
+
+            Assert.IsType<DrariviaPrivateLabelInfo>(label);
+            Assert.Equal(new[] { Device.DeviceModel.T4ICe, Device.DeviceModel.EL_USB_DP300 }.OrderBy(m => m), models.Keys.OrderBy(m => m));
+            Assert.All(models.Values, name => Assert.Equal("Instrumentation Cart", name));
         }
     }
 }
