@@ -423,6 +423,8 @@ namespace LORRIRIA
 
                         foreach (var coeff in psvm.Coefficients)
                             device.LinearisationCoefficients.Add(coeff.Value);
+
+                        WritePressureCoefficients(device, psvm);
                     });
                 }
             }

@@ -722,6 +722,7 @@ namespace LORRIRIA
 
                 Exception threadException = null;
                 int devicesFinished = 0;
+                HashSet<Device> finishedDevices = new HashSet<Device>();
 
                 for(int i = 0; i < totalDevicesCount; i++)
                 {
@@ -751,9 +752,10 @@ namespace LORRIRIA
                 while(devicesFinished < totalDevicesCount)
                 {
                     //isBusy checks for both the backgroundworker being busy or it being cancelled.
-                    Device doneDevice = selectedDevices.FirstOrDefault(d => !d.DownloadDataBackgroundWorker.IsBusy);
+                    Device doneDevice = selectedDevices.FirstOrDefault(d => !finishedDevices.Contains(d) && !d.DownloadDataBackgroundWorker.IsBusy);
                     if(doneDevice != null)
                     {
+                        finishedDevices.Add(doneDevice);
                         BackgroundWorkerResult finishedCallback = doneDevice.DownloadDataBackgroundWorker.GetResult;
                         if(finishedCallback.Error != null)
                         {
