@@ -28,6 +28,8 @@ namespace VelleNix
             device.SetName("Simulated RHTemp");
             device.ReadingRate = new ReadingRateInfo(readingRateSeconds);
             device.Features.RealTime.SupportsRealTime = true;
+            device.Features.PropertiesSupported = true;
+            device.Features.HasWraparound = device.IsWrapEnabled = true;
             device.Features.DeviceType = SpecialDeviceType.Humidity;
             device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance));
             device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
