@@ -1,5 +1,9 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using System.Windows;
+using ActiproSoftware.Windows.Themes;
+using LORRIRIA.Properties;
 using LORRIRIA.Security;
 
 namespace LORRIRIA
@@ -26,7 +30,13 @@ namespace LORRIRIA
         {
             base.OnStartup(e);
             DispatcherUnhandledException += (s, args) => new ErrorHandler(args.Exception).ShowDialog();
-            ActiproSoftware.Windows.Themes.ThemeManager.RegisterThemeCatalog(new CustomThemeCatalog());
+            ThemeManager.RegisterThemeCatalog(new CustomThemeCatalog());
+            // the language and theme chosen in the settings
+            WPFLocalizeExtension.Engine.LocalizeDictionary.Instance.Culture = Thread.CurrentThread.CurrentUICulture = new CultureInfo(Settings.Default.Culture);
+            if (!string.IsNullOrWhiteSpace(Settings.Default.CurrentThemeName))
+                ThemeManager.CurrentTheme = Settings.Default.CurrentTheme == (int)ThemeName.Office2016 || Settings.Default.CurrentTheme == (int)ThemeName.Office2016Touch
+                    ? Settings.Default.CurrentThemeName + Settings.Default.CurrentThemeAccent
+                    : Settings.Default.CurrentThemeName;
             ShutdownMode = ShutdownMode.OnExplicitShutdown;
             if (!LORRIRIA.MainWindow.LogIn())
             {
