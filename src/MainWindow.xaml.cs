@@ -370,6 +370,11 @@ namespace LORRIRIA
             return dialog.ShowDialog() == true;
         }
 
+        private void Options_Click(object sender, RoutedEventArgs e)
+        {
+            ShowOptionsDialog(new SettingsDialog());
+        }
+
         /// <summary>
         /// Asks for the device's password when it has one; true when the user may go on.
         /// </summary>
