@@ -207,6 +207,9 @@ namespace LORRIRIA
             _directoryVM = new DirectoriesViewModel();
             DirViewTree.DataContext = _directoryVM;
 
+            LORRIRIA.Helper_Classes.UITaskFactoryHelper.Initialize();
+            RealtimeAlarming.Start();
+
             // loading the workflows enables their triggers
             Preferences.Workflows.Count();
             if (Preferences.EmailTestSettings.IsAutoTestEnabled)
