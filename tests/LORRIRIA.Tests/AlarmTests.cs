@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using LORRIRIA.Alarming;
@@ -10,6 +12,54 @@ namespace LORRIRIA.Tests
 {
     public class AlarmTests
     {
+        /// <summary>
+        /// A threshold condition on a logger read in real time stays quiet on a reading inside the threshold and goes off on one past it.
+        /// </summary>
+        [Fact]
+        public void ThresholdConditionIsMetByAReadingPastIt()
+        {
+            var logger = new SimulatedLogger("S2000002", "Alarm", 1);
+            var dataset = new Dataset(logger, logger.ReadingRate, true);
+            var condition = new AlarmCondition { ConditionDevice = new ConditionDevice(logger), ConditionIndex = 0 };
+            condition.Threshold = AlarmRuleThreshold.Above;
+            condition.Reading = 40;
+            condition.Interval = AlarmRuleThresholdInterval.Readings;
+            var rule = new AlarmRule { Name = "Too warm", AlarmConditions = new ObservableCollection<AlarmCondition> { condition } };
+            var realtime = new RealtimeDataset(dataset, DateTimeExtensions.MinValueUTC);
+            var received = new BlockingCollection<IList<Device.ReadingValue>>();
+            logger.RealtimeReadingRetrieved += (s, e) => received.Add(e.Readings);
+            Func<DateTime, IList<AlarmTriggeredViewModel>> readAfter = since =>
+            {
+                IList<Device.ReadingValue> readings;
+                do
+                {
+                    Assert.True(received.TryTake(out readings, 5000));
+                    dataset.AddReadingRange(readings.ToArray());
+                }
+                while (readings.Last().TimeStamp <= since);
+                return RealtimeAlarming.CheckAlarms(new[] { rule }, DateTime.Now);
+            };
+
+            RealtimeAlarming.RealtimeDatasets.Add(realtime);
+            logger.StartRealtime(1);
+            try
+            {
+                Assert.Empty(readAfter(DateTime.MinValue));
+
+                // the sensor now reads 50 degrees higher
+                logger.Channels[0].Calibration = new List<double> { 50, 1 };
+                var alarm = readAfter(DateTime.Now).Single();
+                var met = Assert.IsType<ThresholdMetAlarmCondition>(alarm.Conditions.Single().Results.Single());
+                Assert.Equal(dataset.Readings.Count - 1, met.LastReadingIndex);
+                Assert.True(met.LastReading > 40);
+            }
+            finally
+            {
+                logger.StopRealtime();
+                RealtimeAlarming.RealtimeDatasets.Remove(realtime);
+            }
+        }
+
         /// <summary>
         /// A no-readings condition on a logger read in real time goes off once its interval has passed since the last reading.
         /// </summary>
