@@ -593,7 +593,8 @@ namespace LORRIRIA
         {
             device.StartRealtime((int)rate.Seconds);
             var dataset = new Dataset(device, rate, true);
-            MTDB.ImportDataset(dataset);
+            var saveFolder = RealtimeAlarming.InitialSaveLocations.FirstOrDefault(p => p.Device.Equals(device));
+            MTDB.ImportDataset(dataset, saveFolder == null || string.IsNullOrEmpty(saveFolder.SaveFolder) ? null : MTDB.GetDatasetFolder(saveFolder.SaveFolder));
             var realtime = new RealtimeDataset(dataset, endDate);
             if (endDate != DateTimeExtensions.MinValueUTC)
             {
