@@ -207,6 +207,9 @@ namespace LORRIRIA
             _directoryVM = new DirectoriesViewModel();
             DirViewTree.DataContext = _directoryVM;
 
+            LORRIRIA.Helper_Classes.UITaskFactoryHelper.Initialize();
+            RealtimeAlarming.Start();
+
             // loading the workflows enables their triggers
             Preferences.Workflows.Count();
             if (Preferences.EmailTestSettings.IsAutoTestEnabled)
@@ -595,7 +598,8 @@ namespace LORRIRIA
         {
             device.StartRealtime((int)rate.Seconds);
             var dataset = new Dataset(device, rate, true);
-            MTDB.ImportDataset(dataset);
+            var saveFolder = RealtimeAlarming.InitialSaveLocations.FirstOrDefault(p => p.Device.Equals(device));
+            MTDB.ImportDataset(dataset, saveFolder == null || string.IsNullOrEmpty(saveFolder.SaveFolder) ? null : MTDB.GetDatasetFolder(saveFolder.SaveFolder));
             var realtime = new RealtimeDataset(dataset, endDate);
             if (endDate != DateTimeExtensions.MinValueUTC)
             {
