@@ -5,6 +5,10 @@ using System.Windows;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
+using LORRIRIA.FileFormat;
+using LORRIRIA.Helper_Classes;
+using LORRIRIA.Printing;
+using LORRIRIA.Reports;
 using VelleNix;
 using WPFLocalizeExtension.Engine;
 
@@ -114,6 +118,30 @@ namespace LORRIRIA
                    && (!CurrentReport.Children.Any(item => item is LORRIRIA.Wireless.RSSIViewState));
         }
 
+        private void SaveCommand_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (CurrentReport.LastSaveDestination == SaveDestination.Database)
+                UIResponseHelpers.UISaveToDatabase(CurrentReport, this);
+            else
+            {
+                CurrentReport.Save();
+                if (CurrentReport.LastSaveDestination == SaveDestination.File)
+                    Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.SavedReportToFileFormat, CurrentReport.Title, CurrentReport.LastSaveLocation));
+            }
+        }
+
+        private void SaveAs_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            UIResponseHelpers.UISave(CurrentReport);
+        }
+
+        private void OpenCommand_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var dialog = new System.Windows.Forms.OpenFileDialog { DefaultExt = VelleNixFileFormat.Extension, Filter = VelleNixFileFormat.Filter, Multiselect = true };
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                UIOpenFile(dialog.FileNames);
+        }
+
         private void SaveAs_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = (CurrentReport != null)
@@ -134,6 +162,15 @@ namespace LORRIRIA
                 && (Security.Secure.CurrentUserHasPermission(Security.UserPermissions.SavePrintDatasets)) 
                 && !CurrentReport.IsReadOnly 
                 && !Security.Secure.IsTrialExpired;
+        }
+
+        private void PrintCommand_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            PrintOptions options = Preferences.PrintSettings.GetSettings(CurrentReport.Type);
+            using (var preview = new PrintPreviewViewModel(ReportPaginator.GetPaginator(CurrentReport, PrintHelper.GetPrintSize(options.PrintTicket)), options, Preferences.PrintSettings.ShowLegend))
+            {
+                new Window { Owner = this, Title = CurrentReport.Title, Content = new System.Windows.Controls.DocumentViewer { Document = preview.Document } }.ShowDialog();
+            }
         }
 
         private void StartCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)

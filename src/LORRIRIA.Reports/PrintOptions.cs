@@ -53,7 +53,7 @@ namespace LORRIRIA.Reports
         /// </summary>
         public PrintOptions()
         {
-            PrintTicket = new PrintTicket();
+            PrintTicket = new PrintTicket { PageMediaSize = new PageMediaSize(PageMediaSizeName.NorthAmericaLetter, 816, 1056), PageOrientation = PageOrientation.Portrait };
             Margin = new Thickness(96);
         }
     }
