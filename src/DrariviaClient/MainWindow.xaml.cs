@@ -169,7 +169,7 @@ namespace LORRIRIA
             PrintOptions options = Preferences.PrintSettings.GetSettings(CurrentReport.Type);
             using (var preview = new PrintPreviewViewModel(ReportPaginator.GetPaginator(CurrentReport, PrintHelper.GetPrintSize(options.PrintTicket)), options, Preferences.PrintSettings.ShowLegend))
             {
-                new Window { Owner = this, Title = CurrentReport.Title, Content = new System.Windows.Controls.DocumentViewer { Document = preview.Document } }.ShowDialog();
+                new PrintPreviewWindow { Owner = this, DataContext = preview }.ShowDialog();
             }
         }
 
