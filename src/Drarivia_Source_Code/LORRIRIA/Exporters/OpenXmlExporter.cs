@@ -257,7 +257,7 @@ namespace LORRIRIA.Exporters
 
             chart.Legend.Font.Size = 9;
 
-            XmlNode chartNode = chart.ChartXml.DocumentElement.GetElementsByTagName("c:dateAx")[0];
+            XmlNode chartNode = chart.ChartXml.DocumentElement.GetElementsByTagName("c:valAx")[0];
             chartNode.InnerXml = chartNode.InnerXml.Replace("c:date1904 val=\"0\"", "c:date1904 val=\"1\"");
             chartNode.InnerXml = chartNode.InnerXml.Replace("c:roundedCorners val=\"0\"", "c:roundedCorners val=\"1\"");
         }
