@@ -192,7 +192,7 @@ namespace VelleNix
         public bool IsBusy
         {
             get { return isBusy; }
-            private set
+            protected set
             {
                 isBusy = value;
                 var handler = IsBusyChanged;
@@ -349,6 +349,14 @@ namespace VelleNix
             var handler = ProgressChanged;
             if (handler != null)
                 handler(this, new ProgressChangedEventArgs(100, null));
+        }
+
+        /// <summary>Tells the listeners how far an operation of the logger has come.</summary>
+        protected void RaiseProgressChanged(int percent)
+        {
+            var handler = ProgressChanged;
+            if (handler != null)
+                handler(this, new ProgressChangedEventArgs(percent, null));
         }
 
         public void RefreshAsync()

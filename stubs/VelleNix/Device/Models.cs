@@ -26,7 +26,7 @@ namespace VelleNix
             page = Channels.Count == 0 ? 0 : (page + 1) % Channels.Count;
         }
 
-        /// <summary>A picture of the display: the shown channel's last value.</summary>
+        /// <summary>A picture of the display: the shown channel's present value (its last logged one when nothing is behind the device).</summary>
         public Bitmap GetDisplayImage()
         {
             var bitmap = new Bitmap(128, 64);
@@ -34,7 +34,7 @@ namespace VelleNix
             using (var font = new Font(FontFamily.GenericMonospace, 10))
             {
                 g.Clear(Color.White);
-                var last = Logged().LastOrDefault();
+                var last = Sample(DateTime.Now) ?? Logged().LastOrDefault();
                 string text = Channels.Count == 0 ? SerialNumber : Channels[page] + Environment.NewLine + (last == null ? "---" : last.ChannelValues[page].Value + " " + Channels[page].SensorUnit.Label);
                 g.DrawString(text, font, Brushes.Black, 2, 2);
             }
@@ -48,6 +48,8 @@ namespace VelleNix
     [Serializable]
     public class Device_1000R : Device
     {
+        private DateTime lastLoad = DateTime.Now.AddDays(-30); // a month resting on the shelf
+
         public Device_1000R()
         {
             Features.CanPerformBatteryPassivationTest = true;
@@ -56,9 +58,34 @@ namespace VelleNix
         /// <summary>When the last passivation test ran.</summary>
         public DateTime LastPassivationTest { get; private set; }
 
+        /// <summary>
+        /// Loads the lithium battery in pulses until its voltage under load recovers from the passivation
+        /// it built up while resting (deeper the longer it rested), reporting each pulse as progress;
+        /// the battery life at the recovered voltage goes to the power status.
+        /// </summary>
         public void PassivationTest()
         {
-            LastPassivationTest = DateTime.Now;
+            const double nominal = 3.6, empty = 3.0;
+            double drop = System.Math.Min(0.5, 0.1 * System.Math.Log(1 + (DateTime.Now - lastLoad).TotalHours));
+            double voltage = nominal - drop;
+            IsBusy = true;
+            try
+            {
+                for (int pulse = 1; pulse <= 10 && voltage < nominal - 0.01; pulse++)
+                {
+                    System.Threading.Thread.Sleep(200);
+                    voltage = nominal - drop * System.Math.Exp(-pulse / 2.0);
+                    RaiseProgressChanged(pulse * 10);
+                }
+            }
+            finally
+            {
+                lastLoad = LastPassivationTest = DateTime.Now;
+                Features.HasPowerStatus = true;
+                PowerStatus = new Configuration.PowerStatusInfo { BatteryLife = (int)System.Math.Round(100 * (voltage - empty) / (nominal - empty)) };
+                IsBusy = false;
+                RaiseProgressChanged(100);
+            }
         }
 
         public void PerformBatteryPassivationTest()

@@ -23,16 +23,23 @@ namespace VelleNix
         /// <summary>Makes a device a simulated temperature/humidity logger; returns the phase of its daily curve.</summary>
         internal static double SetUp(Device device, string serialNumber, string id, double readingRateSeconds)
         {
+            double phase = SetUp(device, serialNumber, id, "Simulated RHTemp", readingRateSeconds);
+            device.Features.DeviceType = SpecialDeviceType.Humidity;
+            device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance));
+            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
+            return phase;
+        }
+
+        /// <summary>Gives a simulated logger its identity, reading rate and logging features, without channels; returns the phase of its daily curve.</summary>
+        internal static double SetUp(Device device, string serialNumber, string id, string name, double readingRateSeconds)
+        {
             device.SerialNumber = serialNumber;
             device.ID = id;
-            device.SetName("Simulated RHTemp");
+            device.SetName(name);
             device.ReadingRate = new ReadingRateInfo(readingRateSeconds);
             device.Features.RealTime.SupportsRealTime = true;
             device.Features.PropertiesSupported = true;
             device.Features.HasWraparound = device.IsWrapEnabled = true;
-            device.Features.DeviceType = SpecialDeviceType.Humidity;
-            device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance));
-            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
             return serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
         }
 

@@ -53,6 +53,6 @@ namespace VelleNix.Units
         PSIA, BarA, MillibarA, AtmospheresA, TorrsA, PascalsA, KilopascalsA, MegapascalsA, MillimetersMercuryA, InchesMercuryA, InchesWaterA, MetersWaterA,
         PSIG, BarG, MillibarG, AtmospheresG, TorrsG, PascalsG, KilopascalsG, MegapascalsG, MillimetersMercuryG, InchesMercuryG, InchesOfWater, MetersWaterG,
         AltitudeFeet, AltitudeMeters, WaterPSI, WaterMils, WaterInches, WaterFeet, WaterMillimeters, WaterCentimeters, WaterMeters, Linear, Imperial,
-        Acceleration, Microgravities, Second, Time, Rate, Lethality, PasteurizationUnits,
+        Acceleration, Microgravities, Second, Time, Rate, Lethality, PasteurizationUnits, PartsPerMillion,
     }
 }

@@ -67,6 +67,8 @@ namespace VelleNix.Units
     [System.Serializable] public sealed class MetersWaterA : Unit { public static readonly MetersWaterA Instance = new MetersWaterA(); private MetersWaterA() : base(UnitType.Pressure, UnitBase.MetersWaterA, "mH2OA", "MetersWater Absolute", 9806.65, 0, 4, 0x008000) { } }
     [System.Serializable] public sealed class MetersWaterG : Unit { public static readonly MetersWaterG Instance = new MetersWaterG(); private MetersWaterG() : base(UnitType.GaugePressure, UnitBase.MetersWaterG, "mH2OG", "MetersWater Gauge", 9806.65, 101325, 4, 0x008000) { } }
 
+    [System.Serializable] public sealed class PartsPerMillion : Unit { public static readonly PartsPerMillion Instance = new PartsPerMillion(); private PartsPerMillion() : base(UnitType.Relative, UnitBase.PartsPerMillion, "ppm", "Parts Per Million", 1e-4, 0, 0, 0x404080) { } }
+
     /// <summary>
     /// The unit that stands for no unit.
     /// </summary>
@@ -90,7 +92,7 @@ namespace VelleNix.Units
                     BarG.Instance, MillibarA.Instance, MillibarG.Instance, AtmospheresA.Instance, AtmospheresG.Instance, TorrsA.Instance,
                     TorrsG.Instance, PascalsA.Instance, PascalsG.Instance, KilopascalsA.Instance, KilopascalsG.Instance, MegapascalsA.Instance,
                     MegapascalsG.Instance, MillimetersMercuryA.Instance, MillimetersMercuryG.Instance, InchesMercuryA.Instance, InchesMercuryG.Instance, InchesWaterA.Instance,
-                    InchesWaterG.Instance, MetersWaterA.Instance, MetersWaterG.Instance, None.Instance,
+                    InchesWaterG.Instance, MetersWaterA.Instance, MetersWaterG.Instance, None.Instance, PartsPerMillion.Instance,
                 };
             }
         }
