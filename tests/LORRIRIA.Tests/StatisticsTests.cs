@@ -55,6 +55,15 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void F0LethalityCountsEachIntervalAtItsLowerTemperatureFromTmin()
+        {
+            var f0 = new F0Statistic { Tmin = 110, Tref = 121, Z = 10, trefSeconds = 60 };
+
+            // 100-121 is below Tmin; 121-121 and 121-131 each give 10^0 for a minute.
+            Assert.Equal("2", f0.GetResult(Clip(new[] { 100.0, 121, 121, 131 }), false));
+        }
+
+        [Fact]
         public void WithoutReadingsOrOnAnotherUnitAStatisticSaysSo()
         {
             var empty = Clip(new[] { 10.0, 20 }, 5, 9);
