@@ -137,6 +137,7 @@ namespace LORRIRIA
             Closed += (s, e) =>
             {
                 StatisticsManager.UsageStats.UpdateRunTime(startTime);
+                StatisticsManager.UsageStats.Post();
                 StatisticsManager.UsageStats.Save();
                 datasetImportQueue.CompleteAdding();
                 realtimeReadingsQueue.CompleteAdding();
