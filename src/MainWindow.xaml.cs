@@ -253,6 +253,7 @@ namespace LORRIRIA
             set
             {
                 currentReport = value;
+                graphControl.DataContext = value;
                 CommandManager.InvalidateRequerySuggested();
             }
         }

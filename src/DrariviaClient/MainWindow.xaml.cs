@@ -122,6 +122,26 @@ namespace LORRIRIA
                 && (!CurrentReport.Children.Any(item => item is LORRIRIA.Wireless.RSSIViewState));
         }
 
+        private void Open_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = LORRIRIA.FileFormat.VelleNixFileFormat.Filter, Multiselect = true };
+            if (dialog.ShowDialog(this) == true)
+                UIOpenFile(dialog.FileNames);
+        }
+
+        private void SaveCommand_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (CurrentReport.LastSaveDestination == LORRIRIA.Reports.SaveDestination.Database)
+                LORRIRIA.Helper_Classes.UIResponseHelpers.UISaveToDatabase(CurrentReport, this);
+            else
+                CurrentReport.Save();
+        }
+
+        private void SaveAs_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            LORRIRIA.Helper_Classes.UIResponseHelpers.UISave(CurrentReport);
+        }
+
         private void GenericReportCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = (CurrentReport != null) 
