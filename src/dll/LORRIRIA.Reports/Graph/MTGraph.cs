@@ -262,14 +262,14 @@ namespace LORRIRIA.Reports.Graph
 					case "Providers":
 						_tempDeserializationProviders = (IList<DataGraphProvider>)info.GetValue("Providers", typeof(IList<DataGraphProvider>));
 						break;
-					case "_tempViewportWindow":
-						_tempViewportWindow = (Rect)info.GetValue("_tempViewportWindow", typeof(Rect));
+					case "Visible":
+						_tempViewportWindow = (Rect)info.GetValue("Visible", typeof(Rect));
 						break;
-					case "_tempPlotterViews":
-						_tempPlotterViews = (IEnumerable<Rect>)info.GetValue("_tempPlotterViews", typeof(IEnumerable<Rect>));
+					case "tempAxisRects":
+						_tempPlotterViews = (IEnumerable<Rect>)info.GetValue("tempAxisRects", typeof(IEnumerable<Rect>));
 						break;
-					case "tempPlaces":
-						tempPlaces = (List<Tuple<AxisPlacement, int>>)info.GetValue("tempPlaces", typeof(List<Tuple<AxisPlacement, int>>));
+					case "AxisPlacements":
+						tempPlaces = (List<Tuple<AxisPlacement, int>>)info.GetValue("AxisPlacements", typeof(List<Tuple<AxisPlacement, int>>));
 						break;
 					case "Annotations":
 						tempAnnotationArray = (GraphAnnotation[])info.GetValue("Annotations", typeof(GraphAnnotation[]));
@@ -277,7 +277,7 @@ namespace LORRIRIA.Reports.Graph
 					case "ValueLines":
 						_tempLines = (ValueLine[])info.GetValue("ValueLines", typeof(ValueLine[]));
 						break;
-					case "_graphTimeZoneOffset":
+					case "VisibleTimeOffset":
 						_graphTimeZoneOffset = (TimeSpan)info.GetValue(entr.Name, typeof(TimeSpan));
 						break;
 				}					
