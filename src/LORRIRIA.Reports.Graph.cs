@@ -159,6 +159,15 @@ namespace LORRIRIA.Reports.Graph
 
     public sealed class MaximumValueLine : MultiChannelCalculatedValueLine
     {
+        public MaximumValueLine()
+        {
+        }
+
+        private MaximumValueLine(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         #region Properties
 
         public override string Name => LORRIRIA.Properties.StatisticsRes.MaximumName;
@@ -300,6 +309,15 @@ namespace LORRIRIA.Reports.Graph
 
     public sealed class MinimumValueLine : MultiChannelCalculatedValueLine
     {
+        public MinimumValueLine()
+        {
+        }
+
+        private MinimumValueLine(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         #region Properties
 
         public override string Name => LORRIRIA.Properties.StatisticsRes.MinimumName;

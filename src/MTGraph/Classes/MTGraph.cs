@@ -141,6 +141,13 @@ namespace LORRIRIA.Reports.Graph
         {
         }
 
+        protected MultiChannelCalculatedValueLine(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            var serializer = context.Context as ISerializerDestination;
+            _tempChannels = ((long[])info.GetValue(ch.A(-1120503958), typeof(long[]))).Select(serializer.FetchDSVS).ToArray();
+        }
+
         /// <summary>
         /// List of channels to include Calculated Value Line calculation. Only shown of one or more are visible.
         /// </summary>
