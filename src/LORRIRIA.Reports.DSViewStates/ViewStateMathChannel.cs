@@ -43,7 +43,7 @@ namespace LORRIRIA.Reports.DSViewStates
             var destination = context.Context as ISerializerDestination;
             for (int i = 0; i < keys.Length; i++)
             {
-                Dataset set = keys[i] < 0 ? null : destination.FetchDataset(keys[i]);
+                Dataset set = keys[i] == 0 ? null : destination.FetchDataset(keys[i]);
                 if (set != null)
                     set.DataPointsAdded += set_DataPointAdded;
                 _Datasets.Add(set);
@@ -263,7 +263,7 @@ namespace LORRIRIA.Reports.DSViewStates
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             var destination = context.Context as ISerializerDestination;
-            info.AddValue("Datasets", _Datasets.Select(a => a == null ? -1 : destination.StoreObject(a)).ToArray());
+            info.AddValue("Datasets", _Datasets.Select(a => a == null ? 0 : destination.StoreObject(a)).ToArray());
             info.AddValue("ChannelIndices", channelIndices.ToArray());
             base.GetObjectData(info, context);
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using LORRIRIA.Helper_Classes;
+using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
 using VelleNix;
 using Xunit;
@@ -35,6 +37,26 @@ namespace LORRIRIA.Tests
             // 25 °C dry bulb, 20 °C wet bulb, 101325 Pa: W = 0.012598 kg/kg, vapour pressure 2011.7 Pa of 3169.2 Pa.
             Assert.Equal(2, rh.Values.Count);
             Assert.All(rh.Values, v => Assert.Equal(63.48, v.Value, 2));
+        }
+
+        [Fact]
+        public void AReportsMathChannelReadBackFromItsFileKeepsItsDatasetsAndValues()
+        {
+            var rh = new RHMathChannel();
+            rh.AssignDataset(TemperatureDataset(25, 25), 0, HumidityRatioMathChannel.DryBulbIndex);
+            rh.AssignDataset(TemperatureDataset(20, 20), 0, HumidityRatioMathChannel.WetBulbIndex);
+            var children = new DataViewChildrenCollection();
+            children.Add(rh);
+
+            // A report file keeps the report's children in its bins and is written through the file serializer.
+            var bins = new ByteBinSerializerHelper();
+            long key = bins.StoreObject(children);
+            var file = (ByteBinSerializerHelper)SerializerHelper.DeserializeFromFile(SerializerHelper.SerializeToFile(bins));
+
+            var read = (RHMathChannel)file.FetchChildrenCollection(key).Single();
+            Assert.Equal(new[] { 25.0, 20.0 }, read.Datasets.Take(2).Select(d => d.Readings[0].ChannelValues[0].Value));
+            Assert.Equal(2, read.Values.Count);
+            Assert.All(read.Values, v => Assert.Equal(63.48, v.Value, 2));
         }
     }
 }
