@@ -257,6 +257,7 @@ namespace LORRIRIA
             set
             {
                 currentReport = value;
+                graphControl.DataContext = value;
                 CommandManager.InvalidateRequerySuggested();
             }
         }
