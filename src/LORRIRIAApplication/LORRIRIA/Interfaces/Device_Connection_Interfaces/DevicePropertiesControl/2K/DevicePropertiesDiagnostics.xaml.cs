@@ -8,6 +8,11 @@ namespace LORRIRIA.Device_Properties_UI
     /// </summary>
     public partial class DevicePropertiesDiagnostics : UserControl
     {
+        public DevicePropertiesDiagnostics()
+        {
+            InitializeComponent();
+        }
+
         private void btnCopyDebug_Click(object sender, RoutedEventArgs e)
         {
             Clipboard.SetText(txtModelInfo.Text + "\n" + txtConfigInfo.Text);

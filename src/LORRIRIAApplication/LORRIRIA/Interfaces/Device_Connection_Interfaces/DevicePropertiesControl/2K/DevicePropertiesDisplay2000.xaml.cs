@@ -8,5 +8,9 @@ namespace LORRIRIA.Device_Properties_UI
     /// </summary>
     public partial class DevicePropertiesDisplay2000 : UserControl
     {
+        public DevicePropertiesDisplay2000()
+        {
+            InitializeComponent();
+        }
     }
 }

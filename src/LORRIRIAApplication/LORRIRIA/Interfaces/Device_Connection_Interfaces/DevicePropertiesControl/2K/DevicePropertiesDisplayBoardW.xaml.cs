@@ -10,5 +10,9 @@ namespace LORRIRIA.Device_Properties_UI
     /// </summary>
     public partial class DevicePropertiesDisplayBoardW : UserControl
     {
+        public DevicePropertiesDisplayBoardW()
+        {
+            InitializeComponent();
+        }
     }
 }

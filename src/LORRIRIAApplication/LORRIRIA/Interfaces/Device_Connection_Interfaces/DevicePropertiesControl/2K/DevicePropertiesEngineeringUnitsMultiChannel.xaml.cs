@@ -9,6 +9,7 @@ namespace LORRIRIA.Device_Properties_UI
     {
         public DevicePropertiesEngineeringUnitsMultiChannel()
         {
+            InitializeComponent();
         }
     }
 }

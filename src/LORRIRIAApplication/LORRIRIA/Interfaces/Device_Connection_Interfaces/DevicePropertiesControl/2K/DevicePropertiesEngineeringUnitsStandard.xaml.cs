@@ -7,5 +7,9 @@ namespace LORRIRIA.Device_Properties_UI
     /// </summary>
     public partial class DevicePropertiesEngineeringUnitsStandard : UserControl
     {
+        public DevicePropertiesEngineeringUnitsStandard()
+        {
+            InitializeComponent();
+        }
     }
 }
