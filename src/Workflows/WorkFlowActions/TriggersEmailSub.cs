@@ -22,7 +22,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
         public override string GetSub(IList<TriggerExecutionResult> results)
         {
             return string.Join(
-                    string.Format(", ", LocalizeDictionary.Instance.Culture.TextInfo.ListSeparator),
+                    string.Format("{0} ", LocalizeDictionary.Instance.Culture.TextInfo.ListSeparator),
                     results.Select(val => _selector(val.Trigger))
             );
         }
