@@ -42,7 +42,7 @@ namespace LORRIRIA
             if (view != null)
             {
                 view.GroupDescriptions.Clear();
-                view.GroupDescriptions.Add(new PropertyGroupDescription("ChildrenType"));
+                view.GroupDescriptions.Add(new PropertyGroupDescription("ChannelHeaderText"));
             }
 
             ResetObserver();
