@@ -788,6 +788,7 @@ namespace LORRIRIA.Reports.Grid
             grid.DataContext = this;
             grid.ClipboardCopyMode = DataGridClipboardCopyMode.IncludeHeader;
             grid.deltaColumn.TimeSync = _timeDeltaSync;
+            grid.deltaColumn.Binding = new Binding("Time") { Converter = TimeDeltaSingleValueConverter.Instance, ConverterParameter = _timeDeltaSync };
             return grid;
         }
 
