@@ -9,5 +9,9 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class TimeMarkerCollectionPropertyPanel : UserControl
     {
+        public TimeMarkerCollectionPropertyPanel()
+        {
+            InitializeComponent();
+        }
     }
 }
