@@ -136,7 +136,7 @@ namespace LORRIRIA.Reports.Graph
             {
                 if (_labelPosition.Equals(value)) return;
                 _labelPosition = value;
-                OnPropertyChanged("LineBrush");
+                OnPropertyChanged("LabelPosition");
                 UpdateLabelPlacement();
             }
         }
