@@ -291,7 +291,8 @@ namespace LORRIRIA
 
         private void miCloseCurrent_Click(object sender, RoutedEventArgs e)
         {
-            dockSite.DocumentWindows.OfType<ReportWindow>().First(a => object.Equals(a.Content, CurrentReport.Content)).Close();
+            if (LORRIRIA.Helper_Classes.UIResponseHelpers.PromptSaveReport(CurrentReport))
+                dockSite.DocumentWindows.OfType<ReportWindow>().First(a => object.Equals(a.Content, CurrentReport.Content)).Close();
         }
         #endregion
 
