@@ -25,6 +25,7 @@ namespace VelleNix
     {
         private readonly object sync = new object();
         private List<ReadingValue> memory = new List<ReadingValue>();
+        private SortedDictionary<long, byte> program = new SortedDictionary<long, byte>();
         private bool isBusy;
         private int progress = -1;
         private DeviceStatus status = DeviceStatus.Stopped;
@@ -491,7 +492,53 @@ namespace VelleNix
 
         public void FirmwareUpdateAsync(string fileName)
         {
-            Run(() => { if (!File.Exists(fileName)) throw new FileNotFoundException(fileName); }, FirmwareUpdateCompleted);
+            Run(() => UpdateFirmware(fileName), FirmwareUpdateCompleted);
+        }
+
+        /// <summary>
+        /// Loads firmware from a Motorola S-record file as the logger's bootloader does: every record's type, length
+        /// and checksum (and the S5/S6 record count) is checked before anything is written; then the data records
+        /// (S1-S3) go to program memory and a revision in the header record (S0, e.g. "RHTx2001 2.5") becomes the logger's.
+        /// </summary>
+        private void UpdateFirmware(string fileName)
+        {
+            var records = new List<KeyValuePair<long, byte[]>>();
+            string header = string.Empty;
+            foreach (var line in File.ReadAllLines(fileName).Select(l => l.Trim()).Where(l => l.Length > 0))
+            {
+                if (line.Length < 4 || line.Length % 2 != 0 || line[0] != 'S' || line[1] < '0' || line[1] > '9' || line[1] == '4')
+                    throw new InvalidDataException("Not an S-record: " + line);
+                int type = line[1] - '0';
+                int width = new[] { 2, 2, 3, 4, 0, 2, 3, 4, 3, 2 }[type];
+                var bytes = Enumerable.Range(1, line.Length / 2 - 1).Select(i => byte.Parse(line.Substring(i * 2, 2), NumberStyles.HexNumber)).ToArray();
+                if (bytes.Length != bytes[0] + 1 || bytes[0] < width + 1)
+                    throw new InvalidDataException("Bad record length: " + line);
+                if (bytes.Sum(b => b) % 256 != 0xFF)
+                    throw new InvalidDataException("Bad record checksum: " + line);
+                long address = bytes.Skip(1).Take(width).Aggregate(0L, (a, b) => a << 8 | b);
+                var data = bytes.Skip(1 + width).Take(bytes[0] - width - 1).ToArray();
+                if (type == 0)
+                    header = System.Text.Encoding.ASCII.GetString(data);
+                else if (type <= 3)
+                    records.Add(new KeyValuePair<long, byte[]>(address, data));
+                else if (type <= 6 && address != records.Count)
+                    throw new InvalidDataException("The record count does not match: " + line);
+                else if (type >= 7)
+                    break;
+            }
+            if (records.Count == 0)
+                throw new InvalidDataException("The firmware file holds no data records.");
+            program.Clear();
+            for (int r = 0, percent = 0; r < records.Count; r++)
+            {
+                for (int i = 0; i < records[r].Value.Length; i++)
+                    program[records[r].Key + i] = records[r].Value[i];
+                if ((r + 1) * 100 / records.Count > percent)
+                    RaiseProgressChanged(percent = (r + 1) * 100 / records.Count);
+            }
+            var revision = System.Text.RegularExpressions.Regex.Match(header, @"(\d+)\.(\d+)");
+            if (revision.Success)
+                ModelInformation.UpdateRevision(new ModelRevision(int.Parse(revision.Groups[1].Value), int.Parse(revision.Groups[2].Value)));
         }
 
         /// <summary>A copy to change settings on before they are written.</summary>

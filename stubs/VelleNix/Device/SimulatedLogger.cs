@@ -40,6 +40,8 @@ namespace VelleNix
             device.Features.RealTime.SupportsRealTime = true;
             device.Features.PropertiesSupported = true;
             device.Features.HasWraparound = device.IsWrapEnabled = true;
+            device.Features.HasBootloader = true;
+            device.PowerStatus = new Configuration.PowerStatusInfo { BatteryLife = 100 };
             return serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
         }
 
