@@ -9,6 +9,11 @@ namespace LORRIRIA.Security {
 	/// Interaction logic for UserPasswordDialog.xaml
 	/// </summary>
 	public partial class UserPasswordDialog : IconlessWindow {
+		public UserPasswordDialog()
+		{
+			InitializeComponent();
+		}
+
 		public static readonly System.Windows.DependencyProperty IsSetPasswordProperty =
 			System.Windows.DependencyProperty.Register(nameof(IsSetPassword), typeof(bool), typeof(System.Windows.Window), new System.Windows.PropertyMetadata(false));
 		public bool IsSetPassword {

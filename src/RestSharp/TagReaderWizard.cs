@@ -16,6 +16,11 @@ namespace LORRIRIA.Wizards
 {
     public partial class CalibrationInputPage : WizardPage
     {
+        public CalibrationInputPage()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Initializes the calibration wizard page
         /// </summary>

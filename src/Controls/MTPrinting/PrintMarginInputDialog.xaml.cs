@@ -8,6 +8,11 @@ namespace LORRIRIA.Printing
     /// </summary>
     public partial class PrintMarginInputDialog : Window
     {
+        public PrintMarginInputDialog()
+        {
+            InitializeComponent();
+        }
+
         private string _unitText;
         private Thickness _marginResult;
         public string UnitText

@@ -8,6 +8,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class DirectCommunicationDialog : Window
     {
+        public DirectCommunicationDialog()
+        {
+            InitializeComponent();
+        }
+
         protected override void OnContentRendered(System.EventArgs e)
         {
             base.OnContentRendered(e);

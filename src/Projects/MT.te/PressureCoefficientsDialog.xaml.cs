@@ -39,6 +39,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class PressureCoefficientsDialog : IconlessWindow
     {
+        public PressureCoefficientsDialog()
+        {
+            InitializeComponent();
+        }
+
         private int errorCount;
 
         #region Validation

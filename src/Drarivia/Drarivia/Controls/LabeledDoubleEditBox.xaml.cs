@@ -12,6 +12,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class LabeledDoubleEditBox : UserControl
     {
+        public LabeledDoubleEditBox()
+        {
+            InitializeComponent();
+        }
+
         #region Variables
 
         public static readonly DependencyProperty SpinnerVisibilityProperty =

@@ -9,6 +9,11 @@ namespace LORRIRIA
     /// </summary>
     public partial class LabeledInt32EditBox : UserControl
     {
+        public LabeledInt32EditBox()
+        {
+            InitializeComponent();
+        }
+
         #region Variables
 
         public static readonly DependencyProperty LabelProperty = DependencyProperty.Register("Label", typeof(string), typeof(LabeledInt32EditBox), new PropertyMetadata(string.Empty));

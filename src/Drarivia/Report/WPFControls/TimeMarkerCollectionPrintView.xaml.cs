@@ -9,5 +9,10 @@ namespace LORRIRIA.Reports
     /// </summary>
     public partial class TimeMarkerCollectionPrintView : UserControl
     {
+        public TimeMarkerCollectionPrintView()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -11,5 +11,10 @@ namespace LORRIRIA.Workflows.UI
     /// </summary>
     public partial class WorkflowSettingsPanel : UserControl
     {
+        public WorkflowSettingsPanel()
+        {
+            InitializeComponent();
+        }
+
     }
 }

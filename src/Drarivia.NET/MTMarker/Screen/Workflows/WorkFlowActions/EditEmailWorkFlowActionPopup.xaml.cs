@@ -9,6 +9,11 @@ namespace LORRIRIA.Workflows.UI.WorkFlowActions
     /// </summary>
     public partial class EditEmailWorkFlowActionPopup : UserControl
     {
+        public EditEmailWorkFlowActionPopup()
+        {
+            InitializeComponent();
+        }
+
         private void UserControl_MouseDown(object sender, MouseButtonEventArgs e)
         {
             e.Handled = true;
