@@ -14,7 +14,8 @@ namespace LORRIRIA.Definitions
         {
             new SimulatedProvider(new SimulatedLogger("S1000001", "Simulated Logger 1", 60), new SimulatedLogger("S1000002", "Simulated Logger 2", 300),
                 new SimulatedDisplayLogger("S2000001", "Simulated Display", 60), new SimulatedPressureLogger("S3000001", "Simulated Pressure", 60),
-                new SimulatedCO2Logger("S4000001", "Simulated CO2", 60), new SimulatedPassivationLogger("S5000001", "Simulated Battery", 300)),
+                new SimulatedCO2Logger("S4000001", "Simulated CO2", 60), new SimulatedPassivationLogger("S5000001", "Simulated Battery", 300),
+                new SimulatedShockLogger("S6000001", "Simulated Shock", 60)),
             WirelessNetwork(),
         };
 

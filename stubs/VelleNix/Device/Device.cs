@@ -458,6 +458,8 @@ namespace VelleNix
             EngineeringUnitStatus = settings.EngineeringUnitStatus;
             for (int i = 0; i < System.Math.Min(Channels.Count, settings.Channels.Count); i++)
                 Channels[i].CopySettings(settings.Channels[i]);
+            if (this is IShockRecordingModeDevice && settings is IShockRecordingModeDevice)
+                ((IShockRecordingModeDevice)this).ShockRecordingMode = ((IShockRecordingModeDevice)settings).ShockRecordingMode;
         }
 
         public bool RequiresResetBeforeWriteSettings(Device settings)

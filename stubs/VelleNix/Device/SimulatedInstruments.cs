@@ -1,5 +1,6 @@
-// Stand-in for the maker's VelleNix device SDK: simulated loggers with a display, a pressure sensor, a CO2 sensor and a passivating battery.
+// Stand-in for the maker's VelleNix device SDK: simulated loggers with a display, a pressure sensor, a CO2 sensor, a passivating battery and a shock sensor.
 using System;
+using System.ComponentModel;
 using VelleNix.Units;
 
 namespace VelleNix
@@ -123,6 +124,93 @@ namespace VelleNix
         protected override ReadingValue Sample(DateTime time)
         {
             return SimulatedLogger.Sample(this, time, phase);
+        }
+    }
+
+    /// <summary>
+    /// A simulated shock logger with a three-axis accelerometer. Each reading is the peak acceleration on each
+    /// axis over the interval up to it: a small vibration that swells and fades through the hour, and now and
+    /// then a shock (about one an hour) of 2 to 12 g.
+    /// </summary>
+    [Serializable]
+    public class SimulatedShockLogger : Device, IShockRecordingModeDevice, INotifyPropertyChanged
+    {
+        private const double ShockSlotSeconds = 600;
+        private readonly double phase;
+        private VelleNix.Configuration.ShockRecordingMode shockRecordingMode;
+
+        public SimulatedShockLogger(string serialNumber, string id, double readingRateSeconds)
+        {
+            phase = SimulatedLogger.SetUp(this, serialNumber, id, "Simulated Shock", readingRateSeconds);
+            ModelInformation = new ModelInformation.ModelData(DeviceModel.rc7, 0, new ModelInformation.ModelRevision(1, 0));
+            Features.HasConfigurableShockRecordingMode = true;
+            foreach (var axis in new[] { "X", "Y", "Z" })
+            {
+                Channels.Add(new ChannelAnalog(axis + " Axis", Gravities.Instance) { SensorRange = new Channels.ValueRange(-15, 15) });
+            }
+            PeakSampleRate = new ReadingRateInfo(1);
+        }
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>The rate the accelerometer is sampled at for the peaks.</summary>
+        public ReadingRateInfo PeakSampleRate { get; private set; }
+
+        /// <summary>Whether shocks are recorded along with the peaks.</summary>
+        public VelleNix.Configuration.ShockRecordingMode ShockRecordingMode
+        {
+            get { return shockRecordingMode; }
+            set
+            {
+                shockRecordingMode = value;
+                var handler = PropertyChanged;
+                if (handler != null)
+                    handler(this, new PropertyChangedEventArgs("ShockRecordingMode"));
+            }
+        }
+
+        /// <summary>Peak acceleration (g) on each axis over the reading interval ending at a time, through each channel's calibration.</summary>
+        protected override ReadingValue Sample(DateTime time)
+        {
+            double end = time.Ticks / (double)TimeSpan.TicksPerSecond;
+            double start = end - ReadingRate.Seconds;
+            double hour = time.TimeOfDay.TotalMinutes / 60 * 2 * System.Math.PI + phase;
+            var peaks = new double[3];
+            for (int axis = 0; axis < 3; axis++)
+            {
+                peaks[axis] = 0.05 + 0.03 * System.Math.Sin(hour + axis * 2.1) + 0.01 * System.Math.Abs(System.Math.Sin(end * 0.7 + axis));
+            }
+            for (long slot = (long)System.Math.Floor(start / ShockSlotSeconds); slot <= (long)System.Math.Floor(end / ShockSlotSeconds); slot++)
+            {
+                ulong h = Hash(slot);
+                double at = slot * ShockSlotSeconds + h / 6 % ShockSlotSeconds;
+                if (h % 6 == 0 && at > start && at <= end)
+                {
+                    double magnitude = 2 + h / 3600 % 11;
+                    for (int axis = 0; axis < 3; axis++)
+                    {
+                        peaks[axis] = System.Math.Max(peaks[axis], magnitude * (0.2 + 0.8 * (h >> (16 + 8 * axis) & 0xFF) / 255));
+                    }
+                }
+            }
+            var values = new double[3];
+            for (int axis = 0; axis < 3; axis++)
+            {
+                var c = Channels[axis].Calibration;
+                values[axis] = System.Math.Round(c[0] + c[1] * peaks[axis], 2);
+            }
+            return new ReadingValue(time, values);
+        }
+
+        /// <summary>A fixed pseudo-random number for a span of time, different for each logger.</summary>
+        private ulong Hash(long slot)
+        {
+            ulong x = (ulong)slot * 0x9E3779B97F4A7C15UL + (ulong)(long)(phase * 1e6);
+            x ^= x >> 31;
+            x *= 0xBF58476D1CE4E5B9UL;
+            x ^= x >> 29;
+            return x;
         }
     }
 }
