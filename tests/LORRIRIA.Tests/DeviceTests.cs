@@ -100,5 +100,23 @@ namespace LORRIRIA.Tests
             Assert.Equal(new[] { Device.DeviceModel.T4ICe, Device.DeviceModel.EL_USB_DP300 }.OrderBy(m => m), models.Keys.OrderBy(m => m));
             Assert.All(models.Values, name => Assert.Equal("Instrumentation Cart", name));
         }
+
+        [Fact]
+        public void AnEngineeringUnitAppliedToAChannelScalesItsDownloadedReadings()
+        {
+            var logger = new SimulatedLogger("S2000004", "Tank", 60);
+            var settings = logger.Clone();
+            settings.Channels[1].EngineeringUnit = new EngineeringUnit(HumidityRH.Instance, false) { Description = "Moisture", Label = "MU", Gain = 2, Offset = 5 };
+            settings.EngineeringUnitStatus.Enabled = true;
+            logger.WriteSettings(settings);
+            logger.Start();
+            logger.StartDate = DateTime.Now.AddMinutes(-10);
+
+            var dataset = logger.Download();
+            var view = new LORRIRIA.Reports.DatasetViewState(dataset, 1, dataset.Device.Channels[1].EngineeringUnit);
+
+            Assert.True(dataset.Device.IsEngineeringUnitEnabled(1));
+            Assert.Equal(dataset.Readings[0].ChannelValues[1].Value * 2 + 5, view.Values[0].Value, 6);
+        }
     }
 }

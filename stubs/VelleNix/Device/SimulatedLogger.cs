@@ -7,7 +7,8 @@ namespace VelleNix
 {
     /// <summary>
     /// A temperature and humidity logger whose sensors follow smooth daily curves, so what it
-    /// logs, downloads and reads in real time is a function of time.
+    /// logs, downloads and reads in real time is a function of time. Each channel has an engineering
+    /// unit (at first the plain one: gain 1, offset 0), which the program shows its readings in when enabled.
     /// </summary>
     [Serializable]
     public class SimulatedLogger : Device
@@ -25,8 +26,9 @@ namespace VelleNix
         {
             double phase = SetUp(device, serialNumber, id, "Simulated RHTemp", readingRateSeconds);
             device.Features.DeviceType = SpecialDeviceType.Humidity;
-            device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance));
-            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
+            device.Features.HasEngineeringUnits = true;
+            device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.Temperature) });
+            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.HumidityRH) });
             return phase;
         }
 

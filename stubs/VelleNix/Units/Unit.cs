@@ -84,6 +84,8 @@ namespace VelleNix.Units
                 return value;
             if (toUnit is RateUnit)
                 return ((RateUnit)toUnit).FromBase(Convert(value, ((RateUnit)toUnit).RateReferenceUnit), args);
+            if (toUnit is EngineeringUnit)
+                return Convert(value, ((EngineeringUnit)toUnit).ReferenceUnit, args) * ((EngineeringUnit)toUnit).Gain + ((EngineeringUnit)toUnit).Offset;
             if ((Family == UnitType.Thermocouple && toUnit.Family == UnitType.Temperature) || (Family == UnitType.Temperature && toUnit is VoltageTC))
                 return ThermocoupleConversion.Convert(this, value, toUnit, args);
             if (Family != toUnit.Family)
