@@ -13,6 +13,11 @@ namespace LORRIRIA.Wizards
     /// </summary>
     public partial class EngineeringUnitCreationPage : WizardPage
     {
+        public EngineeringUnitCreationPage()
+        {
+            InitializeComponent();
+        }
+
         private void InitializePage()
         {
             EngineeringUnitModel model = null;

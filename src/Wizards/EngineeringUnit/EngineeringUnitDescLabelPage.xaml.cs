@@ -13,6 +13,11 @@ namespace LORRIRIA.Wizards
     /// </summary>
     public partial class EngineeringUnitDescLabelPage : WizardPage
     {
+        public EngineeringUnitDescLabelPage()
+        {
+            InitializeComponent();
+        }
+
         private void InitializePage()
         {
             if (Wizard.Tag is RangeDatasetWizard)
