@@ -543,6 +543,22 @@ namespace VelleNix
                 ModelInformation.UpdateRevision(new ModelRevision(int.Parse(revision.Groups[1].Value), int.Parse(revision.Groups[2].Value)));
         }
 
+        /// <summary>
+        /// The same logger as another device of its kind with its serial number, so a settings copy equals its logger.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as Device;
+            if (other == null || string.IsNullOrEmpty(SerialNumber))
+                return ReferenceEquals(this, obj);
+            return GetType() == other.GetType() && SerialNumber == other.SerialNumber;
+        }
+
+        public override int GetHashCode()
+        {
+            return string.IsNullOrEmpty(SerialNumber) ? System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this) : SerialNumber.GetHashCode();
+        }
+
         /// <summary>A copy to change settings on before they are written.</summary>
         public Device Clone()
         {
