@@ -187,13 +187,27 @@ namespace LORRIRIA.Security
         public static void ResetPassword(string username)
         {
             var user = GetUser(username);
-            string password = Guid.NewGuid().ToString("N").Substring(0, 10);
-            SetPassword(user, password);
-            user.PasswordLastChanged = 0;
+            string password = SetTemporaryPassword(user);
             user.LoginAttempts = 0;
             user.LastLockoutDate = 0;
             Save();
             WriteToAuditTrail(string.Format(AuditTrailRes.ResetPasswordForUserFormat, username));
+            SendTemporaryPassword(user, username, password);
+        }
+
+        /// <summary>
+        /// Gives the user a new random password that must be changed at the next log in; returns it.
+        /// </summary>
+        private static string SetTemporaryPassword(User user)
+        {
+            string password = Guid.NewGuid().ToString("N").Substring(0, 10);
+            SetPassword(user, password);
+            user.PasswordLastChanged = 0;
+            return password;
+        }
+
+        private static void SendTemporaryPassword(User user, string username, string password)
+        {
             SendNotice(user, SecurityRes.PasswordResetNotificationEmailSubject,
                        string.Format(SecurityRes.PasswordResetEmailBodyExtendedFormat, Environment.NewLine, username, password),
                        SecurityRes.NewPasswordSent, SecurityRes.UnableToSendPasswordResetNoticeFormat);
@@ -333,14 +347,10 @@ namespace LORRIRIA.Security
             if (group == null)
                 throw new ArgumentException(SecurityRes.GroupDoesNotExist);
             var user = new User { Username = username, FirstName = firstName, LastName = lastName, Email = email, IsActive = true, Group = group };
-            string password = Guid.NewGuid().ToString("N").Substring(0, 10);
-            SetPassword(user, password);
-            user.PasswordLastChanged = 0;
+            string password = SetTemporaryPassword(user);
             Save();
             WriteToAuditTrail(string.Format(AuditTrailRes.CreatedUserFormat, username));
-            SendNotice(user, SecurityRes.PasswordResetNotificationEmailSubject,
-                       string.Format(SecurityRes.PasswordResetEmailBodyExtendedFormat, Environment.NewLine, username, password),
-                       SecurityRes.NewPasswordSent, SecurityRes.UnableToSendPasswordResetNoticeFormat);
+            SendTemporaryPassword(user, username, password);
         }
 
         public static void UpdateUser(User user)
