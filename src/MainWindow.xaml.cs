@@ -160,11 +160,18 @@ namespace LORRIRIA
                     return false;
                 Secure.CreateAdministrator(setup.Password, setup.FirstName, setup.LastName, setup.Email);
             }
-            bool loggedIn = false;
-            var login = new LoginWindow { IsAdminLogin = firstRun };
-            login.LoginSuccessful += (s, e) => loggedIn = true;
+            return ShowLogin(new LoginWindow { IsAdminLogin = firstRun });
+        }
+
+        /// <summary>
+        /// Shows a login window; true when it reported a successful log in or password check.
+        /// </summary>
+        private static bool ShowLogin(LoginWindow login)
+        {
+            bool succeeded = false;
+            login.LoginSuccessful += (s, e) => succeeded = true;
             login.ShowDialog();
-            return loggedIn;
+            return succeeded;
         }
 
         /// <summary>
@@ -172,11 +179,7 @@ namespace LORRIRIA
         /// </summary>
         private void SecuritySettings_Click(object sender, RoutedEventArgs e)
         {
-            bool confirmed = false;
-            var check = new LoginWindow { IsPasswordCheck = true, Owner = this };
-            check.LoginSuccessful += (s, a) => confirmed = true;
-            check.ShowDialog();
-            if (confirmed)
+            if (ShowLogin(new LoginWindow { IsPasswordCheck = true, Owner = this }))
                 new SecuritySettingsDialog { Owner = this }.ShowDialog();
         }
 
