@@ -32,8 +32,8 @@ namespace VelleNix
             WorkerSupportsCancellation = true;
         }
 
-        /// <summary>The outcome of the last download; set before the worker stops being busy.</summary>
-        public BackgroundWorkerResult GetResult { get; private set; }
+        /// <summary>The outcome of the last download (nothing and no error before the first); set before the worker stops being busy.</summary>
+        public BackgroundWorkerResult GetResult { get; private set; } = new BackgroundWorkerResult(null, null);
 
         public void DownloadWirelessDeviceInBackground(object sender, DoWorkEventArgs e)
         {
