@@ -7,6 +7,7 @@ using VelleNix;
 using VelleNix.Units;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports.Alarms;
+using LORRIRIA.Reports.Utility;
 using static VelleNix.Device;
 
 namespace LORRIRIA.Reports.DSViewStates
@@ -27,7 +28,10 @@ namespace LORRIRIA.Reports.DSViewStates
         protected readonly Dictionary<int, ReadingStatus> status = new Dictionary<int, ReadingStatus>();
 
         [NonSerialized]
-        private ReadingStatus[] _statusList;
+        private IList<ReadingStatus> _statusList;
+
+        [NonSerialized]
+        private IList<AlarmTypes> _alarmList;
 
         protected ViewStateMathChannel()
         {
@@ -78,17 +82,12 @@ namespace LORRIRIA.Reports.DSViewStates
 
         public override IList<ReadingStatus> Status
         {
-            get
-            {
-                if (_statusList == null)
-                    _statusList = Enumerable.Range(0, times.Count).Select(i => status.ContainsKey(i) ? status[i] : ReadingStatus.Normal).ToArray();
-                return _statusList;
-            }
+            get { return _statusList ?? (_statusList = new IteratorHelper<ReadingStatus>(status, () => times.Count)); }
         }
 
         public override IList<AlarmTypes> Alarms
         {
-            get { return Enumerable.Repeat(AlarmTypes.None, times.Count).ToArray(); }
+            get { return _alarmList ?? (_alarmList = new IteratorHelper<AlarmTypes>(new Dictionary<int, AlarmTypes>(), () => times.Count)); }
         }
 
         public override string ChannelHeaderText
@@ -166,11 +165,9 @@ namespace LORRIRIA.Reports.DSViewStates
             if (_values == null)
                 _values = new ObservableCollection<DBox>();
             ClearAndRecalculate();
-            _statusList = null;
             _roValues = null;
             UpdateRange();
             OnViewPointsChanged();
-            OnPropertyChanged("Values");
         }
 
         /// <summary>
@@ -192,7 +189,6 @@ namespace LORRIRIA.Reports.DSViewStates
                 status.Remove(index);
             else
                 status[index] = pointStatus;
-            _statusList = null;
         }
 
         protected virtual bool CanAddChannel(Dataset d, int channel)
@@ -232,7 +228,6 @@ namespace LORRIRIA.Reports.DSViewStates
         {
             int before = Values.Count;
             OnDataPointAdded(sender as Dataset, e);
-            _statusList = null;
             _roValues = null;
             if (_values.Count > before)
                 OnViewPointsChanged(_values.Skip(before).ToList());

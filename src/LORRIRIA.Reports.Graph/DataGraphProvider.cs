@@ -302,10 +302,6 @@ namespace LORRIRIA.Reports.Graph
                     UpdateGainOffset();
                     OnPropertyChanged("View");
                     break;
-                case "Values":
-                case "Resolution":
-                    UpdateGainOffset();
-                    break;
                 case "Modified":
                     Modified = _view.Modified;
                     break;
