@@ -221,12 +221,14 @@ namespace LORRIRIA.Reports.Graph
         }
 
         /// <summary>
-        /// Redraws the line and its annotations.
+        /// Redraws the line and its annotations; the annotations follow the line themselves, and are made
+        /// again only when the readings they stand on have changed in number.
         /// </summary>
         public void Refresh()
         {
             DataChanged?.Invoke(this, EventArgs.Empty);
-            UpdateAnnotations();
+            if (_annotations.Count != _view.Annotations.Count(a => a.Key < Count))
+                UpdateAnnotations();
         }
 
         /// <summary>
