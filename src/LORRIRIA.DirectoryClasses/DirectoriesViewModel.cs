@@ -13,6 +13,7 @@ namespace LORRIRIA.DirectoryClasses
     public class DirectoriesViewModel : NotifyPropertyChangedBase
     {
         private DirectoryViewModel _selectedDirectory;
+        private readonly HashSet<DirectoryViewModel> _expandedDirectories = new HashSet<DirectoryViewModel>();
 
         public DirectoriesViewModel()
             : this(true, true)
@@ -58,7 +59,7 @@ namespace LORRIRIA.DirectoryClasses
         }
 
         /// <summary>
-        /// Readies the folder's commands and follows its selection and its subfolders.
+        /// Readies the folder's commands and follows its selection, and its subfolders once it is expanded.
         /// </summary>
         private void Watch(DirectoryViewModel directory)
         {
@@ -66,6 +67,17 @@ namespace LORRIRIA.DirectoryClasses
             directory.PropertyChanged += Directory_PropertyChanged;
             if (directory.IsSelected)
                 SelectedDirectory = directory;
+            if (directory.IsExpanded)
+                WatchChildren(directory);
+        }
+
+        /// <summary>
+        /// Follows the subfolders of an expanded folder; a folder's subfolders are loaded only when it is first expanded.
+        /// </summary>
+        private void WatchChildren(DirectoryViewModel directory)
+        {
+            if (!_expandedDirectories.Add(directory))
+                return;
             IEnumerable<DirectoryViewModel> children = directory.Children;
             if (children == null)
                 return;
@@ -83,6 +95,8 @@ namespace LORRIRIA.DirectoryClasses
             var directory = (DirectoryViewModel)sender;
             if (e.PropertyName == "IsSelected" && directory.IsSelected)
                 SelectedDirectory = directory;
+            else if (e.PropertyName == "IsExpanded" && directory.IsExpanded)
+                WatchChildren(directory);
         }
     }
 }
