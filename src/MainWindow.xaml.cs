@@ -242,11 +242,6 @@ namespace LORRIRIA
             CommManager.StartCOMSearch();
         }
 
-        private static bool HasArgument(string name)
-        {
-            return Environment.GetCommandLineArgs().Any(a => string.Equals(a.TrimStart('-', '/'), name, StringComparison.OrdinalIgnoreCase));
-        }
-
         #endregion
 
         #region Properties
@@ -283,17 +278,17 @@ namespace LORRIRIA
 
         public bool IsAdvancedModeEnabled
         {
-            get { return HasArgument("advanced"); }
+            get { return Helpers.IsAdvancedModeEnabled; }
         }
 
         public bool IsTechSupportModeEnabled
         {
-            get { return IsAdvancedModeEnabled || HasArgument("techsupport"); }
+            get { return Helpers.IsTechSupportModeEnabled; }
         }
 
         public bool IsSerialSetModeEnabled
         {
-            get { return HasArgument("serialset"); }
+            get { return Helpers.HasArgument("serialset"); }
         }
 
         /// <summary>The device the device commands work on: the one selected in the list.</summary>

@@ -1,5 +1,5 @@
 using System;
-using System.Globalization;
+using VelleNix;
 
 namespace LORRIRIA.ExtensionMethods
 {
@@ -10,9 +10,7 @@ namespace LORRIRIA.ExtensionMethods
         /// </summary>
         public static double RemoveExtraDigits(this double value, double step)
         {
-            string text = ((decimal)step).ToString(CultureInfo.InvariantCulture);
-            int point = text.IndexOf('.');
-            return Math.Round(value, point < 0 ? 0 : Math.Min(15, text.Length - point - 1));
+            return Math.Round(value, step.GetPrecision());
         }
     }
 }

@@ -75,7 +75,7 @@ namespace LORRIRIA
             }
         }
 
-        private static bool HasArgument(string name)
+        internal static bool HasArgument(string name)
         {
             return Environment.GetCommandLineArgs().Any(a => string.Equals(a.TrimStart('-', '/'), name, StringComparison.OrdinalIgnoreCase));
         }

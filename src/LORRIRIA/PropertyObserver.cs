@@ -25,23 +25,14 @@ namespace LORRIRIA
         {
             if (handler == null)
                 throw new ArgumentNullException("handler");
-            _handlers[GetPropertyName(expression)] = handler;
+            _handlers[ReflectionInfo<TPropertySource>.GetPropertyOrFieldName(expression)] = handler;
             return this;
         }
 
         public PropertyObserver<TPropertySource> UnregisterHandler(Expression<Func<TPropertySource, object>> expression)
         {
-            _handlers.Remove(GetPropertyName(expression));
+            _handlers.Remove(ReflectionInfo<TPropertySource>.GetPropertyOrFieldName(expression));
             return this;
-        }
-
-        private static string GetPropertyName(Expression<Func<TPropertySource, object>> expression)
-        {
-            var body = expression.Body is UnaryExpression unary ? unary.Operand : expression.Body;
-            var member = body as MemberExpression;
-            if (member == null)
-                throw new ArgumentException("The expression must name a property.", "expression");
-            return member.Member.Name;
         }
 
         private void OnPropertyChanged(TPropertySource source, string propertyName)
