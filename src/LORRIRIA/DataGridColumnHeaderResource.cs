@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 
 namespace LORRIRIA
@@ -8,20 +7,12 @@ namespace LORRIRIA
     /// </summary>
     public static class DataGridColumnHeaderResource
     {
-        public static readonly DependencyProperty HeaderResourceProperty =
-            DependencyProperty.RegisterAttached("HeaderResource", typeof(string), typeof(DataGridColumnHeaderResource));
-
         /// <summary>
-        /// The column's header resource name, or its header text when it has none.
+        /// The column's header resource name: its header text.
         /// </summary>
         public static string GetHeaderResource(DataGridColumn column)
         {
-            return (string)column.GetValue(HeaderResourceProperty) ?? column.Header?.ToString();
-        }
-
-        public static void SetHeaderResource(DataGridColumn column, string value)
-        {
-            column.SetValue(HeaderResourceProperty, value);
+            return column.Header?.ToString();
         }
     }
 }

@@ -1,16 +1,8 @@
-// Stand-in for the maker's MTCommon library: shows a day of the week by its name in the current culture.
-using System;
-using System.Globalization;
-
+// Stand-in for the maker's MTCommon library: the converter that shows a day of the week by its name; the program only takes its instance.
 namespace MTCommon
 {
     public class DayOfWeekToDescriptionConverter
     {
         public static readonly DayOfWeekToDescriptionConverter Instance = new DayOfWeekToDescriptionConverter();
-
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return value is DayOfWeek day ? CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(day) : value;
-        }
     }
 }

@@ -34,14 +34,6 @@ namespace MTCommon.Extensions
         }
 
         /// <summary>
-        /// The day's name in the current culture.
-        /// </summary>
-        public static string GetDayOfWeekDescription(this DayOfWeek day)
-        {
-            return CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(day);
-        }
-
-        /// <summary>
         /// Whole calendar months from <paramref name="earlier"/> to <paramref name="time"/>.
         /// </summary>
         public static int MonthDiff(this DateTime time, DateTime earlier)

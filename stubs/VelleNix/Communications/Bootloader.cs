@@ -9,12 +9,10 @@ using VelleNix.ModelInformation;
 namespace VelleNix.Communications
 {
     /// <summary>
-    /// The serial link to a wireless coordinator (RFC1000); what is written to it is kept.
+    /// The serial link to a wireless coordinator (RFC1000); what is written to it is logged.
     /// </summary>
     public class RFC1000Stream : CommStream, IDisposable
     {
-        private readonly MemoryStream written = new MemoryStream();
-
         public RFC1000Stream(string name, string hardwareName)
             : base(name, hardwareName)
         {
@@ -34,14 +32,7 @@ namespace VelleNix.Communications
         {
             if (!IsOpen)
                 throw new InvalidOperationException("The stream is not open.");
-            written.Write(data, 0, data.Length);
             DebugOut.WriteLine(Name, "TX " + BitConverter.ToString(data));
-        }
-
-        /// <summary>The bytes written since the stream was made.</summary>
-        public byte[] Written
-        {
-            get { return written.ToArray(); }
         }
 
         public void Close()
@@ -142,7 +133,9 @@ namespace VelleNix.Communications
             var bytes = Image.ToArray();
             for (int sent = 0; sent < bytes.Length; sent += BlockSize)
             {
-                stream.Write(bytes.Skip(sent).Take(BlockSize).ToArray());
+                var block = new byte[Math.Min(BlockSize, bytes.Length - sent)];
+                Array.Copy(bytes, sent, block, 0, block.Length);
+                stream.Write(block);
                 OnProgressChanged(0, bytes.Length, Math.Min(bytes.Length, sent + BlockSize));
             }
         }

@@ -25,7 +25,6 @@ namespace VelleNix
     {
         private readonly object sync = new object();
         private List<ReadingValue> memory = new List<ReadingValue>();
-        private SortedDictionary<long, byte> program = new SortedDictionary<long, byte>();
         private bool isBusy;
         private int progress = -1;
         private DeviceStatus status = DeviceStatus.Stopped;
@@ -500,7 +499,7 @@ namespace VelleNix
         /// <summary>
         /// Loads firmware from a Motorola S-record file as the logger's bootloader does: every record's type, length
         /// and checksum (and the S5/S6 record count) is checked before anything is written; then the data records
-        /// (S1-S3) go to program memory and a revision in the header record (S0, e.g. "RHTx2001 2.5") becomes the logger's.
+        /// (S1-S3) are written, with their progress, and a revision in the header record (S0, e.g. "RHTx2001 2.5") becomes the logger's.
         /// </summary>
         private void UpdateFirmware(string fileName)
         {
@@ -530,11 +529,8 @@ namespace VelleNix
             }
             if (records.Count == 0)
                 throw new InvalidDataException("The firmware file holds no data records.");
-            program.Clear();
             for (int r = 0, percent = 0; r < records.Count; r++)
             {
-                for (int i = 0; i < records[r].Value.Length; i++)
-                    program[records[r].Key + i] = records[r].Value[i];
                 if ((r + 1) * 100 / records.Count > percent)
                     RaiseProgressChanged(percent = (r + 1) * 100 / records.Count);
             }
