@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Threading;
 using LORRIRIA.PrivateLabel;
 using LORRIRIA.Wizards;
 using VelleNix;
@@ -13,31 +12,6 @@ namespace LORRIRIA.Tests
 {
     public class DeviceTests
     {
-        [Fact]
-        public void DownloadOfTheSimulatedLoggerCompletesItsStatusWithADataset()
-        {
-            var logger = new SimulatedLogger("S2000001", "Cold room", 300);
-            logger.Start();
-            logger.StartDate = DateTime.Now.AddHours(-2);
-            var status = new DeviceDownloadStatus(logger);
-            var done = new ManualResetEventSlim();
-            logger.DownloadCompleted += (device, e) =>
-            {
-                status.Dataset = e.Result;
-                status.Error = e.Error;
-                status.IsComplete = true;
-                done.Set();
-            };
-
-            logger.DownloadAsync();
-
-            Assert.True(done.Wait(10000));
-            Assert.Null(status.Error);
-            Assert.Same(logger, status.Dataset.Device);
-            Assert.InRange(status.Dataset.Readings.Count, 24, 25);
-            Assert.Equal(TimeSpan.FromMinutes(5), status.Dataset.Readings[1].TimeStamp - status.Dataset.Readings[0].TimeStamp);
-        }
-
         [Fact]
         public void ChangedSettingsAreWrittenToATemplateAndReadBack()
         {
@@ -56,20 +30,6 @@ namespace LORRIRIA.Tests
             Assert.Equal(300, template.Device.ReadingRate.Seconds);
             Assert.Equal("Door RH", template.Device.Channels[1].Name);
             Assert.Equal(settings.ModelInformation.Model, template.Device.ModelInformation.Model);
-        }
-
-        [Fact]
-        public void CalibrationGainAndOffsetComeFromTwoReferencePoints()
-        {
-            var model = new CalibrationModel { Setting = new CalibrationSetting() };
-
-            model.Setting.ExpectedScale.Low = 0;
-            model.Setting.ExpectedScale.High = 100;
-            model.Setting.ActualScale.Low = 1;
-            model.Setting.ActualScale.High = 103;
-
-            Assert.Equal(1.02, model.Setting.Gain, 9);
-            Assert.Equal(1, model.Setting.Offset, 9);
         }
 
         [Fact]

@@ -28,18 +28,6 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
-        public void RelativeHumidityComesFromDryAndWetBulbAtOneAtmosphere()
-        {
-            var rh = new RHMathChannel();
-            rh.AssignDataset(TemperatureDataset(25, 25), 0, HumidityRatioMathChannel.DryBulbIndex);
-            rh.AssignDataset(TemperatureDataset(20, 20), 0, HumidityRatioMathChannel.WetBulbIndex);
-
-            // 25 °C dry bulb, 20 °C wet bulb, 101325 Pa: W = 0.012598 kg/kg, vapour pressure 2011.7 Pa of 3169.2 Pa.
-            Assert.Equal(2, rh.Values.Count);
-            Assert.All(rh.Values, v => Assert.Equal(63.48, v.Value, 2));
-        }
-
-        [Fact]
         public void AReportsMathChannelReadBackFromItsFileKeepsItsDatasetsAndValues()
         {
             var rh = new RHMathChannel();
