@@ -60,6 +60,10 @@ namespace LORRIRIA
                     var store = (DatasetAlarmsStore)SerializerHelper.DeserializeFromDB(File.ReadAllBytes(file));
                     MTDB.ImportDataset(store.GetPopulatedDataset(), string.IsNullOrEmpty(folder) ? null : MTDB.GetDatasetFolder(folder));
                 }
+                else if (string.Equals(Path.GetExtension(file), ".csv", StringComparison.OrdinalIgnoreCase))
+                {
+                    MTDB.ImportCSV(new CSV(new VelleNix.Device(file).Download()), folder);
+                }
                 else
                 {
                     var report = VelleNixFileFormat.Load(file) as MTFFReport;
