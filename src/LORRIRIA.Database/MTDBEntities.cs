@@ -21,6 +21,7 @@ namespace LORRIRIA.Database
         public MTDBEntities(string connectionString)
             : base(connectionString, "MTDBEntities")
         {
+            ContextOptions.LazyLoadingEnabled = true;
         }
     }
 }
