@@ -191,7 +191,7 @@ namespace ActiproSoftware.Windows.Controls.Editors
                 return;
             updating = true;
             long value = SelectedItems.Cast<object>().Aggregate(0L, (all, item) => IsFlags ? all | Convert.ToInt64(item) : Convert.ToInt64(item));
-            EnumValue = Enum.ToObject(EnumType, value);
+            SetCurrentValue(EnumValueProperty, Enum.ToObject(EnumType, value));
             updating = false;
         }
     }
