@@ -267,6 +267,7 @@ namespace VelleNix
                 {
                     IsBusy = true;
                     work();
+                    RaiseProgressChanged(100);
                 }
                 catch (Exception ex)
                 {

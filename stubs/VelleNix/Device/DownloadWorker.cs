@@ -32,20 +32,30 @@ namespace VelleNix
             WorkerSupportsCancellation = true;
         }
 
-        /// <summary>The outcome of the last download (nothing and no error before the first); set before the worker stops being busy.</summary>
-        public BackgroundWorkerResult GetResult { get; private set; } = new BackgroundWorkerResult(null, null);
+        private BackgroundWorkerResult result = new BackgroundWorkerResult(null, null);
+
+        /// <summary>The outcome of the last download, handed over once (nothing and no error before the first and after it was collected); set before the worker stops being busy.</summary>
+        public BackgroundWorkerResult GetResult
+        {
+            get
+            {
+                var last = result;
+                result = new BackgroundWorkerResult(null, null);
+                return last;
+            }
+        }
 
         public void DownloadWirelessDeviceInBackground(object sender, DoWorkEventArgs e)
         {
             try
             {
                 var dataset = device.Download();
-                GetResult = new BackgroundWorkerResult(dataset, null);
+                result = new BackgroundWorkerResult(dataset, null);
                 e.Result = dataset;
             }
             catch (Exception ex)
             {
-                GetResult = new BackgroundWorkerResult(null, ex);
+                result = new BackgroundWorkerResult(null, ex);
                 throw;
             }
         }
