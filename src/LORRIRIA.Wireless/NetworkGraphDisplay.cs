@@ -40,8 +40,13 @@ namespace LORRIRIA.Wireless
             Content = new TreeView { Items = { root } };
 
             var timer = new DispatcherTimer { Interval = signals.ReadingRate.Interval };
-            timer.Tick += (s, e) => Refresh();
-            Unloaded += (s, e) => timer.Stop();
+            timer.Tick += (s, e) =>
+            {
+                if (MainWindow.OpenReports.Contains(Graph))
+                    Refresh();
+                else
+                    timer.Stop();
+            };
             Refresh();
             timer.Start();
         }
