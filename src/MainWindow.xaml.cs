@@ -242,6 +242,19 @@ namespace LORRIRIA
             CommManager.StartCOMSearch();
         }
 
+        /// <summary>
+        /// Keeps the selected folder's selection of datasets or reports, which its commands act on.
+        /// </summary>
+        private void FolderContents_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var grid = (DataGrid)sender;
+            var folder = grid.DataContext as DSDirectoryViewModel;
+            System.Collections.IList selected = folder != null ? (System.Collections.IList)folder.SelectedSets : ((RPTDirectoryViewModel)grid.DataContext).SelectedSets;
+            selected.Clear();
+            foreach (var item in grid.SelectedItems)
+                selected.Add(item);
+        }
+
         #endregion
 
         #region Properties
@@ -256,6 +269,7 @@ namespace LORRIRIA
             {
                 currentReport = value;
                 graphControl.DataContext = value;
+                graphTab.DataContext = value;
                 CommandManager.InvalidateRequerySuggested();
             }
         }
