@@ -29,7 +29,7 @@ namespace LORRIRIA
         public double RowHeight { get; set; }
 
         /// <summary>
-        /// Exports the report's readings, and returns the picture file of a graph report as it is shown, or null for other reports.
+        /// Exports the report's readings, and returns the picture file of a graph report as it is shown when the chart is wanted, or null.
         /// </summary>
         public string SaveGraphControl(bool crop, bool displayChart, MTReport report)
         {
@@ -37,7 +37,7 @@ namespace LORRIRIA
             new OpenXmlExporter(report) { CropToSelected = crop, GenerateChart = displayChart }.Save(_dataFile);
 
             var element = report.Content as FrameworkElement;
-            if (report.Type != ReportType.Graph || element == null)
+            if (report.Type != ReportType.Graph || element == null || !displayChart)
                 return null;
 
             return element.Dispatcher.Invoke(() =>
