@@ -10,6 +10,10 @@ namespace LORRIRIA.Email {
         const string ExceptionMessageSerializationName = nameof(ExceptionMessage);
         const string ExceptionStackTraceSerializationName = nameof(ExceptionStackTrace);
 
+        public EmailTestInformation()
+        {
+        }
+
         EmailTestInformation(SerializationInfo info, StreamingContext context)
         {
             foreach (var entry in info) {
