@@ -457,6 +457,7 @@ namespace LORRIRIA
             WorkflowSettings settings = new WorkflowSettings();
             settings.IsActionRetryEnabled = target.IsActionRetryEnabled;
             settings.ActionRetryCount = target.ActionRetryCount;
+            settings.IsFailureEmailEnabled = target.IsFailureEmailEnabled;
             settings.EmailRecipients = target.EmailRecipients.ToArray();
             return settings;
         }
