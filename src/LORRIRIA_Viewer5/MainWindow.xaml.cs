@@ -167,7 +167,8 @@ namespace LORRIRIA
                 currentDeviceCount = CloudManager.Manager.LoggersClaimedByMyAccount.Length,
                 maxDeviceCount = CloudManager.Manager.MaximumAllowedLoggers
             };
-            _devicesToCloud.AddMany(addParams.selected);
+            var adding = addParams.selected.ToArray();
+            _devicesToCloud.AddMany(adding);
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 var dialog = new UploadLoggersDialog(addParams.currentDeviceCount, addParams.maxDeviceCount)
@@ -205,6 +206,7 @@ namespace LORRIRIA
                 {
                     UpdateDeviceDisplay();
                 }
+                _devicesToCloud.RemoveMany(adding);
                 IEnumerable<Device> dList = addParams.selected.Where((d) =>
                 {
                     var dInfo = CloudManager.Manager.GetLocalDeviceInformation(d);
@@ -262,7 +264,8 @@ namespace LORRIRIA
                            select device
             };
 
-            _devicesToUncloud.AddMany(removeParams.selected);
+            var removing = removeParams.selected.ToArray();
+            _devicesToUncloud.AddMany(removing);
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 var dialog = new UploadLoggersDialog()
@@ -286,6 +289,7 @@ namespace LORRIRIA
                 {
                     UpdateDeviceDisplay();
                 }
+                _devicesToUncloud.RemoveMany(removing);
             }));
         }
 
