@@ -33,6 +33,18 @@ namespace LORRIRIA
 		}
 
 		/// <summary>
+		/// Keeps the view model's selected alarms, which acknowledge and dismiss act on.
+		/// </summary>
+		private void Alarms_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			var selected = ((RealTimeLogAlarmRuleViewModel)DataContext).SelectedTriggers;
+			foreach (AlarmTriggeredViewModel alarm in e.RemovedItems)
+				selected.Remove(alarm);
+			foreach (AlarmTriggeredViewModel alarm in e.AddedItems)
+				selected.Add(alarm);
+		}
+
+		/// <summary>
 		/// Occurs when the window is about to close.
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
