@@ -31,7 +31,7 @@ namespace LORRIRIA.Reports.Statistics
         #region Constructors
 
         public DefaultStatisticsManagementVM()
-            : base("Default Statistics", true)
+            : base("Item.Name", true)
         {
             var items = Preferences.DefaultStatistics.DeepCopy();
             Units = new ObservableCollection<VelleNix.Units.Unit>(Preferences.Units.SelectMany(a => a.Subitems.OfType<VelleNix.Units.Unit>()).Distinct());
