@@ -33,7 +33,7 @@ namespace LORRIRIA.Reports.Graph
         private ViewStateBase _view;
         private Plotter2D _plotter;
         private Color _lineColor = Colors.Black;
-        private double _lineThickness = 2;
+        private double _lineThickness = Properties.Settings.Default.LineThickness;
 
         public DataGraphProvider(MTGraph parent, ViewStateBase view)
         {
