@@ -95,12 +95,12 @@ namespace LORRIRIA
 
         public static string GetShortTimeFormat()
         {
-            return CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
+            return Properties.Settings.Default.Time24Hour ? "HH:mm" : CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
         }
 
         public static string GetTimeFormat()
         {
-            return CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern;
+            return Properties.Settings.Default.Time24Hour ? "HH:mm:ss" : CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern;
         }
 
         /// <summary>
