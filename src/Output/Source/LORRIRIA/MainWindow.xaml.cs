@@ -93,7 +93,8 @@ namespace LORRIRIA
             try
             {
                 DockSiteLayoutSerializer dlSerialize = new DockSiteLayoutSerializer();
-                dlSerialize.SaveToFile(Preferences.PrefDir + @"\DockLayout.xml", this.dockSite);
+                if (Preferences.SaveLayoutOnExit)
+                    dlSerialize.SaveToFile(Preferences.PrefDir + @"\DockLayout.xml", this.dockSite);
 
                 File.WriteAllText(Preferences.PrefDir + @"\RecentDocs.xml", recentDocManager.Serialize());
             }
