@@ -239,6 +239,7 @@ namespace LORRIRIA
             CommManager.ExceptionThrown += CommManager_ExceptionThrown;
             foreach (DeviceProviderBase acquirer in MTDevices.Acquirers)
                 CommManager.Register(acquirer);
+            new PreferenceUI.CommunicationsPrefsVM().LoadSettings();
             CommManager.StartCOMSearch();
         }
 

@@ -34,7 +34,7 @@ namespace VelleNix.Communications
     public class MiWiManager : DeviceProviderBase, ICOMStreamProvider, IDisposable
     {
         public MiWiManager()
-            : base("Wireless", "VelleNix MiWi Stream", SearchInterfaces.UsbInterface)
+            : base("Wireless", "VelleNix MiWi Stream", SearchInterfaces.USB | SearchInterfaces.UsbInterface)
         {
             Stream = new RFC1000Stream("MiWi", HardwareName);
             MyAddress = new MiWiAddress(0x1234, 0x0000, 0x0004A30000000001);
