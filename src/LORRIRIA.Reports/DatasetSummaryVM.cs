@@ -35,6 +35,17 @@ namespace LORRIRIA.Reports
             Recalculate();
         }
 
+        // The dataset's logger, as the printed dataset columns name it.
+        public string SerialNumber { get { return Dataset.Device.SerialNumber; } }
+
+        public string DeviceID { get { return Dataset.Device.ID; } }
+
+        public string DeviceName { get { return Dataset.Device.Name; } }
+
+        public VelleNix.Device.ReadingRateInfo RecordingRate { get { return Dataset.ReadingRate; } }
+
+        public VelleNix.Device Calibration { get { return Dataset.Device; } }
+
         public void Dispose()
         {
             if (_datasetViewState == null)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
 
@@ -37,15 +36,11 @@ namespace LORRIRIA
         public object ConverterParameter { get; set; }
 
         /// <summary>
-        /// The shown value of each item: the property's value, passed through the converter when there is one.
+        /// The value of each item, which the column's width is measured from.
         /// </summary>
         public IEnumerable<object> GetValues(IEnumerable items)
         {
-            return items.Cast<object>().Select(item =>
-            {
-                object value = _getter(item);
-                return Converter == null ? value : Converter.Convert(value, typeof(string), ConverterParameter, CultureInfo.CurrentCulture);
-            });
+            return items.Cast<object>().Select(_getter);
         }
     }
 }
