@@ -193,6 +193,9 @@ namespace ActiproSoftware.Windows.Controls.Wizard
             get { return selectedPage; }
             set
             {
+                // Before the wizard is shown its first page counts as selected, so moving on leaves that page.
+                if (selectedPage == null && Items.Count > 0)
+                    selectedPage = Items[0] as WizardPage;
                 int from = Items.IndexOf(selectedPage), to = Items.IndexOf(value);
                 Select(value, to > from ? WizardPageSelectionFlags.TraversedForward : WizardPageSelectionFlags.TraversedReverse);
             }

@@ -43,6 +43,8 @@ namespace VelleNix
             device.Features.PropertiesSupported = true;
             device.Features.HasWraparound = device.IsWrapEnabled = true;
             device.Features.HasBootloader = true;
+            device.Features.RequiresCalibration = true;
+            device.CalibrationDate = DateTime.Today;
             device.PowerStatus = new Configuration.PowerStatusInfo { BatteryLife = 100 };
             return serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
         }
