@@ -68,7 +68,14 @@ namespace LORRIRIA.FileFormat
                     throw new FileFormatException(new Uri(Path.GetFullPath(fileName)), ExceptionsRes.UnrecognizedFileFormat);
             }
             var bytes = Convert.FromBase64String(Encoding.ASCII.GetString(content.ToArray()).Trim());
-            return (VelleNixFileFormat)SerializerHelper.DeserializeFromFile(bytes);
+            var loaded = (VelleNixFileFormat)SerializerHelper.DeserializeFromFile(bytes);
+            if (loaded is MTFFReport opened)
+            {
+                // The report is saved back to the file it was opened from.
+                opened.Report.LastSaveLocation = fileName;
+                opened.Report.LastSaveDestination = Reports.SaveDestination.File;
+            }
+            return loaded;
         }
     }
 }
