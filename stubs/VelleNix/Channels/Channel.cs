@@ -92,10 +92,10 @@ namespace VelleNix.Channels
             return SensorUnit.Convert(value, DisplayUnit);
         }
 
-        /// <summary>"Channel n: name" for a heading.</summary>
-        public string ToHeadingFormat(int index)
+        /// <summary>"Channel n: name" for a heading, n counting from one.</summary>
+        public string ToHeadingFormat(int number)
         {
-            return string.Format("Channel {0}: {1}", index + 1, this);
+            return string.Format("Channel {0}: {1}", number, this);
         }
 
         internal Channel Clone()
