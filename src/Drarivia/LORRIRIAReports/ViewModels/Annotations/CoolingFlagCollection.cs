@@ -70,6 +70,14 @@ namespace LORRIRIA.Reports
         #endregion
 
         #region constructors
+        /// <summary>
+        /// An empty collection in degrees Celsius, the default flags before any were saved.
+        /// </summary>
+        public CoolingFlagCollection()
+            : this(TemperatureC.Instance)
+        {
+        }
+
         public CoolingFlagCollection(Temperature unit)
         {
             this._displayFlags = true;
