@@ -194,7 +194,7 @@ namespace ActiproSoftware.Windows.Controls.Wizard
             set
             {
                 // Before the wizard is shown its first page counts as selected, so moving on leaves that page.
-                if (selectedPage == null && Items.Count > 0)
+                if (selectedPage == null && Items.Count > 0 && value != Items[0])
                     selectedPage = Items[0] as WizardPage;
                 int from = Items.IndexOf(selectedPage), to = Items.IndexOf(value);
                 Select(value, to > from ? WizardPageSelectionFlags.TraversedForward : WizardPageSelectionFlags.TraversedReverse);
