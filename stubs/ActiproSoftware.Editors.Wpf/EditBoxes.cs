@@ -172,6 +172,9 @@ namespace ActiproSoftware.Windows.Controls.Editors
             if (updating || EnumType == null)
                 return;
             updating = true;
+            // A value bound as a number is held as the enum value it stands for.
+            if (EnumValue != null && EnumValue.GetType() != EnumType)
+                SetCurrentValue(EnumValueProperty, Enum.ToObject(EnumType, Convert.ToInt64(EnumValue)));
             if (IsFlags)
             {
                 long value = EnumValue == null ? 0 : Convert.ToInt64(EnumValue);
