@@ -249,8 +249,13 @@ namespace LORRIRIA
         private void FolderContents_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var grid = (DataGrid)sender;
-            var folder = grid.DataContext as DSDirectoryViewModel;
-            System.Collections.IList selected = folder != null ? (System.Collections.IList)folder.SelectedSets : ((RPTDirectoryViewModel)grid.DataContext).SelectedSets;
+            System.Collections.IList selected;
+            if (grid.DataContext is DSDirectoryViewModel datasets)
+                selected = datasets.SelectedSets;
+            else if (grid.DataContext is RPTDirectoryViewModel reports)
+                selected = reports.SelectedSets;
+            else
+                return;
             selected.Clear();
             foreach (var item in grid.SelectedItems)
                 selected.Add(item);
