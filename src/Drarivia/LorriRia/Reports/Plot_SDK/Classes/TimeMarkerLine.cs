@@ -213,6 +213,27 @@ namespace LORRIRIA.Reports.Graph
         }
 
         /// <summary>
+        /// Takes the marker's settings and follows the marker, the report's channels and the chart.
+        /// </summary>
+        protected override void ProcessReportAttached()
+        {
+            RecalculatePrecision();
+            Format = Report.Children.DateFormat;
+            foreach (var name in new[] { "Label", "Thickness", "Time", "Brush", "IsVisible", "LabelPosition", "AllowDragging", "DisplayLabel", "DisplayTime" })
+                marker_PropertyChanged(_marker, new PropertyChangedEventArgs(name));
+            _marker.PropertyChanged += marker_PropertyChanged;
+            Report.Children.CollectionChanged += Children_CollectionChanged;
+            Report.Chart.GotFocus += Chart_GotFocus;
+        }
+
+        protected override void ProcessReportDetached()
+        {
+            _marker.PropertyChanged -= marker_PropertyChanged;
+            Report.Children.CollectionChanged -= Children_CollectionChanged;
+            Report.Chart.GotFocus -= Chart_GotFocus;
+        }
+
+        /// <summary>
         /// Refresh the marker with properties from the report
         /// </summary>
         public override void Refresh()
