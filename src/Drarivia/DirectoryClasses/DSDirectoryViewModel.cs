@@ -89,6 +89,14 @@ namespace LORRIRIA.DirectoryClasses
             #endregion //Center Content
         }
 
+        /// <summary>
+        /// The dataset of a repository key: the one in memory, or else loaded from the repository.
+        /// </summary>
+        private static VelleNix.Dataset FetchDataset(long datasetID)
+        {
+            return VelleNix.Dataset.Fetch(datasetID) ?? Server.DataServer.DataCache.Dataset.GetOrAdd(datasetID, () => MTDB.GetDatasetByID(datasetID));
+        }
+
         private void OnOpen(object sender)
         {
             OpenDatasets(ReportType.Graph, SelectedSets.ToArray());
@@ -268,7 +276,7 @@ namespace LORRIRIA.DirectoryClasses
                 {
                     try
                     {
-                        var dataset = VelleNix.Dataset.Fetch(dsPreview.Dataset.DatasetID);
+                        var dataset = FetchDataset(dsPreview.Dataset.DatasetID);
 
                         var units = dataset.Device.Channels.Select(a => a.SensorUnit)
                         .Where(u => !report.Children.Any(v => v.ViewBaseUnit.Type == u.Type));
@@ -330,7 +338,7 @@ namespace LORRIRIA.DirectoryClasses
                 MainWindow window = System.Windows.Application.Current.MainWindow as MainWindow;
                 try
                 {
-                    window.CreateAndDisplayReportFromDatasets(reportType, models.Select(a => global::VelleNix.Dataset.Fetch(a.Dataset.DatasetID)).ToList());
+                    window.CreateAndDisplayReportFromDatasets(reportType, models.Select(a => FetchDataset(a.Dataset.DatasetID)).ToList());
                 }
                 catch (Exception exc)
                 {
