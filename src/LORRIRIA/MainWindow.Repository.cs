@@ -1,3 +1,4 @@
+using System.Linq;
 using LORRIRIA.Reports;
 
 namespace LORRIRIA
@@ -5,11 +6,15 @@ namespace LORRIRIA
     public partial class MainWindow
     {
         /// <summary>
-        /// Shows a report of the repository in a window of its own.
+        /// Shows a report of the repository in a window of its own, or brings forward the window it is open in.
         /// </summary>
         internal void OpenReport(MTReport report)
         {
-            GenerateReportWindow(report);
+            var open = dockSite.DocumentWindows.OfType<ReportWindow>().FirstOrDefault(a => a.ReportItem == report);
+            if (open != null)
+                open.Activate();
+            else
+                GenerateReportWindow(report);
         }
     }
 }
