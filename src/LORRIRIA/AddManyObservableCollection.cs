@@ -8,7 +8,7 @@ using System.Linq;
 namespace LORRIRIA
 {
     /// <summary>
-    /// An observable collection that adds or removes many items with a single change notification.
+    /// An observable collection that adds or removes many items in one call, announcing each as added or removed.
     /// </summary>
     [Serializable]
     public class AddManyObservableCollection<T> : ObservableCollection<T>
@@ -16,20 +16,25 @@ namespace LORRIRIA
         public void AddMany(IEnumerable<T> items)
         {
             CheckReentrancy();
-            foreach (var item in items)
+            foreach (var item in items.ToList())
             {
                 OnAddingItem(item);
                 Items.Add(item);
+                OnManyChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, Items.Count - 1));
             }
-            OnManyChanged();
         }
 
         public void RemoveMany(IEnumerable<T> items)
         {
             CheckReentrancy();
             foreach (var item in items.ToList())
-                Items.Remove(item);
-            OnManyChanged();
+            {
+                int index = Items.IndexOf(item);
+                if (index < 0)
+                    continue;
+                Items.RemoveAt(index);
+                OnManyChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
+            }
         }
 
         protected override void InsertItem(int index, T item)
@@ -46,7 +51,7 @@ namespace LORRIRIA
         }
 
         /// <summary>
-        /// Raises the change notification of <see cref="AddMany"/> and <see cref="RemoveMany"/>.
+        /// Raises the change notifications of <see cref="AddMany"/> and <see cref="RemoveMany"/>.
         /// </summary>
         protected virtual void OnCollectionChangedAM(NotifyCollectionChangedEventArgs e)
         {
@@ -58,11 +63,11 @@ namespace LORRIRIA
             OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
         }
 
-        private void OnManyChanged()
+        private void OnManyChanged(NotifyCollectionChangedEventArgs e)
         {
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");
-            OnCollectionChangedAM(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            OnCollectionChangedAM(e);
         }
     }
 }
