@@ -616,7 +616,8 @@ namespace LORRIRIA
 
         private Dataset CreateRealtimeDataset(Device device, Device.ReadingRateInfo rate, DateTime endDate)
         {
-            device.StartRealtime((int)rate.Seconds);
+            if (!device.IsRealtimeReading)
+                device.StartRealtime((int)rate.Seconds);
             var dataset = new Dataset(device, rate, true);
             var saveFolder = RealtimeAlarming.InitialSaveLocations.FirstOrDefault(p => p.Device.Equals(device));
             MTDB.ImportDataset(dataset, saveFolder == null || string.IsNullOrEmpty(saveFolder.SaveFolder) ? null : MTDB.GetDatasetFolder(saveFolder.SaveFolder));
@@ -689,9 +690,32 @@ namespace LORRIRIA
             foreach (var item in realtimeReadingsQueue.GetConsumingEnumerable())
             {
                 RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.ToArray().FirstOrDefault(a => ReferenceEquals(a.Dataset.Device, item.Item1));
+                if (dataset == null && item.Item1 is MiWiDevice)
+                    dataset = Dispatcher.Invoke(() => StartWirelessRealtimeDataset(item.Item1));
                 if (dataset != null)
                     AddRealtimeReadingsToDataset(dataset.Dataset, item.Item2);
             }
+        }
+
+        /// <summary>
+        /// Makes the real-time dataset of a wireless logger of a started batch on its first readings, and shows the
+        /// batch's datasets once each of its loggers has one.
+        /// </summary>
+        private RealtimeDataset StartWirelessRealtimeDataset(Device device)
+        {
+            var batch = wirelessBatchShowData.FirstOrDefault(b => b.Any(p => p.First == device && !p.Second));
+            if (batch == null)
+                return null;
+            CreateRealtimeDataset(device, ((MiWiDevice)device).RealtimeRateInfo, device.StopDate);
+            batch.First(p => p.First == device).Second = true;
+            var datasets = RealtimeAlarming.RealtimeDatasets.Where(a => batch.Any(p => p.First == a.Dataset.Device)).ToList();
+            if (batch.All(p => p.Second))
+            {
+                wirelessBatchShowData.Remove(batch);
+                if (Properties.Settings.Default.ShowDataOnRealTime)
+                    CreateAndDisplayReportFromDatasets(ReportType.Graph, datasets.Select(a => a.Dataset).ToList());
+            }
+            return datasets.First(a => a.Dataset.Device == device);
         }
 
         /// <summary>

@@ -74,7 +74,14 @@ namespace VelleNix
         public MiWiAddress MyEndPointAddress { get; set; }
         public DateTime LastCommunication { get; set; }
         public bool UpdatedConfiguration { get; set; }
-        public ReadingRateInfo RealtimeRateInfo { get; set; }
+        private ReadingRateInfo realtimeRate;
+
+        /// <summary>The rate the logger reads at in real time: the one it was last started with, else its reading rate.</summary>
+        public ReadingRateInfo RealtimeRateInfo
+        {
+            get { return realtimeRate ?? ReadingRate; }
+            set { realtimeRate = value; }
+        }
         public MiWiWirelessStatusConfigParameter WirelessStatus
         {
             get { return (MiWiWirelessStatusConfigParameter)ConfigParameters[ConfigTypes.MiWiWirelessStatus]; }
