@@ -654,6 +654,7 @@ namespace LORRIRIA
                 return;
             StopAlarming(dataset);
             RealtimeAlarming.RealtimeDatasets.Remove(dataset);
+            MTDB.UpdateRealtimeDatasetPoints(dataset.Dataset);
             MTDB.UpdateRealtimeDataset(dataset.Dataset);
         }
 
