@@ -33,6 +33,7 @@ namespace VelleNix
         private static readonly Dictionary<long, WeakReference> Keyed = new Dictionary<long, WeakReference>();
         private readonly ObservableCollection<Device.ReadingValue> readings;
         private long databaseKey;
+        [NonSerialized] private List<DateTime> times;
 
         public Dataset(Device device, Device.ReadingRateInfo readingRate, bool isRealTime)
             : this(device, readingRate, new List<Device.ReadingValue>(), isRealTime)
@@ -74,9 +75,16 @@ namespace VelleNix
 
         public DatasetHeader Header { get; } = new DatasetHeader();
 
+        /// <summary>The time of each reading; the list is made again only when readings were added.</summary>
         public IList<DateTime> Time
         {
-            get { return readings.Select(r => r.TimeStamp).ToList(); }
+            get
+            {
+                var cached = times;
+                if (cached == null || cached.Count != readings.Count)
+                    times = cached = readings.Select(r => r.TimeStamp).ToList();
+                return cached;
+            }
         }
 
         public DateTime StartTime
