@@ -123,7 +123,7 @@ namespace VelleNix
         {
             foreach (var value in values)
             {
-                value.Number = readings.Count;
+                value.Number = readings.Count + 1;
                 readings.Add(value);
             }
             var handler = DataPointsAdded;
@@ -149,7 +149,7 @@ namespace VelleNix
         private void Number()
         {
             for (int i = 0; i < readings.Count; i++)
-                readings[i].Number = i;
+                readings[i].Number = i + 1;
         }
     }
 

@@ -83,7 +83,7 @@ namespace VelleNix
             public DateTime TimeStamp { get; set; }
             public IList<ReadingData> ChannelValues { get; private set; }
 
-            /// <summary>The reading's index in its dataset.</summary>
+            /// <summary>The reading's number in its dataset, counting from one.</summary>
             public int Number { get; set; }
 
             public void SetAnnotation(int channel, string annotation)
