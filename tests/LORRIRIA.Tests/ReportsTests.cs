@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
@@ -25,6 +26,20 @@ namespace LORRIRIA.Tests
 
             // Each minute adds 10^((T - Tref) / z) at the lower of its two temperatures: 10^-2.1, then 1, then 1.
             Assert.Equal(new[] { 0.0079433, 1.0079433, 2.0079433 }, f0.Values.Select(v => Math.Round(v.Value, 7)));
+        }
+
+        [Fact]
+        public void ChannelsAddedTogetherAreEachAnnouncedToTheReport()
+        {
+            var views = new ViewStateBase[] { new RHMathChannel(), new F0SterilizationSingleMathChannel() };
+            var children = new DataViewChildrenCollection();
+            var announced = new List<object>();
+            children.CollectionChanged += (s, e) => announced.AddRange(e.NewItems?.Cast<object>() ?? Enumerable.Empty<object>());
+
+            // A report made from a download adds the dataset's channels at once; the report takes up the NewItems it is told of.
+            children.AddMany(views);
+
+            Assert.Equal(views, announced);
         }
 
         [Fact]
