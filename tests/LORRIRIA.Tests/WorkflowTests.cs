@@ -1,5 +1,7 @@
 using System;
+using LORRIRIA.Helper_Classes;
 using LORRIRIA.Workflows;
+using LORRIRIA.Workflows.WorkFlowTargets;
 using LORRIRIA.Workflows.WorkFlowTriggers;
 using Xunit;
 
@@ -41,6 +43,17 @@ namespace LORRIRIA.Tests
             yearly.DayInterval = 15;
             var the15th = monthStart.AddDays(14);
             Assert.Equal(the15th < now ? the15th.AddYears(1) : the15th, yearly.GetNextTriggerTime());
+        }
+
+        [Fact]
+        public void ATriggerTargetingAllDevicesIsReadBackFromItsFile()
+        {
+            var trigger = Trigger(Recurrence.Daily, DateTime.Today);
+            trigger.Target = new AllDevicesWorkFlowTarget();
+
+            var read = (TimeWorkFlowTrigger)SerializerHelper.DeserializeFromFile(SerializerHelper.SerializeToFile(trigger));
+
+            Assert.IsType<AllDevicesWorkFlowTarget>(read.Target);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
 using VelleNix;
 
 namespace LORRIRIA.Workflows.WorkFlowTargets
@@ -11,6 +12,18 @@ namespace LORRIRIA.Workflows.WorkFlowTargets
     [Serializable]
     public class AllDevicesWorkFlowTarget : WorkFlowTarget, IEquatable<AllDevicesWorkFlowTarget>
     {
+        public AllDevicesWorkFlowTarget()
+        {
+        }
+
+        /// <summary>
+        /// Reads the target back from a saved workflow.
+        /// </summary>
+        protected AllDevicesWorkFlowTarget(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         #region Properties
 
         /// <summary>
