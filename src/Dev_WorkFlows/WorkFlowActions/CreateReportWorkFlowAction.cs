@@ -335,7 +335,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
             List<Device> failedDevices = new List<Device>();
             foreach (var device in result.DistinctDevices)
             {
-                var dataset = device.GetDownloadedDataFromDevice();
+                var dataset = MTDB.GetDownloadedDataFromDevice(device);
                 if (dataset != null)
                 {
                     datasets.Add(dataset);

@@ -66,7 +66,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
         /// <param name="d">Device to download and import</param>
         protected override void Execute(Device d, WorkFlow workflow)
         {
-            if (d.CheckForDuplicateDataset())
+            if (MTDB.CheckForDuplicateDataset(d))
             {
                 throw new ArgumentException(string.Format(WorkflowsRes.DataPreviouslyImportedFormat, d.SerialNumber, d.ID));
             }

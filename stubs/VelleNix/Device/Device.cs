@@ -403,17 +403,6 @@ namespace VelleNix
             });
         }
 
-        public Dataset GetDownloadedDataFromDevice()
-        {
-            return Download();
-        }
-
-        /// <summary>Whether the readings in the logger were already downloaded (same start date and count).</summary>
-        public bool CheckForDuplicateDataset()
-        {
-            return LastDownload != null && LastDownload.StartTime == StartDate && LastDownload.Readings.Count == Readings;
-        }
-
         internal Dataset LastDownload { get; set; }
 
         /// <summary>Reads the logger every interval until <see cref="StopRealtime"/>.</summary>
