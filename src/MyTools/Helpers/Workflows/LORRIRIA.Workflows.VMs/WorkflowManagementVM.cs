@@ -55,7 +55,7 @@ namespace LORRIRIA.Workflows.VMs
             _editCommand = new RelayCommand(EditWorkflow, a => Secure.CurrentUserHasPermission(UserPermissions.ManageWorkflows) && SelectedWorkflows.Count == 1);
             _deleteCommand = new RelayCommand(DeleteSelectedWorkflows, a => Secure.CurrentUserHasPermission(UserPermissions.ManageWorkflows) && SelectedWorkflows.Count > 0);
             _duplicateCommand = new RelayCommand(DuplicateWorkflow, a => Secure.CurrentUserHasPermission(UserPermissions.ManageWorkflows) && SelectedWorkflows.Count == 1);
-            _runCommand = new RelayCommand(RunSelectedWorkflows, a => Secure.CurrentUserHasPermission(UserPermissions.RunWorkflows) && SelectedWorkflows.Count > 0 && SelectedWorkflows.All(w => w.Enabled && w.Status != WorkflowStatus.Running));
+            _runCommand = new RelayCommand(RunSelectedWorkflows, a => Secure.CurrentUserHasPermission(UserPermissions.RunWorkflows) && SelectedWorkflows.Count > 0 && SelectedWorkflows.All(w => w.Enabled && w.AllowManualStart && w.Status != WorkflowStatus.Running));
             _enableCommand = new RelayCommand(a =>ToggleSelectedWorkflows(true),a=>(Secure.CurrentUserHasPermission(UserPermissions.ManageWorkflows) || Secure.CurrentUserHasPermission(UserPermissions.ToggleWorkflows)) && SelectedWorkflows.Count > 0 && SelectedWorkflows.Any(w => !w.Enabled));
             _disableCommand = new RelayCommand(a => ToggleSelectedWorkflows(false), a => (Secure.CurrentUserHasPermission(UserPermissions.ManageWorkflows) || Secure.CurrentUserHasPermission(UserPermissions.ToggleWorkflows)) && SelectedWorkflows.Count > 0 && SelectedWorkflows.All(w => w.Enabled)); 
             _closeCommand = new RelayCommand(a => viewService.Close(true));
