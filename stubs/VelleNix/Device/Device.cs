@@ -449,6 +449,7 @@ namespace VelleNix
                 Channels[i].CopySettings(settings.Channels[i]);
             if (this is IShockRecordingModeDevice && settings is IShockRecordingModeDevice)
                 ((IShockRecordingModeDevice)this).ShockRecordingMode = ((IShockRecordingModeDevice)settings).ShockRecordingMode;
+            RaiseProgressChanged(100);
         }
 
         public bool RequiresResetBeforeWriteSettings(Device settings)
@@ -467,6 +468,7 @@ namespace VelleNix
         public void WriteSerialNumber(string serialNumber)
         {
             SerialNumber = serialNumber;
+            RaiseProgressChanged(100);
         }
 
         public void WriteCalibration()
