@@ -493,6 +493,7 @@ namespace LORRIRIA.Reports
         /// <param name="ctxt">The context of the serialization operation.</param>
         protected MTReport(SerializationInfo info, StreamingContext ctxt) : this(false)
         {
+            isInitializing = true;
             if (ctxt.State == StreamingContextStates.Persistence)
                 DebugOut.WriteLine("MTReport", String.Format("RPT object deserializing from SQLite database."));
             else
