@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using MTCommon;
+using MTCommon.Extensions;
 using MTControls;
 using MTControls.Helpers;
 using LORRIRIA.Helper_Classes;
@@ -78,7 +79,7 @@ namespace LORRIRIA
 
         public AlarmAcknowledgementCommentTemplateVM()
         {
-            _items = new ObservableCollection<AlarmAcknowledgementCommentTemplate>(Preferences.AlarmCommentTemplates);
+            _items = new ObservableCollection<AlarmAcknowledgementCommentTemplate>(Preferences.AlarmCommentTemplates.DeepCopy());
             SelectedItem = _items.FirstOrDefault();
             _addCommand = new RelayCommand(AddTemplate);
             _deleteCommand = new RelayCommand(DeleteTemplate, CanDeleteTemplate);

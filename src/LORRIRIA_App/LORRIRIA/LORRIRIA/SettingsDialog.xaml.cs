@@ -79,7 +79,7 @@ namespace LORRIRIA
         /// </summary>
         private void LoadSettings()
         {
-            tabUnits.DataContext = units = Preferences.Units;
+            tabUnits.DataContext = units = new ObservableCollection<UnitItem>(Preferences.Units.Select(u => u.Clone()));
             lstContacts.ItemsSource = contacts = Preferences.Contacts.DeepCopy();
 
             txtPrefDir.Text = Settings.Default.PrefDir;
@@ -263,6 +263,7 @@ namespace LORRIRIA
         {
             // Reloads the stored settings in case changes were made.
             Settings.Default.Reload();
+            CVM.LoadSettings();
             CloudVM.Dispose();
         }
 
@@ -293,7 +294,7 @@ namespace LORRIRIA
                 units.Clear();
                 Preferences.Units = units;
                 tabUnits.DataContext = null;
-                tabUnits.DataContext = units = Preferences.Units;
+                tabUnits.DataContext = units = new ObservableCollection<UnitItem>(Preferences.Units.Select(u => u.Clone()));
             }
         }
 

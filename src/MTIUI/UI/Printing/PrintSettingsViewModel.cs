@@ -115,7 +115,7 @@ namespace LORRIRIA.Printing
 		public PrintSettingsViewModel(PrintOptions settings, IEnumerable<PageSizeITHolder> pageSizes)
 			: this()
 		{
-			_printTicket = settings.PrintTicket;
+			_printTicket = settings.PrintTicket.Clone();
 			_availablePageSizes = pageSizes.ToArray();
 			SetSelections(settings);
 		}
