@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using MTControls;
 using VelleNix;
 using LORRIRIA.Alarming;
@@ -28,6 +30,8 @@ namespace LORRIRIA
 
         private void OK_Click(object sender, RoutedEventArgs e)
         {
+            // Enter presses OK without leaving the box typed in last, so its value is taken now.
+            (Keyboard.FocusedElement as TextBox)?.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
             if (string.IsNullOrWhiteSpace(_rule.Name))
             {
                 txtName.Focus();
