@@ -12,7 +12,10 @@ namespace LORRIRIA
         {
             var open = dockSite.DocumentWindows.OfType<ReportWindow>().FirstOrDefault(a => a.ReportItem == report);
             if (open != null)
+            {
                 open.Activate();
+                CurrentReport = report;
+            }
             else
                 GenerateReportWindow(report);
         }
