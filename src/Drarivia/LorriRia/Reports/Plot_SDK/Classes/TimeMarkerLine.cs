@@ -218,7 +218,7 @@ namespace LORRIRIA.Reports.Graph
         protected override void ProcessReportAttached()
         {
             RecalculatePrecision();
-            Format = Report.Children.DateFormat;
+            Format = Report.Children.DateFormat ?? Format;
             foreach (var name in new[] { "Label", "Thickness", "Time", "Brush", "IsVisible", "LabelPosition", "AllowDragging", "DisplayLabel", "DisplayTime" })
                 marker_PropertyChanged(_marker, new PropertyChangedEventArgs(name));
             _marker.PropertyChanged += marker_PropertyChanged;
