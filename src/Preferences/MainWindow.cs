@@ -573,6 +573,8 @@ namespace LORRIRIA
             IEnumerable<Device> wiredDevices = devices.Where(a => !(a is MiWiDevice));
             if (wirelessDevices.Any())
             {
+                foreach (MiWiDevice wireless in wirelessDevices)
+                    wireless.RealtimeRateInfo = overrideReadingInterval ? readingInterval : wireless.ReadingRate;
                 wirelessBatchShowData.Add(wirelessDevices.Select(a => new Pair<Device, bool>(a, false)).ToList());
                 
             }

@@ -74,14 +74,7 @@ namespace VelleNix
         public MiWiAddress MyEndPointAddress { get; set; }
         public DateTime LastCommunication { get; set; }
         public bool UpdatedConfiguration { get; set; }
-        private ReadingRateInfo realtimeRate;
-
-        /// <summary>The rate the logger reads at in real time: the one it was last started with, else its reading rate.</summary>
-        public ReadingRateInfo RealtimeRateInfo
-        {
-            get { return realtimeRate ?? ReadingRate; }
-            set { realtimeRate = value; }
-        }
+        public ReadingRateInfo RealtimeRateInfo { get; set; }
         public MiWiWirelessStatusConfigParameter WirelessStatus
         {
             get { return (MiWiWirelessStatusConfigParameter)ConfigParameters[ConfigTypes.MiWiWirelessStatus]; }
