@@ -22,6 +22,7 @@ namespace LORRIRIA.Email
 
         private void OK_Click(object sender, RoutedEventArgs e)
         {
+            Helpers.UpdateFocusedTextBox();
             if (string.IsNullOrWhiteSpace(Contact.Email))
             {
                 txtEmail.Focus();

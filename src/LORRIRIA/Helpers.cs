@@ -88,6 +88,14 @@ namespace LORRIRIA
             return Path.Combine(@"\\" + InternalDomain + @"\Shared", path);
         }
 
+        /// <summary>
+        /// Takes the value of the text box typed in last: Enter presses a dialog's OK without leaving it.
+        /// </summary>
+        public static void UpdateFocusedTextBox()
+        {
+            (Keyboard.FocusedElement as System.Windows.Controls.TextBox)?.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty)?.UpdateSource();
+        }
+
         public static string GetShortDateFormat()
         {
             return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;

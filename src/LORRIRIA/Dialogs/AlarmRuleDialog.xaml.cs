@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Input;
 using MTControls;
 using VelleNix;
 using LORRIRIA.Alarming;
@@ -30,8 +28,7 @@ namespace LORRIRIA
 
         private void OK_Click(object sender, RoutedEventArgs e)
         {
-            // Enter presses OK without leaving the box typed in last, so its value is taken now.
-            (Keyboard.FocusedElement as TextBox)?.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
+            Helpers.UpdateFocusedTextBox();
             if (string.IsNullOrWhiteSpace(_rule.Name))
             {
                 txtName.Focus();

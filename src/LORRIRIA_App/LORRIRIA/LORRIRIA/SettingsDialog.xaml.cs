@@ -180,6 +180,7 @@ namespace LORRIRIA
         /// <param name="e">RoutedEventArgs.</param>
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
+            Helpers.UpdateFocusedTextBox();
             if (!ValidateUnitScales())
                 return;
 
