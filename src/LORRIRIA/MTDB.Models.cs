@@ -1,6 +1,5 @@
 using System.Data.EntityClient;
 using System.Data.SQLite;
-using LORRIRIA.Properties;
 
 namespace LORRIRIA
 {
@@ -15,7 +14,7 @@ namespace LORRIRIA
         /// </summary>
         internal static string GetModelConnection(string model)
         {
-            var provider = new SQLiteConnectionStringBuilder { DataSource = Settings.Default.PrefDir + RepositoryFile, Password = RepositoryPassword };
+            var provider = new SQLiteConnectionStringBuilder { DataSource = Preferences.PrefDir + RepositoryFile, Password = RepositoryPassword };
             var entity = new EntityConnectionStringBuilder
             {
                 Provider = "System.Data.SQLite",
