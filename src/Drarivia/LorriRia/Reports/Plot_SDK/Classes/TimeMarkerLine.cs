@@ -135,7 +135,7 @@ namespace LORRIRIA.Reports.Graph
             get { return _format; }
             set
             {
-                if (_format.Equals(value))
+                if (value == null || value.Equals(_format))
                     return;
 
                 _format = value;
@@ -218,7 +218,7 @@ namespace LORRIRIA.Reports.Graph
         protected override void ProcessReportAttached()
         {
             RecalculatePrecision();
-            Format = Report.Children.DateFormat ?? Format;
+            Format = Report.Children.DateFormat;
             foreach (var name in new[] { "Label", "Thickness", "Time", "Brush", "IsVisible", "LabelPosition", "AllowDragging", "DisplayLabel", "DisplayTime" })
                 marker_PropertyChanged(_marker, new PropertyChangedEventArgs(name));
             _marker.PropertyChanged += marker_PropertyChanged;
