@@ -465,7 +465,7 @@ namespace LORRIRIA
                 {
                     if (fi.Extension != ch.A(-1120481198))
                         continue;
-                    MTDB.ImportDataset((SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as LORRIRIA.Reports.Alarms.DatasetAlarmsStore).GetPopulatedDataset(), null);
+                    MTDB.ImportDataset((SerializerHelper.DeserializeFromDB(File.ReadAllBytes(fi.FullName)) as LORRIRIA.Reports.Alarms.DatasetAlarmsStore).GetNewDataset(), null);
                 }
             }
         }

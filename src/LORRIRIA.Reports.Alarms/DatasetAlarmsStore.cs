@@ -60,16 +60,24 @@ namespace LORRIRIA.Reports.Alarms
                 return held;
             }
 
-            var dataset = new Dataset(_device, _readingRate, _readings, _isRealTime)
-            {
-                DownloadTime = _downloadTime,
-                DataSetDescription = _description,
-            };
+            var dataset = GetNewDataset();
             if (_databaseKey != 0)
             {
                 dataset.DatabaseKey = _databaseKey;
             }
             return dataset;
+        }
+
+        /// <summary>
+        /// A new dataset made from the stored readings, with no repository key: an exported dataset imported as a new one.
+        /// </summary>
+        public Dataset GetNewDataset()
+        {
+            return new Dataset(_device, _readingRate, _readings, _isRealTime)
+            {
+                DownloadTime = _downloadTime,
+                DataSetDescription = _description,
+            };
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)

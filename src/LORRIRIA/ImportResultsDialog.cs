@@ -58,7 +58,7 @@ namespace LORRIRIA
                 if (string.Equals(Path.GetExtension(file), ch.A(-1120481198), StringComparison.OrdinalIgnoreCase))
                 {
                     var store = (DatasetAlarmsStore)SerializerHelper.DeserializeFromDB(File.ReadAllBytes(file));
-                    MTDB.ImportDataset(store.GetPopulatedDataset(), string.IsNullOrEmpty(folder) ? null : MTDB.GetDatasetFolder(folder));
+                    MTDB.ImportDataset(store.GetNewDataset(), string.IsNullOrEmpty(folder) ? null : MTDB.GetDatasetFolder(folder));
                 }
                 else if (string.Equals(Path.GetExtension(file), ".csv", StringComparison.OrdinalIgnoreCase))
                 {
