@@ -142,6 +142,7 @@ namespace LORRIRIA.DirectoryClasses
                                        select e3;
                 long targetID = ((sender as TreeViewItem).Header as DBDirectoryViewModel).Directory.DirectoryID;
                 this.RaiseExplorerDragImportEvent(fileCollection, folderCollection, targetID);
+                e.Handled = true;
             }
         }
 
