@@ -71,9 +71,13 @@ namespace LORRIRIA.FileFormat
             var loaded = (VelleNixFileFormat)SerializerHelper.DeserializeFromFile(bytes);
             if (loaded is MTFFReport opened)
             {
-                // The report is saved back to the file it was opened from.
+                // A report or collection is saved back to the file it was opened from.
                 opened.Report.LastSaveLocation = fileName;
                 opened.Report.LastSaveDestination = Reports.SaveDestination.File;
+            }
+            else if (loaded is MTFFCollectionReport collection)
+            {
+                collection.Collection.OldFileName = fileName;
             }
             return loaded;
         }
