@@ -69,9 +69,9 @@ namespace LORRIRIA.FileFormat
             }
             var bytes = Convert.FromBase64String(Encoding.ASCII.GetString(content.ToArray()).Trim());
             var loaded = (VelleNixFileFormat)SerializerHelper.DeserializeFromFile(bytes);
+            // A report or collection is saved back to the file it was opened from.
             if (loaded is MTFFReport opened)
             {
-                // A report or collection is saved back to the file it was opened from.
                 opened.Report.LastSaveLocation = fileName;
                 opened.Report.LastSaveDestination = Reports.SaveDestination.File;
             }
