@@ -261,6 +261,15 @@ namespace LORRIRIA
                 selected.Add(item);
         }
 
+        /// <summary>
+        /// Opens the report of a collection file that is double-clicked in the folder contents.
+        /// </summary>
+        private void CollectionReports_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (((DataGrid)sender).SelectedItem is ReportFilePreviewViewModel preview)
+                OpenReport(preview.Report.GetReport());
+        }
+
         #endregion
 
         #region Properties
