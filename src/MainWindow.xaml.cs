@@ -266,7 +266,7 @@ namespace LORRIRIA
         /// </summary>
         private void CollectionReports_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (((DataGrid)sender).SelectedItem is ReportFilePreviewViewModel preview)
+            if (((DataGridRow)sender).Item is ReportFilePreviewViewModel preview)
                 OpenReport(preview.Report.GetReport());
         }
 
