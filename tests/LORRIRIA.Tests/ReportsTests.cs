@@ -29,6 +29,22 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void AnAverageWhoseChannelsAreAllTakenOffHasNoPoints()
+        {
+            var first = TemperatureDataset(20, 22);
+            var second = TemperatureDataset(22, 24);
+            var average = new DSViewStateMathAverage();
+            average.AddDataset(first, 0);
+            average.AddDataset(second, 0);
+            Assert.Equal(new[] { 21.0, 23.0 }, average.Values.Select(v => v.Value));
+
+            average.RemoveDataset(first, 0);
+            average.RemoveDataset(second, 0);
+
+            Assert.Empty(average.Values);
+        }
+
+        [Fact]
         public void ChannelsAddedTogetherAreEachAnnouncedToTheReport()
         {
             var views = new ViewStateBase[] { new RHMathChannel(), new F0SterilizationSingleMathChannel() };

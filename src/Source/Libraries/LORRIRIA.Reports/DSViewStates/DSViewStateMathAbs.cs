@@ -227,6 +227,8 @@ namespace LORRIRIA.Reports.DSViewStates
                 return 0;
 
             var validDataSets = _Datasets.Where(a => a != null);
+            if (!validDataSets.Any())
+                return 0;
             var minDTMUtc = validDataSets.Max(a => a.Readings[0].TimeStamp.ToUniversalTime());
             var maxDTMUtc = validDataSets.Min(a => a.Readings.Last().TimeStamp.ToUniversalTime());
             int setLength = validDataSets.SelectMany(a => a.Time.Select(e => e.ToUniversalTime())).Where(b => b >= minDTMUtc && b <= maxDTMUtc).Distinct().Count();
