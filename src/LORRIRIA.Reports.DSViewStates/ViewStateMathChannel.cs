@@ -230,7 +230,12 @@ namespace LORRIRIA.Reports.DSViewStates
             OnDataPointAdded(sender as Dataset, e);
             _roValues = null;
             if (_values.Count > before)
-                OnViewPointsChanged(_values.Skip(before).ToList());
+            {
+                var added = _values.Skip(before).ToList();
+                foreach (var point in added)
+                    UpdateRange(point);
+                OnViewPointsChanged(added);
+            }
             Modified = true;
         }
 
