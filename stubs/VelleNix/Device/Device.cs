@@ -345,11 +345,10 @@ namespace VelleNix
             Run(Reset, ResetCompleted);
         }
 
+        /// <summary>Reads the logger's state again; nothing is behind a simulated logger to read, so it only reports the reading done.</summary>
         public void Refresh()
         {
-            var handler = ProgressChanged;
-            if (handler != null)
-                handler(this, new ProgressChangedEventArgs(100, null));
+            RaiseProgressChanged(100);
         }
 
         /// <summary>Tells the listeners how far an operation of the logger has come.</summary>
@@ -362,7 +361,8 @@ namespace VelleNix
 
         public void RefreshAsync()
         {
-            Run(Refresh, RefreshCompleted);
+            // Run reports the reading done when it ends.
+            Run(() => { }, RefreshCompleted);
         }
 
         /// <summary>Reads the readings in the logger into a new dataset.</summary>
