@@ -110,7 +110,7 @@ namespace VelleNix.Channels
             Name = other.Name;
             Enabled = other.Enabled;
             DisplayUnit = other.displayUnit;
-            EngineeringUnit = other.EngineeringUnit;
+            EngineeringUnit = MTCommon.Extensions.ObjectExtensions.DeepCopy(other.EngineeringUnit); // the logger keeps its own copy
             IsEngineeringUnitEnabled = other.IsEngineeringUnitEnabled;
             Calibration = new List<double>(other.Calibration);
         }

@@ -28,7 +28,7 @@ namespace VelleNix
 
     /// <summary>
     /// A simulated barometric pressure logger: its sensor follows the weather's daily curve and its
-    /// readings are linearised by the coefficients written to it.
+    /// readings are linearised by the coefficients written to it. Its channel has an engineering unit.
     /// </summary>
     [Serializable]
     public class SimulatedPressureLogger : PR140
@@ -38,7 +38,8 @@ namespace VelleNix
         public SimulatedPressureLogger(string serialNumber, string id, double readingRateSeconds)
         {
             phase = SimulatedLogger.SetUp(this, serialNumber, id, "Simulated Pressure", readingRateSeconds);
-            Channels.Add(new ChannelAnalog("Pressure", PSIA.Instance));
+            Features.HasEngineeringUnits = true;
+            Channels.Add(new ChannelAnalog("Pressure", PSIA.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.PSIA) });
             WriteLinearisationCoefficients(false);
         }
 

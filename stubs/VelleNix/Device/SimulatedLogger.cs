@@ -7,7 +7,7 @@ namespace VelleNix
 {
     /// <summary>
     /// A temperature and humidity logger whose sensors follow smooth daily curves, so what it
-    /// logs, downloads and reads in real time is a function of time. Each channel has an engineering
+    /// logs, downloads and reads in real time is a function of time. Its first channel has an engineering
     /// unit (at first the plain one: gain 1, offset 0), which the program shows its readings in when enabled.
     /// </summary>
     [Serializable]
@@ -28,7 +28,7 @@ namespace VelleNix
             device.Features.DeviceType = SpecialDeviceType.Humidity;
             device.Features.HasEngineeringUnits = true;
             device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.Temperature) });
-            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.HumidityRH) });
+            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
             return phase;
         }
 

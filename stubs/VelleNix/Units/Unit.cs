@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
+using System.Runtime.Serialization;
 
 namespace VelleNix.Units
 {
@@ -11,7 +12,7 @@ namespace VelleNix.Units
     /// (reference = value * factor + offset), which is how they convert into each other.
     /// </summary>
     [Serializable]
-    public abstract class Unit
+    public abstract class Unit : IObjectReference
     {
         private static List<Unit> allUnits;
         private readonly double factor;
@@ -134,6 +135,12 @@ namespace VelleNix.Units
         public DerivedUnit GetDerivedUnit(EngineeringUnit engineeringUnit)
         {
             return new DerivedUnit(engineeringUnit, this);
+        }
+
+        /// <summary>A built-in unit read back from a stream is its one instance.</summary>
+        object IObjectReference.GetRealObject(StreamingContext context)
+        {
+            return AllUnits.FirstOrDefault(u => u.GetType() == GetType()) ?? this;
         }
 
         public override string ToString()
