@@ -71,5 +71,19 @@ namespace LORRIRIA.Tests
             Assert.Equal(Resources.NoValuesInSet, new AvgStatistic().GetResult(empty, false));
             Assert.Equal("--", new MKTStatistic().GetResult(empty, false));
         }
+
+        [Fact]
+        public void AStatisticsGridCellAnnouncesItsResultWhenTheCalculationChanges()
+        {
+            var f0 = new F0Statistic { Tmin = 110, Tref = 121, Z = 10, trefSeconds = 60 };
+            var cell = new StatisticsApplicator(f0, Clip(new[] { 100.0, 121, 121, 131 }));
+            var changed = new System.Collections.Generic.List<string>();
+            cell.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            f0.Tmin = 200;
+
+            Assert.Contains("Result", changed);
+            Assert.Equal("0 " + Resources.MinuteAbbreviation, cell.Result);
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace LORRIRIA.Printing
     /// <typeparam name="T"></typeparam>
     public class GridDataSource<T>
     {
-        public List<IEnumerable<T>> ItemsSources { get; set; }
+        public List<IEnumerable<T>> ItemsSources { get; set; } = new List<IEnumerable<T>>();
         public int ColumnStartIndex { get; set; }
         public int ColumnCount { get; set; }
     }

@@ -292,7 +292,7 @@ namespace LORRIRIA.Reports.Statistics
 		
 		private void stat_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if(e.PropertyName.Equals("Enabled"))
+			if(e.PropertyName.Equals("DisplayData"))
 			{
 				var stat = sender as SterilizationStatistic;
 				if(stat != null)
@@ -354,7 +354,7 @@ namespace LORRIRIA.Reports.Statistics
             System.ComponentModel.DependencyPropertyDescriptor.FromProperty(DataGridColumn.DisplayIndexProperty, typeof(DataGridColumn)).RemoveValueChanged(dcol, ColumnPropertyChanged);
 
             foreach (var row in _statlist)
-                row.Stats.Remove(s.Name);
+                row.Stats.Remove(s.UniqueName);
         }
 
         private void RemoveDatasetSummary(Reports.DSViewStates.ViewStateBase view)

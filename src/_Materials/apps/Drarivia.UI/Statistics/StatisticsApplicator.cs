@@ -55,6 +55,7 @@ namespace LORRIRIA.Reports.Statistics
                         { sn.Unit = v.Unit; }
                     }
                     OnPropertyChanged(VALUE);
+                    OnPropertyChanged(RESULT);
                 });
 
             _statisticObserver = new PropertyObserver<StatTypes.Statistic>(_CurrentStatistic);
@@ -62,6 +63,7 @@ namespace LORRIRIA.Reports.Statistics
                  s =>
                  {
                      OnPropertyChanged(VALUE);
+                     OnPropertyChanged(RESULT);
                      OnPropertyChanged("Header");
                  });
         }
@@ -69,6 +71,7 @@ namespace LORRIRIA.Reports.Statistics
         private void _CurrentStatistic_CalculationChanged(object sender, EventArgs e)
         {
             OnPropertyChanged(VALUE);
+            OnPropertyChanged(RESULT);
         }
 
         private PropertyObserver<DSViewStates.ViewStateBase> _viewObserver;
@@ -77,6 +80,7 @@ namespace LORRIRIA.Reports.Statistics
         private void cdvm_ValuesUpdateEvent(object sender, EventArgs e)
         {
             OnPropertyChanged(VALUE);
+            OnPropertyChanged(RESULT);
         }
 
         public object Result
