@@ -96,6 +96,8 @@ namespace LORRIRIA.Reports.Graph
         }
         public void ChangeVerticalScale(UnitType baseUnitType, VelleNix.Units.Unit newUnit, double min, double max)
         {
+            foreach (var axis in axes.Where(a => a.BaseUnit.Type == baseUnitType))
+                axis.DisplayUnit = newUnit;
             foreach (var providers in Providers.Where(gp => gp.View.ViewBaseUnit.Type == baseUnitType))
             {
                 providers.View.Unit = newUnit;
@@ -119,6 +121,7 @@ namespace LORRIRIA.Reports.Graph
         }
         public void ChangeVerticalScale(AxisInfo axis, VelleNix.Units.Unit newUnit, double min, double max)
         {
+            axis.DisplayUnit = newUnit;
             foreach (var graph in axis.Providers.ToArray())
             {
                 graph.View.Unit = newUnit;

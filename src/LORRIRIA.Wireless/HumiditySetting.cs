@@ -6,15 +6,15 @@ using LORRIRIA.Wireless;
 namespace LORRIRIA.Wireless
 {
     /// <summary>
-    /// What a humidity logger's channel records.
+    /// What channels record, one flag for each unit type: a humidity logger's channels record temperature, humidity or dew point.
     /// </summary>
     [Flags]
-    public enum HumiditySetting
+    public enum HumiditySetting : long
     {
         None = 0,
-        Temperature = 1,
-        Humidity = 2,
-        DewPoint = 4,
+        Temperature = 1L << (int)UnitType.Temperature,
+        Humidity = 1L << (int)UnitType.Humidity,
+        DewPoint = 1L << (int)UnitType.DewPoint,
     }
 }
 
@@ -23,22 +23,12 @@ namespace LORRIRIA
     internal static partial class Extensions
     {
         /// <summary>
-        /// What the channel of a dataset view records, as a humidity logger's settings name it.
+        /// What the channel of a dataset view records.
         /// </summary>
         internal static HumiditySetting GetTypeFlags(this DatasetViewState view)
         {
-            switch (view.Channel.SensorUnit.Type)
-            {
-                case UnitType.Temperature:
-                case UnitType.TemperatureC:
-                    return HumiditySetting.Temperature;
-                case UnitType.Humidity:
-                    return HumiditySetting.Humidity;
-                case UnitType.DewPoint:
-                    return HumiditySetting.DewPoint;
-                default:
-                    return HumiditySetting.None;
-            }
+            var type = view.Channel.SensorUnit.Type;
+            return (HumiditySetting)(1L << (int)(type == UnitType.TemperatureC ? UnitType.Temperature : type));
         }
     }
 }

@@ -1386,7 +1386,7 @@ namespace LORRIRIA.Reports
         /// </summary>
         protected void UpdateLastUser()
         {
-            if (isInitializing) return;
+            if (IsInitializing) return;
 
             LastModifiedUser = App.CurrentUser;
             ModifiedDate = DateTime.Now;

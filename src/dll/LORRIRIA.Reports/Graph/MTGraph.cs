@@ -233,6 +233,7 @@ namespace LORRIRIA.Reports.Graph
 		{
 			InitializeDefaultGraph();
 			FinalizeInit();
+			_isInitializing = false;
 		}
 
 		//MTGraph deserialization constructor.
