@@ -171,6 +171,11 @@ namespace LORRIRIA
             bool succeeded = false;
             login.LoginSuccessful += (s, e) => succeeded = true;
             login.ShowDialog();
+            while (!succeeded && login.IsVisible) // shown again after a declined password change
+            {
+                login.Hide();
+                login.ShowDialog();
+            }
             return succeeded;
         }
 

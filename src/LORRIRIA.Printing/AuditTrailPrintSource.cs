@@ -23,7 +23,7 @@ namespace LORRIRIA.Printing
             _dataObject = auditGrid.Items.OfType<AuditTrailEntry>().ToList();
             _reProperties = new ReadOnlyCollection<PropertyDescription>(new List<PropertyDescription>
             {
-                new PropertyDescription("Timestamp", Resources.Time, a => (a as AuditTrailEntry).Timestamp.FromUTCBinary(), Helpers.GetDateTimeFormat())
+                new PropertyDescription("Time", Resources.Time, a => (a as AuditTrailEntry).Time, Helpers.GetDateTimeFormat())
             });
             _properties = new ReadOnlyCollection<PropertyDescription>(new List<PropertyDescription>
             {

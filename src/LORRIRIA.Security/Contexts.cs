@@ -1,6 +1,8 @@
+using System;
 using System.Data.Metadata.Edm;
 using System.Data.Objects.DataClasses;
 using LORRIRIA.Security;
+using MTCommon.Extensions;
 
 [assembly: EdmSchema]
 [assembly: EdmRelationship("SecureModel", "FK_User_0", "Group", RelationshipMultiplicity.One, typeof(Group), "User", RelationshipMultiplicity.Many, typeof(User), true)]
@@ -23,6 +25,15 @@ namespace LORRIRIA.Security.Audit
         public AuditTrailEntities(string connectionString)
             : base(connectionString, "AuditTrailEntities")
         {
+        }
+    }
+
+    public partial class AuditTrailEntry
+    {
+        /// <summary>When the entry was written (<see cref="Timestamp"/> as a time).</summary>
+        public DateTime Time
+        {
+            get { return Timestamp.FromUTCBinary(); }
         }
     }
 }

@@ -389,7 +389,15 @@ namespace LORRIRIA.Security
 
         public static void UpdateGroup(Group group)
         {
-            CheckGroupName(group);
+            try
+            {
+                CheckGroupName(group);
+            }
+            catch (ArgumentException)
+            {
+                CancelChanges(group); // a rejected name is not kept for the next save
+                throw;
+            }
             Save();
             WriteToAuditTrail(string.Format(AuditTrailRes.UpdatedGroupFormat, group.Name));
         }

@@ -262,7 +262,7 @@ namespace LORRIRIA.Security
         {
             isNewUser = true;
             IsUserInEditMode = true;
-            txtUsername.IsEnabled = true;
+            txtUsername.IsEnabled = comboGroup.IsEnabled = true;
             CurrentUser = new User();
             comboGroup.SelectedIndex = 0;
         }
