@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Windows;
 using LORRIRIA.Properties;
 
 namespace LORRIRIA
@@ -30,7 +31,8 @@ namespace LORRIRIA
         /// names a string property of the target, that property gets the string (or the key itself when it is
         /// not a resource name, i.e. already the text). Otherwise <paramref name="propertyName"/> names the
         /// dictionary of the key, and the text property of a command view model, or of an element whose key is
-        /// qualified with its dictionary ("Dictionary:Key"), gets the string: Header, Label, Content, Text or Title.
+        /// qualified with its dictionary ("Dictionary:Key", the key itself when it is not a resource name), gets
+        /// the string: Header, Label, Content, Text or Title.
         /// </summary>
         public static void BindLocalizedStringToObject(this object target, string key, string propertyName)
         {
@@ -42,7 +44,7 @@ namespace LORRIRIA
             PropertyInfo property = string.IsNullOrEmpty(propertyName) ? null : target.GetType().GetProperty(propertyName);
             if (property == null || !property.CanWrite || !property.PropertyType.IsAssignableFrom(typeof(string)))
             {
-                if (text == null)
+                if (text == null && !(target is DependencyObject && key.IndexOf(':') >= 0))
                     return;
                 if (target is CommandViewModel command)
                 {
@@ -55,7 +57,7 @@ namespace LORRIRIA
                 if (property == null)
                     return;
             }
-            property.SetValue(target, text ?? key, null);
+            property.SetValue(target, text ?? (key.IndexOf(':') >= 0 ? name : key), null);
         }
     }
 

@@ -47,6 +47,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
         {
             Template = template;
             Focusable = true;
+            Loaded += (s, e) => UpdateCanExecute();
         }
 
         public event EventHandler<ExecuteRoutedEventArgs> Click
@@ -133,10 +134,13 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
 
         /// <summary>
         /// Asks the command whether it can execute; a checkable parameter that the handler marked
-        /// handled gives the checked state.
+        /// handled gives the checked state. Not before the button is loaded: the window's handlers
+        /// read elements that the window's XAML declares after the ribbon.
         /// </summary>
         protected virtual void UpdateCanExecute()
         {
+            if (!IsLoaded)
+                return;
             object parameter = GetCommandParameter();
             if (Command is RoutedCommand routed)
                 canExecute = routed.CanExecute(parameter, CommandTarget ?? this);

@@ -34,6 +34,11 @@ namespace VelleNix.Communications
 
         public string Name { get; private set; }
         public string HardwareName { get; private set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
     }
 
     public interface ICOMStreamProvider

@@ -294,8 +294,8 @@ namespace VelleNix
                     StartDate = DateTime.Now;
                 StopDate = Extensions.MTEPOCH;
                 memory.Clear();
-                CurrentStatus = StartDate > DateTime.Now ? DeviceStatus.DelayedStart : DeviceStatus.Running;
             }
+            CurrentStatus = StartDate > DateTime.Now ? DeviceStatus.DelayedStart : DeviceStatus.Running; // outside the lock: status handlers wait on the UI thread, which reads the readings
         }
 
         public void StartAsync()
@@ -321,8 +321,8 @@ namespace VelleNix
             {
                 memory = Logged().ToList();
                 StopDate = memory.Count > 0 ? memory[memory.Count - 1].TimeStamp : DateTime.Now;
-                CurrentStatus = DeviceStatus.Stopped;
             }
+            CurrentStatus = DeviceStatus.Stopped;
         }
 
         public void StopAsync()
@@ -336,8 +336,8 @@ namespace VelleNix
             {
                 memory.Clear();
                 StartDate = StopDate = Extensions.MTEPOCH;
-                CurrentStatus = DeviceStatus.Stopped;
             }
+            CurrentStatus = DeviceStatus.Stopped;
         }
 
         public void ResetAsync()
