@@ -10,7 +10,8 @@ using VelleNix;
 namespace LORRIRIA
 {
     /// <summary>
-    /// Starts each logger that is connected while it is open with the settings of a template, and logs each start.
+    /// Starts each logger that is connected while it is open, the template's own with its settings and the others
+    /// with them when asked, and logs each start.
     /// </summary>
     public partial class BatchStartLogWindow : Window
     {
@@ -51,7 +52,7 @@ namespace LORRIRIA
             }
 
             device.StartCompleted += Logger_StartCompleted;
-            if (writeSettings)
+            if (writeSettings || device.SerialNumber == template.SerialNumber)
             {
                 var settings = template.Clone();
                 settings.ID = device.ID;

@@ -111,8 +111,7 @@ namespace VelleNix.Channels
             Enabled = other.Enabled;
             DisplayUnit = other.displayUnit;
             EngineeringUnit = MTCommon.Extensions.ObjectExtensions.DeepCopy(other.EngineeringUnit); // the logger keeps its own copy
-            IsEngineeringUnitEnabled = other.IsEngineeringUnitEnabled;
-            Calibration = new List<double>(other.Calibration);
+            IsEngineeringUnitEnabled = other.IsEngineeringUnitEnabled; // calibration is written on its own (WriteCalibration)
         }
 
         public override string ToString()

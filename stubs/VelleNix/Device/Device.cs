@@ -165,7 +165,7 @@ namespace VelleNix
         public bool IsRunning { get { return CurrentStatus == DeviceStatus.Running || CurrentStatus == DeviceStatus.DelayedStart; } }
         public bool IsArmed { get { return CurrentStatus == DeviceStatus.DelayedStart; } }
         public bool IsRealtimeReading { get { return realtimeRunning; } }
-        public bool HasData { get { return IsRunning ? StartDate <= DateTime.Now : memory.Count > 0; } }
+        public bool HasData { get { lock (sync) return Logged().Any(); } }
         public DeviceStatus PreviousStatus { get; private set; }
 
         /// <summary>The status as text, e.g. "Running" or "Downloading 50%".</summary>
@@ -176,16 +176,31 @@ namespace VelleNix
 
         public DeviceStatus CurrentStatus
         {
-            get { return status == DeviceStatus.DelayedStart && StartDate <= DateTime.Now ? DeviceStatus.Running : status; }
+            get
+            {
+                var current = status == DeviceStatus.DelayedStart && StartDate <= DateTime.Now ? DeviceStatus.Running : status;
+                return current == DeviceStatus.Running && HasReachedStop ? DeviceStatus.Stopped : current;
+            }
             private set
             {
-                if (status == value)
+                var previous = CurrentStatus;
+                if (status == value && previous == value)
                     return;
-                PreviousStatus = status;
+                PreviousStatus = previous;
                 status = value;
                 var handler = StatusChanged;
                 if (handler != null)
                     handler(this, new StatusChangedEventArgs(PreviousStatus, value));
+            }
+        }
+
+        /// <summary>Whether a started logger has passed its stop date or logged its stop reading.</summary>
+        private bool HasReachedStop
+        {
+            get
+            {
+                return (StopDate > StartDate && StopDate <= DateTime.Now)
+                    || (StopReading > 0 && (DateTime.Now - StartDate).TotalSeconds / ReadingRate.Seconds + 1 >= StopReading);
             }
         }
 
@@ -244,7 +259,7 @@ namespace VelleNix
         {
             if (!HasSensor)
                 return memory;
-            var end = IsRunning ? DateTime.Now : StopDate;
+            var end = IsRunning || StopDate <= StartDate ? DateTime.Now : StopDate;
             if (StartDate <= Extensions.MTEPOCH || end < StartDate)
                 return Enumerable.Empty<ReadingValue>();
             long count = System.Math.Min(MaxReadings, (long)((end - StartDate).TotalSeconds / ReadingRate.Seconds) + 1);
@@ -292,7 +307,8 @@ namespace VelleNix
             {
                 if (StartDate <= DateTime.Now)
                     StartDate = DateTime.Now;
-                StopDate = Extensions.MTEPOCH;
+                if (StopDate <= StartDate) // a timed stop stays
+                    StopDate = Extensions.MTEPOCH;
                 memory.Clear();
             }
             CurrentStatus = StartDate > DateTime.Now ? DeviceStatus.DelayedStart : DeviceStatus.Running; // outside the lock: status handlers wait on the UI thread, which reads the readings
@@ -308,7 +324,10 @@ namespace VelleNix
         {
             Run(() =>
             {
+                string id = ID;
                 WriteSettings(template);
+                if (template.SerialNumber != SerialNumber)
+                    ID = id; // a template made from another logger gives its settings, not its name
                 if (!delayed)
                     StartDate = DateTime.Now;
                 Start();
@@ -446,7 +465,8 @@ namespace VelleNix
             TriggerSettings = settings.TriggerSettings.Clone();
             EngineeringUnitStatus = settings.EngineeringUnitStatus;
             for (int i = 0; i < System.Math.Min(Channels.Count, settings.Channels.Count); i++)
-                Channels[i].CopySettings(settings.Channels[i]);
+                if (Channels[i].SensorUnit == settings.Channels[i].SensorUnit)
+                    Channels[i].CopySettings(settings.Channels[i]);
             if (this is IShockRecordingModeDevice && settings is IShockRecordingModeDevice)
                 ((IShockRecordingModeDevice)this).ShockRecordingMode = ((IShockRecordingModeDevice)settings).ShockRecordingMode;
             RaiseProgressChanged(100);

@@ -42,6 +42,7 @@ namespace VelleNix
             device.Features.RealTime.SupportsRealTime = true;
             device.Features.PropertiesSupported = true;
             device.Features.HasWraparound = device.IsWrapEnabled = true;
+            device.Features.HasStopDate = device.Features.CanStopOnReading = true;
             device.Features.HasBootloader = true;
             device.Features.RequiresCalibration = true;
             device.CalibrationDate = DateTime.Today;
