@@ -45,6 +45,11 @@ namespace LORRIRIA.DirectoryClasses
             }
         }
 
+        public override bool CanCopyHere(DirectoryViewModel folder)
+        {
+            return false;
+        }
+
         public override void CopyFoldersHere(IEnumerable<DirectoryViewModel> folder)
         {
             throw new NotSupportedException();

@@ -57,6 +57,8 @@ namespace LORRIRIA
                 if (property == null)
                     return;
             }
+            if (text == null && !string.IsNullOrEmpty(property.GetValue(target, null) as string))
+                return; // a key that is not a resource name leaves the text the target has
             property.SetValue(target, text ?? (key.IndexOf(':') >= 0 ? name : key), null);
         }
     }

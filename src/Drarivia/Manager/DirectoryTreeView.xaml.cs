@@ -186,7 +186,8 @@ namespace LORRIRIA.DirectoryClasses
             {
                 e.Effects = DragDropEffects.None;
                 e.Handled = true;
-                OnDragOver(sender, e);
+                if ((sender as TreeViewItem).Header is DBDirectoryViewModel) // collections from files take no drops
+                    OnDragOver(sender, e);
             }
 
             if (type != null && e.Effects != DragDropEffects.None)

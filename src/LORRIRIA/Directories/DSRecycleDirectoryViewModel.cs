@@ -105,7 +105,7 @@ namespace LORRIRIA.DirectoryClasses
         }
         private bool CanRestore(object a)
         {
-            if (!Secure.IsTrialExpired && Secure.CurrentUserHasPermission(UserPermissions.MoveDeleteReports))
+            if (!Secure.IsTrialExpired && Secure.CurrentUserHasPermission(UserPermissions.MoveDeleteDatasets))
                 return this.SelectedSets.Count > 0;
             return false;            
         }
