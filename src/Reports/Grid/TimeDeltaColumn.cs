@@ -16,6 +16,7 @@ namespace LORRIRIA.Reports.Grid
         public void Refresh()
         {
             this.NotifyPropertyChanged("Width");
+            this.NotifyPropertyChanged("Binding"); // the cells show the deltas from the new epoch
         }
     }
 }

@@ -114,8 +114,6 @@ namespace LORRIRIA.Reports.Grid
                 ColWidthAlarms = info.GetInt32(COLUMN_WIDTH_ALARMS);
                 ColLocationAlarms = info.GetInt32(COLUMN_LOCATION_ALARMS);
             }
-
-            InitializeTimesliceObserver();
         }
         #endregion //Constructors
 
@@ -491,6 +489,7 @@ namespace LORRIRIA.Reports.Grid
         [OnDeserialized]
         private void OnDeserialization(StreamingContext ctxt)
         {
+            InitializeTimesliceObserver(); // the stored children are in place now
             for (int i = 0; i < Math.Min(DisplayIndices.Count, tempColumnWidths.Length); i++)
             {
                 DisplayIndices[i].Width = new DataGridLength(tempColumnWidths[i]);
@@ -738,6 +737,9 @@ namespace LORRIRIA.Reports.Grid
                             UpdateColumns();
                             break;
                         case "Resolution":
+                        case "Unit":
+                        case "ValueStringFormat":
+                        case "ChannelHeaderText":
                             UpdateColumns();
                             break;
                         case "SelectedIndex":
@@ -797,7 +799,7 @@ namespace LORRIRIA.Reports.Grid
             var cell = sender as DataGridCell;
             var targetCol = cell.Column as TaggableDataGridTextColumn;
             if (Grid.SelectedIndex != -1)
-                SelectIndex(Grid.SelectedIndex, targetCol.Index);
+                SelectIndex(List.IndexOf(Grid.SelectedItem as MTGridRow), targetCol.Index);
         }
 
         private ObservableCollection<MTGridRow> PopulateFromSameTimeBase()
@@ -812,7 +814,7 @@ namespace LORRIRIA.Reports.Grid
             TimeMarker marker = null;
             foreach (DateTime point in Children[0].Time)
             {
-                if ((marker = markers.ListFirstOrDefault()) != null && marker.Time.ToUniversalTime() <= point.ToUniversalTime())
+                while ((marker = markers.ListFirstOrDefault()) != null && marker.Time.ToUniversalTime() <= point.ToUniversalTime())
                 {
                     toReturn.Add(new MTGridMarkerRow(marker));
                     markers.RemoveAt(0);
@@ -871,7 +873,7 @@ namespace LORRIRIA.Reports.Grid
                 }
 
                 // Third Step: add the new data and all previously gathered markers
-                if ((marker = markers.ListFirstOrDefault()) != null && marker.Time.ToUniversalTime() <= minTime)
+                while ((marker = markers.ListFirstOrDefault()) != null && marker.Time.ToUniversalTime() <= minTime)
                 {
                     toReturn.Add(new MTGridMarkerRow(marker));
                     markers.RemoveAt(0);

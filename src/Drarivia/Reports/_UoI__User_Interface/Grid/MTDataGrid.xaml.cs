@@ -33,7 +33,7 @@ namespace LORRIRIA.Reports.Grid
         {
             DataGridCell cell = sender as DataGridCell;
 
-            MTDataGridRow row = SelectedItem as MTDataGridRow;
+            MTGridRow row = SelectedItem as MTGridRow;
 
             (cell.Column as TimeDeltaColumn).TimeSync.Epoch = row.Time;
             (cell.Column as TimeDeltaColumn).Refresh();
