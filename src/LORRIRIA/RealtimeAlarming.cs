@@ -26,6 +26,7 @@ namespace LORRIRIA
         private static readonly object checking = new object();
         private static readonly List<Device> noReadingsIgnored = new List<Device>();
         private static readonly object logLock = new object();
+        private static readonly Dictionary<string, DateTime> lastTriggers = new Dictionary<string, DateTime>(); // by rule name: saving the rules replaces them
         private static Timer timer;
         private static string logPath;
 
@@ -97,17 +98,17 @@ namespace LORRIRIA
                 var conditions = rule.AlarmConditions.Select(c => Evaluate(c, datasets, now)).ToList();
                 if (conditions.Count == 0 || !(rule.AllConditions ? conditions.All(c => c.IsMet) : conditions.Any(c => c.IsMet)))
                 {
-                    rule.HasTriggered = false;
+                    lastTriggers.Remove(rule.Name);
                     continue;
                 }
 
-                if (rule.HasTriggered && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now - rule.LastTrigger).TotalSeconds < RepeatSeconds(rule)))
+                DateTime lastTrigger;
+                if (lastTriggers.TryGetValue(rule.Name, out lastTrigger) && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now - lastTrigger).TotalSeconds < RepeatSeconds(rule)))
                 {
                     continue;
                 }
 
-                rule.HasTriggered = true;
-                rule.LastTrigger = now;
+                lastTriggers[rule.Name] = now;
                 raised.Add(new AlarmTriggeredViewModel(new AlarmLogDialogEntry(rule, now, conditions)));
 
                 if (rule.Actions.Any(a => a.Action == AlarmRuleAction.IgnoreFurtherRules))
@@ -203,7 +204,7 @@ namespace LORRIRIA
             }
 
             int last = dataset.Readings.Count - 1;
-            var since = last >= 0 ? dataset.Readings[last].TimeStamp : dataset.StartTime;
+            var since = last >= 0 ? dataset.Readings[last].TimeStamp : dataset.DownloadTime; // a real-time dataset is made as real time starts
             double seconds = condition.Interval == AlarmRuleThresholdInterval.Readings
                 ? condition.Amount * dataset.ReadingRate.Seconds
                 : condition.GetTimeThresholdInSeconds();

@@ -92,6 +92,9 @@ namespace LORRIRIA.Tests
                 var met = Assert.IsType<NoReadingsMetAlarmCondition>(alarm.Conditions.Single().Results.Single());
                 Assert.Equal(last, met.LastReadingTime);
                 Assert.Equal(readings.Count - 1, met.LastReadingIndex);
+
+                // saving the rules replaces them with copies; the alarm still counts as raised
+                Assert.Empty(RealtimeAlarming.CheckAlarms(new[] { rule.DeepCopy() }, last.AddMinutes(7)));
             }
             finally
             {
