@@ -259,7 +259,7 @@ namespace VelleNix
         {
             if (!HasSensor)
                 return memory;
-            var end = IsRunning || StopDate <= StartDate ? DateTime.Now : StopDate;
+            var end = IsRunning || (status != DeviceStatus.Stopped && StopDate <= StartDate) ? DateTime.Now : StopDate;
             if (StartDate <= Extensions.MTEPOCH || end < StartDate)
                 return Enumerable.Empty<ReadingValue>();
             long count = System.Math.Min(MaxReadings, (long)((end - StartDate).TotalSeconds / ReadingRate.Seconds) + 1);
