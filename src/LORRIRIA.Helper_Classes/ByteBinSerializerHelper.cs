@@ -82,6 +82,9 @@ namespace LORRIRIA.Helper_Classes
         /// </summary>
         public MTReport FetchReportByKey(long key)
         {
+            object fetched;
+            if (Fetched.TryGetValue(key, out fetched) && !MainWindow.OpenReports.Contains(fetched))
+                _fetched = null; // a report closed (and disposed) since is read again
             MTReport report = FetchReport(key);
             report.DatabaseKey = key;
             report.CollectionSaver = this;

@@ -11,6 +11,10 @@ namespace LORRIRIA.Printing
         public PrintMarginInputDialog()
         {
             InitializeComponent();
+            TopBox.Label = Properties.PrintingRes.Top;
+            LeftBox.Label = Properties.PrintingRes.Left;
+            BottomBox.Label = Properties.PrintingRes.Bottom;
+            RightBox.Label = Properties.PrintingRes.Right;
         }
 
         private string _unitText;
