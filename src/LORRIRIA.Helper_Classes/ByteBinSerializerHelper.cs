@@ -84,7 +84,12 @@ namespace LORRIRIA.Helper_Classes
         {
             object fetched;
             if (Fetched.TryGetValue(key, out fetched) && !MainWindow.OpenReports.Contains(fetched))
-                _fetched = null; // a report closed (and disposed) since is read again
+            {
+                var open = Fetched.Where(p => MainWindow.OpenReports.Contains(p.Value)).ToList();
+                _fetched = null; // a report closed (and disposed) since is read again, with what it holds
+                foreach (var pair in open)
+                    Fetched[pair.Key] = pair.Value;
+            }
             MTReport report = FetchReport(key);
             report.DatabaseKey = key;
             report.CollectionSaver = this;

@@ -26,7 +26,7 @@ namespace LORRIRIA
         private static readonly object checking = new object();
         private static readonly List<Device> noReadingsIgnored = new List<Device>();
         private static readonly object logLock = new object();
-        private static readonly Dictionary<string, DateTime> lastTriggers = new Dictionary<string, DateTime>(); // by rule name: saving the rules replaces them
+        private static readonly Dictionary<string, DateTime> lastTriggers = new Dictionary<string, DateTime>(); // by rule name and place among rules of that name: saving the rules replaces them
         private static Timer timer;
         private static string logPath;
 
@@ -93,22 +93,27 @@ namespace LORRIRIA
                 datasets = RealtimeDatasets.Where(d => d.HasStarted).ToArray();
             }
 
-            foreach (var rule in rules.Where(r => r.Enabled).ToArray())
+            var enabled = rules.Where(r => r.Enabled).ToArray();
+            var keys = enabled.Select((r, i) => r.Name + "#" + enabled.Take(i).Count(o => o.Name == r.Name)).ToArray();
+            foreach (var gone in lastTriggers.Keys.Except(keys).ToList())
+                lastTriggers.Remove(gone);
+            for (int i = 0; i < enabled.Length; i++)
             {
+                var rule = enabled[i];
                 var conditions = rule.AlarmConditions.Select(c => Evaluate(c, datasets, now)).ToList();
                 if (conditions.Count == 0 || !(rule.AllConditions ? conditions.All(c => c.IsMet) : conditions.Any(c => c.IsMet)))
                 {
-                    lastTriggers.Remove(rule.Name);
+                    lastTriggers.Remove(keys[i]);
                     continue;
                 }
 
                 DateTime lastTrigger;
-                if (lastTriggers.TryGetValue(rule.Name, out lastTrigger) && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now - lastTrigger).TotalSeconds < RepeatSeconds(rule)))
+                if (lastTriggers.TryGetValue(keys[i], out lastTrigger) && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now - lastTrigger).TotalSeconds < RepeatSeconds(rule)))
                 {
                     continue;
                 }
 
-                lastTriggers[rule.Name] = now;
+                lastTriggers[keys[i]] = now;
                 raised.Add(new AlarmTriggeredViewModel(new AlarmLogDialogEntry(rule, now, conditions)));
 
                 if (rule.Actions.Any(a => a.Action == AlarmRuleAction.IgnoreFurtherRules))
