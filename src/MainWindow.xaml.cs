@@ -101,7 +101,7 @@ namespace LORRIRIA
             };
             errorDlg = new ErrorDialog();
             Directory.CreateDirectory(Preferences.PrefDir);
-            notificationsLogWriter = new StreamWriter(Path.Combine(Preferences.PrefDir, "Notifications.log"), true) { AutoFlush = true };
+            notificationsLogWriter = new StreamWriter(new FileStream(Path.Combine(Preferences.PrefDir, "Notifications.log"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite)) { AutoFlush = true };
 
             trayIcon = new System.Windows.Forms.NotifyIcon
             {
@@ -721,7 +721,7 @@ namespace LORRIRIA
             var batch = wirelessBatchShowData.FirstOrDefault(b => b.Any(p => p.First == device && !p.Second));
             if (batch == null)
                 return null;
-            CreateRealtimeDataset(device, ((MiWiDevice)device).RealtimeRateInfo, device.StopDate);
+            CreateRealtimeDataset(device, ((MiWiDevice)device).RealtimeRateInfo, ((MiWiDevice)device).RealtimeEnd);
             batch.First(p => p.First == device).Second = true;
             var datasets = RealtimeAlarming.RealtimeDatasets.Where(a => batch.Any(p => p.First == a.Dataset.Device)).ToList();
             if (batch.All(p => p.Second))

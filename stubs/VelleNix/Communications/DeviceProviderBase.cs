@@ -114,7 +114,8 @@ namespace VelleNix.Communications
         {
             if (!attached.Remove(device))
                 return;
-            device.StopRealtime();
+            if (!(device is MiWiDevice)) // a wireless logger goes on reading in real time off the network
+                device.StopRealtime();
             device.Provider = null;
             var handler = LoggerRemoved;
             if (handler != null)

@@ -171,7 +171,7 @@ namespace VelleNix
         /// <summary>The status as text, e.g. "Running" or "Downloading 50%".</summary>
         public string Status
         {
-            get { return progress >= 0 ? string.Format(Properties.Resources.DownloadingNumFormat, progress) : CurrentStatus.ToString(); }
+            get { return progress >= 0 ? string.Format(Properties.Resources.DownloadingNumFormat, progress + "%") : CurrentStatus.ToString(); }
         }
 
         public DeviceStatus CurrentStatus
@@ -244,7 +244,7 @@ namespace VelleNix
         }
         public bool IsCloudEnabled() { return Features.IsWireless; }
         public bool ValidatePassword(string password) { return !IsPasswordSet || Password.Password == password; }
-        public void ForceStatus(bool stopped) { CurrentStatus = stopped ? DeviceStatus.Stopped : DeviceStatus.Running; }
+        public void ForceStatus(bool stopped) { if (stopped) Stop(); else CurrentStatus = DeviceStatus.Running; }
         public void UpdateTriggerSettings(TriggerMode mode) { TriggerSettings.Status.TriggerMode = mode; }
         #endregion
 

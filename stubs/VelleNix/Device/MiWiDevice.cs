@@ -116,14 +116,16 @@ namespace VelleNix
             OnPropertyChanged("BelongsTo");
         }
 
-        /// <summary>Reads in real time between two dates.</summary>
+        /// <summary>Reads in real time until a date (none: until stopped), from now; the logged readings stay.</summary>
         public void StartRealtimeConnected(ReadingRateInfo rate, DateTime start, DateTime end)
         {
             RealtimeRateInfo = rate;
-            StartDate = start;
-            StopDate = end;
+            RealtimeEnd = end;
             StartRealtime((int)System.Math.Max(1, rate.Seconds));
         }
+
+        /// <summary>When the real-time reading asked for last ends.</summary>
+        public DateTime RealtimeEnd { get; private set; }
 
         /// <summary>Tells the listeners that an alarm of the logger went on or off.</summary>
         public void RaiseAlarm(bool triggered, WirelessAlarm.AlarmEvents events)
