@@ -30,6 +30,7 @@ namespace LORRIRIA
         {
             base.OnStartup(e);
             DispatcherUnhandledException += (s, args) => new ErrorHandler(args.Exception).ShowDialog();
+            LORRIRIA.MainWindow.InitializeFile(); // settings of an earlier version, before any is read
             ThemeManager.RegisterThemeCatalog(new CustomThemeCatalog());
             // the language and theme chosen in the settings
             WPFLocalizeExtension.Engine.LocalizeDictionary.Instance.Culture = Thread.CurrentThread.CurrentUICulture = new CultureInfo(Settings.Default.Culture);

@@ -264,7 +264,7 @@ namespace LORRIRIA
 
 #region File Initialization
 
-        private void InitializeFile()
+        internal static void InitializeFile()
         {
             if (LORRIRIA.Properties.Settings.Default.CallUpgrade)
             {
