@@ -75,9 +75,17 @@ namespace LORRIRIA.DirectoryClasses
                 new CommandViewModel(new RelayCommand(a => OpenReports(), Open_CanExecute), Resources.OpenReport),
                 null,
                 new CommandViewModel(new RelayCommand(a => MoveReports(), Move_CanExecute), Resources.MoveToFolder),
-                new CommandViewModel(new RelayCommand(a => UIResponseHelpers.UISave(SelectedReports[0].GetReport()), SaveToFile_CanExecute), Resources.SaveToFile),
+                new CommandViewModel(new RelayCommand(a => SaveToFile(), SaveToFile_CanExecute), Resources.SaveToFile),
                 null,
                 DeleteReportsCommand);
+        }
+
+        private void SaveToFile()
+        {
+            var report = SelectedReports[0].GetReport();
+            UIResponseHelpers.UISave(report);
+            if (!MainWindow.OpenReports.Contains(report))
+                report.PurgeFromCache(); // opened later, it is read again and saves to the repository
         }
 
         protected override DBDirectoryViewModel CreateViewModelChild(LORRIRIA.Database.Directory child)

@@ -64,12 +64,14 @@ namespace LORRIRIA
         }
 
         /// <summary>
-        /// Saves the workbook as <see cref="FileName"/> in <see cref="SaveToPath"/> and opens it.
+        /// Saves the workbook as <see cref="FileName"/> in <see cref="SaveToPath"/> (numbered when that file exists) and opens it.
         /// </summary>
         public void SaveWorkbook()
         {
             string name = Path.GetInvalidFileNameChars().Aggregate(FileName, (current, c) => current.Replace(c, '_'));
-            string target = Path.Combine(SaveToPath, Path.ChangeExtension(name, ".xlsx"));
+            string target = Path.Combine(SaveToPath, name + ".xlsx");
+            for (int n = 2; File.Exists(target); n++)
+                target = Path.Combine(SaveToPath, name + " (" + n + ").xlsx");
 
             using (var package = new ExcelPackage(new FileInfo(_dataFile)))
             {

@@ -232,7 +232,8 @@ namespace LORRIRIA.Exporters
             chart.YAxis.MinorTickMark = eAxisTickMark.None;
 
             int c = predefinedColumns;
-            for (int i = 0; i < grid.Children.Count; i++)
+            var shown = grid.Children.Where(v => v.Visible).ToList();
+            for (int i = 0; i < channelCount; i++)
             {
                 //For each channel add a series to be charted
                 c += 1;
@@ -252,7 +253,7 @@ namespace LORRIRIA.Exporters
                     2];
 
                 chart.Series.Add(yRange, xRange).Header =
-                    grid.Children[i].ChannelHeaderText + " - " + currentWorksheet.Cells[7, c].Value;
+                    shown[i].ChannelHeaderText + " - " + currentWorksheet.Cells[7, c].Value;
             }
 
             chart.Legend.Font.Size = 9;
