@@ -57,6 +57,15 @@ namespace LORRIRIA.Reports.DSViewStates
             Modified = false;
         }
 
+        [OnDeserialized]
+        private void RestoreBaseUnit(StreamingContext context)
+        {
+            int slot = _Datasets.FindIndex(a => a != null);
+            if (slot >= 0) // the base unit is not stored; it follows from the channels, as when they were added
+                UpdateUnit(_Datasets[slot].Device.Channels[channelIndices[slot]].SensorUnit, Unit);
+            Modified = false;
+        }
+
         /// <summary>
         /// A short description of what the channel calculates.
         /// </summary>
@@ -136,7 +145,8 @@ namespace LORRIRIA.Reports.DSViewStates
         }
 
         /// <summary>
-        /// Takes a dataset channel out of the calculation; its slot stays, empty.
+        /// Takes a dataset channel out of the calculation. The channels of an average, sum or difference close up;
+        /// other kinds keep their channels in fixed slots, and the slot stays empty.
         /// </summary>
         public void RemoveDataset(Dataset dataset, int channelIndex)
         {
@@ -144,8 +154,16 @@ namespace LORRIRIA.Reports.DSViewStates
             if (slot < 0)
                 return;
             dataset.DataPointsAdded -= set_DataPointAdded;
-            _Datasets[slot] = null;
-            channelIndices[slot] = -1;
+            if (this is DSViewStateMultiMathChannel && !(this is HumidityRatioMathChannel))
+            {
+                _Datasets.RemoveAt(slot);
+                channelIndices.RemoveAt(slot);
+            }
+            else
+            {
+                _Datasets[slot] = null;
+                channelIndices[slot] = -1;
+            }
             OnDatasetsChanged();
         }
 

@@ -29,7 +29,7 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
-        public void AnAverageWhoseChannelsAreAllTakenOffHasNoPoints()
+        public void AnAverageTakesOnlyTheChannelsLeftOnIt()
         {
             var first = TemperatureDataset(20, 22);
             var second = TemperatureDataset(22, 24);
@@ -39,6 +39,7 @@ namespace LORRIRIA.Tests
             Assert.Equal(new[] { 21.0, 23.0 }, average.Values.Select(v => v.Value));
 
             average.RemoveDataset(first, 0);
+            Assert.Equal(new[] { 22.0, 24.0 }, average.Values.Select(v => v.Value));
             average.RemoveDataset(second, 0);
 
             Assert.Empty(average.Values);
@@ -76,6 +77,7 @@ namespace LORRIRIA.Tests
             Assert.Equal(new[] { 25.0, 20.0 }, read.Datasets.Take(2).Select(d => d.Readings[0].ChannelValues[0].Value));
             Assert.Equal(2, read.Values.Count);
             Assert.All(read.Values, v => Assert.Equal(63.48, v.Value, 2));
+            Assert.Same(VelleNix.Units.HumidityRH.Instance, read.ViewBaseUnit);
         }
     }
 }
