@@ -227,6 +227,8 @@ namespace LORRIRIA.Reports
                     this.Name = info.GetString(infoVals.Name);
                 else if (name == CHelper.A(-1120520800))
                     this.IsVisible = info.GetBoolean(infoVals.Name);
+                else if (name == CHelper.A(-1120422671))
+                    this.AllowDragging = info.GetBoolean(infoVals.Name);
                 else if (name == CHelper.A(-1120483378))
                     this.Thickness = info.GetDouble(infoVals.Name);
                 else if (name == CHelper.A(-1120423293))

@@ -62,6 +62,7 @@ namespace LORRIRIA.Reports
         #region events
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
+            Helpers.UpdateFocusedTextBox();
             if (FlagsVM.ValidateFlags())
             {
                 this.DialogResult = true;
