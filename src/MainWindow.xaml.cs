@@ -409,7 +409,8 @@ namespace LORRIRIA
 
         private void Options_Click(object sender, RoutedEventArgs e)
         {
-            ShowOptionsDialog(new SettingsDialog());
+            if (ShowOptionsDialog(new SettingsDialog()))
+                interopManager.UpdateServices(); // the interop choices take effect at once
         }
 
         /// <summary>
