@@ -73,11 +73,6 @@ namespace LORRIRIA.Reports.Graph
                     _view.PropertyChanged -= View_PropertyChanged;
                     _view.ViewPointsChanged -= View_ViewPointsChanged;
                     _view.Annotations.CollectionChanged -= Annotations_CollectionChanged;
-                    if (_view is DatasetViewState)
-                    {
-                        ((DatasetViewState)_view).DatasetAnnotations.CollectionChanged -= Marks_CollectionChanged;
-                        ((DatasetViewState)_view).CoolingFlags.CollectionChanged -= Marks_CollectionChanged;
-                    }
                 }
                 _view = value;
                 if (_view != null)
@@ -85,11 +80,6 @@ namespace LORRIRIA.Reports.Graph
                     _view.PropertyChanged += View_PropertyChanged;
                     _view.ViewPointsChanged += View_ViewPointsChanged;
                     _view.Annotations.CollectionChanged += Annotations_CollectionChanged;
-                    if (_view is DatasetViewState)
-                    {
-                        ((DatasetViewState)_view).DatasetAnnotations.CollectionChanged += Marks_CollectionChanged;
-                        ((DatasetViewState)_view).CoolingFlags.CollectionChanged += Marks_CollectionChanged;
-                    }
                 }
                 OnPropertyChanged("View");
             }
@@ -331,14 +321,6 @@ namespace LORRIRIA.Reports.Graph
             Modified = true;
         }
 
-        private void Marks_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            UpdateAnnotations();
-        }
-
-        /// <summary>
-        /// Draws the line's annotations, and read-only its dataset's annotations and cooling flags.
-        /// </summary>
         private void UpdateAnnotations()
         {
             foreach (var annotation in _annotations)
@@ -347,14 +329,9 @@ namespace LORRIRIA.Reports.Graph
             _annotationPlotter = _plotter;
             if (_plotter == null || _parentGraph == null)
                 return;
-            var marks = _view.Annotations.Select(a => Tuple.Create(a, _parentGraph.IsReadOnly));
-            var dataset = _view as DatasetViewState;
-            if (dataset != null)
-                marks = marks.Concat(dataset.DatasetAnnotations.Concat(dataset.CoolingFlags).Select(a => Tuple.Create(a, true)));
-            foreach (var mark in marks.Where(m => m.Item1.Key < Count).ToList())
+            foreach (var entry in _view.Annotations.Where(a => a.Key < Count))
             {
-                var entry = mark.Item1;
-                var annotation = new Annotation(new DGPAnnotationViewModel(this, new DGPAnnotation(entry.Value), entry.Key, mark.Item2));
+                var annotation = new Annotation(new DGPAnnotationViewModel(this, new DGPAnnotation(entry.Value), entry.Key, _parentGraph.IsReadOnly));
                 _annotations.Add(annotation);
                 _plotter.Children.Add(annotation);
             }

@@ -69,6 +69,8 @@ namespace LORRIRIA
         public void SaveWorkbook()
         {
             string name = Path.GetInvalidFileNameChars().Aggregate(FileName, (current, c) => current.Replace(c, '_'));
+            if (string.Equals(Path.GetExtension(name), ".xlsx", StringComparison.OrdinalIgnoreCase))
+                name = Path.GetFileNameWithoutExtension(name);
             string target = Path.Combine(SaveToPath, name + ".xlsx");
             for (int n = 2; File.Exists(target); n++)
                 target = Path.Combine(SaveToPath, name + " (" + n + ").xlsx");

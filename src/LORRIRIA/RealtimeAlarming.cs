@@ -93,13 +93,15 @@ namespace LORRIRIA
                 datasets = RealtimeDatasets.Where(d => d.HasStarted).ToArray();
             }
 
-            var enabled = rules.Where(r => r.Enabled).ToArray();
-            var keys = enabled.Select((r, i) => r.Name + "#" + enabled.Take(i).Count(o => o.Name == r.Name)).ToArray();
+            var all = rules.ToArray();
+            var keys = all.Select((r, i) => r.Name + "#" + all.Take(i).Count(o => o.Name == r.Name)).ToArray();
             foreach (var gone in lastTriggers.Keys.Except(keys).ToList())
                 lastTriggers.Remove(gone);
-            for (int i = 0; i < enabled.Length; i++)
+            for (int i = 0; i < all.Length; i++)
             {
-                var rule = enabled[i];
+                var rule = all[i];
+                if (!rule.Enabled)
+                    continue;
                 var conditions = rule.AlarmConditions.Select(c => Evaluate(c, datasets, now)).ToList();
                 if (conditions.Count == 0 || !(rule.AllConditions ? conditions.All(c => c.IsMet) : conditions.Any(c => c.IsMet)))
                 {

@@ -952,7 +952,6 @@ namespace LORRIRIA.Reports
                 ProcessNewTimeMarkerCollections(e.NewItems.Cast<TimeMarkerCollection>());
             if (e.OldItems != null)
                 ProcessRemovedTimeMarkerCollections(e.OldItems.Cast<TimeMarkerCollection>());
-            UpdateLastUser();
         }
 
         private void ProcessNewTimeMarkerCollections(IEnumerable<TimeMarkerCollection> collections)
@@ -1003,7 +1002,6 @@ namespace LORRIRIA.Reports
                     m.PropertyChanged -= object_PropertyChanged;
                 }
             }
-            UpdateLastUser();
         }
 
         private void object_PropertyChanged(object sender, PropertyChangedEventArgs e)

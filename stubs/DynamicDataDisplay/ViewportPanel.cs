@@ -104,26 +104,20 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
 {
     /// <summary>
     /// A text bubble at a point of the chart, bound to the Position, AnnotationLocation (screen offset),
-    /// AnnotationText, LineBrush and Visibility properties of its data context; unless the data context's
-    /// IsReadOnly is set, its text is typed in the bubble and its menu runs the data context's Delete command.
+    /// AnnotationText, LineBrush and Visibility properties of its data context.
     /// </summary>
     public class Annotation : ViewportHostPanel
     {
         public Annotation(object dataContext)
         {
             DataContext = dataContext;
-            bool readOnly = dataContext != null && true.Equals(dataContext.GetType().GetProperty("IsReadOnly")?.GetValue(dataContext, null));
-            var text = new TextBox { Margin = new Thickness(4, 2, 4, 2), MinWidth = 40, AcceptsReturn = true, IsReadOnly = readOnly, Background = Brushes.Transparent, BorderThickness = new Thickness(0) };
-            text.SetBinding(TextBox.TextProperty, new Binding("AnnotationText"));
-            var delete = new MenuItem { Header = "Delete" };
-            delete.SetBinding(MenuItem.CommandProperty, new Binding("Delete"));
+            var text = new TextBlock { Margin = new Thickness(4, 2, 4, 2) };
+            text.SetBinding(TextBlock.TextProperty, new Binding("AnnotationText"));
             var offset = new TranslateTransform();
             BindingOperations.SetBinding(offset, TranslateTransform.XProperty, new Binding("AnnotationLocation.X"));
             BindingOperations.SetBinding(offset, TranslateTransform.YProperty, new Binding("AnnotationLocation.Y"));
             var bubble = new Border { Child = text, Background = Brushes.LightYellow, BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(3), RenderTransform = offset };
             bubble.SetBinding(Border.BorderBrushProperty, new Binding("LineBrush"));
-            if (!readOnly)
-                bubble.ContextMenu = new ContextMenu { Items = { delete } };
             bubble.SetBinding(XProperty, new Binding("Position.X"));
             bubble.SetBinding(YProperty, new Binding("Position.Y"));
             bubble.SetBinding(VisibilityProperty, new Binding("Visibility"));
