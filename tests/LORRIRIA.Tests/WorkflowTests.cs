@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Workflows;
+using LORRIRIA.Workflows.WorkFlowActions;
 using LORRIRIA.Workflows.WorkFlowTargets;
 using LORRIRIA.Workflows.WorkFlowTriggers;
 using Xunit;
@@ -29,9 +31,9 @@ namespace LORRIRIA.Tests
             Assert.Equal(today.AddDays(3), daily.GetNextTriggerTime());
 
             var inTwoDays = today.AddDays(2);
-            var weekly = Trigger(Recurrence.Weekly, today.AddDays(-14));
+            var weekly = Trigger(Recurrence.Weekly, today.AddDays(-14).AddHours(10));
             weekly.DayOfWeekFlagged = (RecurrenceDayOfWeek)(1 << ((int)inTwoDays.DayOfWeek + 6) % 7);
-            Assert.Equal(inTwoDays, weekly.GetNextTriggerTime());
+            Assert.Equal(inTwoDays.AddHours(10), weekly.GetNextTriggerTime());
 
             var monthly = Trigger(Recurrence.Monthly, monthStart.AddMonths(-2));
             monthly.DayInterval = 28;
@@ -54,6 +56,18 @@ namespace LORRIRIA.Tests
             var read = (TimeWorkFlowTrigger)SerializerHelper.DeserializeFromFile(SerializerHelper.SerializeToFile(trigger));
 
             Assert.IsType<AllDevicesWorkFlowTarget>(read.Target);
+        }
+
+        [Fact]
+        public void AWorkflowIsReadBackFromItsFileWithEachOfItsActions()
+        {
+            var workflow = new WorkFlow { Name = "Night" };
+            workflow.Actions.Add(new QuickStartDeviceWorkFlowAction());
+            workflow.Actions.Add(new StopDeviceWorkFlowAction());
+
+            var read = (WorkFlow)SerializerHelper.DeserializeFromFile(SerializerHelper.SerializeToFile(workflow));
+
+            Assert.Equal(new[] { typeof(QuickStartDeviceWorkFlowAction), typeof(StopDeviceWorkFlowAction) }, read.Actions.Select(a => a.GetType()));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Security;
 
 using VelleNix;
@@ -13,6 +14,15 @@ namespace LORRIRIA.Workflows.WorkFlowActions
     [Serializable]
     public class QuickStartDeviceWorkFlowAction : MultipleDeviceWorkFlowAction
     {
+        public QuickStartDeviceWorkFlowAction()
+        {
+        }
+
+        private QuickStartDeviceWorkFlowAction(SerializationInfo info, StreamingContext context)
+            : this()
+        {
+        }
+
         public override string Name
         {
             get { return WorkflowsRes.QuickStartActionName; }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Security;
 
 using VelleNix;
@@ -12,6 +13,15 @@ namespace LORRIRIA.Workflows.WorkFlowActions
     [Serializable]
     public class StopDeviceWorkFlowAction : MultipleDeviceWorkFlowAction
     {
+        public StopDeviceWorkFlowAction()
+        {
+        }
+
+        private StopDeviceWorkFlowAction(SerializationInfo info, StreamingContext context)
+            : this()
+        {
+        }
+
         public override string Name
         {
             get { return WorkflowsRes.StopActionName; }

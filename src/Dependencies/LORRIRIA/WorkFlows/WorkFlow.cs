@@ -547,6 +547,8 @@ namespace LORRIRIA.Workflows
             var wf = new WorkFlow();
             wf.AllowManualStart = AllowManualStart;
             wf.Name = Name;
+            wf.OverrideDefaultSettings = OverrideDefaultSettings;
+            wf.Settings = MTCommon.Extensions.ObjectExtensions.DeepCopy(Settings);
             foreach (var action in Actions)
             {
                 wf.Actions.Add(action.Clone());
