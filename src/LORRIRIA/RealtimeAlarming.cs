@@ -101,7 +101,10 @@ namespace LORRIRIA
             {
                 var rule = all[i];
                 if (!rule.Enabled)
+                {
+                    lastTriggers.Remove(keys[i]);
                     continue;
+                }
                 var conditions = rule.AlarmConditions.Select(c => Evaluate(c, datasets, now)).ToList();
                 if (conditions.Count == 0 || !(rule.AllConditions ? conditions.All(c => c.IsMet) : conditions.Any(c => c.IsMet)))
                 {

@@ -431,7 +431,7 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
                         var firstWeekStart = firstTriggerTime.StartOfWeek();
                         var currentWeekStart = now.StartOfWeek();
                         var complete = (int)Math.Floor((currentWeekStart.Date - firstWeekStart.Date).TotalDays / interval);
-                        var result = firstWeekStart.AddDays(((complete + (complete % WeekInterval)) * interval)) + firstTriggerTime.TimeOfDay;
+                        var result = firstWeekStart.AddDays(((complete - (complete % WeekInterval)) * interval)) + firstTriggerTime.TimeOfDay;
                         while (!MatchWeeklyTrigger(result, firstTriggerTime) || result < now)
                         {
                             result = result.AddDays(1);
