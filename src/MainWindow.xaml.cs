@@ -56,7 +56,7 @@ namespace LORRIRIA
         private readonly object addRemoveLock = new object();
         private readonly object delayLock = new object();
         private ErrorDialog errorDlg;
-        private StreamWriter notificationsLogWriter;
+        private TextWriter notificationsLogWriter;
         private System.Windows.Forms.NotifyIcon trayIcon;
         private InteropManager interopManager;
         private DirectoriesViewModel _directoryVM;
@@ -101,7 +101,8 @@ namespace LORRIRIA
             };
             errorDlg = new ErrorDialog();
             Directory.CreateDirectory(Preferences.PrefDir);
-            notificationsLogWriter = new StreamWriter(new FileStream(Path.Combine(Preferences.PrefDir, "Notifications.log"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite)) { AutoFlush = true };
+            // each write goes to the end, also beside another copy of the program; errors come from several threads
+            notificationsLogWriter = TextWriter.Synchronized(new StreamWriter(new FileStream(Path.Combine(Preferences.PrefDir, "Notifications.log"), FileMode.Append, System.Security.AccessControl.FileSystemRights.AppendData, FileShare.ReadWrite, 4096, FileOptions.None)) { AutoFlush = true });
 
             trayIcon = new System.Windows.Forms.NotifyIcon
             {

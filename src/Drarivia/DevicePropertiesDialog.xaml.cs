@@ -495,7 +495,8 @@ namespace LORRIRIA
                 message = string.Format(Properties.AuditTrailRes.SetPasswordForDeviceFormat, currentDevices[0].SerialNumber, currentDevices[0].ID);
             }
 
-            Secure.WriteToAuditTrail(message);
+            if (passwordDialog.DialogResult.Value)
+                Secure.WriteToAuditTrail(message);
         }
 
         private void btnClearPassword_Click(object sender, RoutedEventArgs e)

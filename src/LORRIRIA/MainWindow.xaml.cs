@@ -354,7 +354,7 @@ namespace LORRIRIA
                             var splitOnSpaces = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                             foreach (string s in splitOnSpaces)
                             {
-                                stuff.Add(Byte.Parse(s.Trim(), NumberStyles.AllowHexSpecifier));
+                                stuff.Add(Convert.ToByte(s.Trim(), 16)); // takes the "0x" form the pattern allows
                             }
                         }
                     }

@@ -64,7 +64,7 @@ namespace VelleNix
             {
                 string name = reader.ReadString();
                 bool enabled = reader.ReadBoolean();
-                if (i < Channels.Count)
+                if (count == Channels.Count) // names of another kind of logger's channels are not taken
                 {
                     Channels[i].Name = name;
                     Channels[i].Enabled = enabled;
