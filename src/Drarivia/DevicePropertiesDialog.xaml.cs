@@ -888,7 +888,8 @@ namespace LORRIRIA
                 return;
             }
 
-            var defaultEngU = new EngineeringUnit(false)
+            var firstEngUChannel = cloneDevice.Channels.FirstOrDefault(a => a.HasEngineeringUnits);
+            var defaultEngU = new EngineeringUnit(firstEngUChannel == null ? UnitBase.None : firstEngUChannel.DisplayUnit.Base) // the default the change check compares with
             {
                 Description = String.Empty,
                 Label = String.Empty,

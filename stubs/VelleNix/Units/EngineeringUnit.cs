@@ -97,8 +97,7 @@ namespace VelleNix.Units
         public override bool Equals(object obj)
         {
             var other = obj as EngineeringUnit;
-            // a unit without a reference (the program's default) is not bound to a channel's unit yet
-            return other != null && IsSimilar(other) && (ReferenceUnit is None || other.ReferenceUnit is None || Equals(other.ReferenceUnit, ReferenceUnit));
+            return other != null && IsSimilar(other) && Equals(other.ReferenceUnit, ReferenceUnit);
         }
 
         public override int GetHashCode()

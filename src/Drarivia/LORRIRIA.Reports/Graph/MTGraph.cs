@@ -431,7 +431,7 @@ namespace LORRIRIA.Reports.Graph
                 return string.Empty;
             }
 
-            return string.Format(SelectedGraph.View.ValueStringFormat, SelectedGraph.Denormalise(value));
+            return SelectedGraph.Denormalise(value).ToString(SelectedGraph.View.ValueStringFormat); // a number pattern, as the other users take it
 
         }
 
