@@ -636,6 +636,8 @@ namespace LORRIRIA
                 device.StartRealtime((int)rate.Seconds);
             var dataset = new Dataset(device, rate, true);
             var saveFolder = RealtimeAlarming.InitialSaveLocations.FirstOrDefault(p => p.Device.Equals(device));
+            if (saveFolder != null)
+                RealtimeAlarming.InitialSaveLocations.Remove(saveFolder); // the folder a workflow chose serves its own start
             MTDB.ImportDataset(dataset, saveFolder == null || string.IsNullOrEmpty(saveFolder.SaveFolder) ? null : MTDB.GetDatasetFolder(saveFolder.SaveFolder));
             var realtime = new RealtimeDataset(dataset, endDate);
             if (endDate != DateTimeExtensions.MinValueUTC)
@@ -709,8 +711,15 @@ namespace LORRIRIA
                 RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.ToArray().FirstOrDefault(a => ReferenceEquals(a.Dataset.Device, item.Item1));
                 if (dataset == null && item.Item1 is MiWiDevice)
                     dataset = Dispatcher.Invoke(() => StartWirelessRealtimeDataset(item.Item1));
-                if (dataset != null)
-                    AddRealtimeReadingsToDataset(dataset.Dataset, item.Item2);
+                try
+                {
+                    if (dataset != null)
+                        AddRealtimeReadingsToDataset(dataset.Dataset, item.Item2);
+                }
+                catch (Exception ex) // the readings of the other loggers go on
+                {
+                    AppendLogError(new MTDeviceError(item.Item1, ex.Message));
+                }
             }
         }
 

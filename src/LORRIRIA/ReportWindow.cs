@@ -13,6 +13,7 @@ namespace LORRIRIA
             : base(dockSite)
         {
             ReportItem = report;
+            DataContext = report; // the graph's scroll restriction finds its graph through the chart's data context
             Content = report.Content;
             SetBinding(TitleProperty, new Binding("Title") { Source = report });
         }

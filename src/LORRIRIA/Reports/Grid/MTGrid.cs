@@ -1003,7 +1003,7 @@ namespace LORRIRIA.Reports.Grid
         private void state_ViewPointsChanged(object sender, ViewPointsChangedEventArgs e)
         {
             ViewStateBase state = sender as ViewStateBase;
-            if (e.PointsAdded)
+            if (e.PointsAdded && List.OfType<MTDataGridRow>().Any()) // the first points fill an empty grid
             {
                 foreach (DBox point in e.AddedPoints)
                     InsertPoint(point, state);
