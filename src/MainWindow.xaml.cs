@@ -708,11 +708,11 @@ namespace LORRIRIA
         {
             foreach (var item in realtimeReadingsQueue.GetConsumingEnumerable())
             {
-                RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.ToArray().FirstOrDefault(a => ReferenceEquals(a.Dataset.Device, item.Item1));
-                if (dataset == null && item.Item1 is MiWiDevice)
-                    dataset = Dispatcher.Invoke(() => StartWirelessRealtimeDataset(item.Item1));
                 try
                 {
+                    RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.ToArray().FirstOrDefault(a => ReferenceEquals(a.Dataset.Device, item.Item1));
+                    if (dataset == null && item.Item1 is MiWiDevice)
+                        dataset = Dispatcher.Invoke(() => StartWirelessRealtimeDataset(item.Item1));
                     if (dataset != null)
                         AddRealtimeReadingsToDataset(dataset.Dataset, item.Item2);
                 }

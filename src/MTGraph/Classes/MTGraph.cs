@@ -113,6 +113,7 @@ namespace LORRIRIA.Reports.Graph
                 if (!(plot.DataContext as MTGraph).Children.Any()) return newDataRect;
 
                 var maxEnd = (plot.DataContext as MTGraph).Children.Max(a => a.Time.LastOrDefault());
+                if (maxEnd == DateTime.MinValue) return newDataRect; // no readings yet
 
                 maxEnd = maxEnd.ToUniversalTime();
                 DateTime end = maxEnd.AddSeconds(1);
