@@ -39,7 +39,7 @@ namespace VelleNix
         {
             phase = SimulatedLogger.SetUp(this, serialNumber, id, "Simulated Pressure", readingRateSeconds);
             Features.HasEngineeringUnits = true;
-            Channels.Add(new ChannelAnalog("Pressure", PSIA.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.PSIA) });
+            Channels.Add(new ChannelAnalog("Pressure", PSIA.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.PSIA), SensorRange = new Channels.ValueRange(0, 30) });
             WriteLinearisationCoefficients(false);
         }
 
@@ -69,7 +69,7 @@ namespace VelleNix
         {
             phase = SimulatedLogger.SetUp(this, serialNumber, id, readingRateSeconds);
             SetName("Simulated CO2");
-            Channels.Add(new ChannelAnalog("CO2", PartsPerMillion.Instance));
+            Channels.Add(new ChannelAnalog("CO2", PartsPerMillion.Instance) { SensorRange = new Channels.ValueRange(0, 6000) });
         }
 
         /// <summary>What the CO2 sensor puts out in a gas of a concentration (ppm).</summary>

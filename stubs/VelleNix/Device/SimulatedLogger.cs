@@ -27,8 +27,8 @@ namespace VelleNix
             double phase = SetUp(device, serialNumber, id, "Simulated RHTemp", readingRateSeconds);
             device.Features.DeviceType = SpecialDeviceType.Humidity;
             device.Features.HasEngineeringUnits = true;
-            device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.Temperature) });
-            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance));
+            device.Channels.Add(new ChannelAnalog("Temperature", TemperatureC.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.Temperature), SensorRange = new Channels.ValueRange(-35, 80) });
+            device.Channels.Add(new ChannelAnalog("Humidity", HumidityRH.Instance) { SensorRange = new Channels.ValueRange(0, 100) });
             return phase;
         }
 
