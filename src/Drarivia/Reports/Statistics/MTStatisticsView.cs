@@ -389,6 +389,8 @@ namespace LORRIRIA.Reports.Statistics
         protected override void ViewStateAdded(System.Collections.Generic.IList<Reports.DSViewStates.ViewStateBase> addedViews)
         {
             base.ViewStateAdded(addedViews);
+            foreach (var statistic in Statistics.OfType<ISetUnitDefault>()) // default statistics made without a unit take the first channel's, as the statistics manager gives new ones
+                statistic.SetUnitDefault(Children.First().Unit);
             foreach (var view in addedViews)
             {
                 this.AddRow(view);

@@ -49,7 +49,10 @@ namespace LORRIRIA.Reports.Statistics
             _view = view;
 
             _viewObserver = new PropertyObserver<DSViewStates.ViewStateBase>(_view.ViewState)
-                .RegisterHandler(v => v.Visible, val => { Visible = val.Visible; });
+                .RegisterHandler(v => v.Visible, val => { Visible = val.Visible; })
+                .RegisterHandler(v => v.Unit, val => OnPropertyChanged("Name"))
+                .RegisterHandler(v => v.Title, val => OnPropertyChanged("Name"))
+                .RegisterHandler(v => v.ChannelHeaderText, val => OnPropertyChanged("Name"));
 
             //Make sure to set it once first, so the Name Binding is proper
             Visible = view.ViewState.Visible;
@@ -65,6 +68,9 @@ namespace LORRIRIA.Reports.Statistics
             if (_viewObserver != null)
             {
                 _viewObserver.UnregisterHandler(v => v.Visible);
+                _viewObserver.UnregisterHandler(v => v.Unit);
+                _viewObserver.UnregisterHandler(v => v.Title);
+                _viewObserver.UnregisterHandler(v => v.ChannelHeaderText);
                 _viewObserver = null;
             }
 
