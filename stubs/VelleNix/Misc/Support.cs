@@ -71,9 +71,10 @@ namespace VelleNix
         /// <summary>The date a logger reports when it holds no date.</summary>
         public static readonly DateTime MTEPOCH = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+        /// <summary>Whether a logger of this thermocouple setting reads temperature: all but a thermocouple read in millivolts.</summary>
         public static bool IsTemperature(this ThermocoupleTypes type)
         {
-            return type != ThermocoupleTypes.NotApplicable && type != ThermocoupleTypes.Millivolts;
+            return type != ThermocoupleTypes.Millivolts;
         }
 
         /// <summary>Whether a logger with this trigger counts its triggers.</summary>

@@ -390,7 +390,7 @@ namespace LORRIRIA.Reports.Statistics
         {
             base.ViewStateAdded(addedViews);
             foreach (var statistic in Statistics.OfType<ISetUnitDefault>()) // default statistics made without a unit take the first channel's, as the statistics manager gives new ones
-                statistic.SetUnitDefault(Children.First().Unit);
+                statistic.SetUnitDefault(Children.OfType<DatasetViewState>().Where(a => a.Visible).Select(a => a.Unit).FirstOrDefault() ?? Children.First().Unit);
             foreach (var view in addedViews)
             {
                 this.AddRow(view);
