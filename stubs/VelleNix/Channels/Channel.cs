@@ -174,7 +174,7 @@ namespace VelleNix.Channels
         /// <summary>The temperature range in the display unit for a temperature type, else the millivolt range.</summary>
         public override MTCommon.Range GetRange()
         {
-            if (!ThermocoupleType.IsTemperature())
+            if (!HasThermocouple || !ThermocoupleType.IsTemperature())
                 return base.GetRange();
             var range = TemperatureRange;
             return new MTCommon.Range(TemperatureC.Instance.Convert(range.Minimum, DisplayUnit), TemperatureC.Instance.Convert(range.Maximum, DisplayUnit));
