@@ -40,18 +40,19 @@ namespace LORRIRIA
                 return;
             string name = key.Substring(key.LastIndexOfAny(new[] { ':', '.' }) + 1);
             string text = name.Length > 0 ? Resources.ResourceManager.GetString(name, Resources.Culture) : null;
+            bool qualified = key.IndexOf(':') >= 0;
 
             PropertyInfo property = string.IsNullOrEmpty(propertyName) ? null : target.GetType().GetProperty(propertyName);
             if (property == null || !property.CanWrite || !property.PropertyType.IsAssignableFrom(typeof(string)))
             {
-                if (text == null && !(target is DependencyObject && key.IndexOf(':') >= 0))
+                if (text == null && !(target is DependencyObject && qualified))
                     return;
                 if (target is CommandViewModel command)
                 {
                     command.Name = text;
                     return;
                 }
-                if (key.IndexOf(':') < 0)
+                if (!qualified)
                     return;
                 property = TextProperties.Select(p => target.GetType().GetProperty(p)).FirstOrDefault(p => p != null && p.CanWrite && p.PropertyType.IsAssignableFrom(typeof(string)));
                 if (property == null)
@@ -59,7 +60,7 @@ namespace LORRIRIA
             }
             if (text == null && !string.IsNullOrEmpty(property.GetValue(target, null) as string))
                 return; // a key that is not a resource name leaves the text the target has
-            property.SetValue(target, text ?? (key.IndexOf(':') >= 0 ? name : key), null);
+            property.SetValue(target, text ?? (qualified ? name : key), null);
         }
     }
 

@@ -389,8 +389,10 @@ namespace LORRIRIA.Reports.Statistics
         protected override void ViewStateAdded(System.Collections.Generic.IList<Reports.DSViewStates.ViewStateBase> addedViews)
         {
             base.ViewStateAdded(addedViews);
-            foreach (var statistic in Statistics.OfType<ISetUnitDefault>()) // default statistics made without a unit take the first channel's, as the statistics manager gives new ones
-                statistic.SetUnitDefault(Children.OfType<DatasetViewState>().Where(a => a.Visible).Select(a => a.Unit).FirstOrDefault() ?? Children.First().Unit);
+            // default statistics made without a unit take the first shown channel's, as the statistics manager gives new ones
+            var firstUnit = Children.OfType<DatasetViewState>().Where(a => a.Visible).Select(a => a.Unit).FirstOrDefault() ?? Children.FirstOrDefault()?.Unit;
+            foreach (var statistic in Statistics.OfType<ISetUnitDefault>())
+                statistic.SetUnitDefault(firstUnit);
             foreach (var view in addedViews)
             {
                 this.AddRow(view);
