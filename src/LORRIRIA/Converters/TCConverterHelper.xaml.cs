@@ -169,7 +169,7 @@ namespace LORRIRIA.Helper_Classes
         public TCConverterVM()
         {
             ConvertCommand = new RelayCommand(Convert);
-            TCTypes = new Collection<ThermocoupleTypes>(Enum.GetValues(typeof(ThermocoupleTypes)).Cast<ThermocoupleTypes>().Where(VelleNix.Extensions.IsTemperature).ToList());
+            TCTypes = new Collection<ThermocoupleTypes>(Enum.GetValues(typeof(ThermocoupleTypes)).Cast<ThermocoupleTypes>().Where(t => t != ThermocoupleTypes.NotApplicable && VelleNix.Extensions.IsTemperature(t)).ToList());
             SelectedTCType = TCTypes.First();
             MVVals = AmbientVals = string.Empty;
         }
