@@ -299,10 +299,7 @@ namespace LORRIRIA
         #region button handlers
         private void CreateCollection_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            MTDB.RPTRoot.Children.Add(new RPTCollectionDirectory()
-            {
-                Name = Properties.Resources.NewCollection
-            });
+            MTDB.CreateCollection(MTDB.RPTRoot, Properties.Resources.NewCollection);
             e.Handled = true;
         }
 

@@ -266,6 +266,19 @@ namespace LORRIRIA
             }
         }
 
+        public static void CreateCollection(Database.RPTDirectory parent, string name)
+        {
+            lock (init_lock)
+            {
+                using (MTDBEntities tempDB = GetNewDBEntity())
+                {
+                    tempDB.Directories.Attach(parent);
+                    parent.Children.Add(new Database.RPTCollectionDirectory { Name = name });
+                    tempDB.SaveChanges();
+                }
+            }
+        }
+
         public static void MoveDSFolderToRecycle(Database.DSDirectory dir)
         {
             System.Windows.Input.Cursor oldCursor = System.Windows.Input.Mouse.OverrideCursor;
