@@ -390,9 +390,11 @@ namespace LORRIRIA.Reports.Statistics
         {
             base.ViewStateAdded(addedViews);
             // default statistics made without a unit take the first shown channel's, as the statistics manager gives new ones
-            var firstUnit = Children.OfType<DatasetViewState>().Where(a => a.Visible).Select(a => a.Unit).FirstOrDefault() ?? Children.FirstOrDefault()?.Unit;
+            // (channels are added one by one, so a hidden first channel waits for a shown one)
+            var firstUnit = Children.OfType<DatasetViewState>().Where(a => a.Visible).Select(a => a.Unit).FirstOrDefault();
             foreach (var statistic in Statistics.OfType<ISetUnitDefault>())
-                statistic.SetUnitDefault(firstUnit);
+                if (firstUnit != null)
+                    statistic.SetUnitDefault(firstUnit);
             foreach (var view in addedViews)
             {
                 this.AddRow(view);
