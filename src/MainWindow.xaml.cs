@@ -181,10 +181,15 @@ namespace LORRIRIA
         }
 
         /// <summary>
-        /// Opens the users, groups and audit trail once the current user has confirmed the password.
+        /// Opens the users, groups and audit trail for a user who may manage users, once the password is confirmed.
         /// </summary>
         private void SecuritySettings_Click(object sender, RoutedEventArgs e)
         {
+            if (!Secure.CurrentUserHasPermission(UserPermissions.ManageUsers))
+            {
+                MessageBox.Show(SecurityRes.NoPermission);
+                return;
+            }
             if (ShowLogin(new LoginWindow { IsPasswordCheck = true, Owner = this }))
                 new SecuritySettingsDialog { Owner = this }.ShowDialog();
         }

@@ -28,7 +28,8 @@ namespace LORRIRIA.Security
         RunWorkflows = 1 << 16,
         ToggleWorkflows = 1 << 17,
         ManageCloudOptions = 1 << 18,
-        AddRemoveCloudDevices = 1 << 19
+        AddRemoveCloudDevices = 1 << 19,
+        ManageUsers = 1 << 20
     }
 
     /// <summary>
