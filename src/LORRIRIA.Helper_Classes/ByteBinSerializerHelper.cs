@@ -52,8 +52,7 @@ namespace LORRIRIA.Helper_Classes
             if (key == 0)
                 key = Keys.TryGetValue(o, out known) ? (long)known : --_lastKey;
             Remember(o, key);
-            var children = o as DataViewChildrenCollection;
-            _bins[key] = Serialize(children == null ? o : new object[] { children, children.Select(StoreObject).ToArray() });
+            _bins[key] = Serialize(o);
             return key;
         }
 
@@ -118,13 +117,6 @@ namespace LORRIRIA.Helper_Classes
             using (var stream = new MemoryStream(bin))
                 item = CreateFormatter().Deserialize(stream);
 
-            var parts = item as object[];
-            if (parts != null)
-            {
-                var children = (DataViewChildrenCollection)parts[0];
-                children.AddMany(((long[])parts[1]).Select(FetchDSVS));
-                item = children;
-            }
             var store = item as DatasetAlarmsStore;
             if (store != null)
                 item = store.GetPopulatedDataset();

@@ -1,7 +1,7 @@
 using VelleNix.Configuration;
-using DataViewChildrenCollectionHelper = Drarivia.DataViewChildrenCollectionSurrogate;
+using DataViewChildrenCollectionHelper = Drarivia.DataViewDateRangeSurrogate;
 using VelleNix.Reports;
-using FileSerializationHelper = Drarivia.DataViewDateRangeSurrogate;
+using FileSerializationHelper = Drarivia.DataViewChildrenCollectionSurrogate;
 using UnitSerializationHelper = Drarivia.UnitSurrogate;
 using UnitSurrogateSelector = Drarivia.UnitSurrogateSelector;
 using System;
