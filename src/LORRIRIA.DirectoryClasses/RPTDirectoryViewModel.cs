@@ -158,7 +158,11 @@ namespace LORRIRIA.DirectoryClasses
 
         public override void CopyObjectsHere(System.Collections.Generic.IEnumerable<object> o)
         {
-            MTDB.MoveReports(o.OfType<ReportDBPreviewViewModel>().Select(a => a.Report).ToArray(), Directory);
+            var reports = o.OfType<ReportDBPreviewViewModel>().Select(a => a.Report).ToArray();
+            if (IsRecycleBin) // a drop on the recycle bin deletes, as the dataset recycle bin's does
+                UIResponseHelpers.ConfirmReportDelete(reports);
+            else
+                MTDB.MoveReports(reports, Directory);
         }
     }
 }

@@ -129,6 +129,7 @@ namespace LORRIRIA
         private void TextBox_Loaded(object sender, RoutedEventArgs e)
         {
             IsValid = true;
+            oldText = Text; // edit mode may be set through a binding, which passes the setter
             txt = sender as TextBox;
             DataObject.AddCopyingHandler(txt, (a,b) => { if (b.IsDragDrop) b.CancelCommand(); });
             txt.Focus();
