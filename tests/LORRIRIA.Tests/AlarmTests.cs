@@ -61,6 +61,22 @@ namespace LORRIRIA.Tests
         }
 
         /// <summary>
+        /// Saving the rules copies them, which rebuilds each condition's logger from its model: a threshold condition keeps its channel.
+        /// </summary>
+        [Fact]
+        public void ACopiedThresholdConditionKeepsItsChannel()
+        {
+            var logger = new SimulatedCO2Logger("S3000001", "CO2", 60);
+            var condition = new AlarmCondition { ConditionDevice = new ConditionDevice(logger), ConditionIndex = 2 };
+            var rule = new AlarmRule { Name = "CO2", AlarmConditions = new ObservableCollection<AlarmCondition> { condition } };
+
+            var copy = rule.DeepCopy().AlarmConditions.Single();
+
+            Assert.False(copy.IsNoReadingsCheck);
+            Assert.Equal(2, copy.ConditionIndex);
+        }
+
+        /// <summary>
         /// A no-readings condition on a logger read in real time goes off once its interval has passed since the last reading.
         /// </summary>
         [Fact]

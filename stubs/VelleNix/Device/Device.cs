@@ -671,13 +671,20 @@ namespace VelleNix
 
         public static Device CreateVirtualDevice(DeviceModel model)
         {
-            var device = model == DeviceModel.OctPro || model == DeviceModel.MiniMTA ? new OctProAnalog() : new Device();
+            var device = model == DeviceModel.OctPro || model == DeviceModel.MiniMTA ? new OctProAnalog() : model == DeviceModel.PR140 ? new PR140() : new Device();
             device.ModelInformation = new ModelData(model, 0, new ModelRevision(1, 0));
-            if (model == DeviceModel.RHTx2001)
+            if (model == DeviceModel.RHTx2001 || model == DeviceModel.CO2)
             {
                 device.Channels.Add(new ChannelAnalog("Temperature", Units.TemperatureC.Instance));
                 device.Channels.Add(new ChannelAnalog("Humidity", Units.HumidityRH.Instance));
             }
+            if (model == DeviceModel.CO2)
+                device.Channels.Add(new ChannelAnalog("CO2", Units.PartsPerMillion.Instance));
+            if (model == DeviceModel.PR140)
+                device.Channels.Add(new ChannelAnalog("Pressure", Units.PSIA.Instance));
+            if (model == DeviceModel.rc7)
+                foreach (var axis in new[] { "X", "Y", "Z" })
+                    device.Channels.Add(new ChannelAnalog(axis + " Axis", Units.Gravities.Instance));
             return device;
         }
         #endregion

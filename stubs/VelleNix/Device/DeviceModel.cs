@@ -42,6 +42,7 @@ namespace VelleNix
             mt6, mt7, rc12, rc13, rc17, rc21, rc22, rc29,
             rc31, rc32, rc33, rc34, rc36, rc4, rc7, ut1,
             IntelliFlex,
+            PR140, CO2,
         }
     }
 }

@@ -38,6 +38,7 @@ namespace VelleNix
         public SimulatedPressureLogger(string serialNumber, string id, double readingRateSeconds)
         {
             phase = SimulatedLogger.SetUp(this, serialNumber, id, "Simulated Pressure", readingRateSeconds);
+            ModelInformation = new ModelInformation.ModelData(DeviceModel.PR140, 0, new ModelInformation.ModelRevision(1, 0));
             Features.HasEngineeringUnits = true;
             Channels.Add(new ChannelAnalog("Pressure", PSIA.Instance) { EngineeringUnit = new EngineeringUnit(UnitBase.PSIA), SensorRange = new Channels.ValueRange(0, 30) });
             WriteLinearisationCoefficients(false);
@@ -69,6 +70,7 @@ namespace VelleNix
         {
             phase = SimulatedLogger.SetUp(this, serialNumber, id, readingRateSeconds);
             SetName("Simulated CO2");
+            ModelInformation = new ModelInformation.ModelData(DeviceModel.CO2, 0, new ModelInformation.ModelRevision(1, 0));
             Channels.Add(new ChannelAnalog("CO2", PartsPerMillion.Instance) { SensorRange = new Channels.ValueRange(0, 6000) });
         }
 
@@ -120,6 +122,7 @@ namespace VelleNix
         {
             phase = SimulatedLogger.SetUp(this, serialNumber, id, readingRateSeconds);
             SetName("Simulated RHTemp Battery");
+            ModelInformation = new ModelInformation.ModelData(DeviceModel.RHTx2001, 0, new ModelInformation.ModelRevision(1, 0));
         }
 
         protected override ReadingValue Sample(DateTime time)
