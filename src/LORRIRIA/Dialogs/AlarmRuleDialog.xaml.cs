@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using MTControls;
 using VelleNix;
@@ -32,6 +33,11 @@ namespace LORRIRIA
             if (string.IsNullOrWhiteSpace(_rule.Name))
             {
                 txtName.Focus();
+                return;
+            }
+            if (_rule.AlarmConditions.Any(c => c.ConditionDevice == null)) // a condition is saved by its logger
+            {
+                lstConditions.Focus();
                 return;
             }
 
