@@ -32,6 +32,13 @@ namespace VelleNix
             WorkerSupportsCancellation = true;
         }
 
+        /// <summary>The download work, each handler once however often it is added (the program adds it at every download).</summary>
+        public new event DoWorkEventHandler DoWork
+        {
+            add { base.DoWork -= value; base.DoWork += value; }
+            remove { base.DoWork -= value; }
+        }
+
         private BackgroundWorkerResult result = new BackgroundWorkerResult(null, null);
 
         /// <summary>The outcome of the last download, handed over once (nothing and no error before the first and after it was collected); set before the worker stops being busy.</summary>
