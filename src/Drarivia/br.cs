@@ -44,8 +44,8 @@ namespace Drarivia
             {
                 foreach (DateRangeViewModel dateRangeViewModel in objList)
                 {
-                    childrenCollection.StartTime = dateRangeViewModel.StartDate;
                     childrenCollection.EndTime = dateRangeViewModel.EndDate;
+                    childrenCollection.StartTime = dateRangeViewModel.StartDate;
                     childrenCollection.TimeVisibility = dateRangeViewModel.Visible;
                 }
             }

@@ -60,6 +60,19 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void AReportFileKeepsTheReportsTimeRange()
+        {
+            var children = new DataViewChildrenCollection { EndTime = new DateTime(2024, 1, 1, 9, 0, 0), StartTime = new DateTime(2024, 1, 1, 8, 30, 0) };
+            var bins = new ByteBinSerializerHelper();
+            long key = bins.StoreObject(children);
+
+            var read = ((ByteBinSerializerHelper)SerializerHelper.DeserializeFromFile(SerializerHelper.SerializeToFile(bins))).FetchChildrenCollection(key);
+
+            Assert.Equal(children.StartTime, read.StartTime);
+            Assert.Equal(children.EndTime, read.EndTime);
+        }
+
+        [Fact]
         public void AReportsMathChannelReadBackFromItsFileKeepsItsDatasetsAndValues()
         {
             var rh = new RHMathChannel();
