@@ -16,7 +16,7 @@ namespace LORRIRIA
         {
             Header = DataGridColumnHeaderResource.GetHeaderResource(column);
             PropertyPath = column.SortMemberPath;
-            WidthValue = column.Width.DisplayValue;
+            WidthValue = double.IsNaN(column.Width.DisplayValue) ? column.Width.Value : column.Width.DisplayValue; // a hidden column is never measured
             WidthType = column.Width.UnitType;
             SortDirection = column.SortDirection;
             DisplayIndex = column.DisplayIndex;

@@ -321,6 +321,8 @@ namespace ActiproSoftware.Windows.Controls.Docking
 
         internal void MoveTo(DockingWindowContainerBase container, int index)
         {
+            if (Container == container && container.Items.IndexOf(this) == Math.Min(index, container.Items.Count - 1))
+                return; // taking out a container's only window would drop the emptied container from its split
             Container?.Items.Remove(this);
             container.Items.Insert(Math.Min(index, container.Items.Count), this);
         }

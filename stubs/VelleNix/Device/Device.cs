@@ -424,11 +424,13 @@ namespace VelleNix
 
         internal Dataset LastDownload { get; set; }
 
-        /// <summary>Reads the logger every interval until <see cref="StopRealtime"/>.</summary>
+        /// <summary>Reads the logger every interval until <see cref="StopRealtime"/>; a logger already read in real time goes on as it is.</summary>
         public void StartRealtime(int seconds)
         {
             if (!HasSensor)
                 throw new DeviceNotFoundException("There is no logger behind this device.");
+            if (realtimeRunning)
+                return;
             realtimeRunning = true;
             realtime = Task.Factory.StartNew(() =>
             {
