@@ -250,7 +250,14 @@ namespace LORRIRIA
                     {
                         foreach (var alarm in raised)
                         {
-                            Raise(alarm);
+                            try
+                            {
+                                Raise(alarm);
+                            }
+                            catch (Exception ex) when (!ex.IsCriticalException()) // an action that fails (a missing program) is logged like a failed check
+                            {
+                                WriteLogEntry(ex.Message, true);
+                            }
                         }
                         SaveAlarmLog();
                     });
