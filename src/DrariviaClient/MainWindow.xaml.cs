@@ -120,6 +120,8 @@ namespace LORRIRIA
 
         private void SaveCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            if (CurrentReportCheckSigning(CurrentReport)) // re-signed, which saves it
+                return;
             if (CurrentReport.LastSaveDestination == SaveDestination.Database)
                 UIResponseHelpers.UISaveToDatabase(CurrentReport, this);
             else

@@ -268,7 +268,7 @@ namespace LORRIRIA
         }
         private void SignCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = Security.Secure.IsEnabled && CurrentReport != null && (!CurrentReport.IsSigned && !CurrentReport.IsLocked && !CurrentReport.IsReadOnly && Security.Secure.CurrentUserHasPermission(Security.UserPermissions.SignReports) && !Security.Secure.IsTrialExpired) && !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.Equals(ds)));
+            e.CanExecute = Security.Secure.IsEnabled && CurrentReport != null && (!CurrentReport.IsSigned && !CurrentReport.IsLocked && !CurrentReport.IsReadOnly && Security.Secure.CurrentUserHasPermission(Security.UserPermissions.SignReports) && !Security.Secure.IsTrialExpired) && !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.Dataset.Equals(ds)));
         }
         private void SignCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -279,7 +279,7 @@ namespace LORRIRIA
         }
         private void LockCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = (Security.Secure.IsEnabled && CurrentReport != null && (CurrentReport.IsSigned && !CurrentReport.IsLocked && Security.Secure.CurrentUserHasPermission(Security.UserPermissions.LockUnlockReports) && !Security.Secure.IsTrialExpired)) && !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.Equals(ds)));
+            e.CanExecute = (Security.Secure.IsEnabled && CurrentReport != null && (CurrentReport.IsSigned && !CurrentReport.IsLocked && Security.Secure.CurrentUserHasPermission(Security.UserPermissions.LockUnlockReports) && !Security.Secure.IsTrialExpired)) && !CurrentReport.Children.Datasets.Any(ds => RealtimeAlarming.RealtimeDatasets.Any(rt => rt.Dataset.Equals(ds)));
         }
         private void LockCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
