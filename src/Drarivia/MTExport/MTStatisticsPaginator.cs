@@ -346,7 +346,7 @@ namespace LORRIRIA.Printing
 						if (_template.DatasetGridPanel.Visibility == Visibility.Visible) _template.DatasetGridPanel.Visibility = Visibility.Hidden;
 					}
 
-					if (_statisticsGridSource.DataObject.Count == 0)
+					if (_statisticsGridSource.DataObject.Count == 0 || _statsStartIndices.Count == 0) // no rows, or no statistics to put in columns
 					{
 						_template.StatHeader.Visibility = Visibility.Visible;
 						_template.StatisticsGridPanel.Visibility = Visibility.Visible;
