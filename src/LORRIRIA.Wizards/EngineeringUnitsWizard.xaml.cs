@@ -85,20 +85,10 @@ namespace LORRIRIA.Wizards
 
         private void wizard_Finish(object sender, RoutedEventArgs e)
         {
-            var single = wizard.Tag as EngineeringUnitModel;
             var fromDevices = wizard.Tag as EngineeringUnitModelAdvanced;
             var toDevice = wizard.Tag as EngineeringUnitWizardInfoModel;
 
-            if (single != null)
-            {
-                var unit = single.Unit;
-                if (!single.IsGainOffset && unit.ReferenceUnitScale.High != unit.ReferenceUnitScale.Low)
-                {
-                    unit.Gain = (unit.EngineeringUnitScale.High - unit.EngineeringUnitScale.Low) / (unit.ReferenceUnitScale.High - unit.ReferenceUnitScale.Low);
-                    unit.Offset = unit.EngineeringUnitScale.Low - unit.Gain * unit.ReferenceUnitScale.Low;
-                }
-            }
-            else if (fromDevices != null)
+            if (fromDevices != null)
             {
                 fromDevices.selectedUnits.AddRange(lstDeviceUnits.SelectedItems.Cast<EngineeringUnitModel>());
             }

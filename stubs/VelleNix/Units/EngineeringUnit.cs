@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace VelleNix.Units
 {
@@ -16,6 +17,8 @@ namespace VelleNix.Units
         private Unit referenceUnit;
         private double gain = 1;
         private double offset;
+        private Scale referenceUnitScale;
+        private Scale engineeringUnitScale;
 
         public EngineeringUnit(bool isReadOnly)
             : this(None.Instance, isReadOnly)
@@ -71,8 +74,44 @@ namespace VelleNix.Units
 
         public string Name { get { return Description; } set { Description = value; } }
         public string ShortDescription { get { return Label; } }
-        public Scale ReferenceUnitScale { get; set; }
-        public Scale EngineeringUnitScale { get; set; }
+        /// <summary>The reference points of a two-point unit; moving a point sets the gain and offset of the line through them.</summary>
+        public Scale ReferenceUnitScale
+        {
+            get { return referenceUnitScale; }
+            set { Follow(ref referenceUnitScale, value); }
+        }
+
+        /// <summary>The engineering values at the reference points.</summary>
+        public Scale EngineeringUnitScale
+        {
+            get { return engineeringUnitScale; }
+            set { Follow(ref engineeringUnitScale, value); }
+        }
+
+        private void Follow(ref Scale field, Scale value)
+        {
+            if (field != null)
+                field.PropertyChanged -= Scale_PropertyChanged;
+            field = value;
+            if (field != null)
+                field.PropertyChanged += Scale_PropertyChanged;
+        }
+
+        private void Scale_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (referenceUnitScale.High != referenceUnitScale.Low)
+            {
+                Gain = (engineeringUnitScale.High - engineeringUnitScale.Low) / (referenceUnitScale.High - referenceUnitScale.Low);
+                Offset = engineeringUnitScale.Low - Gain * referenceUnitScale.Low;
+            }
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            Follow(ref referenceUnitScale, referenceUnitScale);
+            Follow(ref engineeringUnitScale, engineeringUnitScale);
+        }
 
         protected internal override UnitType Family
         {
