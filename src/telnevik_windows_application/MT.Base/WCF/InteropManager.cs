@@ -111,7 +111,8 @@ namespace LORRIRIA.WCF
                 if (behavior == null)
                 {
                     behavior = new ServiceMetadataBehavior();
-                    behavior.HttpGetEnabled = true;
+                    behavior.HttpGetEnabled = !settings.InteropUseHTTPS; // metadata over the scheme the service has a base address for
+                    behavior.HttpsGetEnabled = settings.InteropUseHTTPS;
                     behavior.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
                     httpHost.Description.Behaviors.Add(behavior);
                 }
