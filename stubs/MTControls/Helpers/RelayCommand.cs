@@ -5,7 +5,7 @@ using System.Windows.Input;
 namespace MTControls.Helpers
 {
     /// <summary>
-    /// Runs its execute delegate when its can-execute delegate allows it.
+    /// A command that relays to an execute delegate and a can-execute delegate.
     /// </summary>
     public class RelayCommand : ICommand
     {
@@ -34,10 +34,10 @@ namespace MTControls.Helpers
             return _canExecute == null || _canExecute(parameter);
         }
 
+        /// <summary>Runs the execute delegate; the controls that run the command ask <see cref="CanExecute"/> first, the program's own calls do not.</summary>
         public void Execute(object parameter)
         {
-            if (CanExecute(parameter))
-                _execute(parameter);
+            _execute(parameter);
         }
     }
 }

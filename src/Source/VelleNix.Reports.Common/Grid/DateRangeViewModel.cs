@@ -107,7 +107,7 @@ namespace LORRIRIA.Reports.Grid
             var deviceAdders = new List<Dataset>();
 
             deviceAdders.AddRange(children.OfType<DatasetViewState>().Select(a => a.Dataset));
-            deviceAdders.AddRange(children.OfType<ViewStateMathChannel>().SelectMany(a => a.Datasets).Distinct());
+            deviceAdders.AddRange(children.OfType<ViewStateMathChannel>().SelectMany(a => a.Datasets).Where(a => a != null).Distinct()); // a math channel's unused slot has none
             if (deviceAdders.ListAny())
             {
                 var rate = (long) (deviceAdders.Distinct().Min(a => a.Device.ReadingRate.Seconds) * 10000000);
