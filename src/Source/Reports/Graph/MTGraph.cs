@@ -266,6 +266,10 @@ namespace LORRIRIA.Reports.Graph
                         }
                     }
 
+                    var own = axes.FirstOrDefault(a => a.Providers.Contains(senderProvider));
+                    if (own != null && senderProvider.View.Unit != null && own.Providers.All(a => Equals(a.View.Unit, senderProvider.View.Unit)))
+                        own.DisplayUnit = senderProvider.View.Unit; // an axis is labelled and ticked in the unit its lines are shown in
+
                     // Recalculate the ticks since the view has changed
                     foreach (var graph in Providers)
                     {
