@@ -120,7 +120,7 @@ namespace LORRIRIA
 
         private void SaveCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            if (CurrentReportCheckSigning(CurrentReport)) // re-signed, which saves it
+            if (CurrentReport.SignedUser != null && CurrentReportCheckSigning(CurrentReport)) // re-signed, which saves it
                 return;
             if (CurrentReport.LastSaveDestination == SaveDestination.Database)
                 UIResponseHelpers.UISaveToDatabase(CurrentReport, this);

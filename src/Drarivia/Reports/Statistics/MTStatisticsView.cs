@@ -392,7 +392,7 @@ namespace LORRIRIA.Reports.Statistics
             // default statistics made without a unit take the first shown channel's, as the statistics manager gives new ones
             // (channels are added one by one: a hidden channel waits for a shown one of its logger, if it has one)
             var firstUnit = Children.OfType<DatasetViewState>().Where(a => a.Visible).Select(a => a.Unit).FirstOrDefault();
-            if (firstUnit == null && addedViews.OfType<DatasetViewState>().All(a => !a.Dataset.Device.Channels.Any(c => c.Visible)))
+            if (firstUnit == null && addedViews.OfType<DatasetViewState>().All(a => !a.Dataset.Device.Channels.Any(c => c.Enabled && c.Visible)))
                 firstUnit = Children.FirstOrDefault()?.Unit;
             foreach (var statistic in Statistics.OfType<ISetUnitDefault>())
                 statistic.SetUnitDefault(firstUnit);
