@@ -60,6 +60,22 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void TurningTheTimesliceOnShowsTheWholeOfANewReportsData()
+        {
+            var dataset = TemperatureDataset(20, 21, 22);
+            var rh = new RHMathChannel();
+            rh.AssignDataset(dataset, 0, HumidityRatioMathChannel.DryBulbIndex);
+            rh.AssignDataset(dataset, 0, HumidityRatioMathChannel.WetBulbIndex);
+            var children = new DataViewChildrenCollection();
+            children.Add(rh);
+
+            children.TimeVisibility = true;
+
+            Assert.Equal(dataset.Readings.First().TimeStamp.ToUniversalTime(), children.DateRangeVM.StartDate.ToUniversalTime());
+            Assert.Equal(dataset.Readings.Last().TimeStamp.ToUniversalTime(), children.DateRangeVM.EndDate.ToUniversalTime());
+        }
+
+        [Fact]
         public void AReportFileKeepsTheReportsTimeRange()
         {
             var children = new DataViewChildrenCollection { EndTime = new DateTime(2024, 1, 1, 9, 0, 0), StartTime = new DateTime(2024, 1, 1, 8, 30, 0) };
