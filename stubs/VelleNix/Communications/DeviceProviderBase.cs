@@ -114,12 +114,12 @@ namespace VelleNix.Communications
         {
             if (!attached.Remove(device))
                 return;
-            if (!(device is MiWiDevice)) // a wireless logger goes on reading in real time off the network
-                device.StopRealtime();
             device.Provider = null;
             var handler = LoggerRemoved;
             if (handler != null)
-                handler(device);
+                handler(device); // finds a logger it read in real time still reading: contact was lost
+            if (!(device is MiWiDevice)) // a wireless logger goes on reading in real time off the network
+                device.StopRealtime();
         }
 
         /// <summary>Looks for loggers on the interface and attaches them.</summary>

@@ -115,11 +115,5 @@ namespace VelleNix.Communications
                 Attach(logger);
             }
         }
-
-        /// <summary>Detaches a logger, as when it is unplugged.</summary>
-        public void Unplug(Device logger)
-        {
-            Detach(logger);
-        }
     }
 }
