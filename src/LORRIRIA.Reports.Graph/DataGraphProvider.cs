@@ -307,6 +307,9 @@ namespace LORRIRIA.Reports.Graph
                 case "Modified":
                     Modified = _view.Modified;
                     break;
+                case "Datasets": // a math channel given its sources: its axis, hidden while it had none, is shown as for a line made visible
+                    OnPropertyChanged("Visible");
+                    break;
             }
         }
 
