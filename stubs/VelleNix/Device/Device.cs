@@ -471,6 +471,8 @@ namespace VelleNix
                     Channels[i].CopySettings(settings.Channels[i]);
             if (this is IShockRecordingModeDevice && settings is IShockRecordingModeDevice)
                 ((IShockRecordingModeDevice)this).ShockRecordingMode = ((IShockRecordingModeDevice)settings).ShockRecordingMode;
+            if (this is MiWiDevice && settings is MiWiDevice) // the radio channel and report interval
+                ((MiWiDevice)this).WirelessStatus = (MiWiWirelessStatusConfigParameter)((MiWiDevice)settings).WirelessStatus.Clone();
             RaiseProgressChanged(100);
         }
 
