@@ -611,7 +611,7 @@ namespace LORRIRIA.Reports.Grid
             if (markerRow == null)
                 return;
             int markerIndex = List.IndexOf(markerRow);
-            MTGridRow afterRow = List.FirstOrDefault(a => marker.Time.ToUniversalTime() <= a.Time.ToUniversalTime());
+            MTGridRow afterRow = List.FirstOrDefault(a => a != markerRow && marker.Time.ToUniversalTime() <= a.Time.ToUniversalTime()); // the row already shows the new time
             int afterIndex;
             if (afterRow == null)
                 afterIndex = List.Count - 1;
@@ -1021,7 +1021,7 @@ namespace LORRIRIA.Reports.Grid
             if (index < 0 || index > view.Time.Count - 1)
                 return 0;
             DateTime requiredTime = view.Time[index];
-            return List.IndexOf(List.FirstOrDefault(a => a.Time == requiredTime));
+            return List.IndexOf(List.OfType<MTDataGridRow>().FirstOrDefault(a => a.Time == requiredTime)); // not a marker row at that time
         }
 
         public void SelectIndex(int index, int valueOffset)
