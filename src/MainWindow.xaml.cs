@@ -679,6 +679,7 @@ namespace LORRIRIA
             RealtimeAlarming.RealtimeDatasets.Remove(dataset);
             MTDB.UpdateRealtimeDatasetPoints(dataset.Dataset);
             MTDB.UpdateRealtimeDataset(dataset.Dataset);
+            (_directoryVM?.SelectedDirectory as DSDirectoryViewModel)?.RefreshDataset(dataset.Dataset); // the folder shown lists its readings and start
         }
 
         /// <summary>
