@@ -54,9 +54,7 @@ namespace LORRIRIA
             device.StartCompleted += Logger_StartCompleted;
             if (writeSettings || device.SerialNumber == template.SerialNumber)
             {
-                var settings = template.Clone();
-                settings.ID = device.ID;
-                device.StartAsync(isDelay, settings);
+                device.StartAsync(isDelay, template.Clone()); // each other logger keeps its own ID
             }
             else
             {

@@ -181,17 +181,18 @@ namespace VelleNix
                 var current = status == DeviceStatus.DelayedStart && StartDate <= DateTime.Now ? DeviceStatus.Running : status;
                 return current == DeviceStatus.Running && HasReachedStop ? DeviceStatus.Stopped : current;
             }
-            private set
-            {
-                var previous = CurrentStatus;
-                if (status == value && previous == value)
-                    return;
-                PreviousStatus = previous;
-                status = value;
-                var handler = StatusChanged;
-                if (handler != null)
-                    handler(this, new StatusChangedEventArgs(PreviousStatus, value));
-            }
+            private set { ChangeStatus(value, CurrentStatus); }
+        }
+
+        private void ChangeStatus(DeviceStatus value, DeviceStatus previous)
+        {
+            if (status == value && previous == value)
+                return;
+            PreviousStatus = previous;
+            status = value;
+            var handler = StatusChanged;
+            if (handler != null)
+                handler(this, new StatusChangedEventArgs(PreviousStatus, value));
         }
 
         /// <summary>Whether a started logger has passed its stop date or logged its stop reading.</summary>
@@ -336,12 +337,13 @@ namespace VelleNix
 
         public void Stop()
         {
+            var before = CurrentStatus; // the stop date set below makes a running logger read as stopped already
             lock (sync)
             {
                 memory = Logged().ToList();
                 StopDate = memory.Count > 0 ? memory[memory.Count - 1].TimeStamp : DateTime.Now;
             }
-            CurrentStatus = DeviceStatus.Stopped;
+            ChangeStatus(DeviceStatus.Stopped, before);
         }
 
         public void StopAsync()
