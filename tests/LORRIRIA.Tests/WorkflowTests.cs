@@ -45,6 +45,11 @@ namespace LORRIRIA.Tests
             yearly.DayInterval = 15;
             var the15th = monthStart.AddDays(14);
             Assert.Equal(the15th < now ? the15th.AddYears(1) : the15th, yearly.GetNextTriggerTime());
+
+            // a day the month never has is refused, not searched for
+            yearly.MonthOfYear = RecurrenceMonthOfYear.April;
+            yearly.DayInterval = 31;
+            Assert.False(yearly.IsValid());
         }
 
         [Fact]

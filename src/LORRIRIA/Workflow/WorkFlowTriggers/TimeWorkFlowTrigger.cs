@@ -568,6 +568,8 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
                     else if (baseAsYearly && DayInterval > 0)
                     {
                         var dayToCheck = DayInterval;
+                        if (dayToCheck > DateTime.DaysInMonth(2000, (int)MonthOfYear)) // a day the month never has: no next time would be found
+                            return false;
                         var tempDate = GetNextTriggerTime();
 
                         return dayToCheck <= DateTime.DaysInMonth(tempDate.Year, (int)MonthOfYear);
