@@ -172,6 +172,7 @@ namespace VelleNix.Communications
             foreach (var provider in providers)
             {
                 Found.Add(provider);
+                provider.Enabled = true; // an interface found again after a reset comes back switched on
                 var handler = InterfaceAttached;
                 if (handler != null)
                     handler(provider);

@@ -507,6 +507,7 @@ namespace VelleNix
             if (resetFirst)
                 Reset();
             CalibrationDate = date;
+            RaiseProgressChanged(100);
         }
 
         public void FirmwareUpdateAsync(string fileName)
