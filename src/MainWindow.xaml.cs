@@ -181,6 +181,15 @@ namespace LORRIRIA
         }
 
         /// <summary>
+        /// Lists only the wireless loggers this program has claimed, or all of them again.
+        /// </summary>
+        private void OnlyShowClaimed_Click(object sender, RoutedEventArgs e)
+        {
+            FilterMiWiMine = ((ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives.ButtonBase)sender).IsChecked == true;
+            RefreshDeviceView();
+        }
+
+        /// <summary>
         /// Opens the users, groups and audit trail for a user who may manage users, once the password is confirmed.
         /// </summary>
         private void SecuritySettings_Click(object sender, RoutedEventArgs e)
