@@ -32,6 +32,8 @@ namespace LORRIRIA.Reports.Graph
         /// </summary>
         protected void OnCalculationChanged()
         {
+            if (Report == null)
+                return; // read back from a file: its channels come with the report
             OnDisplayValueChanged(GetCalculatedValue());
             OnPropertyChanged("LabelText");
         }

@@ -53,10 +53,10 @@ namespace LORRIRIA.Reports
     /// </summary>
     public enum GraphLineLabelPosition
     {
-        TopLeft,
-        TopRight,
-        BottomRight,
-        Horizontal,
+        TopLeft = 0,
+        TopRight = TopLeft, // one place: above a horizontal line, left of a vertical one (the panels offer it as Top or Left)
+        BottomRight = 2,
+        Horizontal = 3,
     }
 
     /// <summary>
