@@ -201,10 +201,10 @@ namespace VelleNix.Communications
             }
         }
 
+        /// <summary>Lets go of every interface; the next search finds them again.</summary>
         public static void Reset()
         {
             StopCOMSearch();
-            StartCOMSearch();
         }
     }
 }
