@@ -213,6 +213,10 @@ namespace LORRIRIA
         {
           MessageBox.Show(string.Format(LORRIRIA.Properties.Resources.UnableToExportToExcelFormat, prog.Error.Message), LORRIRIA.Properties.Resources.UnableToExport);
         }
+        else
+        {
+          Secure.WriteToAuditTrail(string.Format(AuditTrailRes.CopiedDataToExcelFormat, CurrentReport.Title)); // as the program's other Excel export writes it
+        }
       }
     }
 
