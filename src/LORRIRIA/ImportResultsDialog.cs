@@ -66,11 +66,14 @@ namespace LORRIRIA
                 }
                 else
                 {
-                    var report = VelleNixFileFormat.Load(file) as MTFFReport;
-                    if (report == null)
-                        throw new FileFormatException(new Uri(file), ExceptionsRes.UnrecognizedFileFormat);
-                    MTDB.ImportReport(report.Report, string.IsNullOrEmpty(folder) ? null : MTDB.GetReportFolder(folder));
-                    Secure.WriteToAuditTrail(string.Format(AuditTrailRes.SavedReportToDBFormat, report.Report.Title));
+                    Application.Current.Dispatcher.Invoke(() => // a report builds its views, which belong to the window thread
+                    {
+                        var report = VelleNixFileFormat.Load(file) as MTFFReport;
+                        if (report == null)
+                            throw new FileFormatException(new Uri(file), ExceptionsRes.UnrecognizedFileFormat);
+                        MTDB.ImportReport(report.Report, string.IsNullOrEmpty(folder) ? null : MTDB.GetReportFolder(folder));
+                        Secure.WriteToAuditTrail(string.Format(AuditTrailRes.SavedReportToDBFormat, report.Report.Title));
+                    });
                 }
                 return file;
             }
