@@ -54,6 +54,7 @@ namespace LORRIRIA.Components
             if (ShowUnits && view.Unit != null)
                 text += " (" + view.Unit.Label + ")";
             Content = new TextBlock { Text = text };
+            Visibility = view.Visible ? Visibility.Visible : Visibility.Collapsed; // a hidden channel has no line to name
         }
     }
 }
