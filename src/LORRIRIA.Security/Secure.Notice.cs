@@ -8,17 +8,19 @@ namespace LORRIRIA.Security
         /// <summary>
         /// Mails a notice to the user through the mail server of the options, and says whether it was sent.
         /// </summary>
-        private static void SendNotice(User user, string subject, string body, string sentMessage, string failedFormat)
+        private static bool SendNotice(User user, string subject, string body, string sentMessage, string failedFormat)
         {
             string to = string.IsNullOrWhiteSpace(user.Email) ? string.Empty : " (" + user.Email + ")";
             try
             {
                 Email.EmailHelper.Send(user.Email, subject, body, false);
                 MessageBox.Show(string.Format(sentMessage, to));
+                return true;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(string.Format(failedFormat, to) + Environment.NewLine + ex.Message);
+                return false;
             }
         }
     }

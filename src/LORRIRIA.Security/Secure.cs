@@ -188,11 +188,15 @@ namespace LORRIRIA.Security
         {
             var user = GetUser(username);
             string password = SetTemporaryPassword(user);
+            if (!SendTemporaryPassword(user, user.Username, password))
+            {
+                CancelChanges(user); // the old password stays while a new one cannot reach its user
+                return;
+            }
             user.LoginAttempts = 0;
             user.LastLockoutDate = 0;
             Save();
-            WriteToAuditTrail(string.Format(AuditTrailRes.ResetPasswordForUserFormat, username));
-            SendTemporaryPassword(user, username, password);
+            WriteToAuditTrail(string.Format(AuditTrailRes.ResetPasswordForUserFormat, user.Username), CurrentUser != null ? CurrentUserName : user.Username); // asked at the login window, by the user
         }
 
         /// <summary>
@@ -206,9 +210,9 @@ namespace LORRIRIA.Security
             return password;
         }
 
-        private static void SendTemporaryPassword(User user, string username, string password)
+        private static bool SendTemporaryPassword(User user, string username, string password)
         {
-            SendNotice(user, SecurityRes.PasswordResetNotificationEmailSubject,
+            return SendNotice(user, SecurityRes.PasswordResetNotificationEmailSubject,
                        string.Format(SecurityRes.PasswordResetEmailBodyExtendedFormat, Environment.NewLine, username, password),
                        SecurityRes.NewPasswordSent, SecurityRes.UnableToSendPasswordResetNoticeFormat);
         }
@@ -264,7 +268,7 @@ namespace LORRIRIA.Security
             user.LastLockoutDate = DateTime.Now.ToUTCBinary();
             user.LoginAttempts = 0;
             Save();
-            WriteToAuditTrail(AuditTrailRes.LockedOut, username);
+            WriteToAuditTrail(AuditTrailRes.LockedOut, user.Username); // as stored, not as typed
         }
 
         public static void UnlockUser(string username)
