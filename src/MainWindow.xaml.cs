@@ -489,6 +489,11 @@ namespace LORRIRIA
         {
             var window = new ReportWindow(dockSite, report);
             window.PreviewMouseDown += dw_PreviewMouseDown;
+            window.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, new RoutedEventHandler((s, e) =>
+            {
+                if (e.OriginalSource == window) // shown by the keyboard or after the report beside it was closed
+                    CurrentReport = report;
+            }));
             window.Activate();
             CurrentReport = report;
             return window;
