@@ -121,6 +121,11 @@ namespace LORRIRIA
                 lstDevices.ColumnInfo = Preferences.DeviceGridColumnInfo;
 
             RegisterNonUICommands();
+            dockSite.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, new RoutedEventHandler((s, e) =>
+            {
+                if (e.OriginalSource is ActiproSoftware.Windows.Controls.Docking.DocumentWindow) // shown by the keyboard or after the one beside it was closed
+                    CurrentReport = (e.OriginalSource as ReportWindow)?.ReportItem;
+            }));
             dockSite.DocumentWindows.CollectionChanged += (s, e) =>
             {
                 if (CurrentReport != null && !OpenReports.Contains(CurrentReport))
@@ -489,11 +494,6 @@ namespace LORRIRIA
         {
             var window = new ReportWindow(dockSite, report);
             window.PreviewMouseDown += dw_PreviewMouseDown;
-            window.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, new RoutedEventHandler((s, e) =>
-            {
-                if (e.OriginalSource == window) // shown by the keyboard or after the report beside it was closed
-                    CurrentReport = report;
-            }));
             window.Activate();
             CurrentReport = report;
             return window;
