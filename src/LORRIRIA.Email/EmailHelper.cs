@@ -24,7 +24,7 @@ namespace LORRIRIA.Email
 
         public static Task SendAsync(string recipient, string subject, string body)
         {
-            return Task.Factory.StartNew(() => Send(recipient, subject, body, false));
+            return Task.Run(() => Send(recipient, subject, body, false)); // off the window thread, whatever task it is asked from
         }
 
         /// <summary>The password of the e-mail account, decrypted when stored encrypted.</summary>

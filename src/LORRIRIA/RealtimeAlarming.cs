@@ -309,7 +309,8 @@ namespace LORRIRIA
                     case AlarmRuleAction.EmailText:
                         if (action.Contact != null)
                         {
-                            EmailHelper.SendAsync(action.Contact.Email, title, body.ToString());
+                            EmailHelper.SendAsync(action.Contact.Email, title, body.ToString())
+                                .ContinueWith(t => WriteLogEntry(t.Exception.GetBaseException().Message, true), System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
                         }
                         break;
                     case AlarmRuleAction.Execute:
