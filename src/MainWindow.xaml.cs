@@ -125,7 +125,7 @@ namespace LORRIRIA
             {
                 if (e.OriginalSource is ActiproSoftware.Windows.Controls.Docking.DocumentWindow) // shown by the keyboard or after the one beside it was closed
                     CurrentReport = (e.OriginalSource as ReportWindow)?.ReportItem;
-            }));
+            }), true); // the tab strip marks its tabs' selection handled
             dockSite.DocumentWindows.CollectionChanged += (s, e) =>
             {
                 if (CurrentReport != null && !OpenReports.Contains(CurrentReport))
