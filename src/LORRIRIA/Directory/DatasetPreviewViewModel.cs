@@ -30,6 +30,8 @@ namespace LORRIRIA.DirectoryClasses
         void _dataset_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             OnPropertyChanged(e.PropertyName);
+            if (e.PropertyName == "StartTime")
+                OnPropertyChanged("Start_Time"); // the list reads the start under this name
         }
 
         public CommandsViewModel CommandsVM { get; private set; }
