@@ -405,6 +405,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
             }
             else
                 return;
+            IsSelected = false; // so that being selected in the new container is announced
             MoveTo(container, 0);
             IsSelected = true;
         }
