@@ -188,7 +188,7 @@ namespace LORRIRIA.Security
         {
             var user = GetUser(username);
             string password = SetTemporaryPassword(user);
-            if (!SendTemporaryPassword(user, user.Username, password))
+            if (!SendTemporaryPassword(user, password))
             {
                 CancelChanges(user); // the old password stays while a new one cannot reach its user
                 return;
@@ -210,10 +210,10 @@ namespace LORRIRIA.Security
             return password;
         }
 
-        private static bool SendTemporaryPassword(User user, string username, string password)
+        private static bool SendTemporaryPassword(User user, string password)
         {
             return SendNotice(user, SecurityRes.PasswordResetNotificationEmailSubject,
-                       string.Format(SecurityRes.PasswordResetEmailBodyExtendedFormat, Environment.NewLine, username, password),
+                       string.Format(SecurityRes.PasswordResetEmailBodyExtendedFormat, Environment.NewLine, user.Username, password),
                        SecurityRes.NewPasswordSent, SecurityRes.UnableToSendPasswordResetNoticeFormat);
         }
 
@@ -354,7 +354,7 @@ namespace LORRIRIA.Security
             string password = SetTemporaryPassword(user);
             Save();
             WriteToAuditTrail(string.Format(AuditTrailRes.CreatedUserFormat, username));
-            SendTemporaryPassword(user, username, password);
+            SendTemporaryPassword(user, password);
         }
 
         public static void UpdateUser(User user)
