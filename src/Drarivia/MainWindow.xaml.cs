@@ -182,6 +182,7 @@ namespace LORRIRIA
             {
                 mi.AlarmEventTriggered += d_AlarmEventTriggered;
                 mi.PropertyChanged += d_PropertyChanged;
+                mi.PropertyChanged += Device_PropertyChanged;
             }
         }
 
@@ -207,6 +208,7 @@ namespace LORRIRIA
             {
                 mi.AlarmEventTriggered -= d_AlarmEventTriggered;
                 mi.PropertyChanged -= d_PropertyChanged;
+                mi.PropertyChanged -= Device_PropertyChanged;
             }
         }
 
