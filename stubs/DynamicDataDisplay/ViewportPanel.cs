@@ -104,24 +104,52 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
 {
     /// <summary>
     /// A text bubble at a point of the chart, bound to the Position, AnnotationLocation (screen offset),
-    /// AnnotationText, LineBrush and Visibility properties of its data context.
+    /// AnnotationText, LineBrush and Visibility properties of its data context. Its text is typed in the bubble and
+    /// its menu runs the data context's Delete command, unless the data context is IsReadOnly or the chart's own
+    /// data context (the report) IsLocked or IsReadOnly.
     /// </summary>
     public class Annotation : ViewportHostPanel
     {
         public Annotation(object dataContext)
         {
             DataContext = dataContext;
-            var text = new TextBlock { Margin = new Thickness(4, 2, 4, 2) };
-            text.SetBinding(TextBlock.TextProperty, new Binding("AnnotationText"));
+            var text = new TextBox { Margin = new Thickness(4, 2, 4, 2), MinWidth = 40, AcceptsReturn = true, Background = Brushes.Transparent, BorderThickness = new Thickness(0) };
+            text.SetBinding(TextBox.TextProperty, new Binding("AnnotationText"));
+            text.GotKeyboardFocus += (s, e) => text.IsReadOnly = IsReadOnly;
+            var delete = new MenuItem { Header = "Delete" };
+            delete.SetBinding(MenuItem.CommandProperty, new Binding("Delete"));
             var offset = new TranslateTransform();
             BindingOperations.SetBinding(offset, TranslateTransform.XProperty, new Binding("AnnotationLocation.X"));
             BindingOperations.SetBinding(offset, TranslateTransform.YProperty, new Binding("AnnotationLocation.Y"));
             var bubble = new Border { Child = text, Background = Brushes.LightYellow, BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(3), RenderTransform = offset };
             bubble.SetBinding(Border.BorderBrushProperty, new Binding("LineBrush"));
+            bubble.ContextMenu = new ContextMenu { Items = { delete } };
+            bubble.ContextMenuOpening += (s, e) => e.Handled = IsReadOnly;
             bubble.SetBinding(XProperty, new Binding("Position.X"));
             bubble.SetBinding(YProperty, new Binding("Position.Y"));
             bubble.SetBinding(VisibilityProperty, new Binding("Visibility"));
             Children.Add(bubble);
+        }
+
+        private bool IsReadOnly
+        {
+            get
+            {
+                if (Flag(DataContext, "IsReadOnly"))
+                    return true;
+                for (DependencyObject parent = VisualTreeHelper.GetParent(this); parent != null; parent = VisualTreeHelper.GetParent(parent))
+                {
+                    object owner = (parent as FrameworkElement)?.DataContext;
+                    if (owner != null && owner != DataContext)
+                        return Flag(owner, "IsLocked") || Flag(owner, "IsReadOnly");
+                }
+                return false;
+            }
+        }
+
+        private static bool Flag(object source, string name)
+        {
+            return true.Equals(source.GetType().GetProperty(name)?.GetValue(source, null));
         }
     }
 }
