@@ -322,6 +322,7 @@ namespace LORRIRIA.Reports.Graph
         {
             UpdateAnnotations();
             Modified = true;
+            OnPropertyChanged("Modified"); // each change is announced: the flag is only cleared with its view's
         }
 
         private void UpdateAnnotations()

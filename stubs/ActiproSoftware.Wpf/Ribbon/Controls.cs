@@ -251,6 +251,8 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
                 previewItem = null;
                 Execute(ValueCommandParameterAction.Apply, SelectedItem);
                 RaiseEvent(new ExecuteRoutedEventArgs(Primitives.ButtonBase.ClickEvent, this));
+                if (Command != null)
+                    SelectedItem = null; // a command gallery applies each pick, the same one again too
             }
         }
     }

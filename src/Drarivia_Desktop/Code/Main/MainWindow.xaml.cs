@@ -56,7 +56,7 @@ namespace LORRIRIA
                 {
                     var graphProviders = ((MTGraph)CurrentReport).Providers.ToList();
                     var realTimeDatasets = RealtimeAlarming.RealtimeDatasets.ToList();
-                    isButtonActive = graphProviders.Any(provider => realTimeDatasets.Any(r => r.Dataset == provider.Dataset));
+                    isButtonActive = ((MTGraph)CurrentReport).IsHorizontalAutoscrolling || graphProviders.Any(provider => realTimeDatasets.Any(r => r.Dataset == provider.Dataset));
                 }
             }
 
