@@ -661,12 +661,17 @@ namespace LORRIRIA
             var realtime = new RealtimeDataset(dataset, endDate);
             if (endDate != DateTimeExtensions.MinValueUTC)
             {
-                double due = Math.Max(0, (endDate.ToUniversalTime() - DateTime.UtcNow).TotalMilliseconds);
+                Func<long> due = () => (long)Math.Min(uint.MaxValue - 1, Math.Max(0, (endDate.ToUniversalTime() - DateTime.UtcNow).TotalMilliseconds)); // a timer waits 49 days at most
                 realtime.StopTimer = new Timer(_ => Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    if (due() > 0)
+                    {
+                        realtime.StopTimer?.Change(due(), Timeout.Infinite);
+                        return;
+                    }
                     device.StopRealtime();
                     RemoveRealtimeDataset(realtime);
-                })), null, (long)due, Timeout.Infinite);
+                })), null, due(), Timeout.Infinite);
             }
             RealtimeAlarming.RealtimeDatasets.Add(realtime);
             return dataset;

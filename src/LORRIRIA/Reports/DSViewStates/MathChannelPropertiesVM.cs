@@ -85,6 +85,8 @@ namespace LORRIRIA.Reports.DSViewStates
                         SelectedMathChannelVM = new MultiChannelMathChannelVM(_SelectedMathChannel as DSViewStateMultiMathChannel, allChannels);
                     }
                 }
+                else
+                    SelectedMathChannelVM = null; // the last one removed: its panel goes with it
                 
 
                 OnPropertyChanged(nameof(SelectedMathChannel));
