@@ -96,7 +96,13 @@ namespace LORRIRIA.DirectoryClasses
             if (e.PropertyName == "IsSelected" && directory.IsSelected)
                 SelectedDirectory = directory;
             else if (e.PropertyName == "IsExpanded" && directory.IsExpanded)
-                WatchChildren(directory);
+            {
+                var dispatcher = System.Windows.Application.Current?.Dispatcher;
+                if (dispatcher == null || dispatcher.CheckAccess())
+                    WatchChildren(directory);
+                else
+                    dispatcher.BeginInvoke(new System.Action(() => WatchChildren(directory))); // a download expands its folder from its own thread; the commands are made on the window's
+            }
         }
     }
 }
