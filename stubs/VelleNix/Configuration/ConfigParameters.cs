@@ -202,6 +202,11 @@ namespace VelleNix.Configuration
     [Serializable]
     public class PasswordConfigParameter : TextConfigParameter
     {
+        public PasswordConfigParameter()
+        {
+            UpdateOn = UpdateOn.Never; // written by its own Set / Clear, not with the other settings
+        }
+
         public string Password { get; set; }
 
         protected override string Text

@@ -465,7 +465,6 @@ namespace VelleNix
             StopDate = settings.StopDate;
             StopReading = settings.StopReading;
             IsWrapEnabled = settings.IsWrapEnabled;
-            Password = (PasswordConfigParameter)settings.Password.Clone();
             TriggerSettings = settings.TriggerSettings.Clone();
             EngineeringUnitStatus = settings.EngineeringUnitStatus;
             for (int i = 0; i < System.Math.Min(Channels.Count, settings.Channels.Count); i++)
