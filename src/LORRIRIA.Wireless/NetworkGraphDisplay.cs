@@ -64,6 +64,7 @@ namespace LORRIRIA.Wireless
                 root.Items.Add(string.Format("{0}  {1:X4}  RSSI {2}", logger.DisplayName, logger.MyAddress.ShortAddress, logger.WirelessStatus.RSSI));
             }
             signals.AddReading(new Device.ReadingValue(DateTime.Now, loggers.Select(l => (double)l.WirelessStatus.RSSI).ToArray()));
+            Graph.Modified = false; // the signal graph is not saved (Save is off for it), so closing it asks nothing
         }
     }
 }
