@@ -331,6 +331,7 @@ namespace LORRIRIA.Reports.Graph
 				this.Children = baseReport.Children;
 				this.CoolingFlags = baseReport.CoolingFlags;
 				this.TimeMarkerCollections = baseReport.TimeMarkerCollections;
+				FollowTimeMarkerCollections();
 				this.IsReadOnly = baseReport.IsReadOnly;
 			}
 

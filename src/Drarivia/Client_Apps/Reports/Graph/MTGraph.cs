@@ -158,6 +158,16 @@ namespace LORRIRIA.Reports.Graph
         {
             RearrangeContextItems(_timeMarkerCollectionCommands, TimeMarkerCollections, e.NewItems, e.OldItems, null, null, new Action<object>(ToggleTimeMarkerCollectionCommand_Executed));
         }
+
+        /// <summary>
+        /// Lists the marker collections of the report's list, which replaced the one the graph was made with.
+        /// </summary>
+        private void FollowTimeMarkerCollections()
+        {
+            TimeMarkerCollections.CollectionChanged -= TimeMarkerCollections_CollectionChanged;
+            TimeMarkerCollections.CollectionChanged += TimeMarkerCollections_CollectionChanged;
+            TimeMarkerCollections_CollectionChanged(TimeMarkerCollections, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
         protected override void ProcessAddTimeMarker(TimeMarker marker)
         {
             var line = new TimeMarkerLine(marker);
@@ -350,6 +360,7 @@ namespace LORRIRIA.Reports.Graph
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
+            FollowTimeMarkerCollections();
             foreach (var prov in Providers)
                 UpdateTicks(prov);
 
