@@ -78,6 +78,7 @@ namespace LORRIRIA.Reports.Grid
             List = new ObservableCollection<MTGridRow>();
 
             Grid = CreateDataGrid();
+            Grid.IsVisibleChanged += Grid_IsVisibleChanged; // as a new grid: a reading picked while hidden is scrolled to when shown
 
             if (DeserializationVersion > 0)
             {
