@@ -33,7 +33,7 @@ namespace LORRIRIA
                 return;
             }
 
-            string packet = DateTime.Now.ToString("HH:mm:ss.fff ") + text;
+            string packet = DateTime.Now.ToString("HH:mm:ss.fff ") + text.TrimEnd('\r', '\n');
             var dispatcher = Application.Current == null ? null : Application.Current.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess())
             {

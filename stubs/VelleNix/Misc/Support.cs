@@ -46,7 +46,7 @@ namespace VelleNix
             Trace.WriteLine(text, category);
             var handler = DebugStringOut;
             if (handler != null)
-                handler(category, text);
+                handler(category, text + Environment.NewLine); // a whole line, as the Messages file writes it
         }
 
         public static void WriteLine(System.Reflection.MethodBase method, string format, params object[] args)
