@@ -49,9 +49,7 @@ namespace LORRIRIA.Security.Legacy
             var dataset = new Dataset(device, device.ReadingRate, readings.GroupBy(r => r.Time).OrderBy(g => g.Key)
                 .Select(g => new Device.ReadingValue(g.Key, device.Channels.Select(c => g.Where(r => r.Channel == c.Name).Select(r => r.Value).DefaultIfEmpty(double.NaN).First()).ToArray()))
                 .ToList(), false);
-            var graph = new MTGraph(dataset) { Title = rows[0][0].ToUnicodeString() };
-            graph.Modified = false; // as read: closing it unchanged asks nothing
-            return graph;
+            return new MTGraph(dataset) { Title = rows[0][0].ToUnicodeString() };
         }
 
         private static IEnumerable<byte[][]> ReadRows(string file)

@@ -465,6 +465,7 @@ namespace VelleNix
             StopDate = settings.StopDate;
             StopReading = settings.StopReading;
             IsWrapEnabled = settings.IsWrapEnabled;
+            Password = (PasswordConfigParameter)settings.Password.Clone();
             TriggerSettings = settings.TriggerSettings.Clone();
             EngineeringUnitStatus = settings.EngineeringUnitStatus;
             for (int i = 0; i < System.Math.Min(Channels.Count, settings.Channels.Count); i++)
@@ -482,12 +483,12 @@ namespace VelleNix
             return IsRunning || !Equals(settings.ReadingRate, ReadingRate);
         }
 
-        /// <summary>The configuration parameters whose bytes differ from another device's.</summary>
+        /// <summary>The configuration parameters written with the settings whose bytes differ from another device's.</summary>
         public IList<ConfigParameter> GetChangedConfigParameters(Device other)
         {
             ConfigParameters[ConfigTypes.Logging].Update(EncodeSettings());
             other.ConfigParameters[ConfigTypes.Logging].Update(other.EncodeSettings());
-            return ConfigParameters.Where(p => other.ConfigParameters[p.Type] == null || !p.GetBytes().SequenceEqual(other.ConfigParameters[p.Type].GetBytes())).ToList();
+            return ConfigParameters.Where(p => p.UpdateOn != UpdateOn.Never).Where(p => other.ConfigParameters[p.Type] == null || !p.GetBytes().SequenceEqual(other.ConfigParameters[p.Type].GetBytes())).ToList();
         }
 
         public void WriteSerialNumber(string serialNumber)
