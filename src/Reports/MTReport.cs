@@ -1292,7 +1292,7 @@ namespace LORRIRIA.Reports
             VSAnnotation previous = null;
             VSAnnotation current = null;
             string lengthStr;
-            string descriptionFormat = "Flag {0} - Time at {1}{2} is {3}{4}{5}";
+            string descriptionFormat = "Flag {0} - Time at {1}{2} is {3}{4}";
             // Status of the current flag
             bool valid = true;
             // Status of whether to check for drops

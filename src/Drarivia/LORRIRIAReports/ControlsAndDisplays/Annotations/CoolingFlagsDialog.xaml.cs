@@ -22,6 +22,7 @@ namespace LORRIRIA.Reports
             : this()
         {
             FlagsVM = new CoolingFlagsViewModel(flags);
+            comboUnit.ItemsSource = flags.Unit.AllConversions; // the units the thresholds can be given in
         }
 
         #region fields
