@@ -1037,7 +1037,6 @@ namespace LORRIRIA
                         }
                         tempDB.SaveChanges();
                         report.DatabaseKey = reportDB.ReportID;
-                        Server.DataServer.DataCache.Report.GetOrAdd(report.DatabaseKey, () => report); // opened from the repository, it is this report
                     }
                 }
             }

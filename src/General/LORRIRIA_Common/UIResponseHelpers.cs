@@ -153,6 +153,7 @@ namespace LORRIRIA.Helper_Classes
                 var selectedFolder = treeView.SelectedDirectory as RPTDirectoryViewModel;
                 var dir = selectedFolder == null ? MTDB.RPTRoot : selectedFolder.Directory;
                 report.Save(SaveDestination.Database, dir);
+                Server.DataServer.DataCache.Report.GetOrAdd(report.DatabaseKey, () => report); // opened from the repository while open, it is this report
                 LORRIRIA.Security.Secure.WriteToAuditTrail(string.Format(LORRIRIA.Properties.AuditTrailRes.SavedReportToDBFormat, report.Title));
                 return true;
             }
