@@ -326,9 +326,13 @@ namespace VelleNix
             Run(() =>
             {
                 string id = ID;
+                var password = Password;
                 WriteSettings(template);
                 if (template.SerialNumber != SerialNumber)
-                    ID = id; // a template made from another logger gives its settings, not its name
+                {
+                    ID = id; // a template made from another logger gives its settings, not its name or password
+                    Password = password;
+                }
                 if (!delayed)
                     StartDate = DateTime.Now;
                 Start();
