@@ -182,7 +182,6 @@ namespace LORRIRIA
             {
                 mi.AlarmEventTriggered += d_AlarmEventTriggered;
                 mi.PropertyChanged += d_PropertyChanged;
-                mi.PropertyChanged += Device_PropertyChanged;
             }
         }
 
@@ -208,7 +207,6 @@ namespace LORRIRIA
             {
                 mi.AlarmEventTriggered -= d_AlarmEventTriggered;
                 mi.PropertyChanged -= d_PropertyChanged;
-                mi.PropertyChanged -= Device_PropertyChanged;
             }
         }
 
@@ -244,6 +242,7 @@ namespace LORRIRIA
 
             Dispatcher.BeginInvoke((Action)(() =>
             {
+                Device_PropertyChanged(sender, e); // the list and a released logger's real time follow the change, on the window's thread
                 CommandManager.InvalidateRequerySuggested();
             }));
         }
