@@ -351,8 +351,19 @@ namespace LORRIRIA
             get { return lstDevices.SelectedItem as Device; }
         }
 
-        /// <summary>Whether the expired trial locks the program.</summary>
-        public bool IsLocked { get; private set; }
+        private bool isLocked;
+
+        /// <summary>Whether the expired trial locks the program; it also locks the click-only buttons that make, import or export datasets and reports, as the commands beside them are.</summary>
+        public bool IsLocked
+        {
+            get { return isLocked; }
+            private set
+            {
+                isLocked = value;
+                foreach (UIElement button in new UIElement[] { btnNewCollection, btnImportDatasets, btnExportOldDatasets, btnBatchExport })
+                    button.IsEnabled = !value;
+            }
+        }
 
         /// <summary>What follows the program's name in the title (the trial state).</summary>
         private string TitleSuffix { get; set; }

@@ -335,7 +335,7 @@ namespace LORRIRIA.Reports.Graph
                 return;
             foreach (var entry in _view.Annotations.Where(a => a.Key < Count))
             {
-                var annotation = new Annotation(new DGPAnnotationViewModel(this, new DGPAnnotation(entry.Value), entry.Key, _parentGraph.IsReadOnly));
+                var annotation = new Annotation(new DGPAnnotationViewModel(this, new DGPAnnotation(entry.Value), entry.Key, _parentGraph.IsReadOnly || Security.Secure.IsTrialExpired));
                 _annotations.Add(annotation);
                 _plotter.Children.Add(annotation);
             }

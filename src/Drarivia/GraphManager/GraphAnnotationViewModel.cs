@@ -16,7 +16,7 @@ namespace LORRIRIA.Reports
         private bool _isSticky = true;
 
         public GraphAnnotationViewModel(MTGraph graph, GraphAnnotation annotation)
-            : base(Brushes.Black, false, false)
+            : base(Brushes.Black, false, Security.Secure.IsTrialExpired)
         {
             _graph = graph;
             _annotation = annotation;
