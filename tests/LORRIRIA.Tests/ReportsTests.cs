@@ -60,6 +60,16 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void HumidityShownAsAbsoluteHumidityUsesTheLoggersAirTemperature()
+        {
+            var logger = new SimulatedLogger("S1000010", "Store", 60);
+            var reading = new Device.ReadingValue(new DateTime(2024, 1, 1), 20.0, 50.0);
+
+            // The options' humidity preference g/m³: half saturated air at 20 °C holds about 8.6 g of water a cubic metre.
+            Assert.Equal(8.6, DatasetConversionHelper.ConvertSingleReading(reading, logger, 1, VelleNix.Units.HumidityA.Instance), 1);
+        }
+
+        [Fact]
         public void TurningTheTimesliceOnShowsTheWholeOfANewReportsData()
         {
             var dataset = TemperatureDataset(20, 21, 22);

@@ -6,15 +6,17 @@ namespace VelleNix
     public partial class Device
     {
         /// <summary>
-        /// The channel measuring the ambient temperature that a thermocouple channel is compensated with;
-        /// the channel itself when it has no thermocouple or the logger measures no ambient temperature.
+        /// The channel measuring the ambient temperature that a thermocouple channel is compensated with, or that a
+        /// humidity channel's readings are converted with (absolute humidity and dew point need the air temperature);
+        /// the channel itself when it is neither or the logger measures no such temperature.
         /// </summary>
         public int GetAmbientChannelIndex(int channel)
         {
-            if (!Channels[channel].HasThermocouple)
+            bool humidity = Channels[channel].SensorUnit.Family == UnitType.Humidity;
+            if (!Channels[channel].HasThermocouple && !humidity)
                 return channel;
             for (int i = 0; i < Channels.Count; i++)
-                if (i != channel && !Channels[i].HasThermocouple && Channels[i].SensorUnit is ITemp)
+                if (i != channel && !Channels[i].HasThermocouple && (humidity ? Channels[i].SensorUnit.Family == UnitType.Temperature : Channels[i].SensorUnit is VoltageTC))
                     return i;
             return channel;
         }
