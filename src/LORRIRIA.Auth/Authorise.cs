@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Drarivia;
+using Microsoft.Win32;
 using LORRIRIA.Security;
 using MTCommon.Extensions;
 
@@ -23,26 +24,42 @@ namespace LORRIRIA.Auth
         }
 
         /// <summary>
-        /// Days left in the trial, counted from the first time it was checked on this computer.
+        /// Days left in the trial, counted from the first time it was checked on this computer. The start is kept in the
+        /// repository and, as the repository moves with the preferences folder, also in the user's registry with the
+        /// day of the last check; the earlier start counts.
         /// </summary>
         public static int GetDaysRemaining(string vid, string pid)
         {
             string name = "Trial_" + vid + pid;
+            DateTime now = DateTime.Now;
             var start = Read(name);
             if (start == null)
             {
-                start = DateTime.Now.ToUTCBinary().ToString();
+                start = now.ToUTCBinary().ToString();
                 Write(name, start);
             }
-            return GetDaysRemaining(long.Parse(start).FromUTCBinary(), DateTime.Now);
+            using (var computer = Registry.CurrentUser.CreateSubKey(@"Software\LORRIRIA\Trial"))
+            {
+                var kept = computer.GetValue(name) as string;
+                if (kept == null || long.Parse(kept) > long.Parse(start))
+                    computer.SetValue(name, start);
+                else
+                    start = kept;
+                var seen = computer.GetValue(name + "_Checked") as string;
+                DateTime lastCheck = seen == null ? now : long.Parse(seen).FromUTCBinary();
+                if (now > lastCheck || seen == null)
+                    computer.SetValue(name + "_Checked", now.ToUTCBinary().ToString());
+                return GetDaysRemaining(long.Parse(start).FromUTCBinary(), lastCheck, now);
+            }
         }
 
         /// <summary>
-        /// The trial rule: <see cref="TrialDays"/> days from its start; a clock set back before the start ends it.
+        /// The trial rule: <see cref="TrialDays"/> days from its start; a clock set back before the start, or to a day
+        /// before the last check, ends it.
         /// </summary>
-        internal static int GetDaysRemaining(DateTime start, DateTime now)
+        internal static int GetDaysRemaining(DateTime start, DateTime lastCheck, DateTime now)
         {
-            if (now < start)
+            if (now < start || now.Date < lastCheck.Date)
                 return 0;
             return Math.Max(0, TrialDays - (int)(now.Date - start.Date).TotalDays);
         }

@@ -5,9 +5,10 @@ namespace LORRIRIA.Security
     public static partial class Secure
     {
         private static bool? trialExpired;
+        private static DateTime trialCheckDay;
 
         /// <summary>
-        /// Raised once the trial state has been read.
+        /// Raised each time the trial state has been read (once a day).
         /// </summary>
         public static event EventHandler TrialCheckInitialized;
 
@@ -20,8 +21,9 @@ namespace LORRIRIA.Security
             {
                 if (!IsEnabled)
                     return false;
-                if (trialExpired == null)
+                if (trialExpired == null || trialCheckDay != DateTime.Today) // worked out again each day: a program left running locks when the trial ends
                 {
+                    trialCheckDay = DateTime.Today;
                     string vid = PrivateLabel.PrivateLabel.LabelingInformation.VID;
                     string pid = PrivateLabel.PrivateLabel.LabelingInformation.PID;
                     trialExpired = Auth.Authorise.IsTrial(vid, pid) && Auth.Authorise.GetDaysRemaining(vid, pid) <= 0;

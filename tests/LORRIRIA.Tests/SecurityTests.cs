@@ -61,10 +61,11 @@ namespace LORRIRIA.Tests
         {
             var start = new DateTime(2024, 1, 1, 9, 0, 0);
 
-            Assert.Equal(30, Authorise.GetDaysRemaining(start, start.AddHours(1)));
-            Assert.Equal(1, Authorise.GetDaysRemaining(start, start.AddDays(29)));
-            Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(30)));
-            Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(-1)));
+            Assert.Equal(30, Authorise.GetDaysRemaining(start, start, start.AddHours(1)));
+            Assert.Equal(1, Authorise.GetDaysRemaining(start, start.AddDays(28), start.AddDays(29)));
+            Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(29), start.AddDays(30)));
+            Assert.Equal(0, Authorise.GetDaysRemaining(start, start, start.AddDays(-1)));
+            Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(20), start.AddDays(5))); // set back to before the last check
         }
     }
 }
