@@ -26,7 +26,7 @@ namespace LORRIRIA.Auth
         /// <summary>
         /// Days left in the trial, counted from the first time it was checked on this computer. The start is kept in the
         /// repository and, as the repository moves with the preferences folder, also in the user's registry with the
-        /// day of the last check; the earlier start counts.
+        /// time of the last check; the earlier start counts.
         /// </summary>
         public static int GetDaysRemaining(string vid, string pid)
         {
@@ -38,28 +38,34 @@ namespace LORRIRIA.Auth
                 start = now.ToUTCBinary().ToString();
                 Write(name, start);
             }
-            using (var computer = Registry.CurrentUser.CreateSubKey(@"Software\LORRIRIA\Trial"))
+            try
             {
-                var kept = computer.GetValue(name) as string;
-                if (kept == null || long.Parse(kept) > long.Parse(start))
-                    computer.SetValue(name, start);
-                else
-                    start = kept;
-                var seen = computer.GetValue(name + "_Checked") as string;
-                DateTime lastCheck = seen == null ? now : long.Parse(seen).FromUTCBinary();
-                if (now > lastCheck || seen == null)
-                    computer.SetValue(name + "_Checked", now.ToUTCBinary().ToString());
-                return GetDaysRemaining(long.Parse(start).FromUTCBinary(), lastCheck, now);
+                using (var computer = Registry.CurrentUser.CreateSubKey(@"Software\LORRIRIA\Trial"))
+                {
+                    long kept, seen;
+                    if (!long.TryParse(computer.GetValue(name) as string, out kept) || kept > long.Parse(start))
+                        computer.SetValue(name, start);
+                    else
+                        start = kept.ToString();
+                    DateTime lastCheck = long.TryParse(computer.GetValue(name + "_Checked") as string, out seen) ? seen.FromUTCBinary() : now;
+                    if (now >= lastCheck)
+                        computer.SetValue(name + "_Checked", now.ToUTCBinary().ToString());
+                    return GetDaysRemaining(long.Parse(start).FromUTCBinary(), lastCheck, now);
+                }
+            }
+            catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException || ex is System.IO.IOException || ex is ArgumentException)
+            {
+                return GetDaysRemaining(long.Parse(start).FromUTCBinary(), now, now); // no registry to keep it in: the repository's start
             }
         }
 
         /// <summary>
-        /// The trial rule: <see cref="TrialDays"/> days from its start; a clock set back before the start, or to a day
-        /// before the last check, ends it.
+        /// The trial rule: <see cref="TrialDays"/> days from its start; a clock set back before the start, or more than
+        /// an hour before the last check, ends it.
         /// </summary>
         internal static int GetDaysRemaining(DateTime start, DateTime lastCheck, DateTime now)
         {
-            if (now < start || now.Date < lastCheck.Date)
+            if (now < start || now < lastCheck.AddHours(-1))
                 return 0;
             return Math.Max(0, TrialDays - (int)(now.Date - start.Date).TotalDays);
         }

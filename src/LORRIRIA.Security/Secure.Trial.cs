@@ -23,10 +23,10 @@ namespace LORRIRIA.Security
                     return false;
                 if (trialExpired == null || trialCheckDay != DateTime.Today) // worked out again each day: a program left running locks when the trial ends
                 {
-                    trialCheckDay = DateTime.Today;
                     string vid = PrivateLabel.PrivateLabel.LabelingInformation.VID;
                     string pid = PrivateLabel.PrivateLabel.LabelingInformation.PID;
                     trialExpired = Auth.Authorise.IsTrial(vid, pid) && Auth.Authorise.GetDaysRemaining(vid, pid) <= 0;
+                    trialCheckDay = DateTime.Today;
                     TrialCheckInitialized?.Invoke(null, EventArgs.Empty);
                 }
                 return trialExpired.Value;

@@ -65,7 +65,7 @@ namespace LORRIRIA.Tests
             Assert.Equal(1, Authorise.GetDaysRemaining(start, start.AddDays(28), start.AddDays(29)));
             Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(29), start.AddDays(30)));
             Assert.Equal(0, Authorise.GetDaysRemaining(start, start, start.AddDays(-1)));
-            Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(20), start.AddDays(5))); // set back to before the last check
+            Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(20), start.AddDays(20).AddHours(-2))); // set back to before the last check
         }
     }
 }

@@ -6,7 +6,8 @@ using VelleNix.Configuration;
 namespace VelleNix.Units
 {
     /// <summary>
-    /// Marks a thermocouple unit, whose conversion takes the ambient (cold junction) temperature.
+    /// Marks a unit whose conversion takes a temperature: a thermocouple's ambient (cold junction) temperature, a
+    /// humidity's air temperature.
     /// </summary>
     public interface ITemp
     {

@@ -21,8 +21,8 @@ namespace LORRIRIA.Reports
         public CoolingFlagsDialog(CoolingFlagCollection flags)
             : this()
         {
-            FlagsVM = new CoolingFlagsViewModel(flags);
             comboUnit.ItemsSource = flags.Unit.AllConversions; // the units the thresholds can be given in
+            FlagsVM = new CoolingFlagsViewModel(flags);
         }
 
         #region fields
