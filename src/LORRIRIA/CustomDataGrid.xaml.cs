@@ -191,7 +191,7 @@ namespace LORRIRIA
 			}
 
 			this.Items.SortDescriptions.Clear();
-			foreach (ColumnInfo info in this.columnInfo)
+			foreach (ColumnInfo info in this.columnInfo.OrderBy(c => c.DisplayIndex)) // placed from the left: moving a column shifts those between
 			{
 				ColumnInfo i = info;
 				DataGridColumn column = this.Columns
