@@ -1,4 +1,4 @@
-// Stand-in for the maker's MTControls library: BrushToOpaqueBrushConverter, which gives a brush's colour a set opacity.
+// Stand-in for the maker's MTControls library: BrushToOpaqueBrushConverter, which makes a light opaque brush of a brush's colour.
 using System;
 using System.Globalization;
 using System.Windows.Data;
@@ -7,7 +7,8 @@ using System.Windows.Media;
 namespace MTControls
 {
     /// <summary>
-    /// Returns a solid brush of the bound brush's colour with the opacity given as parameter (1 when none).
+    /// Returns an opaque solid brush of the bound brush's colour lightened toward white by the part given as parameter
+    /// (0 when none): a label's background in its line's colour, under text in that colour.
     /// </summary>
     public class BrushToOpaqueBrushConverter : IValueConverter
     {
@@ -18,10 +19,10 @@ namespace MTControls
             var brush = value as SolidColorBrush;
             if (brush == null)
                 return value;
-            double opacity = parameter == null ? 1.0 : System.Convert.ToDouble(parameter, CultureInfo.InvariantCulture);
+            double white = Math.Max(0, Math.Min(1, parameter == null ? 0.0 : System.Convert.ToDouble(parameter, CultureInfo.InvariantCulture)));
             Color color = brush.Color;
-            color.A = (byte)Math.Round(255 * Math.Max(0, Math.Min(1, opacity)));
-            return new SolidColorBrush(color);
+            Func<byte, byte> lighten = c => (byte)Math.Round(c + (255 - c) * white);
+            return new SolidColorBrush(Color.FromRgb(lighten(color.R), lighten(color.G), lighten(color.B)));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -95,6 +95,7 @@ namespace LORRIRIA.Reports.Graph
                     this._defaultBrush = value;
                     this.OnPropertyChanged("DefaultBrush");
                     this.OnPropertyChanged("LabelText");
+                    this.OnPropertyChanged("LineBrush"); // the line and label are drawn with it while the default colour is used
                 }
             }
         }
@@ -111,6 +112,7 @@ namespace LORRIRIA.Reports.Graph
                 }
                 this._canBeVisible = value;
                 OnPropertyChanged("CanBeVisible");
+                OnPropertyChanged("IsVisible"); // the line and label show by it
                 UpdateLabelPlacement();
             }
         }
