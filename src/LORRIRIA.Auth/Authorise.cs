@@ -38,24 +38,53 @@ namespace LORRIRIA.Auth
                 start = now.ToUTCBinary().ToString();
                 Write(name, start);
             }
+            DateTime first = long.Parse(start).FromUTCBinary(), lastCheck = now, kept;
             try
             {
-                using (var computer = Registry.CurrentUser.CreateSubKey(@"Software\LORRIRIA\Trial"))
+                using (var computer = Registry.CurrentUser.OpenSubKey(TrialKey))
                 {
-                    long kept, seen;
-                    if (!long.TryParse(computer.GetValue(name) as string, out kept) || kept > long.Parse(start))
-                        computer.SetValue(name, start);
-                    else
-                        start = kept.ToString();
-                    DateTime lastCheck = long.TryParse(computer.GetValue(name + "_Checked") as string, out seen) ? seen.FromUTCBinary() : now;
-                    if (now >= lastCheck)
-                        computer.SetValue(name + "_Checked", now.ToUTCBinary().ToString());
-                    return GetDaysRemaining(long.Parse(start).FromUTCBinary(), lastCheck, now);
+                    if (computer != null && TryDate(computer.GetValue(name), out kept) && kept < first)
+                        first = kept;
+                    if (computer != null && TryDate(computer.GetValue(name + "_Checked"), out kept))
+                        lastCheck = kept;
                 }
             }
-            catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException || ex is System.IO.IOException || ex is ArgumentException)
+            catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
             {
-                return GetDaysRemaining(long.Parse(start).FromUTCBinary(), now, now); // no registry to keep it in: the repository's start
+                return 0; // the trial's own record made unreadable
+            }
+            try
+            {
+                using (var computer = Registry.CurrentUser.CreateSubKey(TrialKey))
+                {
+                    computer.SetValue(name, first.ToUTCBinary().ToString());
+                    if (now >= lastCheck)
+                        computer.SetValue(name + "_Checked", now.ToUTCBinary().ToString());
+                }
+            }
+            catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException || ex is System.IO.IOException)
+            {
+                // what was read still counts
+            }
+            return GetDaysRemaining(first, lastCheck, now);
+        }
+
+        private const string TrialKey = @"Software\LORRIRIA\Trial";
+
+        private static bool TryDate(object value, out DateTime date)
+        {
+            long binary;
+            date = DateTime.MinValue;
+            if (!long.TryParse(value as string, out binary))
+                return false;
+            try
+            {
+                date = binary.FromUTCBinary();
+                return true;
+            }
+            catch (ArgumentException)
+            {
+                return false;
             }
         }
 
@@ -65,7 +94,7 @@ namespace LORRIRIA.Auth
         /// </summary>
         internal static int GetDaysRemaining(DateTime start, DateTime lastCheck, DateTime now)
         {
-            if (now < start || now < lastCheck.AddHours(-1))
+            if (now.ToUniversalTime() < start.ToUniversalTime() || now.ToUniversalTime() < lastCheck.ToUniversalTime().AddHours(-1))
                 return 0;
             return Math.Max(0, TrialDays - (int)(now.Date - start.Date).TotalDays);
         }

@@ -66,6 +66,7 @@ namespace LORRIRIA.Tests
             Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(29), start.AddDays(30)));
             Assert.Equal(0, Authorise.GetDaysRemaining(start, start, start.AddDays(-1)));
             Assert.Equal(0, Authorise.GetDaysRemaining(start, start.AddDays(20), start.AddDays(20).AddHours(-2))); // set back to before the last check
+            Assert.Equal(10, Authorise.GetDaysRemaining(start, start.AddDays(20), start.AddDays(20).AddMinutes(-59))); // a clock corrected by minutes
         }
     }
 }
