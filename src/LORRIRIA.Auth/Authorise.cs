@@ -51,15 +51,15 @@ namespace LORRIRIA.Auth
             }
             catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
             {
-                return 0; // the trial's own record made unreadable
+                // an unreadable record counts as none: the repository's start
             }
             try
             {
                 using (var computer = Registry.CurrentUser.CreateSubKey(TrialKey))
                 {
-                    computer.SetValue(name, first.ToUTCBinary().ToString());
-                    if (now >= lastCheck)
-                        computer.SetValue(name + "_Checked", now.ToUTCBinary().ToString());
+                    computer?.SetValue(name, first.ToUTCBinary().ToString());
+                    if (now.ToUniversalTime() >= lastCheck.ToUniversalTime())
+                        computer?.SetValue(name + "_Checked", now.ToUTCBinary().ToString());
                 }
             }
             catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException || ex is System.IO.IOException)
