@@ -89,10 +89,7 @@ namespace LORRIRIA
 
             //Close all current opens (so no one can mess with saved data)
             foreach (ReportWindow doc in dockSite.DocumentWindows.Where(a => a is ReportWindow).ToArray())
-            {
                 doc.Close();
-                doc.ReportItem.PurgeFromCache(); // the next user opens it as saved
-            }
 
             WriteStatus(string.Empty);
 

@@ -134,7 +134,7 @@ namespace LORRIRIA.DirectoryClasses
         private void MoveReports()
         {
             var window = new TreeViewSelectWindow(false, true) { AllowDeletedItemsSelection = false };
-            if (window.ShowDialog() == true)
+            if (window.ShowDialog() == true && window.SelectedDirectory != null) // OK with no folder picked moves nothing
                 window.SelectedDirectory.CopyObjectsHere(SelectedReports);
         }
 

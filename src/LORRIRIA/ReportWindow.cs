@@ -19,6 +19,17 @@ namespace LORRIRIA
         }
 
         public MTReport ReportItem { get; private set; }
+
+        /// <summary>
+        /// Closes the window, also from its tab's menu: its report lets go of its view, so that it can be shown again, and
+        /// leaves the cache, as Close does.
+        /// </summary>
+        public override void Close()
+        {
+            base.Close();
+            Content = null;
+            ReportItem.PurgeFromCache();
+        }
     }
 
     /// <summary>
