@@ -104,12 +104,10 @@ namespace VelleNix.Units
 
         private static double Temperature(object[] args)
         {
-            if (args == null || args.Length < 1)
+            var unit = args != null && args.Length > 1 ? args[1] as Unit : null;
+            if (args == null || args.Length < 1 || (args.Length > 1 && unit == null)) // none given, or one whose unit is none: the logger has no temperature channel
                 throw new ArgumentException("A humidity conversion needs the dry-bulb temperature.");
             double t = System.Convert.ToDouble(args[0]);
-            var unit = args.Length > 1 ? args[1] as Unit : null;
-            if (args.Length > 1 && unit == null) // the unit of a temperature that is none: the logger has no temperature channel
-                throw new ArgumentException("A humidity conversion needs the dry-bulb temperature.");
             return unit == null ? t : unit.Convert(t, TemperatureC.Instance);
         }
 
