@@ -675,9 +675,10 @@ namespace LORRIRIA
                 Func<long> due = () => (long)Math.Min(uint.MaxValue - 1, Math.Max(0, (endDate.ToUniversalTime() - DateTime.UtcNow).TotalMilliseconds)); // a timer waits 49 days at most
                 realtime.StopTimer = new Timer(_ => Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    if (due() > 0)
+                    long wait = due();
+                    if (wait > 0)
                     {
-                        realtime.StopTimer?.Change(due(), Timeout.Infinite);
+                        realtime.StopTimer?.Change(wait, Timeout.Infinite);
                         return;
                     }
                     device.StopRealtime();

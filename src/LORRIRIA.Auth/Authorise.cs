@@ -43,10 +43,13 @@ namespace LORRIRIA.Auth
             {
                 using (var computer = Registry.CurrentUser.OpenSubKey(TrialKey))
                 {
-                    if (computer != null && TryDate(computer.GetValue(name), out kept) && kept < first)
-                        first = kept;
-                    if (computer != null && TryDate(computer.GetValue(name + "_Checked"), out kept))
-                        lastCheck = kept;
+                    if (computer != null)
+                    {
+                        if (TryDate(computer.GetValue(name), out kept) && kept < first)
+                            first = kept;
+                        if (TryDate(computer.GetValue(name + "_Checked"), out kept))
+                            lastCheck = kept;
+                    }
                 }
             }
             catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
