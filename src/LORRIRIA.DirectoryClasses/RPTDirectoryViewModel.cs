@@ -75,6 +75,7 @@ namespace LORRIRIA.DirectoryClasses
                 new CommandViewModel(new RelayCommand(a => OpenReports(), Open_CanExecute), Resources.OpenReport),
                 null,
                 new CommandViewModel(new RelayCommand(a => MoveReports(), Move_CanExecute), Resources.MoveToFolder),
+                new CommandViewModel(new RelayCommand(a => RenameReport(), a => SelectedSets.Count == 1 && CanChange(a)), Resources.RenameReport),
                 new CommandViewModel(new RelayCommand(a => SaveToFile(), SaveToFile_CanExecute), Resources.SaveToFile),
                 null,
                 DeleteReportsCommand);
@@ -136,6 +137,26 @@ namespace LORRIRIA.DirectoryClasses
             var window = new TreeViewSelectWindow(false, true) { AllowDeletedItemsSelection = false };
             if (window.ShowDialog() == true && window.SelectedDirectory != null) // OK with no folder picked moves nothing
                 window.SelectedDirectory.CopyObjectsHere(SelectedReports);
+        }
+
+        private void RenameReport()
+        {
+            var report = SelectedReports[0].Report;
+            if (MainWindow.OpenReports.Any(m => m.DatabaseKey == report.ReportID))
+            {
+                MessageBox.Show(string.Format(Resources.ReportCannotBeRenamedWhileOpenFormat, report.Title));
+                return;
+            }
+            var input = new InputDialog(Resources.EnterNewReportNameColon, Resources.RenameReport, report.Title);
+            if (input.ShowDialog() != true)
+                return;
+            if (string.IsNullOrWhiteSpace(input.Input))
+                MessageBox.Show(Resources.ReportNameCannotBeEmpty);
+            else
+            {
+                MTDB.ChangeReportTitle(report.ReportID, input.Input);
+                report.Title = input.Input; // the folder's own copy of the row shows the new title
+            }
         }
 
         private void Reports_AssociationChanged(object sender, CollectionChangeEventArgs e)
