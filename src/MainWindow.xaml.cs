@@ -435,13 +435,15 @@ namespace LORRIRIA
         private bool ShowOptionsDialog(SettingsDialog dialog)
         {
             dialog.Owner = this;
-            return dialog.ShowDialog() == true;
+            if (dialog.ShowDialog() != true)
+                return false;
+            interopManager.UpdateServices(); // the interop choices take effect at once
+            return true;
         }
 
         private void Options_Click(object sender, RoutedEventArgs e)
         {
-            if (ShowOptionsDialog(new SettingsDialog()))
-                interopManager.UpdateServices(); // the interop choices take effect at once
+            ShowOptionsDialog(new SettingsDialog());
         }
 
         /// <summary>
