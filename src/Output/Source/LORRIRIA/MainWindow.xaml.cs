@@ -40,11 +40,6 @@ namespace LORRIRIA
 #region Closing
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            if (Secure.IsEnabled)
-            {
-                Secure.TrialCheckInitialized -= Secure_TrialCheckInitialized;
-            }
-
             var devices = Devices.ToList();
 
             if (Visibility != System.Windows.Visibility.Hidden)
@@ -82,6 +77,11 @@ namespace LORRIRIA
                     report.Save(SaveDestination.Database);
                     Secure.WriteToAuditTrail(string.Format(LORRIRIA.Properties.AuditTrailRes.SavedReportToDBFormat, report.Title));
                 }
+            }
+
+            if (Secure.IsEnabled)
+            {
+                Secure.TrialCheckInitialized -= Secure_TrialCheckInitialized;
             }
 
             if (!Directory.Exists(Preferences.PrefDir))
