@@ -108,6 +108,8 @@ namespace LORRIRIA.Reports.Graph
 
         protected override void ViewStateAdded(IList<LORRIRIA.Reports.DSViewStates.ViewStateBase> addedViews)
         {
+            if (addedViews != null && addedViews.Count > 0 && addedViews.Count == Children.Count)
+                Children.HeaderMode = addedViews[0].HeaderMode; // the grouping the channels were saved with, as the grid takes it
             base.ViewStateAdded(addedViews);
             // Replace the range control if it is bound to another date range
             var theRange = _chart.Children.OfType<VerticalRange>().FirstOrDefault();
