@@ -67,6 +67,13 @@ namespace LORRIRIA
             btnSave.IsEnabled = (errorCount == 0);
         }
 
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            Helpers.UpdateFocusedTextBox(); // Enter leaves the value typed last in its box
+            if (errorCount == 0)
+                ((PressureCoefficientsVM)DataContext).OkCommand.Execute(null);
+        }
+
         #endregion
     }
 
