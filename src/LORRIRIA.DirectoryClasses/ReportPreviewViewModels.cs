@@ -9,7 +9,7 @@ namespace LORRIRIA.DirectoryClasses
     /// <summary>
     /// A report of a repository folder, as the folder lists it.
     /// </summary>
-    public class ReportDBPreviewViewModel : NotifyPropertyChangedBase
+    public class ReportDBPreviewViewModel : NotifyPropertyChangedBase, Helper_Classes.IDragPreviewImage
     {
         public ReportDBPreviewViewModel(Report report, CommandsViewModel childCommands)
         {
@@ -23,6 +23,10 @@ namespace LORRIRIA.DirectoryClasses
         public Report Report { get; private set; }
 
         public string Title => Report.Title;
+
+        public System.Windows.Media.ImageSource PreviewImage => null;
+
+        public string PreviewName => Title; // named in the drag preview, as a dataset is
 
         public DateTime Modified => Report.Modified.FromUTCBinary();
 
