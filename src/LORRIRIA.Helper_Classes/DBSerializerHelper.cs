@@ -45,7 +45,7 @@ namespace LORRIRIA.Helper_Classes
 
         public Dataset FetchDataset(long key)
         {
-            return DataCache.Dataset.GetOrAdd(key, () => MTDB.GetDatasetByID(key));
+            return Dataset.Fetch(key) ?? DataCache.Dataset.GetOrAdd(key, () => MTDB.GetDatasetByID(key)); // the one in memory first, as a dataset row opens it
         }
     }
 }
