@@ -545,7 +545,7 @@ namespace LORRIRIA.Reports.Graph
         {
             List<RealtimeDataset> realTimeDatasets = RealtimeAlarming.RealtimeDatasets.ToList();
             return (IsLocked == false && IsReadOnly == false
-                && Providers.Any(xx => realTimeDatasets.Any(yy => yy.LegacyDatasetId == xx.Dataset.LegacyDatasetId))
+                && Providers.Any(xx => realTimeDatasets.Any(yy => yy.LegacyDatasetId == xx.Dataset?.LegacyDatasetId))
                 && LORRIRIA.Security.Secure.IsTrialExpired == false);
         }
       
