@@ -1181,6 +1181,7 @@ namespace LORRIRIA
                     r.Data.Data = SerializerHelper.SerializeToDB(report);
 
                     tempDB.SaveChanges();
+                    report?.PurgeFromCache(); // the copy read for the rename
 
                     Security.Secure.WriteToAuditTrail(String.Format(Properties.AuditTrailRes.ChangedReportTitleFormat, oldTitle, NewTitle));
                 }

@@ -142,7 +142,7 @@ namespace LORRIRIA.DirectoryClasses
         private void RenameReport()
         {
             var report = SelectedReports[0].Report;
-            if (MainWindow.OpenReports.Any(m => m.DatabaseKey == report.ReportID))
+            if (MainWindow.OpenReports.Any(m => m.DatabaseKey == report.ReportID || m.Children.DatabaseKey == report.CollectionID)) // the rename stores the channels it shares
             {
                 MessageBox.Show(string.Format(Resources.ReportCannotBeRenamedWhileOpenFormat, report.Title));
                 return;
