@@ -46,6 +46,19 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void AnAverageAddedBeforeTheFirstRealTimeReadingsFollowsThem()
+        {
+            var live = TemperatureDataset();
+            var average = new DSViewStateMathAverage();
+            average.AddDataset(live, 0);
+
+            var start = new DateTime(2024, 1, 1, 8, 0, 0);
+            live.AddReadingRange(new[] { new Device.ReadingValue(start, 20, 50.0), new Device.ReadingValue(start.AddMinutes(1), 22, 50.0) });
+
+            Assert.Equal(new[] { 20.0, 22.0 }, average.Values.Select(v => v.Value));
+        }
+
+        [Fact]
         public void ChannelsAddedTogetherAreEachAnnouncedToTheReport()
         {
             var views = new ViewStateBase[] { new RHMathChannel(), new F0SterilizationSingleMathChannel() };

@@ -197,7 +197,7 @@ namespace LORRIRIA.Reports.DSViewStates
         protected override void OnDataPointAdded(VelleNix.Dataset sender, VelleNix.DataPointsAddedEventArgs e)
         {
             var lastPoints = new int[Datasets.Count];
-            var lastUtcMin = times.Last().AddTicks(1).ToUniversalTime();
+            var lastUtcMin = times.Count == 0 ? DateTime.MinValue : times.Last().AddTicks(1).ToUniversalTime(); // no points yet: from the first reading
 
             for (var i = 0; i < lastPoints.Length; i++)
             {
