@@ -108,7 +108,7 @@ namespace LORRIRIA.DirectoryClasses
 
         protected virtual bool SaveToFile_CanExecute(object obj)
         {
-            return SelectedSets.Count == 1 && !Secure.IsTrialExpired;
+            return SelectedSets.Count == 1 && !Secure.IsTrialExpired && Secure.CurrentUserHasPermission(UserPermissions.SavePrintDatasets); // as Save As asks
         }
 
         private bool CanChange(object obj)
