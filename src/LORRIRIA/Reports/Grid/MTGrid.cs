@@ -822,7 +822,7 @@ namespace LORRIRIA.Reports.Grid
                 }
 
                 ViewStateAlarmLocation[] locArray = Children.Select(a => new ViewStateAlarmLocation(a, i)).ToArray();
-                toReturn.Add(new MTDataGridRow(i + 1, point, Children.Select(a => a.Values[i]).ToArray(), new ReportAlarmAggregator(locArray, point)));
+                toReturn.Add(new MTDataGridRow(i + 1, point, Children.Select(a => i < a.Values.Count ? a.Values[i] : null).ToArray(), new ReportAlarmAggregator(locArray, point))); // a channel told of a new reading after another one fills its cell then
                 i++;
             }
 
