@@ -196,8 +196,13 @@ namespace LORRIRIA.Reports.DSViewStates
 
         protected override void OnDataPointAdded(VelleNix.Dataset sender, VelleNix.DataPointsAddedEventArgs e)
         {
+            if (times.Count == 0) // no points yet: worked out as a channel added now would be
+            {
+                ClearAndRecalculate();
+                return;
+            }
             var lastPoints = new int[Datasets.Count];
-            var lastUtcMin = times.Count == 0 ? DateTime.MinValue : times.Last().AddTicks(1).ToUniversalTime(); // no points yet: from the first reading
+            var lastUtcMin = times.Last().AddTicks(1).ToUniversalTime();
 
             for (var i = 0; i < lastPoints.Length; i++)
             {
