@@ -711,7 +711,7 @@ namespace LORRIRIA.UsageStatistics
         {
             try
             {
-                AddOrUpdateDeviceUsageInfo(device).DownloadCount++;
+                AddOrUpdateDeviceUsageInfo(device); // the download is counted with its dataset
             }
             catch (Exception ex)
             {
