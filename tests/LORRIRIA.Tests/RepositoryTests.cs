@@ -55,6 +55,7 @@ namespace LORRIRIA.Tests
         public void AFileKeepsEachObjectOnceAndGivesItBackAfterBeingWritten()
         {
             var dataset = Logged("S3000002", 10);
+            dataset.DatabaseKey = 7; // this repository's key, which the file's reader may not share
             var helper = new ByteBinSerializerHelper();
             long key = helper.StoreObject(dataset);
             Assert.Equal(key, helper.StoreObject(dataset));
@@ -66,6 +67,8 @@ namespace LORRIRIA.Tests
 
             Assert.Equal(dataset.Readings.Count, copy.FetchDataset(key).Readings.Count);
             Assert.Same(copy.FetchDataset(key), copy.FetchDataset(key));
+            Assert.NotSame(dataset, copy.FetchDataset(key));
+            Assert.Equal(0, copy.FetchDataset(key).DatabaseKey);
         }
 
         [Fact]
