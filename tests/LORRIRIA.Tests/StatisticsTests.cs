@@ -18,11 +18,11 @@ namespace LORRIRIA.Tests
         /// <summary>
         /// The temperature channel of readings one minute apart, seen in Celsius through a timeslice from <paramref name="from"/> to <paramref name="to"/> minutes, or whole.
         /// </summary>
-        private static ClippedDatasetVM Clip(double[] temperatures, int from = 0, int to = -1)
+        private static ClippedDatasetVM Clip(double[] temperatures, int from = 0, int to = -1, Unit unit = null)
         {
             var readings = temperatures.Select((t, i) => new Device.ReadingValue(Start.AddMinutes(i), t, 50.0)).ToList();
             var dataset = new Dataset(new SimulatedLogger("S1000010", "Store", 60), new Device.ReadingRateInfo(60), readings, false);
-            var view = new DatasetViewState(dataset, 0, TemperatureC.Instance);
+            var view = new DatasetViewState(dataset, 0, unit ?? TemperatureC.Instance);
             var range = new DateRangeViewModel(null, Start.AddMinutes(from), Start.AddMinutes(to), to >= 0);
             return new ClippedDatasetVM(view, range);
         }
@@ -43,6 +43,11 @@ namespace LORRIRIA.Tests
 
             // 25 °C: of 10, 20, 30, 40 the intervals ending at 30 and 40 count.
             Assert.Equal(TimeSpan.FromMinutes(2), statistic.GetResult(Clip(new[] { 10.0, 20, 30, 40 }), false));
+
+            // The same channel shown in an engineering unit of twice the Celsius value, with a threshold in that unit.
+            var doubled = new EngineeringUnit(TemperatureC.Instance, false) { Label = "2C", Gain = 2 };
+            var inUnit = new TimeAboveThreshold { Threshold = 50, Unit = doubled };
+            Assert.Equal(TimeSpan.FromMinutes(2), inUnit.GetResult(Clip(new[] { 10.0, 20, 30, 40 }, unit: doubled), false));
         }
 
         [Fact]

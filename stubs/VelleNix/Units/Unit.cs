@@ -57,7 +57,7 @@ namespace VelleNix.Units
 
         public IEnumerable<Unit> AllConversions
         {
-            get { return AllUnits.Where(CanConvert); }
+            get { return AllUnits.Contains(this) ? AllUnits.Where(CanConvert) : new[] { this }.Concat(AllUnits.Where(CanConvert)); } // a unit of the user's converts to itself too
         }
 
         public virtual double ToReference(double value)
