@@ -188,5 +188,16 @@ namespace VelleNix.Units
         {
             return Unit.FromReference(value);
         }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as DerivedUnit;
+            return other != null && Equals(other.BaseUnit, BaseUnit) && Equals(other.Unit, Unit);
+        }
+
+        public override int GetHashCode()
+        {
+            return (BaseUnit == null ? 0 : BaseUnit.GetHashCode()) ^ Unit.GetHashCode();
+        }
     }
 }
