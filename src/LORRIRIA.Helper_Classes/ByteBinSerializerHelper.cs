@@ -119,7 +119,7 @@ namespace LORRIRIA.Helper_Classes
 
             var store = item as DatasetAlarmsStore;
             if (store != null)
-                item = store.GetNewDataset(); // the key it had is another repository's, or one since emptied: the repository finds its own copy by its readings
+                item = store.GetFileDataset();
 
             Remember(item, key);
             Fetched[key] = item;

@@ -69,6 +69,17 @@ namespace LORRIRIA.Reports.Alarms
         }
 
         /// <summary>
+        /// The dataset of a report file: the one this session holds under the written key when it is the same logger's same run,
+        /// else a new one with no repository key (the key written may be another repository's, or one since emptied).
+        /// </summary>
+        public Dataset GetFileDataset()
+        {
+            var held = _databaseKey != 0 ? Dataset.Fetch(_databaseKey) : null;
+            var dataset = GetNewDataset();
+            return held != null && held.Serial == dataset.Serial && held.StartTime == dataset.StartTime ? held : dataset;
+        }
+
+        /// <summary>
         /// A new dataset made from the stored readings, with no repository key: an exported dataset imported as a new one.
         /// </summary>
         public Dataset GetNewDataset()

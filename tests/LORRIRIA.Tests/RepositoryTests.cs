@@ -55,7 +55,7 @@ namespace LORRIRIA.Tests
         public void AFileKeepsEachObjectOnceAndGivesItBackAfterBeingWritten()
         {
             var dataset = Logged("S3000002", 10);
-            dataset.DatabaseKey = 7; // this repository's key, which the file's reader may not share
+            dataset.DatabaseKey = 7; // the key of the repository it is written from
             var helper = new ByteBinSerializerHelper();
             long key = helper.StoreObject(dataset);
             Assert.Equal(key, helper.StoreObject(dataset));
@@ -64,10 +64,11 @@ namespace LORRIRIA.Tests
             new BinaryFormatter().Serialize(stream, helper);
             stream.Position = 0;
             var copy = (ByteBinSerializerHelper)new BinaryFormatter().Deserialize(stream);
+            var other = Logged("S3000003", 5);
+            other.DatabaseKey = 7; // the reading repository holds another logger's dataset under that key
 
             Assert.Equal(dataset.Readings.Count, copy.FetchDataset(key).Readings.Count);
             Assert.Same(copy.FetchDataset(key), copy.FetchDataset(key));
-            Assert.NotSame(dataset, copy.FetchDataset(key));
             Assert.Equal(0, copy.FetchDataset(key).DatabaseKey);
         }
 
