@@ -1396,6 +1396,19 @@ namespace LORRIRIA
             return retValue;
         }
 
+        /// <summary>
+        /// The key of the stored dataset, outside the recycle bin, of a logger's run with this start and number of readings; 0 when there is none.
+        /// </summary>
+        public static long FindDatasetID(string serial, DateTime startTime, int readingsCount)
+        {
+            long start = startTime.ToUTCBinary();
+            using (MTDBEntities tempDB = GetNewDBEntity())
+            {
+                return tempDB.Datasets.Where(a => a.Serial.Equals(serial) && a.StartTime == start && a.Readings == readingsCount
+                    && a.DirectoryID != RecycleDSDirectory.DirectoryID).Select(a => a.DatasetID).FirstOrDefault();
+            }
+        }
+
         public static IEnumerable<VelleNix.Dataset> GetDatasets(string serial, DateTime earliest, long datasetIdToExclude)
         {
             IEnumerable<long> mtdatasets = null;

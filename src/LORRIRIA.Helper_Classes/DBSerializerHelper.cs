@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
 using LORRIRIA.Server.DataServer;
@@ -23,23 +22,15 @@ namespace LORRIRIA.Helper_Classes
                 case DataViewChildrenCollection children:
                     return MTDB.ImportDataViewChildrenCollection(children);
                 case Dataset dataset:
-                    return dataset.DatabaseKey > 0 ? dataset.DatabaseKey : StoredKey(dataset) ?? MTDB.ImportDataset(dataset);
+                    if (dataset.DatabaseKey > 0)
+                        return dataset.DatabaseKey;
+                    long stored = MTDB.FindDatasetID(dataset.Serial, dataset.StartTime, dataset.Readings.Count); // read from a file: the stored dataset of the same run
+                    if (stored > 0)
+                        dataset.DatabaseKey = stored;
+                    return stored > 0 ? stored : MTDB.ImportDataset(dataset);
                 default:
                     throw new ArgumentException(o == null ? null : o.GetType().FullName, "o");
             }
-        }
-
-        /// <summary>
-        /// The key of the stored dataset of the same logger's same run, for a dataset read from a file, which carries no key.
-        /// </summary>
-        private static long? StoredKey(Dataset dataset)
-        {
-            var stored = MTDB.GetDatasets(dataset.Serial, dataset.StartTime, -1)
-                .FirstOrDefault(d => d != null && d.StartTime == dataset.StartTime && d.Readings.Count == dataset.Readings.Count);
-            if (stored == null)
-                return null;
-            dataset.DatabaseKey = stored.DatabaseKey;
-            return stored.DatabaseKey;
         }
 
         public ViewStateBase FetchDSVS(long key)

@@ -75,8 +75,8 @@ namespace LORRIRIA.Reports.Alarms
         public Dataset GetFileDataset()
         {
             var held = _databaseKey != 0 ? Dataset.Fetch(_databaseKey) : null;
-            var dataset = GetNewDataset();
-            return held != null && held.Serial == dataset.Serial && held.StartTime == dataset.StartTime ? held : dataset;
+            var start = _readings.Length > 0 ? _readings[0].TimeStamp : _device.StartDate;
+            return held != null && held.Serial == _device.SerialNumber && held.StartTime == start ? held : GetNewDataset();
         }
 
         /// <summary>
