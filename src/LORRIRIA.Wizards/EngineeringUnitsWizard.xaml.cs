@@ -94,8 +94,14 @@ namespace LORRIRIA.Wizards
             }
             else if (toDevice != null)
             {
+                var chosen = toDevice.GetEngineeringUnits().Where(a => AvailableUnits.Contains(a.Unit)).ToList(); // a channel left on the logger's blank unit is not given it
+                if (chosen.Count == 0)
+                {
+                    MessageBox.Show(Properties.Resources.EngineeringUnitMustBeSelectedMessage, Properties.Resources.EngineeringUnitMustBeSelectedTitle);
+                    return;
+                }
                 var settings = toDevice.Device.Clone();
-                foreach (var channel in toDevice.GetEngineeringUnits().Where(a => a.Unit != null))
+                foreach (var channel in chosen)
                 {
                     settings.Channels[channel.ChannelNumber].EngineeringUnit = channel.Unit;
                 }
