@@ -72,7 +72,7 @@ namespace VelleNix.Units
             set { Gain = value; }
         }
 
-        public string Name { get { return Description; } set { Description = value; } }
+        public string Name { get; set; }
         public string ShortDescription { get { return Label; } }
         /// <summary>The reference points of a two-point unit; moving a point sets the gain and offset of the line through them.</summary>
         public Scale ReferenceUnitScale
@@ -165,7 +165,7 @@ namespace VelleNix.Units
     public class DerivedUnit : Unit
     {
         public DerivedUnit(EngineeringUnit baseUnit, Unit unit)
-            : base(unit.Type, unit.Base, unit.Label, unit.Description, 1, 0, unit.RoundDigits)
+            : base(unit.Type, unit.Base, unit.Label, baseUnit.Description + " (" + unit.Description + ")", 1, 0, unit.RoundDigits)
         {
             BaseUnit = baseUnit;
             Unit = unit;
@@ -179,14 +179,15 @@ namespace VelleNix.Units
             get { return Unit.Family; }
         }
 
+        /// <summary>The engineering value, read as a value of the engineering unit's reference unit, shown in this unit.</summary>
         public override double ToReference(double value)
         {
-            return Unit.ToReference(value);
+            return BaseUnit.ToReference(BaseUnit.ReferenceUnit.FromReference(Unit.ToReference(value)));
         }
 
         public override double FromReference(double value)
         {
-            return Unit.FromReference(value);
+            return Unit.FromReference(BaseUnit.ReferenceUnit.ToReference(BaseUnit.FromReference(value)));
         }
 
         public override bool Equals(object obj)
