@@ -15,7 +15,6 @@ namespace Drarivia
             info.AddValue("IsReadOnly", unit.IsReadOnly);
             info.AddValue("Label", unit.Label);
             info.AddValue("Description", unit.Description);
-            info.AddValue("Name", unit.Name);
             info.AddValue("RoundDigits", unit.RoundDigits);
             info.AddValue("Gain", unit.Gain);
             info.AddValue("Offset", unit.Offset);
@@ -29,7 +28,6 @@ namespace Drarivia
             {
                 Label = info.GetString("Label"),
                 Description = info.GetString("Description"),
-                Name = info.GetString("Name"),
                 RoundDigits = info.GetInt32("RoundDigits"),
                 Gain = info.GetDouble("Gain"),
                 Offset = info.GetDouble("Offset"),

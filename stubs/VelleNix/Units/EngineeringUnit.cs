@@ -19,6 +19,7 @@ namespace VelleNix.Units
         private double offset;
         private Scale referenceUnitScale;
         private Scale engineeringUnitScale;
+        [OptionalField] private string name;
 
         public EngineeringUnit(bool isReadOnly)
             : this(None.Instance, isReadOnly)
@@ -72,7 +73,11 @@ namespace VelleNix.Units
             set { Gain = value; }
         }
 
-        public string Name { get; set; }
+        public string Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
         public string ShortDescription { get { return Label; } }
         /// <summary>The reference points of a two-point unit; moving a point sets the gain and offset of the line through them.</summary>
         public Scale ReferenceUnitScale
@@ -126,6 +131,14 @@ namespace VelleNix.Units
         public override double FromReference(double value)
         {
             return referenceUnit.FromReference(value) * Gain + Offset;
+        }
+
+        /// <summary>Takes the value back to the reference unit without the scaling, then converts it from there (a humidity conversion by the reference's type).</summary>
+        public override double Convert(double value, Unit toUnit, params object[] args)
+        {
+            if (toUnit == null || ReferenceEquals(toUnit, this) || double.IsNaN(value))
+                return value;
+            return referenceUnit.Convert((value - Offset) / Gain, toUnit, args);
         }
 
         public bool IsSimilar(EngineeringUnit other)
@@ -188,6 +201,14 @@ namespace VelleNix.Units
         public override double FromReference(double value)
         {
             return Unit.FromReference(BaseUnit.ReferenceUnit.ToReference(BaseUnit.FromReference(value)));
+        }
+
+        /// <summary>Takes the value to its engineering unit, then converts it from there.</summary>
+        public override double Convert(double value, Unit toUnit, params object[] args)
+        {
+            if (toUnit == null || ReferenceEquals(toUnit, this) || double.IsNaN(value))
+                return value;
+            return BaseUnit.Convert(Unit.Convert(value, BaseUnit.ReferenceUnit, args), toUnit, args);
         }
 
         public override bool Equals(object obj)

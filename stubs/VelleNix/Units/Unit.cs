@@ -87,6 +87,8 @@ namespace VelleNix.Units
                 return ((RateUnit)toUnit).FromBase(Convert(value, ((RateUnit)toUnit).RateReferenceUnit), args);
             if (toUnit is EngineeringUnit)
                 return Convert(value, ((EngineeringUnit)toUnit).ReferenceUnit, args) * ((EngineeringUnit)toUnit).Gain + ((EngineeringUnit)toUnit).Offset;
+            if (toUnit is DerivedUnit) // the engineering value, as a value of its reference unit, converted to the unit shown (a dew point from the scaled humidity)
+                return ((DerivedUnit)toUnit).BaseUnit.ReferenceUnit.Convert(Convert(value, ((DerivedUnit)toUnit).BaseUnit, args), ((DerivedUnit)toUnit).Unit, args);
             if ((Family == UnitType.Thermocouple && toUnit.Family == UnitType.Temperature) || (Family == UnitType.Temperature && toUnit is VoltageTC))
                 return ThermocoupleConversion.Convert(this, value, toUnit, args);
             if (Family != toUnit.Family)
