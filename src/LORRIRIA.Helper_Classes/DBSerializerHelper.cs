@@ -24,7 +24,8 @@ namespace LORRIRIA.Helper_Classes
                 case Dataset dataset:
                     if (dataset.DatabaseKey > 0)
                         return dataset.DatabaseKey;
-                    long stored = MTDB.FindDatasetID(dataset.Serial, dataset.StartTime, dataset.Readings.Count); // read from a file: the stored dataset of the same run
+                    long stored = string.IsNullOrEmpty(dataset.Serial) ? 0 // a legacy file's logger has no serial number to find its run by
+                        : MTDB.FindDatasetID(dataset.Serial, dataset.StartTime, dataset.Readings.Count); // read from a file: the stored dataset of the same run
                     if (stored > 0)
                         dataset.DatabaseKey = stored;
                     return stored > 0 ? stored : MTDB.ImportDataset(dataset);
