@@ -1454,6 +1454,7 @@ namespace LORRIRIA
 
             if (dataset_id > 0)
             {
+                ((VelleNix.IHaveDatabaseKey)dataSet).DatabaseKey = dataset_id;
                 return dataset_id;
             }
 
