@@ -23,7 +23,7 @@ namespace LORRIRIA.Reports.Graph
             : base(info, context)
         {
             _value = info.GetDouble("Value");
-            Unit = Unit.GetUnitFromBase((UnitBase)info.GetValue("UnitBase", typeof(UnitBase)));
+            Unit = (Unit)info.GetValue("Unit", typeof(Unit));
         }
 
         public override string Name
@@ -80,7 +80,7 @@ namespace LORRIRIA.Reports.Graph
         {
             base.GetObjectData(info, context);
             info.AddValue("Value", Value);
-            info.AddValue("UnitBase", Unit == null ? UnitBase.None : Unit.Base);
+            info.AddValue("Unit", Unit); // an engineering unit too, which no unit base names
         }
     }
 
