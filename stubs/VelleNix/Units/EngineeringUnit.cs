@@ -136,7 +136,7 @@ namespace VelleNix.Units
         /// <summary>Takes the value back to the reference unit without the scaling, then converts it from there (a humidity conversion by the reference's type).</summary>
         public override double Convert(double value, Unit toUnit, params object[] args)
         {
-            if (toUnit == null || ReferenceEquals(toUnit, this) || double.IsNaN(value))
+            if (toUnit == null || Equals(toUnit) || double.IsNaN(value))
                 return value;
             return referenceUnit.Convert((value - Offset) / Gain, toUnit, args);
         }
@@ -206,7 +206,7 @@ namespace VelleNix.Units
         /// <summary>Takes the value to its engineering unit, then converts it from there.</summary>
         public override double Convert(double value, Unit toUnit, params object[] args)
         {
-            if (toUnit == null || ReferenceEquals(toUnit, this) || double.IsNaN(value))
+            if (toUnit == null || Equals(toUnit) || double.IsNaN(value))
                 return value;
             return BaseUnit.Convert(Unit.Convert(value, BaseUnit.ReferenceUnit, args), toUnit, args);
         }
