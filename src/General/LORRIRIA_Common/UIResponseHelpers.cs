@@ -154,6 +154,9 @@ namespace LORRIRIA.Helper_Classes
                 var dir = selectedFolder == null ? MTDB.RPTRoot : selectedFolder.Directory;
                 report.Save(SaveDestination.Database, dir);
                 Server.DataServer.DataCache.Report.GetOrAdd(report.DatabaseKey, () => report); // opened from the repository while open, it is this report
+                Server.DataServer.DataCache.ChildrenCollection.GetOrAdd(report.Children.DatabaseKey, () => report.Children); // and a report reopened that shares its channels shares them still
+                foreach (var view in report.Children)
+                    Server.DataServer.DataCache.DataView.GetOrAdd(view.DatabaseKey, () => view);
                 LORRIRIA.Security.Secure.WriteToAuditTrail(string.Format(LORRIRIA.Properties.AuditTrailRes.SavedReportToDBFormat, report.Title));
                 return true;
             }
