@@ -47,7 +47,8 @@ namespace LORRIRIA.Reports.Graph
             View = (context.Context as ISerializerDestination).FetchDSVS(info.GetInt64("View"));
             _lineColor = ColorHelper.FromRgba32(info.GetInt32("LineColor"));
             _lineThickness = info.GetDouble("LineThickness");
-            Initialize();
+            if (View != null) // a channel since removed by a report sharing the channels: its line is left unused
+                Initialize();
         }
 
         public event EventHandler DataChanged;
