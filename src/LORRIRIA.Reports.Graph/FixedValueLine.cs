@@ -23,7 +23,13 @@ namespace LORRIRIA.Reports.Graph
             : base(info, context)
         {
             _value = info.GetDouble("Value");
-            Unit = (Unit)info.GetValue("Unit", typeof(Unit));
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == "Unit")
+                    Unit = (Unit)info.GetValue("Unit", typeof(Unit));
+                else if (entry.Name == "UnitBase") // written before the line kept its unit
+                    Unit = Unit.GetUnitFromBase((UnitBase)info.GetValue("UnitBase", typeof(UnitBase)));
+            }
         }
 
         public override string Name
