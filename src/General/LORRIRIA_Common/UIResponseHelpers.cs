@@ -127,6 +127,16 @@ namespace LORRIRIA.Helper_Classes
         }
 
         /// <summary>
+        /// Leaves the channel list and channels of a report just saved to be shared by a report reopened that shares them.
+        /// </summary>
+        private static void ShareChannels(MTReport report)
+        {
+            Server.DataServer.DataCache.ChildrenCollection.GetOrAdd(report.Children.DatabaseKey, () => report.Children);
+            foreach (var view in report.Children)
+                Server.DataServer.DataCache.DataView.GetOrAdd(view.DatabaseKey, () => view);
+        }
+
+        /// <summary>
         /// Saves the report to the database. If necessary amd possible, prompts the user to select a folder in which to save it.
         /// </summary>
         /// <param name="report">The report.</param>
@@ -140,6 +150,7 @@ namespace LORRIRIA.Helper_Classes
             if (report.DatabaseKey > 0) //we already know where to save it
             {
                 report.Save(SaveDestination.Database, null);
+                ShareChannels(report);
                 LORRIRIA.Security.Secure.WriteToAuditTrail(string.Format(LORRIRIA.Properties.AuditTrailRes.SavedReportToDBFormat, report.Title));
                 return true;
             }
@@ -154,9 +165,7 @@ namespace LORRIRIA.Helper_Classes
                 var dir = selectedFolder == null ? MTDB.RPTRoot : selectedFolder.Directory;
                 report.Save(SaveDestination.Database, dir);
                 Server.DataServer.DataCache.Report.GetOrAdd(report.DatabaseKey, () => report); // opened from the repository while open, it is this report
-                Server.DataServer.DataCache.ChildrenCollection.GetOrAdd(report.Children.DatabaseKey, () => report.Children); // and a report reopened that shares its channels shares them still
-                foreach (var view in report.Children)
-                    Server.DataServer.DataCache.DataView.GetOrAdd(view.DatabaseKey, () => view);
+                ShareChannels(report);
                 LORRIRIA.Security.Secure.WriteToAuditTrail(string.Format(LORRIRIA.Properties.AuditTrailRes.SavedReportToDBFormat, report.Title));
                 return true;
             }
