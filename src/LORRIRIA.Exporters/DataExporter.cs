@@ -241,7 +241,8 @@ namespace LORRIRIA.Exporters
             string suffix = string.IsNullOrEmpty(number) ? string.Empty : " " + number;
             if (title.Length + suffix.Length > MaxWorksheetNameLength)
                 title = title.Substring(0, MaxWorksheetNameLength - suffix.Length);
-            return title + suffix;
+            string name = (title + suffix).Trim('\''); // nor may it start or end with an apostrophe
+            return name.Length == 0 ? "Data" : name;
         }
     }
 }
