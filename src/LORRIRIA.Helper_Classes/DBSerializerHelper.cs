@@ -26,9 +26,10 @@ namespace LORRIRIA.Helper_Classes
                         return dataset.DatabaseKey;
                     long stored = string.IsNullOrEmpty(dataset.Serial) ? 0 // a legacy file's logger has no serial number to find its run by
                         : MTDB.FindDatasetID(dataset.Serial, dataset.StartTime, dataset.Readings.Count); // read from a file: the stored dataset of the same run
-                    if (stored > 0)
-                        dataset.DatabaseKey = stored;
-                    return stored > 0 ? stored : MTDB.ImportDataset(dataset);
+                    if (stored == 0)
+                        return MTDB.ImportDataset(dataset);
+                    dataset.DatabaseKey = stored;
+                    return stored;
                 default:
                     throw new ArgumentException(o == null ? null : o.GetType().FullName, "o");
             }
