@@ -28,6 +28,7 @@ namespace LORRIRIA.Reports.Graph
     {
         private readonly LineGraph _line = new LineGraph();
         private readonly List<Annotation> _annotations = new List<Annotation>();
+        private Dictionary<VSAnnotation, DGPAnnotation> _placements = new Dictionary<VSAnnotation, DGPAnnotation>(); // each bubble keeps its place when the bubbles are rebuilt
         private Plotter2D _annotationPlotter;
         private MTGraph _parentGraph;
         private ViewStateBase _view;
@@ -334,12 +335,18 @@ namespace LORRIRIA.Reports.Graph
             _annotationPlotter = _plotter;
             if (_plotter == null || _parentGraph == null)
                 return;
+            var placements = new Dictionary<VSAnnotation, DGPAnnotation>();
             foreach (var entry in _view.Annotations.Where(a => a.Key < Count))
             {
-                var annotation = new Annotation(new DGPAnnotationViewModel(this, new DGPAnnotation(entry.Value), entry.Key, _parentGraph.IsReadOnly || Security.Secure.IsTrialExpired));
+                DGPAnnotation placement;
+                if (!_placements.TryGetValue(entry.Value, out placement))
+                    placement = new DGPAnnotation(entry.Value);
+                placements[entry.Value] = placement;
+                var annotation = new Annotation(new DGPAnnotationViewModel(this, placement, entry.Key, _parentGraph.IsReadOnly || Security.Secure.IsTrialExpired));
                 _annotations.Add(annotation);
                 _plotter.Children.Add(annotation);
             }
+            _placements = placements;
         }
     }
 
