@@ -113,15 +113,18 @@ namespace LORRIRIA
                 }
 
                 DateTime lastTrigger;
+                bool ignoreFurther = rule.Actions.Any(a => a.Action == AlarmRuleAction.IgnoreFurtherRules); // while the rule is met, not only when it is raised
                 if (lastTriggers.TryGetValue(keys[i], out lastTrigger) && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now - lastTrigger).TotalSeconds < RepeatSeconds(rule)))
                 {
+                    if (ignoreFurther)
+                        break;
                     continue;
                 }
 
                 lastTriggers[keys[i]] = now;
                 raised.Add(new AlarmTriggeredViewModel(new AlarmLogDialogEntry(rule, now, conditions)));
 
-                if (rule.Actions.Any(a => a.Action == AlarmRuleAction.IgnoreFurtherRules))
+                if (ignoreFurther)
                 {
                     break;
                 }

@@ -111,6 +111,11 @@ namespace LORRIRIA.Tests
 
                 // saving the rules replaces them with copies; the alarm still counts as raised
                 Assert.Empty(RealtimeAlarming.CheckAlarms(new[] { rule.DeepCopy() }, last.AddMinutes(7)));
+
+                // while a rule that ignores further rules stays met, the rules after it are not raised
+                rule.Actions.Add(new AlarmAction { Action = AlarmRuleAction.IgnoreFurtherRules });
+                var later = new AlarmRule { Name = "Later", AlarmConditions = new ObservableCollection<AlarmCondition> { condition } };
+                Assert.Empty(RealtimeAlarming.CheckAlarms(new[] { rule, later }, last.AddMinutes(8)));
             }
             finally
             {
