@@ -82,6 +82,7 @@ namespace LORRIRIA
 
         public void Annotate(string annotation)
         {
+            if (LastReadingIndex < 0) return; // a no-readings result from a logger that has sent none has no reading
             var readingToAnnotate = Dataset.Readings[LastReadingIndex];
             VelleNix.Device.ReadingData currentReading = default(VelleNix.Device.ReadingData);
             foreach (var reading in GetReadings(readingToAnnotate))
