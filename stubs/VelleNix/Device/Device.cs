@@ -440,6 +440,7 @@ namespace VelleNix
             realtimeRunning = true;
             realtime = Task.Factory.StartNew(() =>
             {
+                var due = DateTime.Now; // each reading is due one interval after the last was due, however long a wait lasts
                 while (realtimeRunning)
                 {
                     var reading = Sample(DateTime.Now);
@@ -447,7 +448,8 @@ namespace VelleNix
                     var handler = RealtimeReadingRetrieved;
                     if (handler != null)
                         handler(this, new RealTimeReadingsRetrievedEventArgs(new List<ReadingValue> { reading }));
-                    for (int i = 0; i < seconds * 10 && realtimeRunning; i++)
+                    due = due.AddSeconds(seconds);
+                    while (realtimeRunning && DateTime.Now < due)
                         System.Threading.Thread.Sleep(100);
                 }
             }, TaskCreationOptions.LongRunning);
