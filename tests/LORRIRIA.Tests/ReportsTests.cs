@@ -131,5 +131,20 @@ namespace LORRIRIA.Tests
             Assert.All(read.Values, v => Assert.Equal(63.48, v.Value, 2));
             Assert.Same(VelleNix.Units.HumidityRH.Instance, read.ViewBaseUnit);
         }
+
+        [Fact]
+        public void TheRHMathChannelTakesAPressureChannelInItsOwnUnit()
+        {
+            var rh = new RHMathChannel { PressureSource = PressureSource.Channel };
+            rh.AssignDataset(TemperatureDataset(25, 25), 0, HumidityRatioMathChannel.DryBulbIndex);
+            rh.AssignDataset(TemperatureDataset(20, 20), 0, HumidityRatioMathChannel.WetBulbIndex);
+            var barometer = new SimulatedPressureLogger("S4000009", "Barometer", 60);
+            var pressure = new[] { 0, 1 }.Select(i => new Device.ReadingValue(new DateTime(2024, 1, 1, 8, i, 0), 14.7)).ToList();
+            rh.AssignDataset(new Dataset(barometer, new Device.ReadingRateInfo(60), pressure, false), 0, HumidityRatioMathChannel.PressureIndex);
+
+            // 14.7 PSIA is about one standard atmosphere, at which 25 degrees dry and 20 wet bulb make 63.5 %RH
+            Assert.Equal(2, rh.Values.Count);
+            Assert.All(rh.Values, v => Assert.Equal(63.47, v.Value, 2));
+        }
     }
 }

@@ -287,6 +287,10 @@ namespace LORRIRIA.Reports.DSViewStates
 					pressurePascals = dataUnit.Convert(pressurePascals, PascalsG.Instance, new object[0])
 									  + AtmospheresG.Instance.Convert(1, PascalsG.Instance, new object[0]);
 				}
+				else
+				{
+					pressurePascals = dataUnit.Convert(pressurePascals, PascalsA.Instance, new object[0]); // the channel's readings come in its own unit
+				}
 			}
 			double humidity_ratio = _calc.GetHumRatioFromTWetBulb(dryBulbTemperatureCelsius, wetBulbTemperatureCelsius, pressurePascals);
 			return ConvertFromHumidityRatio(humidity_ratio,
