@@ -1,3 +1,4 @@
+using System.Linq;
 using System.ComponentModel;
 using VelleNix.Units;
 using VelleNix;
@@ -10,6 +11,7 @@ namespace LORRIRIA.Reports.DSViewStates
             : base(mathChannel, channels)
         {
             _channelsView = new System.Windows.Data.CollectionViewSource { Source = channels }.View;
+            _channelsView.Filter = c => ((DatasetViewState)c).ViewBaseUnit.ConversionTypes.Contains(UnitType.Temperature); // the sterilization channels work from a temperature
             foreach (var channel in channels)
                 if (mathChannel.HasDataset(channel.Dataset, channel.ChannelIndex))
                     _selectedChannel = channel;
