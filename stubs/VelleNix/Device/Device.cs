@@ -63,9 +63,13 @@ namespace VelleNix
             var lines = File.ReadAllLines(fileName);
             var header = lines.First().Split(',');
             for (int i = 1; i < header.Length; i++)
-                Channels.Add(new ChannelAnalog(header[i], Units.Unit.AllUnits.FirstOrDefault(u => header[i].EndsWith("(" + u.Label + ")")) ?? Units.None.Instance));
+            {
+                var unit = Units.Unit.AllUnits.FirstOrDefault(u => header[i].EndsWith("(" + u.Label + ")")); // a column is headed "name (unit)"
+                Channels.Add(new ChannelAnalog(unit == null ? header[i] : header[i].Substring(0, header[i].Length - unit.Label.Length - 2).Trim(), unit ?? Units.None.Instance));
+            }
             Name = SerialNumber = Path.GetFileNameWithoutExtension(fileName);
             memory = lines.Skip(1).Where(l => l.Length > 0).Select(l => l.Split(','))
+                .Select(p => p.Length == header.Length ? p : throw new FormatException("A row does not hold a value for each column: " + string.Join(",", p)))
                 .Select(p => new ReadingValue(DateTime.Parse(p[0], CultureInfo.InvariantCulture), p.Skip(1).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray())).ToList();
             if (memory.Count > 0)
             {
