@@ -46,6 +46,9 @@ namespace LORRIRIA.Security.Legacy
             var readings = rows.Skip(1).Select(r => new { Channel = r[0].ToUnicodeString(), Unit = r[1].ToUnit() ?? None.Instance, Time = r[2].OADateToDateTime(), Value = BitConverter.ToDouble(r[3], 0) }).ToList();
             foreach (var channel in readings.GroupBy(r => r.Channel))
                 device.Channels.Add(new ChannelAnalog(channel.Key, channel.First().Unit));
+            var times = readings.Select(r => r.Time).Distinct().OrderBy(t => t).ToList();
+            if (times.Count > 1)
+                device.ReadingRate = new Device.ReadingRateInfo((times[1] - times[0]).TotalSeconds); // the file holds no rate: its readings' spacing is it
             var dataset = new Dataset(device, device.ReadingRate, readings.GroupBy(r => r.Time).OrderBy(g => g.Key)
                 .Select(g => new Device.ReadingValue(g.Key, device.Channels.Select(c => g.Where(r => r.Channel == c.Name).Select(r => r.Value).DefaultIfEmpty(double.NaN).First()).ToArray()))
                 .ToList(), false);
