@@ -97,6 +97,7 @@ namespace LORRIRIA
             var keys = all.Select((r, i) => r.Name + "#" + all.Take(i).Count(o => o.Name == r.Name)).ToArray();
             foreach (var gone in lastTriggers.Keys.Except(keys).ToList())
                 lastTriggers.Remove(gone);
+            bool held = false; // a met rule that ignores further rules holds back the met rules after it
             for (int i = 0; i < all.Length; i++)
             {
                 var rule = all[i];
@@ -112,22 +113,20 @@ namespace LORRIRIA
                     continue;
                 }
 
+                if (held)
+                {
+                    continue;
+                }
+                held = rule.Actions.Any(a => a.Action == AlarmRuleAction.IgnoreFurtherRules);
+
                 DateTime lastTrigger;
-                bool ignoreFurther = rule.Actions.Any(a => a.Action == AlarmRuleAction.IgnoreFurtherRules); // while the rule is met, not only when it is raised
                 if (lastTriggers.TryGetValue(keys[i], out lastTrigger) && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now - lastTrigger).TotalSeconds < RepeatSeconds(rule)))
                 {
-                    if (ignoreFurther)
-                        break;
                     continue;
                 }
 
                 lastTriggers[keys[i]] = now;
                 raised.Add(new AlarmTriggeredViewModel(new AlarmLogDialogEntry(rule, now, conditions)));
-
-                if (ignoreFurther)
-                {
-                    break;
-                }
             }
 
             return raised;
