@@ -444,7 +444,7 @@ namespace VelleNix
             realtimeRunning = true;
             realtime = Task.Factory.StartNew(() =>
             {
-                var due = DateTime.Now; // each reading is due one interval after the last was due, however long a wait lasts
+                var due = DateTime.UtcNow; // each reading is due one interval after the last was due, however long a wait lasts
                 while (realtimeRunning)
                 {
                     var reading = Sample(DateTime.Now);
@@ -453,7 +453,9 @@ namespace VelleNix
                     if (handler != null)
                         handler(this, new RealTimeReadingsRetrievedEventArgs(new List<ReadingValue> { reading }));
                     due = due.AddSeconds(seconds);
-                    while (realtimeRunning && DateTime.Now < due)
+                    if (due < DateTime.UtcNow)
+                        due = DateTime.UtcNow; // after a sleep of the computer, one reading now rather than every one missed
+                    while (realtimeRunning && DateTime.UtcNow < due)
                         System.Threading.Thread.Sleep(100);
                 }
             }, TaskCreationOptions.LongRunning);
