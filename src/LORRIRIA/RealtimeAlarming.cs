@@ -164,7 +164,7 @@ namespace LORRIRIA
 
             Func<int, double> value = i => DatasetConversionHelper.ConvertSingleReading(i, dataset, channel, condition.Unit);
             bool byReadings = condition.Interval == AlarmRuleThresholdInterval.Readings;
-            Func<int, double> back = i => byReadings ? last - i : (dataset.Readings[last].TimeStamp - dataset.Readings[i].TimeStamp).TotalSeconds;
+            Func<int, double> back = i => byReadings ? last - i : (dataset.Readings[last].TimeStamp.ToUniversalTime() - dataset.Readings[i].TimeStamp.ToUniversalTime()).TotalSeconds;
             double amount = byReadings ? condition.Amount : condition.GetTimeThresholdInSeconds();
 
             int first = last;
@@ -221,7 +221,7 @@ namespace LORRIRIA
                 ? condition.Amount * dataset.ReadingRate.Seconds
                 : condition.GetTimeThresholdInSeconds();
 
-            return (now - since).TotalSeconds >= seconds ? new NoReadingsMetAlarmCondition(dataset, last) : null;
+            return (now.ToUniversalTime() - since.ToUniversalTime()).TotalSeconds >= seconds ? new NoReadingsMetAlarmCondition(dataset, last) : null;
         }
 
         private static double RepeatSeconds(AlarmRule rule)

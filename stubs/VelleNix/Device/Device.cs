@@ -205,7 +205,7 @@ namespace VelleNix
             get
             {
                 return (StopDate > StartDate && StopDate <= DateTime.Now)
-                    || (StopReading > 0 && (DateTime.Now - StartDate).TotalSeconds / ReadingRate.Seconds + 1 >= StopReading);
+                    || (StopReading > 0 && (DateTime.UtcNow - StartDate.ToUniversalTime()).TotalSeconds / ReadingRate.Seconds + 1 >= StopReading);
             }
         }
 
@@ -267,10 +267,11 @@ namespace VelleNix
             var end = IsRunning || (status != DeviceStatus.Stopped && StopDate <= StartDate) ? DateTime.Now : StopDate;
             if (StartDate <= Extensions.MTEPOCH || end < StartDate)
                 return Enumerable.Empty<ReadingValue>();
-            long count = System.Math.Min(MaxReadings, (long)((end - StartDate).TotalSeconds / ReadingRate.Seconds) + 1);
+            var start = StartDate.ToUniversalTime(); // the logger counts elapsed time, across a change of the clock too
+            long count = System.Math.Min(MaxReadings, (long)((end.ToUniversalTime() - start).TotalSeconds / ReadingRate.Seconds) + 1);
             if (StopReading > 0)
                 count = System.Math.Min(count, StopReading);
-            return Enumerable.Range(0, (int)count).Select(i => Sample(StartDate.AddSeconds(i * ReadingRate.Seconds)));
+            return Enumerable.Range(0, (int)count).Select(i => Sample(start.AddSeconds(i * ReadingRate.Seconds).ToLocalTime()));
         }
 
         private bool HasSensor
@@ -659,7 +660,7 @@ namespace VelleNix
             int width = System.Math.Max(1, Channels.Count) * 2;
             var readings = new List<ReadingValue>();
             for (int i = 0; i + width <= data.Length; i += width)
-                readings.Add(TranslateRealTimeReading(data.Skip(i).Take(width).ToArray(), StartDate.AddSeconds(readings.Count * ReadingRate.Seconds)));
+                readings.Add(TranslateRealTimeReading(data.Skip(i).Take(width).ToArray(), StartDate.ToUniversalTime().AddSeconds(readings.Count * ReadingRate.Seconds).ToLocalTime()));
             return new Dataset(this, ReadingRate, readings, isRealTime);
         }
 
