@@ -1341,7 +1341,7 @@ namespace LORRIRIA.Reports
                     if (val <= threshold)
                     {
                         if (previous != null)
-                            lengthStr = " Length of flag: " + (state.Time[i] - state.Time[previous.Index]).ToString();
+                            lengthStr = " Length of flag: " + (state.Time[i].ToUniversalTime() - state.Time[previous.Index].ToUniversalTime()).ToString();
                         else
                             lengthStr = String.Empty;
 

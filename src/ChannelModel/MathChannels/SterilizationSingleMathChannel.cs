@@ -237,7 +237,7 @@ namespace LORRIRIA.Reports.DSViewStates
                 double newTemp = Math.Round(DatasetConversionHelper.ConvertSingleReading(x, this.Dataset, ChannelIndex, TemperatureC.Instance, resolution), 12);
 
                 previousTemp = Math.Min(oldTemp, newTemp);
-                timeBetween = ds.Time[x] - ds.Time[x - 1];
+                timeBetween = ds.Time[x].ToUniversalTime() - ds.Time[x - 1].ToUniversalTime();
 
                 if ((oldTemp <= this.Tmin && newTemp > this.Tmin))
                 {

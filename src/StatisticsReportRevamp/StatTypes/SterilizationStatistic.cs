@@ -102,7 +102,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
                     Math.Min(set.ViewState.Unit.Convert(set.ViewState.Values[i].Value, calcUnit),
                              set.ViewState.Unit.Convert(set.ViewState.Values[i - 1].Value, calcUnit));
 
-                var timeElapsed = set.ViewState.Time[i] - set.ViewState.Time[i - 1];
+                var timeElapsed = set.ViewState.Time[i].ToUniversalTime() - set.ViewState.Time[i - 1].ToUniversalTime();
 
                 //calculates the lethality of a temperature, and multiplies it by the ratio of the time elapsed
                 //to the determined smallest unit of time, or resolution
