@@ -47,6 +47,7 @@ namespace LORRIRIA
             dtTimedStop.Value = DateTime.Today.AddDays(1);
 
             pnlManualDelay.Visibility = currentDevice.Features.PushbuttonType == Device.DevicePushbuttonType.IncreaseTime ? Visibility.Visible : Visibility.Collapsed;
+            cbWrap_Click(cbWrapEnabled, null); // the wrap box shows the logger's setting, which its rule then applies to
 
             logTimer.Interval = TimeSpan.FromSeconds(1);
             logTimer.Tick += logTimer_Tick;
@@ -240,6 +241,7 @@ namespace LORRIRIA
                 this.DataContext = null;
                 templateDevice = propertiesDialog.Device;
                 this.DataContext = templateDevice;
+                cbWrap_Click(cbWrapEnabled, null);
             }
         }
 
