@@ -293,7 +293,7 @@ namespace LORRIRIA.Security
         {
             if (user.LastLockoutDate == 0)
                 return TimeSpan.Zero;
-            var remaining = user.LastLockoutDate.FromUTCBinary() + lockoutTime - now;
+            var remaining = user.LastLockoutDate.FromUTCBinary().ToUniversalTime() + lockoutTime - now.ToUniversalTime(); // between instants, across a change of the clock too
             return remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero;
         }
 
