@@ -20,6 +20,7 @@ namespace VelleNix.Units
         private Scale referenceUnitScale;
         private Scale engineeringUnitScale;
         [OptionalField] private string name;
+        [NonSerialized] private bool following; // the gain and offset are being set from the points
 
         public EngineeringUnit(bool isReadOnly)
             : this(None.Instance, isReadOnly)
@@ -57,13 +58,13 @@ namespace VelleNix.Units
         public new double Gain
         {
             get { return gain; }
-            set { gain = value; OnPropertyChanged("Gain"); }
+            set { gain = value; FollowGain(); OnPropertyChanged("Gain"); }
         }
 
         public double Offset
         {
             get { return offset; }
-            set { offset = value; OnPropertyChanged("Offset"); }
+            set { offset = value; FollowGain(); OnPropertyChanged("Offset"); }
         }
 
         /// <summary>The gain shown to the user (the same as Gain).</summary>
@@ -104,11 +105,24 @@ namespace VelleNix.Units
 
         private void Scale_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (referenceUnitScale.High != referenceUnitScale.Low)
+            if (!following && referenceUnitScale.High != referenceUnitScale.Low)
             {
+                following = true;
                 Gain = (engineeringUnitScale.High - engineeringUnitScale.Low) / (referenceUnitScale.High - referenceUnitScale.Low);
                 Offset = engineeringUnitScale.Low - Gain * referenceUnitScale.Low;
+                following = false;
             }
+        }
+
+        /// <summary>A gain or offset set directly moves the engineering values at the reference points onto its line.</summary>
+        private void FollowGain()
+        {
+            if (following || referenceUnitScale == null || engineeringUnitScale == null)
+                return;
+            following = true;
+            engineeringUnitScale.Low = referenceUnitScale.Low * gain + offset;
+            engineeringUnitScale.High = referenceUnitScale.High * gain + offset;
+            following = false;
         }
 
         [OnDeserialized]
