@@ -48,7 +48,7 @@ namespace LORRIRIA.Security.Legacy
                 device.Channels.Add(new ChannelAnalog(channel.Key, channel.First().Unit));
             var times = readings.Select(r => r.Time).Distinct().OrderBy(t => t).ToList();
             if (times.Count > 1)
-                device.ReadingRate = new Device.ReadingRateInfo((times[1] - times[0]).TotalSeconds); // the file holds no rate: its readings' spacing is it
+                device.ReadingRate = new Device.ReadingRateInfo((times[1].ToUniversalTime() - times[0].ToUniversalTime()).TotalSeconds); // the file holds no rate: its readings' spacing is it
             var dataset = new Dataset(device, device.ReadingRate, readings.GroupBy(r => r.Time).OrderBy(g => g.Key)
                 .Select(g => new Device.ReadingValue(g.Key, device.Channels.Select(c => g.Where(r => r.Channel == c.Name).Select(r => r.Value).DefaultIfEmpty(double.NaN).First()).ToArray()))
                 .ToList(), false);

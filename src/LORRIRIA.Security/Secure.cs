@@ -164,7 +164,7 @@ namespace LORRIRIA.Security
                 return 0;
             if (!Settings.IsPasswordExpirationEnabled)
                 return int.MaxValue;
-            return (int)Math.Ceiling((CurrentUser.PasswordLastChanged.FromUTCBinary() + Settings.PasswordExpiration - DateTime.Now).TotalDays);
+            return (int)Math.Ceiling((CurrentUser.PasswordLastChanged.FromUTCBinary().ToUniversalTime() + Settings.PasswordExpiration - DateTime.UtcNow).TotalDays);
         }
 
         public static void UpdateCurrentUserPassword(string password)

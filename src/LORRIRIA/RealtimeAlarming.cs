@@ -120,7 +120,7 @@ namespace LORRIRIA
                 held = rule.Actions.Any(a => a.Action == AlarmRuleAction.IgnoreFurtherRules);
 
                 DateTime lastTrigger;
-                if (lastTriggers.TryGetValue(keys[i], out lastTrigger) && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now - lastTrigger).TotalSeconds < RepeatSeconds(rule)))
+                if (lastTriggers.TryGetValue(keys[i], out lastTrigger) && (rule.ActionFrequency != AlarmActionFrequency.Custom || (now.ToUniversalTime() - lastTrigger.ToUniversalTime()).TotalSeconds < RepeatSeconds(rule)))
                 {
                     continue;
                 }
