@@ -161,7 +161,7 @@ namespace VelleNix.Communications.MiWi
 
         public double SecondsSinceLastContact
         {
-            get { return (DateTime.Now - LastContact).TotalSeconds; }
+            get { return (DateTime.UtcNow - LastContact.ToUniversalTime()).TotalSeconds; }
         }
     }
 }

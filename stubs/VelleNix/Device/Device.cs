@@ -76,7 +76,7 @@ namespace VelleNix
                 StartDate = memory[0].TimeStamp;
                 StopDate = memory[memory.Count - 1].TimeStamp;
                 if (memory.Count > 1)
-                    ReadingRate = new ReadingRateInfo((memory[1].TimeStamp - memory[0].TimeStamp).TotalSeconds);
+                    ReadingRate = new ReadingRateInfo((memory[1].TimeStamp.ToUniversalTime() - memory[0].TimeStamp.ToUniversalTime()).TotalSeconds);
             }
         }
 
@@ -232,7 +232,7 @@ namespace VelleNix
         public void SetName(string name) { Name = name; }
         public void SetFullName(string name) { FullName = name; }
         public void SetAddress(long address) { Address = address; }
-        public void SetStartDelay(double seconds) { StartDate = DateTime.Now.AddSeconds(seconds); }
+        public void SetStartDelay(double seconds) { StartDate = DateTime.UtcNow.AddSeconds(seconds).ToLocalTime(); }
         public void UpdateDeviceID(string id) { ID = id; }
         public void UpdateConfigurationParameters(byte[] configuration)
         {

@@ -66,7 +66,7 @@ namespace VelleNix
         public void PassivationTest()
         {
             const double nominal = 3.6, empty = 3.0;
-            double drop = System.Math.Min(0.5, 0.1 * System.Math.Log(1 + (DateTime.Now - lastLoad).TotalHours));
+            double drop = System.Math.Min(0.5, 0.1 * System.Math.Log(1 + (DateTime.UtcNow - lastLoad.ToUniversalTime()).TotalHours));
             double voltage = nominal - drop;
             IsBusy = true;
             try
