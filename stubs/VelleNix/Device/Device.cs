@@ -265,7 +265,7 @@ namespace VelleNix
             if (!HasSensor)
                 return memory;
             var end = IsRunning || (status != DeviceStatus.Stopped && StopDate <= StartDate) ? DateTime.Now : StopDate;
-            if (StartDate <= Extensions.MTEPOCH || end < StartDate)
+            if (StartDate <= Extensions.MTEPOCH || end.ToUniversalTime() < StartDate.ToUniversalTime())
                 return Enumerable.Empty<ReadingValue>();
             var start = StartDate.ToUniversalTime(); // the logger counts elapsed time, across a change of the clock too
             long count = System.Math.Min(MaxReadings, (long)((end.ToUniversalTime() - start).TotalSeconds / ReadingRate.Seconds) + 1);
@@ -445,7 +445,7 @@ namespace VelleNix
             realtimeRunning = true;
             realtime = Task.Factory.StartNew(() =>
             {
-                var due = DateTime.UtcNow; // each reading is due one interval after the last was due, however long a wait lasts
+                var due = DateTime.UtcNow; // each reading is due one interval after the last was due; after a pause, one reading now
                 while (realtimeRunning)
                 {
                     var reading = Sample(DateTime.Now);
