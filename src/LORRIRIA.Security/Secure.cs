@@ -164,7 +164,7 @@ namespace LORRIRIA.Security
                 return 0;
             if (!Settings.IsPasswordExpirationEnabled)
                 return int.MaxValue;
-            return (int)Math.Ceiling((CurrentUser.PasswordLastChanged.FromUTCBinary().ToUniversalTime() + Settings.PasswordExpiration - DateTime.UtcNow).TotalDays);
+            return (int)Math.Ceiling((DateTime.FromBinary(CurrentUser.PasswordLastChanged) + Settings.PasswordExpiration - DateTime.UtcNow).TotalDays);
         }
 
         public static void UpdateCurrentUserPassword(string password)
@@ -293,7 +293,7 @@ namespace LORRIRIA.Security
         {
             if (user.LastLockoutDate == 0)
                 return TimeSpan.Zero;
-            var remaining = user.LastLockoutDate.FromUTCBinary().ToUniversalTime() + lockoutTime - now.ToUniversalTime(); // between instants, across a change of the clock too
+            var remaining = DateTime.FromBinary(user.LastLockoutDate) + lockoutTime - now.ToUniversalTime(); // between instants (stored in UTC), across a change of the clock too
             return remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero;
         }
 

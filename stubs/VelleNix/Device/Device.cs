@@ -264,11 +264,11 @@ namespace VelleNix
         {
             if (!HasSensor)
                 return memory;
-            var end = IsRunning || (status != DeviceStatus.Stopped && StopDate <= StartDate) ? DateTime.Now : StopDate;
-            if (StartDate <= Extensions.MTEPOCH || end.ToUniversalTime() < StartDate.ToUniversalTime())
-                return Enumerable.Empty<ReadingValue>();
+            var end = (IsRunning || (status != DeviceStatus.Stopped && StopDate <= StartDate) ? DateTime.Now : StopDate).ToUniversalTime();
             var start = StartDate.ToUniversalTime(); // the logger counts elapsed time, across a change of the clock too
-            long count = System.Math.Min(MaxReadings, (long)((end.ToUniversalTime() - start).TotalSeconds / ReadingRate.Seconds) + 1);
+            if (StartDate <= Extensions.MTEPOCH || end < start)
+                return Enumerable.Empty<ReadingValue>();
+            long count = System.Math.Min(MaxReadings, (long)((end - start).TotalSeconds / ReadingRate.Seconds) + 1);
             if (StopReading > 0)
                 count = System.Math.Min(count, StopReading);
             return Enumerable.Range(0, (int)count).Select(i => Sample(start.AddSeconds(i * ReadingRate.Seconds).ToLocalTime()));
@@ -659,8 +659,9 @@ namespace VelleNix
         {
             int width = System.Math.Max(1, Channels.Count) * 2;
             var readings = new List<ReadingValue>();
+            var start = StartDate.ToUniversalTime();
             for (int i = 0; i + width <= data.Length; i += width)
-                readings.Add(TranslateRealTimeReading(data.Skip(i).Take(width).ToArray(), StartDate.ToUniversalTime().AddSeconds(readings.Count * ReadingRate.Seconds).ToLocalTime()));
+                readings.Add(TranslateRealTimeReading(data.Skip(i).Take(width).ToArray(), start.AddSeconds(readings.Count * ReadingRate.Seconds).ToLocalTime()));
             return new Dataset(this, ReadingRate, readings, isRealTime);
         }
 
