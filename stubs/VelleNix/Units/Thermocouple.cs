@@ -32,7 +32,8 @@ namespace VelleNix.Units
         {
             double c = Convert(reading, TemperatureC.Instance);
             double ambientC = ambientUnit == null ? ambient : ambientUnit.Convert(ambient, TemperatureC.Instance);
-            return TCMillivolts.Instance.Convert((c - ambientC) * ThermocoupleInfo.GetThermocoupleInfo(type).Seebeck / 1000, toUnit);
+            var info = ThermocoupleInfo.GetThermocoupleInfo(type);
+            return TCMillivolts.Instance.Convert(info.ToMillivolts(c) - info.ToMillivolts(ambientC), toUnit);
         }
     }
 
@@ -60,9 +61,9 @@ namespace VelleNix.Units
             double ambient = args.Length > i + 1 ? System.Convert.ToDouble(args[i + 1]) : 0;
             var ambientUnit = args.Length > i + 2 ? args[i + 2] as Unit : null;
             double ambientC = ambientUnit == null ? ambient : ambientUnit.Convert(ambient, TemperatureC.Instance);
-            double seebeck = ThermocoupleInfo.GetThermocoupleInfo(type.Value).Seebeck;
+            var info = ThermocoupleInfo.GetThermocoupleInfo(type.Value);
             if (from.Family == UnitType.Thermocouple)
-                return TemperatureC.Instance.Convert(ambientC + from.Convert(value, TCMillivolts.Instance) * 1000 / seebeck, to);
+                return TemperatureC.Instance.Convert(info.ToCelsius(from.Convert(value, TCMillivolts.Instance) + info.ToMillivolts(ambientC)), to);
             return ((Temperature)TemperatureC.Instance).ConvertReadingToVoltage(from.Convert(value, TemperatureC.Instance), type.Value, ambientC, TemperatureC.Instance, (VoltageTC)to);
         }
     }
