@@ -347,6 +347,8 @@ namespace LORRIRIA.Security
         {
             if (UserExists(username))
                 throw new ArgumentException(SecurityRes.UsernameAlreadyExists);
+            if (Users.Any(a => a.Email.Equals(email, StringComparison.InvariantCultureIgnoreCase)))
+                throw new ArgumentException(SecurityRes.EmailAssignedToAnotherUser); // as editing a user refuses it
             var group = Groups.FirstOrDefault(a => a.GroupID == groupID);
             if (group == null)
                 throw new ArgumentException(SecurityRes.GroupDoesNotExist);
