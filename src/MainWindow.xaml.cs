@@ -438,6 +438,7 @@ namespace LORRIRIA
             if (dialog.ShowDialog() != true)
                 return false;
             interopManager.UpdateServices(); // the interop choices take effect at once
+            CommManager.StartCOMSearch(); // and an interface kind switched on is searched
             return true;
         }
 
