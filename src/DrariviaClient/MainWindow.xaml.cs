@@ -126,7 +126,15 @@ namespace LORRIRIA
                 UIResponseHelpers.UISaveToDatabase(CurrentReport, this);
             else
             {
-                CurrentReport.Save();
+                try
+                {
+                    CurrentReport.Save();
+                }
+                catch (Exception ex) // as Save As and the close prompt do
+                {
+                    MessageBox.Show(string.Format(Properties.Resources.ErrorOccurredWhileSavingFormat, ex.GetInnerMessage()), Properties.Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 if (CurrentReport.LastSaveDestination == SaveDestination.File)
                     Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.SavedReportToFileFormat, CurrentReport.Title, CurrentReport.LastSaveLocation));
             }
