@@ -72,6 +72,8 @@ namespace VelleNix.Units
 
         public virtual bool CanConvert(Unit toUnit)
         {
+            if (Family == UnitType.Time && toUnit != null && toUnit.Family == Family && toUnit.Base != Base)
+                return false; // lethality and pasteurization units count minutes at different reference temperatures
             return toUnit != null && (toUnit is RateUnit ? CanConvert(((RateUnit)toUnit).RateReferenceUnit) : toUnit.Family == Family);
         }
 
