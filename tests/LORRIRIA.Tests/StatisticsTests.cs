@@ -60,6 +60,13 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void TimeToPercentCountsTheFirstReadingThatMeetsTheLevel()
+        {
+            // The level is halfway between 20 and 30; the first reading already meets it.
+            Assert.Equal(TimeSpan.Zero, new TimeToPercentStatistic { Threshold = 50 }.GetResult(Clip(new[] { 30.0, 25, 20 }), false));
+        }
+
+        [Fact]
         public void F0LethalityCountsEachIntervalAtItsLowerTemperatureFromTmin()
         {
             var f0 = new F0Statistic { Tmin = 110, Tref = 121, Z = 10, trefSeconds = 60 };

@@ -34,7 +34,7 @@ namespace LORRIRIA.Reports.Statistics.StatTypes
             TimeSpan toReturn;
             low = set.Values.Min(a => a.Value);
             temperature = (max - low) * (Threshold / 100) + low;
-            for (var i = set.StartIndex + 1; i < set.EndIndex; i++)
+            for (var i = set.StartIndex; i < set.EndIndex; i++)
             {
                 if (set.ViewState.Values[i].Value >= temperature)
                 {
