@@ -469,7 +469,7 @@ namespace LORRIRIA.Printing
                 GridSetColumns(gridDescription, _gridSource.Properties.Skip(columnStartIndices[currentColumnsIndex]).Take(end - start));
 
                 // divide => if a different number of columns is printed at once, the last chunk on each page is empty
-                if(propIndex > TotalRows)
+                if(propIndex >= TotalRows)
                 {
                     gridView.Visibility = Visibility.Hidden;
                     continue;
