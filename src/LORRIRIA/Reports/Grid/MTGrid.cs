@@ -950,7 +950,7 @@ namespace LORRIRIA.Reports.Grid
                         DBox[] toInsert = new DBox[Children.Count];
                         toInsert[viewIndex] = item;
                         DateTime time = view.Time[viewStateIndex];
-                        List.Insert(listIndex + 1, new MTDataGridRow(listIndex + 2,
+                        List.Insert(listIndex + 1, new MTDataGridRow(currentRow.RowNumber + 1,
                                 time, toInsert,
                                 new ReportAlarmAggregator(Children.Select(a => new ViewStateAlarmLocation(a, viewStateIndex)).ToArray(),
                                 time)));
