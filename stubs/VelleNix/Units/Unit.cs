@@ -72,7 +72,7 @@ namespace VelleNix.Units
 
         public virtual bool CanConvert(Unit toUnit)
         {
-            if (Family == UnitType.Time && toUnit != null && toUnit.Family == Family && toUnit.Base != Base)
+            if ((this is Lethality && toUnit is PasteurizationUnits) || (this is PasteurizationUnits && toUnit is Lethality))
                 return false; // lethality and pasteurization units count minutes at different reference temperatures
             return toUnit != null && (toUnit is RateUnit ? CanConvert(((RateUnit)toUnit).RateReferenceUnit) : toUnit.Family == Family);
         }
