@@ -45,8 +45,11 @@ namespace LORRIRIA.Exporters
         protected const int FirstDataRow = 8;
         /// <summary>The columns before the channels: the reading number and its date and time.</summary>
         protected const int PredefinedColumns = 2;
-        /// <summary>The number format of the date and time column.</summary>
-        protected const string DateTimeFormat = "yyyy-mm-dd hh:mm:ss";
+        /// <summary>The number format of the date and time column: the program's date-time format, its AM/PM as Excel writes it.</summary>
+        protected static string DateTimeFormat
+        {
+            get { return Helpers.GetDateTimeFormat().Replace("tt", "AM/PM"); }
+        }
 
         private const string ChartName = "Chart";
         private const int MaxWorksheetNameLength = 31;
