@@ -269,7 +269,7 @@ namespace LORRIRIA.Reports.Graph
                     notAppended = true;
                     break;
                 }
-                location = i;
+                location = location < 0 ? 0 : location + 2; // where the pair before starts: each axis is two elements
             }
 
             if (!notAppended)
