@@ -374,6 +374,9 @@ namespace LORRIRIA
                     EngineeringUnits.Remove(unit);
             }
 
+            foreach (EngineeringUnit unit in EngineeringUnits)
+                unit.Name = (newUnits.FirstOrDefault(n => n.Equals(unit)) ?? unit).Name; // a unit's name is not part of its equality
+
             SaveEngineeringUnits();
             RepopulateEngineeringUnitsPreferences();
         }
