@@ -475,7 +475,7 @@ namespace LORRIRIA
         /// </summary>
         internal static string ToFileFormatStyle(this DateTime time, string name)
         {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:yyyy-MM-dd HH-mm-ss}", name, time);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:yyyy-MM-dd HH-mm-ss}", Helper_Classes.UIResponseHelpers.SanitizeStringForFileName(name), time);
         }
     }
 }
