@@ -210,7 +210,7 @@ namespace LORRIRIA.Reports.Graph
                 return this.DisplayLabel;
             }
 
-            var valueLabel = string.Format(Resources.ValueLabelFormat, string.Format(this._valueFormat, this._displayValue), this.Unit.Label);
+            var valueLabel = string.Format(Resources.ValueLabelFormat, this._displayValue.ToString(this._valueFormat), this.Unit.Label);
 
             return string.IsNullOrWhiteSpace(this.DisplayLabel)
                 ? valueLabel
