@@ -654,7 +654,7 @@ namespace LORRIRIA
                 }
                 catch (Exception ex)
                 {
-                    AppendLogError(new MTDeviceError(dataset.Device, string.Format(Properties.Resources.ErrorDownloadingDataset, ex.Message)));
+                    AppendLogError(new MTDeviceError(dataset.Device, string.Format(Properties.Resources.ErrorImportingDatasetFormat, ex.Message)));
                 }
             }
         }
