@@ -398,7 +398,7 @@ namespace LORRIRIA
             {
                 DevTemplate temp = (DevTemplate)cbTemplates.SelectedItem;
                 DeviceTemplate.SaveTemplate(device, temp.Name);
-                temp.Device = device;
+                temp.Device = device.Clone();
                 cbTemplates.SelectedItem = temp;
             }
             else
