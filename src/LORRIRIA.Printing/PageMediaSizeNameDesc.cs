@@ -1,4 +1,5 @@
 using System.Printing;
+using System.Text.RegularExpressions;
 using LORRIRIA.Properties;
 
 namespace LORRIRIA.Printing
@@ -8,10 +9,13 @@ namespace LORRIRIA.Printing
     /// </summary>
     public struct PageMediaSizeNameDesc
     {
+        // The size's name turned into its string's name, in this order (JIS is spelled out after Japan is dropped).
         private static readonly string[][] Prefixes =
         {
-            new[] { "NorthAmerica", "" }, new[] { "ISO", "" }, new[] { "JIS", "JapaneseIndustrialStandard" },
-            new[] { "PRC", "PeoplesRepublicOfChina" }, new[] { "Japan", "" }, new[] { "Number", "Num" }
+            new[] { "^(NorthAmerica|ISO|OtherMetric)", "" }, new[] { @"^PRC(\d+Envelope)", "PeoplesRepublicOfChinaNum$1" },
+            new[] { "^PRC", "PeoplesRepublicOfChina" }, new[] { @"^Roll0?(\d+)Inch", "Inch$1WideRoll" }, new[] { "^Japan2", "Two" },
+            new[] { "^Japan", "" }, new[] { "^JIS", "JapaneseIndustrialStandard" }, new[] { "Number", "Num" },
+            new[] { "^Unknown$", "UnknownPaperSize" }
         };
 
         private readonly PageMediaSizeName _name;
@@ -33,7 +37,7 @@ namespace LORRIRIA.Printing
         {
             string key = _name.ToString();
             foreach (var prefix in Prefixes)
-                key = key.Replace(prefix[0], prefix[1]);
+                key = Regex.Replace(key, prefix[0], prefix[1]);
             return PrintingRes.ResourceManager.GetString(key) ?? key;
         }
     }
