@@ -31,7 +31,7 @@ namespace LORRIRIA.Reports.Grid
     /// <summary>
     /// The alarms met at one time by the visible channels of a grid row.
     /// </summary>
-    public class ReportAlarmAggregator : NotifyPropertyChangedBase
+    public class ReportAlarmAggregator : NotifyPropertyChangedBase, IComparable
     {
         private readonly ViewStateAlarmLocation[] _locations;
         private AlarmTypes _alarms;
@@ -69,6 +69,14 @@ namespace LORRIRIA.Reports.Grid
         {
             OnPropertyChanged("Alarms");
             OnPropertyChanged(string.Empty);
+        }
+
+        /// <summary>
+        /// Orders rows by the alarms they show, for the grid's Alarms column.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            return string.Compare(ToString(), obj == null ? null : obj.ToString(), StringComparison.CurrentCulture);
         }
 
         public override string ToString()
