@@ -47,6 +47,13 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void AnEMailAddressWithAOneLetterPartIsValid()
+        {
+            Assert.True("j.smith@example.com".IsValidEmail());
+            Assert.False("j..smith@example.com".IsValidEmail());
+        }
+
+        [Fact]
         public void ALockoutLastsItsTimeFromTheLastLockout()
         {
             var now = DateTime.Now;

@@ -291,7 +291,7 @@ namespace LORRIRIA
         /// <returns><c>true</c> if the specified email is valid; otherwise, <c>false</c>.</returns>
         internal static bool IsValidEmail(this string email)
         {
-            string localpart = @"[^\W_](([-\w]*[^\W_])|([-\w]*[^\W_][-_.+][^\W_])){0,63}";
+            string localpart = @"[^\W_](([-\w]*[^\W_])|(([-\w]*[^\W_])?[-_.+][^\W_])){0,63}";
             string ip4 = @"\d{1,3}(\.\d{1,3}){3}";
 
             Regex validEmailRegex = new Regex(@"^" + localpart + @"@([-\w]+\.)+[a-zA-Z]{2,9}$|^" + localpart + @"@\[" + ip4 + @"\]$");
