@@ -96,7 +96,7 @@ namespace LORRIRIA.DirectoryClasses
                 string extension = string.Empty;
                 foreach (var item in e.Data.GetData(DataFormats.FileDrop) as string[])
                 {
-                    if ((extension = System.IO.Path.GetExtension(item))== string.Empty)
+                    if (System.IO.Directory.Exists(item) || (extension = System.IO.Path.GetExtension(item))== string.Empty)
                         validOp |= System.IO.Directory.Exists(item);
                     else
                         validOp |= (extension.ToLower().CompareTo(".csv") == 0);
@@ -138,7 +138,7 @@ namespace LORRIRIA.DirectoryClasses
                                      where (System.IO.Path.HasExtension(e3) && System.IO.Path.GetExtension(e3).ToLower() == ".csv")
                                      select e3;
                 var folderCollection = from e3 in droppedFiles
-                                       where (!System.IO.Path.HasExtension(e3) && System.IO.Directory.Exists(e3))
+                                       where (System.IO.Directory.Exists(e3))
                                        select e3;
                 long targetID = ((sender as TreeViewItem).Header as DBDirectoryViewModel).Directory.DirectoryID;
                 this.RaiseExplorerDragImportEvent(fileCollection, folderCollection, targetID);
