@@ -686,6 +686,7 @@ namespace LORRIRIA
                     }
                     device.StopRealtime();
                     RemoveRealtimeDataset(realtime);
+                    CommandManager.InvalidateRequerySuggested(); // no input came, so Stop, Reset and Download are checked again here
                 })), null, due(), Timeout.Infinite);
             }
             RealtimeAlarming.RealtimeDatasets.Add(realtime);

@@ -262,6 +262,7 @@ namespace LORRIRIA
                             }
                         }
                         SaveAlarmLog();
+                        System.Windows.Input.CommandManager.InvalidateRequerySuggested(); // the alarm log's buttons read its list
                     });
                 }
             }
