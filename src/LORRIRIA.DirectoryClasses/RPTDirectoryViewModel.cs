@@ -162,7 +162,7 @@ namespace LORRIRIA.DirectoryClasses
         private void Reports_AssociationChanged(object sender, CollectionChangeEventArgs e)
         {
             var report = e.Element as Report;
-            Application.Current.Dispatcher.Invoke(new Action(() =>
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => // a workflow stores it holding the repository's lock, as a download stores a dataset
             {
                 if (e.Action == CollectionChangeAction.Add)
                     _reports.Add(new ReportDBPreviewViewModel(report, _childCommands));

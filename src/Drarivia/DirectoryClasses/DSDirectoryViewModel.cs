@@ -243,12 +243,11 @@ namespace LORRIRIA.DirectoryClasses
             {
                 case CollectionChangeAction.Add:
                     var newDS = new DatasetPreviewViewModel(e.Element as LORRIRIA.Database.Dataset, _childCommands);
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => _sets.Add(newDS)));
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => _sets.Add(newDS))); // a download stores it holding the repository's lock, which the window's thread may be waiting for
                     IsExpanded = true;
                     break;
                 case CollectionChangeAction.Remove:
-                    var model = _sets.First(a => a.Dataset == e.Element as LORRIRIA.Database.Dataset);
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => _sets.Remove(model)));
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => _sets.Remove(_sets.First(a => a.Dataset == e.Element as LORRIRIA.Database.Dataset))));
                     break;
                 case CollectionChangeAction.Refresh:
                     break;
