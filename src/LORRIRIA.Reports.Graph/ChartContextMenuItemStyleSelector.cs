@@ -6,12 +6,15 @@ namespace LORRIRIA.Reports.Graph
 {
     /// <summary>
     /// Styles the items of a graph's context menu: a <see cref="CommandViewModel"/> becomes a menu item
-    /// with its submenu, a null entry a separator.
+    /// with its submenu, a null entry a separator; a value line's or time marker set's item is named by it
+    /// and ticked while it shows.
     /// </summary>
     public class ChartContextMenuItemStyleSelector : StyleSelector
     {
         private static Style _commandStyle;
         private static Style _separatorStyle;
+        private static Style _lineStyle;
+        private static Style _markersStyle;
 
         public override Style SelectStyle(object item, DependencyObject container)
         {
@@ -25,6 +28,24 @@ namespace LORRIRIA.Reports.Graph
                 }
                 return _separatorStyle;
             }
+            var parameter = (item as CommandViewModel)?.Parameter;
+            if (parameter is GraphLine)
+                return _lineStyle ?? (_lineStyle = ToggleStyle("Parameter.IsUserVisible"));
+            if (parameter is TimeMarkerCollection)
+                return _markersStyle ?? (_markersStyle = ToggleStyle("Parameter.IsVisible"));
+            return CommandStyle();
+        }
+
+        private Style ToggleStyle(string visiblePath)
+        {
+            var style = new Style(typeof(MenuItem), CommandStyle());
+            style.Setters.Add(new Setter(HeaderedItemsControl.HeaderProperty, new Binding("Parameter.Name")));
+            style.Setters.Add(new Setter(MenuItem.IsCheckedProperty, new Binding(visiblePath) { Mode = BindingMode.OneWay }));
+            return style;
+        }
+
+        private Style CommandStyle()
+        {
             if (_commandStyle == null)
             {
                 _commandStyle = new Style(typeof(MenuItem));
