@@ -59,6 +59,13 @@ namespace LORRIRIA.Reports.Graph
 
         private static void ShowItemManagement(IDisposable viewModel)
         {
+            var open = Application.Current.Windows.OfType<ItemManagementDialog>().FirstOrDefault(a => a.DataContext?.GetType() == viewModel.GetType());
+            if (open != null) // one at a time, as the ribbon's Value Lines and Time Markers allow; a second would not see the first's changes
+            {
+                viewModel.Dispose();
+                open.Activate();
+                return;
+            }
             var dialog = new ItemManagementDialog { DataContext = viewModel, Owner = Application.Current.MainWindow };
             dialog.Closed += (s, e) => viewModel.Dispose();
             dialog.Show();
