@@ -615,6 +615,7 @@ namespace LORRIRIA.Security
                         case MessageBoxResult.Yes:
                             if (!SaveUser())
                             {
+                                e.Handled = true;
                                 return;
                             }
                             IsUserInEditMode = false;
