@@ -54,7 +54,7 @@ namespace MTControls
         {
             var box = ((LabeledDoubleEditBox)d)._box;
             double parsed;
-            bool same = double.TryParse(box.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed) && (double?)parsed == (double?)e.NewValue;
+            bool same = double.TryParse(box.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out parsed) ? (double?)parsed == (double?)e.NewValue : e.NewValue == null; // a half-typed number stays
             if (!same)
                 box.Text = e.NewValue == null ? string.Empty : ((double)e.NewValue).ToString(CultureInfo.CurrentCulture);
         }
