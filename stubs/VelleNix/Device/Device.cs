@@ -107,10 +107,10 @@ namespace VelleNix
         public virtual string DisplayName { get { return string.IsNullOrEmpty(ID) ? SerialNumber : ID + " (" + SerialNumber + ")"; } }
         public long Address { get; private set; }
         public ModelData ModelInformation { get; protected set; }
-        /// <summary>The model (two bytes) and each channel's sensor unit, as <see cref="CreateVirtualDevice(byte[], byte[])"/> reads them.</summary>
+        /// <summary>The model (two bytes) and two unset unit bytes: the four bytes the Device Parser takes before the configuration; the model gives the channels.</summary>
         public byte[] ModelInfo
         {
-            get { return BitConverter.GetBytes((ushort)ModelInformation.Model).Concat(Channels.Select(c => (byte)(Units.Unit.AllUnits.IndexOf(c.SensorUnit) + 1))).ToArray(); }
+            get { return BitConverter.GetBytes((ushort)ModelInformation.Model).Concat(new byte[2]).ToArray(); }
         }
         public DeviceFeatures Features { get; protected set; }
         public ChannelCollection Channels { get; protected set; }
@@ -682,7 +682,7 @@ namespace VelleNix
         public static Device CreateVirtualDevice(byte[] types, byte[] configuration)
         {
             var device = CreateVirtualDevice((DeviceModel)(types.Length > 1 ? BitConverter.ToUInt16(types, 0) : 0));
-            if (types.Length > 2)
+            if (types.Skip(2).Any(t => t != 0))
                 device.Channels.Clear();
             foreach (var type in types.Skip(2).Where(t => t != 0))
                 device.Channels.Add(new ChannelAnalog("Channel " + (device.Channels.Count + 1), Units.Unit.AllUnits[(type - 1) % Units.Unit.AllUnits.Count]));
