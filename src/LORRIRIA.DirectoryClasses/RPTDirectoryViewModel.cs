@@ -84,9 +84,19 @@ namespace LORRIRIA.DirectoryClasses
         private void SaveToFile()
         {
             var report = SelectedReports[0].GetReport();
+            var destination = report.LastSaveDestination;
+            var location = report.LastSaveLocation;
+            bool modified = report.Modified;
             UIResponseHelpers.UISave(report);
             if (!MainWindow.OpenReports.Contains(report))
                 report.PurgeFromCache(); // opened later, it is read again and saves to the repository
+            else
+            {
+                // the open report goes on saving to the repository, where its edits are still unsaved
+                report.LastSaveDestination = destination;
+                report.LastSaveLocation = location;
+                report.Modified = modified;
+            }
         }
 
         protected override DBDirectoryViewModel CreateViewModelChild(LORRIRIA.Database.Directory child)
