@@ -434,6 +434,7 @@ namespace LORRIRIA
             device.ID = cloneDevice.ID;
             device.CalibrationDate = cloneDevice.CalibrationDate;
             device.SerialNumber = cloneDevice.SerialNumber;
+            device.SetName(cloneDevice.Name); // its templates are kept and listed under its name
             for (int i = 0; i < device.Channels.Count; i++)
             {
                 device.Channels[i].Calibration = cloneDevice.Channels[i].Calibration;
