@@ -551,6 +551,7 @@ namespace LORRIRIA
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
+            Helpers.UpdateFocusedTextBox(); // Enter leaves a channel name typed last in its box
             if (!_passiveApplySettings && HasChangedFromReference())
             {
                 if (!currentDevices.All(a => a.COMConnected))
