@@ -401,7 +401,8 @@ namespace VelleNix
             List<ReadingValue> readings;
             lock (sync)
                 readings = Logged().ToList();
-            var dataset = new Dataset(this, ReadingRate, readings, false);
+            var dataset = new Dataset(Clone(), ReadingRate, readings, false); // the logger as it was: later settings do not rename or rescale these readings
+            LastDownload = dataset;
             dataset.UpdateDownloadDate(DateTime.Now);
             return dataset;
         }
