@@ -321,6 +321,7 @@ namespace LORRIRIA.Reports.Grid.Models
             _rPotentialUnits = new Collection<Unit>();
             _report.CollectionChanged += _providers_CollectionChanged;
             AddProviders(_report);
+            System.Collections.Specialized.CollectionChangedEventManager.AddListener(Preferences.EngineeringUnits, this); // Manage Engineering Units changes the units offered
         }
     }
 }
