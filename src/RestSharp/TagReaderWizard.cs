@@ -41,6 +41,7 @@ namespace LORRIRIA.Wizards
             }
 
             comboUnit.Visibility = (comboUnit.Items.Count > 1) ? Visibility.Visible : Visibility.Hidden;
+            comboUnit.IsEnabled = currentSetting.IsFirstOfUnitType; // Next takes the unit there, for every channel of its kind
 
             this.Caption = String.Format(LORRIRIA.Properties.WizardRes.DefineCalibrationForChannelFormat, currentSetting.ChannelNumber, String.IsNullOrWhiteSpace(currentSetting.ReferenceChannel.Name) ? currentSetting.ReferenceChannel.Description : currentSetting.ReferenceChannel.Name);
             this.DataContext = currentSetting;
