@@ -81,6 +81,10 @@ namespace LORRIRIA.Wizards
             {
                 model.Unit = new EngineeringUnit(reference, false) { Description = string.Empty, Label = string.Empty };
             }
+            else
+            {
+                model.Unit.ReferenceUnit = reference; // back and another unit of the same kind: the points typed stay
+            }
         }
 
         private void wizard_Finish(object sender, RoutedEventArgs e)
