@@ -401,7 +401,10 @@ namespace VelleNix
             List<ReadingValue> readings;
             lock (sync)
                 readings = Logged().ToList();
-            var dataset = new Dataset(Clone(), ReadingRate, readings, false); // the logger as it was: later settings do not rename or rescale these readings
+            var copy = Clone();
+            copy.Provider = null; // not connected, as a stored dataset's logger
+            copy.Stream = null;
+            var dataset = new Dataset(copy, ReadingRate, readings, false); // the logger as it was: later settings do not rename or rescale these readings
             LastDownload = dataset;
             dataset.UpdateDownloadDate(DateTime.Now);
             return dataset;
