@@ -129,7 +129,7 @@ namespace LORRIRIA
             dockSite.DocumentWindows.CollectionChanged += (s, e) =>
             {
                 if (CurrentReport != null && !OpenReports.Contains(CurrentReport))
-                    CurrentReport = OpenReports.LastOrDefault();
+                    CurrentReport = dockSite.DocumentWindows.OfType<ReportWindow>().LastOrDefault(w => w.IsSelected)?.ReportItem; // one shown, when its group was closed
             };
             bjd += (s, e) =>
             {
