@@ -291,8 +291,9 @@ namespace LORRIRIA
 
         private void miCloseCurrent_Click(object sender, RoutedEventArgs e)
         {
-            if (LORRIRIA.Helper_Classes.UIResponseHelpers.PromptSaveReport(CurrentReport))
-                dockSite.DocumentWindows.OfType<ReportWindow>().First(a => object.Equals(a.Content, CurrentReport.Content)).Close();
+            var report = CurrentReport; // a report opened by a download while the question is shown becomes current
+            if (LORRIRIA.Helper_Classes.UIResponseHelpers.PromptSaveReport(report))
+                dockSite.DocumentWindows.OfType<ReportWindow>().First(a => object.Equals(a.Content, report.Content)).Close();
         }
         #endregion
 

@@ -120,23 +120,24 @@ namespace LORRIRIA
 
         private void SaveCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            if (CurrentReport.SignedUser != null && CurrentReportCheckSigning(CurrentReport)) // re-signed, which saves it
+            var report = CurrentReport; // a report opened by a download while a question is shown becomes current
+            if (report.SignedUser != null && CurrentReportCheckSigning(report)) // re-signed, which saves it
                 return;
-            if (CurrentReport.LastSaveDestination == SaveDestination.Database)
-                UIResponseHelpers.UISaveToDatabase(CurrentReport, this);
+            if (report.LastSaveDestination == SaveDestination.Database)
+                UIResponseHelpers.UISaveToDatabase(report, this);
             else
             {
                 try
                 {
-                    CurrentReport.Save();
+                    report.Save();
                 }
                 catch (Exception ex) // as Save As and the close prompt do
                 {
                     MessageBox.Show(string.Format(Properties.Resources.ErrorOccurredWhileSavingFormat, ex.GetInnerMessage()), Properties.Resources.UnableToSave, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
-                if (CurrentReport.LastSaveDestination == SaveDestination.File)
-                    Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.SavedReportToFileFormat, CurrentReport.Title, CurrentReport.LastSaveLocation));
+                if (report.LastSaveDestination == SaveDestination.File)
+                    Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.SavedReportToFileFormat, report.Title, report.LastSaveLocation));
             }
         }
 
