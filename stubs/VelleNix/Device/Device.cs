@@ -362,6 +362,8 @@ namespace VelleNix
 
         public void Reset()
         {
+            if (!COMConnected)
+                throw new DeviceNotFoundException("The logger is not connected."); // a stored or downloaded dataset's copy of it
             lock (sync)
             {
                 memory.Clear();
@@ -404,6 +406,8 @@ namespace VelleNix
             var copy = Clone();
             copy.Provider = null; // not connected, as a stored dataset's logger
             copy.Stream = null;
+            copy.isBusy = false; // nor downloading
+            copy.progress = -1;
             var dataset = new Dataset(copy, ReadingRate, readings, false); // the logger as it was: later settings do not rename or rescale these readings
             LastDownload = dataset;
             dataset.UpdateDownloadDate(DateTime.Now);
@@ -521,6 +525,8 @@ namespace VelleNix
 
         public void WriteCalibration(DateTime date, bool resetFirst = false)
         {
+            if (!COMConnected)
+                throw new DeviceNotFoundException("The logger is not connected.");
             if (resetFirst)
                 Reset();
             CalibrationDate = date;
