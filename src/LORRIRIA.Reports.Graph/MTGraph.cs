@@ -57,10 +57,11 @@ namespace LORRIRIA.Reports.Graph
             ShowItemManagement(new TimeMarkerCollectionManagementVM(this));
         }
 
-        private static void ShowItemManagement(IDisposable viewModel)
+        private void ShowItemManagement(IDisposable viewModel)
         {
-            var open = Application.Current.Windows.OfType<ItemManagementDialog>().FirstOrDefault(a => a.DataContext?.GetType() == viewModel.GetType());
-            if (open != null) // one at a time, as the ribbon's Value Lines and Time Markers allow; a second would not see the first's changes
+            var open = Application.Current.Windows.OfType<ItemManagementDialog>().FirstOrDefault(a => a.DataContext?.GetType() == viewModel.GetType()
+                && ((a.DataContext as ValueLinePropertiesVM)?.Report ?? (a.DataContext as TimeMarkerCollectionManagementVM)?.Report) == this);
+            if (open != null) // one a graph; a second would not see the first's changes
             {
                 viewModel.Dispose();
                 open.Activate();
