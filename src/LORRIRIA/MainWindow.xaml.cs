@@ -347,7 +347,7 @@ namespace LORRIRIA
                     Regex r = new Regex(@"^((0x)?([A-Fa-f0-9]){2})(\s((0x)?([A-Fa-f0-9]){2}))*$");
                     var stuff = new List<byte>();
 
-                    foreach (var line in vm.ReportText.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
+                    foreach (var line in vm.ReportText.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)) // Device Properties' Copy joins its two lines with a bare line feed
                     {
                         if (r.IsMatch(line))
                         {
