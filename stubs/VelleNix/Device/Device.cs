@@ -29,6 +29,7 @@ namespace VelleNix
         private int progress = -1;
         private DeviceStatus status = DeviceStatus.Stopped;
         [NonSerialized] private Task realtime;
+        [NonSerialized] private Device origin; // the logger a copy was made of, which the copy's resets and calibrations reach
         [NonSerialized] private volatile bool realtimeRunning;
 
         public Device()
@@ -364,6 +365,11 @@ namespace VelleNix
         {
             if (!COMConnected)
                 throw new DeviceNotFoundException("The logger is not connected."); // a stored or downloaded dataset's copy of it
+            if (origin != null)
+            {
+                origin.Reset();
+                return;
+            }
             lock (sync)
             {
                 memory.Clear();
@@ -530,6 +536,12 @@ namespace VelleNix
             if (resetFirst)
                 Reset();
             CalibrationDate = date;
+            if (origin != null) // the Start dialog's copy: the logger takes the calibration set on it
+            {
+                origin.CalibrationDate = date;
+                for (int i = 0; i < Channels.Count; i++)
+                    origin.Channels[i].Calibration = new List<double>(Channels[i].Calibration);
+            }
             RaiseProgressChanged(100);
         }
 
@@ -606,6 +618,7 @@ namespace VelleNix
                 copy.Channels.Add(channel.Clone());
             copy.ConfigParameters = ConfigParameters.Clone();
             copy.downloadWorker = null;
+            copy.origin = origin ?? this;
             copy.EngineeringUnitStatus = new EngineeringUnitStatus { Enabled = EngineeringUnitStatus.Enabled };
             return copy;
         }
