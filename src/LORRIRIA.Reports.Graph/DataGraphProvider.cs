@@ -327,6 +327,12 @@ namespace LORRIRIA.Reports.Graph
             OnPropertyChanged("Modified"); // each change is announced: the flag is only cleared with its view's
         }
 
+        private void Annotation_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            Modified = true; // its text typed in the bubble changes the report too
+            OnPropertyChanged("Modified");
+        }
+
         private void UpdateAnnotations()
         {
             foreach (var annotation in _annotations)
@@ -342,6 +348,8 @@ namespace LORRIRIA.Reports.Graph
                 if (!_placements.TryGetValue(entry.Value, out placement))
                     placement = new DGPAnnotation(entry.Value);
                 placements[entry.Value] = placement;
+                entry.Value.PropertyChanged -= Annotation_PropertyChanged;
+                entry.Value.PropertyChanged += Annotation_PropertyChanged;
                 var annotation = new Annotation(new DGPAnnotationViewModel(this, placement, entry.Key, _parentGraph.IsReadOnly || Security.Secure.IsTrialExpired));
                 _annotations.Add(annotation);
                 _plotter.Children.Add(annotation);
