@@ -11,5 +11,14 @@ namespace LORRIRIA.Reports.Statistics
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Leaves a row hidden with its channel or dataset out of a copy, as the printout leaves it out.
+        /// </summary>
+        private void HiddenRow_CopyingRowClipboardContent(object sender, DataGridRowClipboardEventArgs e)
+        {
+            if ((e.Item as StatisticsGridRow)?.Visible == false || (e.Item as DatasetSummaryVM)?.Visibility == System.Windows.Visibility.Collapsed)
+                e.ClipboardRowContent.Clear();
+        }
     }
 }
