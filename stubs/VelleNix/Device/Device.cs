@@ -531,7 +531,7 @@ namespace VelleNix
 
         public void WriteCalibration(DateTime date, bool resetFirst = false)
         {
-            if (!COMConnected)
+            if (!COMConnected || origin != null && !origin.COMConnected) // a copy's logger may have been taken off since
                 throw new DeviceNotFoundException("The logger is not connected.");
             if (resetFirst)
                 Reset();
