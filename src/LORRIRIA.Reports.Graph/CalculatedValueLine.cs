@@ -50,6 +50,8 @@ namespace LORRIRIA.Reports.Graph
             {
                 case "Visible":
                     UpdateCanBeVisible();
+                    if (Unit == null && view.Visible && Report != null)
+                        goto case "Unit"; // the first of its channels shown: the line takes its unit and axis
                     break;
                 case "Unit":
                     Unit = view.Unit;
