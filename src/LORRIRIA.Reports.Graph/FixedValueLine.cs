@@ -75,6 +75,11 @@ namespace LORRIRIA.Reports.Graph
             var view = Report.Providers.Select(a => a.View).FirstOrDefault(a => Unit == null || a.Unit.Base == Unit.Base);
             if (Unit == null && view != null)
                 Unit = view.Unit;
+            else if (view == null && Unit != null && (view = Report.Providers.Select(a => a.View).FirstOrDefault(a => a.Unit.Type == Unit.Type)) != null)
+            {
+                _value = Unit.Convert(_value, view.Unit); // its channels were shown in another unit of the kind since it was set
+                Unit = view.Unit;
+            }
             base.ProcessReportAttached();
             CanBeVisible = Unit != null;
             if (view != null)
