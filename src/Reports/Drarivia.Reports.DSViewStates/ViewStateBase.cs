@@ -223,7 +223,8 @@ namespace LORRIRIA.Reports.DSViewStates
                 if (_selectedIndex == value)
                     return;
                 _selectedIndex = value;
-                IsSelected = true;
+                if (value >= 0) // a reading picked; the channel panel's click clears every pick
+                    IsSelected = true;
                 OnPropertyChanged("SelectedIndex");
             }
         }
