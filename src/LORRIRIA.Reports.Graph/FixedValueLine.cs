@@ -75,7 +75,8 @@ namespace LORRIRIA.Reports.Graph
             var view = Report.Providers.Select(a => a.View).FirstOrDefault(a => Unit == null || a.Unit.Base == Unit.Base);
             if (Unit == null && view != null)
                 Unit = view.Unit;
-            else if (view == null && Unit != null && (view = Report.Providers.Select(a => a.View).FirstOrDefault(a => a.Unit.Type == Unit.Type)) != null)
+            else if (view == null && Unit != null && !(Unit is ITemp || Unit is RateUnit)
+                && (view = Report.Providers.Select(a => a.View).FirstOrDefault(a => a.Unit.Type == Unit.Type && !(a.Unit is ITemp || a.Unit is RateUnit))) != null) // not those converted with a temperature or an interval
             {
                 _value = Unit.Convert(_value, view.Unit); // its channels were shown in another unit of the kind since it was set
                 Unit = view.Unit;
