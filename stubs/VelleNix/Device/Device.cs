@@ -160,7 +160,7 @@ namespace VelleNix
         public bool FastTimeoutCheck { get; set; }
         public bool IsPasswordSet { get { return !string.IsNullOrEmpty(Password.Password); } }
         public int TriggerCount { get; protected set; }
-        public int Wraps { get { return (int)(memory.Count / System.Math.Max(1, MaxReadings)); } }
+        public int Wraps { get { return IsWrapEnabled ? (int)(memory.Count / System.Math.Max(1, MaxReadings)) : 0; } } // a full memory without wraparound stopped, not wrapped
         public ReadingValue LastRealTimeValue { get; private set; }
         #endregion
 
@@ -234,7 +234,7 @@ namespace VelleNix
         public void SetFullName(string name) { FullName = name; }
         public void SetAddress(long address) { Address = address; }
         public void SetStartDelay(double seconds) { StartDate = DateTime.UtcNow.AddSeconds(seconds).ToLocalTime(); }
-        public void UpdateDeviceID(string id) { ID = id; }
+        public void UpdateDeviceID(string id) { ID = id; RaiseProgressChanged(100); } // the device list shows the new ID, as after the other writes
         public void UpdateConfigurationParameters(byte[] configuration)
         {
             var id = (DeviceIDConfigParameter)ConfigParameters[ConfigTypes.DeviceID];
