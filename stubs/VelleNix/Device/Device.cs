@@ -361,10 +361,16 @@ namespace VelleNix
             Run(Stop, StopCompleted);
         }
 
+        /// <summary>Refuses a write to a logger that is not connected: a stored or downloaded dataset's copy of it, or a copy whose logger was taken off since.</summary>
+        private void CheckConnected()
+        {
+            if (!COMConnected || origin != null && !origin.COMConnected)
+                throw new DeviceNotFoundException("The logger is not connected.");
+        }
+
         public void Reset()
         {
-            if (!COMConnected)
-                throw new DeviceNotFoundException("The logger is not connected."); // a stored or downloaded dataset's copy of it
+            CheckConnected();
             if (origin != null)
             {
                 origin.Reset();
@@ -531,8 +537,7 @@ namespace VelleNix
 
         public void WriteCalibration(DateTime date, bool resetFirst = false)
         {
-            if (!COMConnected || origin != null && !origin.COMConnected) // a copy's logger may have been taken off since
-                throw new DeviceNotFoundException("The logger is not connected.");
+            CheckConnected();
             if (resetFirst)
                 Reset();
             CalibrationDate = date;
