@@ -42,8 +42,8 @@ namespace LORRIRIA.Printing.DeviceProperties
                     new GridListEntry { Name = Resources.ModelColon, Value = source.Name },
                     new GridListEntry { Name = Resources.StatusColon, Value = source.Status },
                     new GridListEntry { Name = Resources.ReadingIntervalColon, Value = source.ReadingRate.ToString() },
-                    new GridListEntry { Name = Resources.StartDateColon, Value = source.StartDate.ToString(Helpers.GetDateTimeFormat()) },
-                    new GridListEntry { Name = Resources.LastCalibrationColon, Value = source.CalibrationDate.ToString(Helpers.GetShortDateFormat()) },
+                    new GridListEntry { Name = Resources.StartDateColon, Value = (string)StartDateToStringConverter.Instance.Convert(source, typeof(string), null, null) }, // as the device list shows it
+                    new GridListEntry { Name = Resources.LastCalibrationColon, Value = (string)DeviceToCalDateStringConverter.Instance.Convert(source, typeof(string), null, null) },
                 };
                 return new[] { new GridListSubsection { Entries = entries } };
             }
