@@ -99,6 +99,8 @@ namespace LORRIRIA
             logoutInProgress = false;
         }
 
+        private MTReport reportToResign; // the report the re-sign question is about
+
         //return true on success
         private bool CurrentReportCheckSigning(MTReport report)
         {
@@ -108,6 +110,7 @@ namespace LORRIRIA
                 {
                     TaskDialogCommandLink resign = new TaskDialogCommandLink(@"tdbReSign", Properties.Resources.ReSign, Properties.Resources.ReSignTheReport);
                     TaskDialogCommandLink keep = new TaskDialogCommandLink(@"tdbKeep", Properties.Resources.LeaveIt, Properties.Resources.DonTReSignTheReport);
+                    reportToResign = report;
                     resign.Click += new EventHandler(resign_Click);
                     keep.Click += new EventHandler(leave_Click);
                     keep.Default = true;
@@ -123,7 +126,7 @@ namespace LORRIRIA
                     TaskDialogResult tdr = td.Show();
                     if (tdr == TaskDialogResult.Ok)
                     {
-                        Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ReSignedReportFormat, CurrentReport.Title));
+                        Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ReSignedReportFormat, report.Title));
                         return true;
                     }
                 }
@@ -131,8 +134,8 @@ namespace LORRIRIA
                 {
                     if (MessageBox.Show(string.Format(SecurityRes.ConfirmOverWriteSignature, report.SignedUser), Properties.Resources.ReportAlreadySigned, MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
                     {
-                        bool res = UIResign(CurrentReport);
-                        Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ReSignedReportFormat, CurrentReport.Title));
+                        bool res = UIResign(report);
+                        Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ReSignedReportFormat, report.Title));
                         return res;
                     }
                 }
@@ -147,14 +150,14 @@ namespace LORRIRIA
 
         private void resign_Click(object sender, EventArgs e)
         {
-            if (UIResign(CurrentReport))
+            if (UIResign(reportToResign))
                 ((sender as TaskDialogCommandLink).HostingDialog as TaskDialog).Close(TaskDialogResult.Ok);
         }
 
         private bool UIResign(MTReport toSign)
         {
             ElectronicSignatureDialog eSignDialog = new ElectronicSignatureDialog() { Owner = this };
-            return eSignDialog.ShowDialog().Value && CurrentReport.Sign(eSignDialog.Signature);
+            return eSignDialog.ShowDialog().Value && toSign.Sign(eSignDialog.Signature);
         }
 
         public void UIOpenFile(IEnumerable<string> toOpen)
@@ -361,13 +364,14 @@ namespace LORRIRIA
 
         private void ButtonMoreBackgroundColors_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            if (CurrentReport is MTGraph)
+            var graph = CurrentReport as MTGraph; // a report opened by a download while the dialog is shown becomes current
+            if (graph != null)
             {
-                MTControls.ColorPickerDialog cpd = new MTControls.ColorPickerDialog(((CurrentReport as MTGraph).BackgroundBrush as SolidColorBrush).Color);
+                MTControls.ColorPickerDialog cpd = new MTControls.ColorPickerDialog((graph.BackgroundBrush as SolidColorBrush).Color);
                 if (cpd.ShowDialog().GetValueOrDefault())
                 {
-                    (CurrentReport as MTGraph).BackgroundBrush = new SolidColorBrush(cpd.SelectedColor);
-                    Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ChangedBackgroundColorOfGraphFormat, CurrentReport.Title));
+                    graph.BackgroundBrush = new SolidColorBrush(cpd.SelectedColor);
+                    Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ChangedBackgroundColorOfGraphFormat, graph.Title));
                 }
             }
         }
@@ -393,9 +397,10 @@ namespace LORRIRIA
 
         private void RenameReport_Click(object sender, RoutedEventArgs e)
         {
-            InputDialog input = new InputDialog(Properties.Resources.EnterNewReportNameColon, Properties.Resources.EnterNewReportName, CurrentReport.Title);
+            var report = CurrentReport; // a report opened by a download while the dialog is shown becomes current
+            InputDialog input = new InputDialog(Properties.Resources.EnterNewReportNameColon, Properties.Resources.EnterNewReportName, report.Title);
             if (input.ShowDialog().Value)
-                CurrentReport.Title = input.Input;
+                report.Title = input.Input;
         }
 
         #region help

@@ -128,6 +128,7 @@ namespace LORRIRIA
 
     private void CopyToExcel(bool crop)
     {
+      var report = CurrentReport; // a report opened by a download while the dialog is shown becomes current
       int excelVersion = Helpers.GetExcelVersion();
       if (excelVersion > 0 && excelVersion < 11)
       {
@@ -150,9 +151,9 @@ namespace LORRIRIA
 
       bool exportAllowed = true;
       bool displayChart = false;
-      if (CurrentReport.Type != ReportType.Statistics)
+      if (report.Type != ReportType.Statistics)
       {
-        if (CurrentReport.Children.Count > maxColumns)
+        if (report.Children.Count > maxColumns)
         {
           MessageBox.Show(string.Format(LORRIRIA.Properties.Resources.UnableToExportToExcelTooManyColumns, maxColumns), LORRIRIA.Properties.Resources.ExcelColumnLimitExceededTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
           return;
@@ -180,24 +181,24 @@ namespace LORRIRIA
             RowHeight = 16
           };
 
-          if (CurrentReport.Type == ReportType.Graph)
+          if (report.Type == ReportType.Graph)
           {
             excel.ColumnWidth = 57;
           }
 
           string startColumn = "B";
-          var graphImage = excel.SaveGraphControl(crop, displayChart, CurrentReport);
+          var graphImage = excel.SaveGraphControl(crop, displayChart, report);
 
-          if (String.IsNullOrWhiteSpace(CurrentReport.Title))
+          if (String.IsNullOrWhiteSpace(report.Title))
           {
             excel.FileName = "ExcelReport.xlsx";
           }
           else
           {
-            excel.FileName = CurrentReport.Title;
+            excel.FileName = report.Title;
           }
 
-          if (CurrentReport.Type != ReportType.Statistics)
+          if (report.Type != ReportType.Statistics)
           {
             if (graphImage != null)
             {
@@ -215,7 +216,7 @@ namespace LORRIRIA
         }
         else
         {
-          Secure.WriteToAuditTrail(string.Format(AuditTrailRes.CopiedDataToExcelFormat, CurrentReport.Title)); // as the program's other Excel export writes it
+          Secure.WriteToAuditTrail(string.Format(AuditTrailRes.CopiedDataToExcelFormat, report.Title)); // as the program's other Excel export writes it
         }
       }
     }

@@ -272,9 +272,10 @@ namespace LORRIRIA
         }
         private void SignCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            if (UIResign(CurrentReport))
+            var report = CurrentReport; // a report opened by a download while the dialog is shown becomes current
+            if (UIResign(report))
             {
-                Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.SignedReportFormat, CurrentReport.Title));
+                Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.SignedReportFormat, report.Title));
             }
         }
         private void LockCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -283,13 +284,14 @@ namespace LORRIRIA
         }
         private void LockCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            var report = CurrentReport; // a report opened by a download while the dialog is shown becomes current
             var simplePasswordDialog = new SimplePasswordDialog(false, Properties.Resources.SetReportPassword);
             if (simplePasswordDialog.ShowDialog().GetValueOrDefault())
             {
                 try
                 {
-                    CurrentReport.Lock(simplePasswordDialog.Input);
-                    Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.LockedReportFormat, CurrentReport.Title));
+                    report.Lock(simplePasswordDialog.Input);
+                    Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.LockedReportFormat, report.Title));
                 }
                 catch (InvalidOperationException ex2)
                 {
@@ -305,16 +307,17 @@ namespace LORRIRIA
 
         private void UnlockCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            var report = CurrentReport; // a report opened by a download while the dialog is shown becomes current
             var dlg = new SimplePasswordDialog(true, Properties.Resources.PasswordRequiredToUnlock);
             bool validPass = false;
             dlg.Closing += (s, ev) =>
             {
                 if (dlg.DialogResult.GetValueOrDefault())
                 {
-                    validPass = CurrentReport.Unlock(dlg.Input);
+                    validPass = report.Unlock(dlg.Input);
                     if (validPass)
                     {
-                        Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.UnlockedReportFormat, (object)CurrentReport.Title));
+                        Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.UnlockedReportFormat, (object)report.Title));
                     }
                     else
                     {
@@ -335,10 +338,11 @@ namespace LORRIRIA
 
         private void SetCoolingFlags_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            var report = CurrentReport; // a report opened by a download while the dialog is shown becomes current
             CoolingFlagCollection flags;
-            if (CurrentReport.CoolingFlags == null)
+            if (report.CoolingFlags == null)
             {
-                flags = new CoolingFlagCollection(CurrentReport.Children.Last((state) =>
+                flags = new CoolingFlagCollection(report.Children.Last((state) =>
                 {//find the last temperature that is not an engineering unit
                     if (state.Unit.Type == UnitType.Temperature)
                     {
@@ -349,7 +353,7 @@ namespace LORRIRIA
             }
             else
             {
-                flags = CurrentReport.CoolingFlags.DeepCopy();
+                flags = report.CoolingFlags.DeepCopy();
             }
 
             if (flags.Flags.Count == 0)
@@ -362,14 +366,14 @@ namespace LORRIRIA
             dialog.EditingDefault = false;
             if (dialog.ShowDialog().GetValueOrDefault())
             {
-                Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.EditedCoolingFlagsForReportFormat, CurrentReport.Title));
-                if (CurrentReport.CoolingFlags != null && CurrentReport.CoolingFlags.DisplayFlags != flags.DisplayFlags) //they enabled/disabled flags from the dialog
+                Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.EditedCoolingFlagsForReportFormat, report.Title));
+                if (report.CoolingFlags != null && report.CoolingFlags.DisplayFlags != flags.DisplayFlags) //they enabled/disabled flags from the dialog
                 {
                     var enabled = flags.DisplayFlags;
-                    Security.Secure.WriteToAuditTrail(string.Format(enabled ? AuditTrailRes.EnabledCoolingFlagsForReportFormat : AuditTrailRes.DisabledCoolingFlagsForReportFormat, CurrentReport.Title));
+                    Security.Secure.WriteToAuditTrail(string.Format(enabled ? AuditTrailRes.EnabledCoolingFlagsForReportFormat : AuditTrailRes.DisabledCoolingFlagsForReportFormat, report.Title));
                 }
-                CurrentReport.CoolingFlags = flags;
-                CurrentReport.RecalculateCoolingFlags(true);
+                report.CoolingFlags = flags;
+                report.RecalculateCoolingFlags(true);
             }
         }
 
