@@ -180,12 +180,13 @@ namespace LORRIRIA
         #region AlarmAcknowledgeCode
         private void AcknowledgeAlarms(IList<AlarmTriggeredViewModel> alarms)
         {
+            var toAcknowledge = alarms.ToArray(); // alarms raised while the form is open were not seen
             var win = new AlarmAcknowledgementWindow();
             var winVM = new LORRIRIA.AlarmAcknowledgementVM(new LORRIRIA.Helper_Classes.ViewService(win));
             win.DataContext = winVM;
             if (win.ShowDialog().GetValueOrDefault(false))
             {
-                foreach (var a in alarms.Where(a => a.Conditions.SelectMany(m => m.Results).Any(r => r.LastReadingIndex > -1)) // ignore alarms without readings
+                foreach (var a in toAcknowledge.Where(a => a.Conditions.SelectMany(m => m.Results).Any(r => r.LastReadingIndex > -1)) // ignore alarms without readings
                                         .ToArray())
                 {
                     var log = string.Format(Properties.AuditTrailRes.AlarmRuleAcknowledgedFormat, a.Rule.Name, a.TriggerTime, winVM.Action, winVM.Comments);
