@@ -10,6 +10,14 @@ namespace LORRIRIA.Reports.Graph
     /// </summary>
     public partial class MTGraph
     {
+        /// <summary>
+        /// Marks the graph changed by the current user, which drops its signature, as its other changes do.
+        /// </summary>
+        internal void MarkChangedByUser()
+        {
+            UpdateLastUser();
+        }
+
         private bool CanAccessLineOptions(object parameter)
         {
             return !IsLocked && !IsReadOnly && !Secure.IsTrialExpired;
