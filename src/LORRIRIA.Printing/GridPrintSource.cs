@@ -34,7 +34,7 @@ namespace LORRIRIA.Printing
                     continue;
 
                 int index = i;
-                properties.Add(new PropertyDescription("Values[" + index + "].Value", channel.ChannelHeaderText + " (" + channel.Unit.Label + ")",
+                properties.Add(new PropertyDescription("Values[" + index + "].Value", grid.GetColumnHeaderString(index), // as the table heads it
                     a => (a as MTDataGridRow)?.Values[index]?.Value, "{0:" + channel.ValueStringFormat + "}"));
             }
             _properties = new ReadOnlyCollection<PropertyDescription>(properties);
