@@ -685,6 +685,7 @@ namespace LORRIRIA
                         return;
                     }
                     device.StopRealtime();
+                    Secure.WriteToAuditTrail(string.Format(AuditTrailRes.AutoStoppedRealTimeFormat, device.ToDisplayString()));
                     RemoveRealtimeDataset(realtime);
                     CommandManager.InvalidateRequerySuggested(); // no input came, so Stop, Reset and Download are checked again here
                 })), null, due(), Timeout.Infinite);
