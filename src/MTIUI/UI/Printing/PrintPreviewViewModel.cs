@@ -119,6 +119,7 @@ namespace LORRIRIA.Printing
 						dialog.PrintDocument(new PageRangeDocumentPaginator(Paginator, dialog.PageRange), Paginator.Report.Title);
 					else
 						dialog.PrintDocument(Paginator, Paginator.Report.Title);
+					Security.Secure.WriteToAuditTrail(string.Format(AuditTrailRes.PrintedReportFormat, Paginator.Report.Title));
 				}
 				catch (PrintQueueException)
 				{
