@@ -684,8 +684,9 @@ namespace LORRIRIA
                         realtime.StopTimer?.Change(wait, Timeout.Infinite);
                         return;
                     }
+                    if (device.IsRealtimeReading) // a wireless logger stopped by hand keeps its timer
+                        Secure.WriteToAuditTrail(string.Format(AuditTrailRes.AutoStoppedRealTimeFormat, device.ToDisplayString()));
                     device.StopRealtime();
-                    Secure.WriteToAuditTrail(string.Format(AuditTrailRes.AutoStoppedRealTimeFormat, device.ToDisplayString()));
                     RemoveRealtimeDataset(realtime);
                     CommandManager.InvalidateRequerySuggested(); // no input came, so Stop, Reset and Download are checked again here
                 })), null, due(), Timeout.Infinite);
