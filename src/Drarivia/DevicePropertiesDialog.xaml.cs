@@ -341,7 +341,7 @@ namespace LORRIRIA
                 calibrationDialog.ShowDialog();
                 if (calibrationDialog.DialogResult.Value)
                 {
-                    Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.CalibratedDeviceFormat, cloneDevice.SerialNumber, cloneDevice.ID));
+                    Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.CalibratedDeviceFormat, currentDevices[0].SerialNumber, currentDevices[0].ID));
                     cloneDevice = currentDevices[0].Clone();
                     RefreshDevice();
                 }
@@ -378,7 +378,7 @@ namespace LORRIRIA
 
                     if (dlg.DialogResult == true)
                     {
-                        Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.WroteCalibrationDateToDeviceFormat, date.ToString(Helpers.GetShortDateFormat()), cloneDevice.SerialNumber, cloneDevice.ID));
+                        Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.WroteCalibrationDateToDeviceFormat, date.ToString(Helpers.GetShortDateFormat()), currentDevices[0].SerialNumber, currentDevices[0].ID));
                         cloneDevice = currentDevices[0].Clone();
                         RefreshDevice();
                     }
