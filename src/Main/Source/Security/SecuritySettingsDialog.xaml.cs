@@ -613,7 +613,9 @@ namespace LORRIRIA.Security
                     switch (result)
                     {
                         case MessageBoxResult.Yes:
-                            if (!SaveUser())
+                            if (isNewUser)
+                                btnUpdateUser_Click(sender, e); // a new user is created, as Update creates it; a refusal keeps the form
+                            if (IsUserInEditMode && (isNewUser || !SaveUser()))
                             {
                                 e.Handled = true;
                                 return;
@@ -850,7 +852,10 @@ namespace LORRIRIA.Security
                     switch (result)
                     {
                         case MessageBoxResult.Yes:
-                            SaveGroup();
+                            if (isNewGroup)
+                                btnUpdateGroup_Click(sender, e); // a new group is created, as Update creates it
+                            else
+                                SaveGroup();
                             IsGroupInEditMode = false;
                             isNewGroup = false;
                             lstGroups.SelectedItem = parent.Content;
