@@ -19,7 +19,7 @@ namespace LORRIRIA.Security
             }
             catch (Exception ex)
             {
-                MessageBox.Show(string.Format(failedFormat, to) + Environment.NewLine + ex.Message);
+                MessageBox.Show(string.Format(failedFormat, to) + Environment.NewLine + ex.GetInnerMessage()); // as the e-mail test shows it
                 return false;
             }
         }
