@@ -614,7 +614,7 @@ namespace LORRIRIA.Security
                     {
                         case MessageBoxResult.Yes:
                             if (isNewUser)
-                                btnUpdateUser_Click(sender, e); // a new user is created, as Update creates it; a refusal keeps the form
+                                btnUpdateUser_Click(sender, e); // a new user is created, as Update creates it; one without name or group stays
                             if (IsUserInEditMode && (isNewUser || !SaveUser()))
                             {
                                 e.Handled = true;
