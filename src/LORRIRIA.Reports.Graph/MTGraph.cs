@@ -73,6 +73,8 @@ namespace LORRIRIA.Reports.Graph
             {
                 viewModel.Dispose();
                 open.Activate();
+                if ((viewModel as IAddRemove)?.AddOnLoad == true) // Add… adds to the open one, as it adds to a new one when it loads
+                    (open.DataContext as IAddRemove)?.AddCommand.Execute(open);
                 return;
             }
             var dialog = new ItemManagementDialog { DataContext = viewModel, Owner = Application.Current.MainWindow };
