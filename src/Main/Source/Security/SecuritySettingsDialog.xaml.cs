@@ -270,7 +270,7 @@ namespace LORRIRIA.Security
 
         private void btnEditUser_Click(object sender, RoutedEventArgs e)
         {
-            if (CurrentUser == null)
+            if (CurrentUser == null || isNewUser) // a new user is already being edited, and has no name yet
             {
                 return;
             }
