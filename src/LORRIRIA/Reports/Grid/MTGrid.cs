@@ -903,8 +903,9 @@ namespace LORRIRIA.Reports.Grid
         {
             if (List.Count > 0)
             {
-                MTDataGridRow beginTimeRow = Grid.Items.OfType<MTDataGridRow>().FirstOrDefault();
-                MTDataGridRow endTimeRow = Grid.Items.OfType<MTDataGridRow>().LastOrDefault();
+                var shown = List.OfType<MTDataGridRow>().Where(a => a.Visibility == Visibility.Visible); // in time order, however the table is sorted
+                MTDataGridRow beginTimeRow = shown.FirstOrDefault();
+                MTDataGridRow endTimeRow = shown.LastOrDefault();
 
 
                 DateTime newStartTime = beginTimeRow == null ? List.First().Time : beginTimeRow.Time;
