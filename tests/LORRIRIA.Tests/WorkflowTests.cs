@@ -74,5 +74,17 @@ namespace LORRIRIA.Tests
 
             Assert.Equal(new[] { typeof(QuickStartDeviceWorkFlowAction), typeof(StopDeviceWorkFlowAction) }, read.Actions.Select(a => a.GetType()));
         }
+
+        [Fact]
+        public void AnEMailNamesEachLoggerOnceWhenTwoTriggersIncludeIt()
+        {
+            var loggers = new VelleNix.Device[] { new VelleNix.SimulatedLogger("S1000001", "Freezer", 60), new VelleNix.SimulatedLogger("S1000002", "Fridge", 60) };
+            var results = new[] { new TriggerExecutionResult(new DeviceConnectedWorkFlowTrigger(), loggers), new TriggerExecutionResult(Trigger(Recurrence.Daily, DateTime.Today), loggers) };
+
+            string text = new SendEmailWorkFlowAction().PerformSubstitutions("#DeviceSerial#", results);
+
+            Assert.Equal(1, text.Split(new[] { "S1000001" }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("S1000002", text);
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
         public override string GetSub(IList<TriggerExecutionResult> results)
         {
             string listSeperator = string.Format(CultureInfo.CurrentUICulture, "{0} ", LocalizeDictionary.Instance.Culture.TextInfo.ListSeparator);
-            return string.Join(listSeperator, results.SelectMany(a => a.Devices).Select(d => _selector(d)));
+            return string.Join(listSeperator, results.SelectMany(a => a.Devices).Distinct().Select(d => _selector(d)));
         }
     }
     public abstract partial class EmailSub
