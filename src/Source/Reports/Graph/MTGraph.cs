@@ -279,6 +279,10 @@ namespace LORRIRIA.Reports.Graph
                         graph.Refresh();
                     }
                     break;
+                case "LineColor":
+                    if (SelectedGraph == sender)
+                        SetVerticalAxis(); // the axis takes the selected line's colour
+                    break;
                 case "Modified":
                     if (sender is IReportModifications && ((IReportModifications)sender).Modified)
                         UpdateLastUser();
