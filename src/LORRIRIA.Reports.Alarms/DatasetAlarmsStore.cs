@@ -69,6 +69,15 @@ namespace LORRIRIA.Reports.Alarms
         }
 
         /// <summary>
+        /// The dataset an alarm restored from the log was raised on: the run this session holds or the repository stores under
+        /// the key, which has every reading since; else a new one from the readings kept with the log (the run was deleted).
+        /// </summary>
+        public Dataset GetAlarmDataset()
+        {
+            return (_databaseKey != 0 ? Dataset.Fetch(_databaseKey) ?? MTDB.GetDatasetByID(_databaseKey) : null) ?? GetNewDataset();
+        }
+
+        /// <summary>
         /// The dataset of a report file: the one this session holds under the written key when it is the same logger's same run,
         /// else a new one with no repository key (the key written may be another repository's, or one since emptied).
         /// </summary>

@@ -34,7 +34,7 @@ namespace LORRIRIA
                 {
                     case DatasetSerializationName:
                         var store = (Reports.Alarms.DatasetAlarmsStore)info.GetValue(entry.Name, typeof(Reports.Alarms.DatasetAlarmsStore));
-                        _dataset = store.GetPopulatedDataset();
+                        _dataset = store.GetAlarmDataset(); // the stored run, not the readings kept with the log up to the alarm
                         break;
 
                     case LastReadingIndexSerializationName:
