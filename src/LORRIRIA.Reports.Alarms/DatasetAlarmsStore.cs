@@ -70,11 +70,22 @@ namespace LORRIRIA.Reports.Alarms
 
         /// <summary>
         /// The dataset an alarm restored from the log was raised on: the run this session holds or the repository stores under
-        /// the key, which has every reading since; else a new one from the readings kept with the log (the run was deleted).
+        /// the key, which has every reading since; else, as before, the readings kept with the log (a run deleted or recycled).
         /// </summary>
         public Dataset GetAlarmDataset()
         {
-            return (_databaseKey != 0 ? Dataset.Fetch(_databaseKey) ?? MTDB.GetDatasetByID(_databaseKey) : null) ?? GetNewDataset();
+            Dataset stored = null;
+            if (_databaseKey != 0)
+            {
+                try
+                {
+                    stored = Dataset.Fetch(_databaseKey) ?? MTDB.GetDatasetByID(_databaseKey);
+                }
+                catch (Exception ex) when (!ex.IsCriticalException()) // the log is read at start, which a repository failure must not stop
+                {
+                }
+            }
+            return stored != null && stored.Readings.Count >= _readings.Length ? stored : GetPopulatedDataset();
         }
 
         /// <summary>
