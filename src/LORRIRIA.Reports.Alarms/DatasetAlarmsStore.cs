@@ -70,7 +70,8 @@ namespace LORRIRIA.Reports.Alarms
 
         /// <summary>
         /// The dataset an alarm restored from the log was raised on: the run this session holds or the repository stores under
-        /// the key, which has every reading since; else, as before, the readings kept with the log (a run deleted or recycled).
+        /// the key, which has every reading since; else the readings kept with the log, with no key when the repository gave
+        /// no run (deleted, recycled, or a failure), so nothing stored is replaced by them.
         /// </summary>
         public Dataset GetAlarmDataset()
         {
@@ -85,7 +86,12 @@ namespace LORRIRIA.Reports.Alarms
                 {
                 }
             }
-            return stored != null && stored.Readings.Count >= _readings.Length ? stored : GetPopulatedDataset();
+            if (stored != null && stored.Readings.Count >= _readings.Length)
+                return stored;
+            var kept = GetNewDataset();
+            if (stored != null) // the repository's run short of readings the log holds: the log's copy stands for it
+                kept.DatabaseKey = _databaseKey;
+            return kept;
         }
 
         /// <summary>
