@@ -351,6 +351,7 @@ namespace LORRIRIA.Reports
                         value = value.Substring(0, MAX_TITLE_LENGTH);
 
                     _title = value;
+                    SetReportTitle = false; // a title given ends the automatic one, as a title read back does
                     OnPropertyChanged("Title");
                     UpdateLastUser();
                 }
