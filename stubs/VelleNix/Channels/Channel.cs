@@ -110,7 +110,8 @@ namespace VelleNix.Channels
             Name = other.Name;
             Enabled = other.Enabled;
             DisplayUnit = other.displayUnit;
-            EngineeringUnit = MTCommon.Extensions.ObjectExtensions.DeepCopy(other.EngineeringUnit); // the logger keeps its own copy
+            if (other.EngineeringUnit != null) // a template's channels have none; the logger keeps its own
+                EngineeringUnit = MTCommon.Extensions.ObjectExtensions.DeepCopy(other.EngineeringUnit); // the logger keeps its own copy
             IsEngineeringUnitEnabled = other.IsEngineeringUnitEnabled; // calibration is written on its own (WriteCalibration)
         }
 

@@ -734,6 +734,8 @@ namespace VelleNix
             if (model == DeviceModel.rc7)
                 foreach (var axis in new[] { "X", "Y", "Z" })
                     device.Channels.Add(new ChannelAnalog(axis + " Axis", Units.Gravities.Instance));
+            if (device.Channels.Count > 0) // a model simulated loggers have
+                SimulatedLogger.SetLoggingFeatures(device);
             return device;
         }
         #endregion

@@ -21,11 +21,15 @@ namespace VelleNix
         public void ClearPassword()
         {
             Password = new PasswordConfigParameter();
+            if (origin != null) // the Start dialog's copy: the logger takes it, as it takes a reset
+                origin.ClearPassword();
         }
 
         public void WritePassword(string password)
         {
             Password = new PasswordConfigParameter { Password = password };
+            if (origin != null)
+                origin.WritePassword(password);
         }
 
         /// <summary>The logging settings as written to the logger.</summary>

@@ -39,15 +39,22 @@ namespace VelleNix
             device.ID = id;
             device.SetName(name);
             device.ReadingRate = new ReadingRateInfo(readingRateSeconds);
-            device.Features.RealTime.SupportsRealTime = true;
-            device.Features.PropertiesSupported = true;
-            device.Features.HasWraparound = device.IsWrapEnabled = true;
-            device.Features.HasStopDate = device.Features.CanStopOnReading = true;
-            device.Features.HasBootloader = true;
-            device.Features.RequiresCalibration = true;
+            SetLoggingFeatures(device);
+            device.IsWrapEnabled = true;
             device.CalibrationDate = DateTime.Today;
             device.PowerStatus = new Configuration.PowerStatusInfo { BatteryLife = 100 };
             return serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
+        }
+
+        /// <summary>The logging features every simulated logger has, and a device made from its model (a template) too.</summary>
+        internal static void SetLoggingFeatures(Device device)
+        {
+            device.Features.RealTime.SupportsRealTime = true;
+            device.Features.PropertiesSupported = true;
+            device.Features.HasWraparound = true;
+            device.Features.HasStopDate = device.Features.CanStopOnReading = true;
+            device.Features.HasBootloader = true;
+            device.Features.RequiresCalibration = true;
         }
 
         protected override ReadingValue Sample(DateTime time)
