@@ -534,6 +534,8 @@ namespace LORRIRIA
                 try
                 {
                     ProcessRealTimeDevices(devices, readingRate, endDate);
+                    foreach (Device device in devices)
+                        Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.StartedDeviceInRealTimeFormat, device.SerialNumber, device.ID, DateTime.Now));
 
                     Task.Factory.StartNew(()=> 
                     {
