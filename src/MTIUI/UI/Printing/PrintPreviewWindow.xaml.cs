@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Input;
 
 namespace LORRIRIA.Printing
 {
@@ -10,6 +11,12 @@ namespace LORRIRIA.Printing
 		public PrintPreviewWindow()
 		{
 			InitializeComponent();
+		}
+
+		private void Print_PreviewExecuted(object sender, ExecutedRoutedEventArgs e)
+		{
+			e.Handled = true;
+			((PrintPreviewViewModel)DataContext).PrintMe.Execute(null);
 		}
 	}
 }
