@@ -48,6 +48,7 @@ namespace VelleNix
             {
                 writer.Write(channel.Name ?? string.Empty);
                 writer.Write(channel.Enabled);
+                writer.Write((int)channel.SensorUnit.Base);
             }
             return stream.ToArray();
         }
@@ -68,7 +69,8 @@ namespace VelleNix
             {
                 string name = reader.ReadString();
                 bool enabled = reader.ReadBoolean();
-                if (count == Channels.Count) // names of another kind of logger's channels are not taken
+                var sensed = (Units.UnitBase)reader.ReadInt32();
+                if (count == Channels.Count && Channels[i].SensorUnit.Base == sensed) // names of another kind of logger's channels are not taken
                 {
                     Channels[i].Name = name;
                     Channels[i].Enabled = enabled;
