@@ -534,8 +534,6 @@ namespace LORRIRIA
                 try
                 {
                     ProcessRealTimeDevices(devices, readingRate, endDate);
-                    foreach (Device device in devices)
-                        Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.StartedDeviceInRealTimeFormat, device.SerialNumber, device.ID, DateTime.Now));
 
                     Task.Factory.StartNew(()=> 
                     {
@@ -546,6 +544,7 @@ namespace LORRIRIA
                                 if (miWiDevice.RealtimeRateInfo == null)
                                     break;
                                 miWiDevice.StartRealtimeConnected(miWiDevice.RealtimeRateInfo, startDate, endDate);
+                                Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.StartedDeviceInRealTimeFormat, miWiDevice.SerialNumber, miWiDevice.ID, DateTime.Now));
                             }
                         }
                     });
@@ -554,6 +553,8 @@ namespace LORRIRIA
                 {
                     AppendLogError(new MTError(Properties.Resources.UnableToStartRealTimeMode, ex, string.Empty, ex.Message));
                 }
+                foreach (Device device in devices.Where(d => !(d is MiWiDevice) && d.IsRealtimeReading)) // those started, also before a failure
+                    Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.StartedDeviceInRealTimeFormat, device.SerialNumber, device.ID, DateTime.Now));
             }
         }
 

@@ -734,7 +734,7 @@ namespace VelleNix
             if (model == DeviceModel.rc7)
                 foreach (var axis in new[] { "X", "Y", "Z" })
                     device.Channels.Add(new ChannelAnalog(axis + " Axis", Units.Gravities.Instance));
-            if (device.Channels.Count > 0) // a model simulated loggers have
+            if (model == DeviceModel.RHTx2001 || model == DeviceModel.CO2 || model == DeviceModel.PR140 || model == DeviceModel.rc7) // the models simulated loggers have
                 SimulatedLogger.SetLoggingFeatures(device);
             return device;
         }

@@ -8,7 +8,8 @@ namespace VelleNix
 {
     public partial class Device
     {
-        private const byte SettingsMark = 0x4C;
+        private const byte SettingsMark = 0x4C; // settings written before they carried each channel's kind
+        private const byte SettingsKindsMark = 0x4D;
 
         /// <summary>What the logger is, as its private label describes it.</summary>
         public string Description { get; private set; }
@@ -20,6 +21,7 @@ namespace VelleNix
 
         public void ClearPassword()
         {
+            CheckConnected();
             Password = new PasswordConfigParameter();
             if (origin != null) // the Start dialog's copy: the logger takes it, as it takes a reset
                 origin.ClearPassword();
@@ -27,6 +29,7 @@ namespace VelleNix
 
         public void WritePassword(string password)
         {
+            CheckConnected();
             Password = new PasswordConfigParameter { Password = password };
             if (origin != null)
                 origin.WritePassword(password);
@@ -37,7 +40,7 @@ namespace VelleNix
         {
             var stream = new MemoryStream();
             var writer = new BinaryWriter(stream);
-            writer.Write(SettingsMark);
+            writer.Write(SettingsKindsMark);
             writer.Write(ReadingRate.Seconds);
             writer.Write(IsWrapEnabled);
             writer.Write(StopReading);
@@ -56,7 +59,7 @@ namespace VelleNix
         /// <summary>Takes logging settings written by <see cref="EncodeSettings"/>; other bytes are ignored.</summary>
         private void DecodeSettings(byte[] bytes)
         {
-            if (bytes == null || bytes.Length == 0 || bytes[0] != SettingsMark)
+            if (bytes == null || bytes.Length == 0 || (bytes[0] != SettingsMark && bytes[0] != SettingsKindsMark))
                 return;
             var reader = new BinaryReader(new MemoryStream(bytes, 1, bytes.Length - 1));
             ReadingRate = new ReadingRateInfo(reader.ReadDouble());
@@ -69,8 +72,8 @@ namespace VelleNix
             {
                 string name = reader.ReadString();
                 bool enabled = reader.ReadBoolean();
-                var sensed = (Units.UnitBase)reader.ReadInt32();
-                if (count == Channels.Count && Channels[i].SensorUnit.Base == sensed) // names of another kind of logger's channels are not taken
+                var sensed = bytes[0] == SettingsKindsMark ? (Units.UnitBase?)reader.ReadInt32() : null;
+                if (count == Channels.Count && (sensed == null || Channels[i].SensorUnit.Base == sensed)) // names of another kind of logger's channels are not taken
                 {
                     Channels[i].Name = name;
                     Channels[i].Enabled = enabled;

@@ -40,21 +40,21 @@ namespace VelleNix
             device.SetName(name);
             device.ReadingRate = new ReadingRateInfo(readingRateSeconds);
             SetLoggingFeatures(device);
+            device.Features.RealTime.SupportsRealTime = true;
+            device.Features.PropertiesSupported = true;
+            device.Features.HasBootloader = true;
+            device.Features.RequiresCalibration = true;
             device.IsWrapEnabled = true;
             device.CalibrationDate = DateTime.Today;
             device.PowerStatus = new Configuration.PowerStatusInfo { BatteryLife = 100 };
             return serialNumber.GetHashCode() % 360 * System.Math.PI / 180;
         }
 
-        /// <summary>The logging features every simulated logger has, and a device made from its model (a template) too.</summary>
+        /// <summary>The logging features every simulated logger has, which its settings (and a template of its model) carry.</summary>
         internal static void SetLoggingFeatures(Device device)
         {
-            device.Features.RealTime.SupportsRealTime = true;
-            device.Features.PropertiesSupported = true;
             device.Features.HasWraparound = true;
             device.Features.HasStopDate = device.Features.CanStopOnReading = true;
-            device.Features.HasBootloader = true;
-            device.Features.RequiresCalibration = true;
         }
 
         protected override ReadingValue Sample(DateTime time)
