@@ -105,11 +105,5 @@ namespace LORRIRIA.Reports.Graph
             : base(item)
         {
         }
-
-        public double Value
-        {
-            get { return ((FixedValueLine)Item).Value; }
-            set { ((FixedValueLine)Item).Value = value; }
-        }
     }
 }
