@@ -200,13 +200,15 @@ namespace VelleNix
                 handler(this, new StatusChangedEventArgs(PreviousStatus, value));
         }
 
-        /// <summary>Whether a started logger has passed its stop date or logged its stop reading.</summary>
+        /// <summary>Whether a started logger has passed its stop date, logged its stop reading, or filled its memory without wraparound.</summary>
         private bool HasReachedStop
         {
             get
             {
+                double logged = (DateTime.UtcNow - StartDate.ToUniversalTime()).TotalSeconds / ReadingRate.Seconds + 1;
                 return (StopDate > StartDate && StopDate <= DateTime.Now)
-                    || (StopReading > 0 && (DateTime.UtcNow - StartDate.ToUniversalTime()).TotalSeconds / ReadingRate.Seconds + 1 >= StopReading);
+                    || (StopReading > 0 && logged >= StopReading)
+                    || (!IsWrapEnabled && logged >= MaxReadings);
             }
         }
 
