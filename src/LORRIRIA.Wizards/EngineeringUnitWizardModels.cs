@@ -28,7 +28,7 @@ namespace LORRIRIA.Wizards
         {
             Units = devices.SelectMany(d => d.Channels)
                 .Where(c => c.EngineeringUnit != null && !string.IsNullOrEmpty(c.EngineeringUnit.Label))
-                .Select(c => new EngineeringUnitModel { ReferenceChannel = c, Unit = c.EngineeringUnit })
+                .Select(c => new EngineeringUnitModel { ReferenceChannel = c, Unit = MTCommon.Extensions.ObjectExtensions.DeepCopy(c.EngineeringUnit) }) // the logger keeps its own
                 .ToList();
         }
 

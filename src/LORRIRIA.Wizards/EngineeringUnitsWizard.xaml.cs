@@ -114,6 +114,7 @@ namespace LORRIRIA.Wizards
                 try
                 {
                     toDevice.Device.WriteSettings(settings);
+                    Security.Secure.WriteToAuditTrail(string.Format(Properties.AuditTrailRes.ModifiedSettingsOnDeviceFormat, toDevice.Device.SerialNumber, toDevice.Device.ID));
                 }
                 catch (Exception ex)
                 {
