@@ -256,7 +256,7 @@ namespace LORRIRIA
                             {
                                 Raise(alarm);
                             }
-                            catch (Exception ex) when (!ex.IsCriticalException()) // an action that fails (a missing program) is logged like a failed check
+                            catch (Exception ex) when (!ex.IsCriticalException()) // an alarm that fails to be raised is logged like a failed check
                             {
                                 WriteLogEntry(ex.Message, true);
                             }
@@ -319,7 +319,14 @@ namespace LORRIRIA
                     case AlarmRuleAction.Execute:
                         if (!string.IsNullOrWhiteSpace(action.ExecutablePath))
                         {
-                            Process.Start(action.ExecutablePath);
+                            try
+                            {
+                                Process.Start(action.ExecutablePath);
+                            }
+                            catch (Exception ex) when (!ex.IsCriticalException()) // a missing program: the rule's other actions still run
+                            {
+                                WriteLogEntry(title + ": " + ex.Message, true);
+                            }
                         }
                         break;
                 }
