@@ -381,9 +381,16 @@ namespace LORRIRIA
             }
             lock (logLock)
             {
-                Directory.CreateDirectory(logPath);
-                var file = Path.Combine(logPath, DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + ".log");
-                File.AppendAllText(file, (stamp ? DateTime.Now.ToString(CultureInfo.CurrentCulture) + " " : string.Empty) + entry + Environment.NewLine);
+                try
+                {
+                    Directory.CreateDirectory(logPath);
+                    var file = Path.Combine(logPath, DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + ".log");
+                    File.AppendAllText(file, (stamp ? DateTime.Now.ToString(CultureInfo.CurrentCulture) + " " : string.Empty) + entry + Environment.NewLine);
+                }
+                catch (Exception ex) when (!ex.IsCriticalException()) // a folder that cannot be written: reported as the notification log's failure is, and the alarm still raised
+                {
+                    RunOnUI(() => (System.Windows.Application.Current as App).PrimaryWindow.AppendLogError(new MTError(ExceptionsRes.UnableToSaveAlarmLogColon + Environment.NewLine + ex.GetInnerMessage(), ex)));
+                }
             }
         }
 
