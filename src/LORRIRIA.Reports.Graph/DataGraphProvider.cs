@@ -119,6 +119,7 @@ namespace LORRIRIA.Reports.Graph
                 OnPropertyChanged("LineBrush");
                 OnPropertyChanged("LabelText");
                 Modified = true;
+                OnPropertyChanged("Modified"); // each change is announced, as an annotation's is
             }
         }
 
@@ -138,6 +139,7 @@ namespace LORRIRIA.Reports.Graph
                 _line.StrokeThickness = value;
                 OnPropertyChanged("LineThickness");
                 Modified = true;
+                OnPropertyChanged("Modified");
             }
         }
 
