@@ -21,7 +21,6 @@ namespace VelleNix
 
         public void ClearPassword()
         {
-            CheckConnected();
             Password = new PasswordConfigParameter();
             if (origin != null) // the Start dialog's copy: the logger takes it, as it takes a reset
                 origin.ClearPassword();
@@ -29,7 +28,6 @@ namespace VelleNix
 
         public void WritePassword(string password)
         {
-            CheckConnected();
             Password = new PasswordConfigParameter { Password = password };
             if (origin != null)
                 origin.WritePassword(password);
