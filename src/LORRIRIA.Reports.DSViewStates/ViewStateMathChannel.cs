@@ -101,7 +101,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
         public override string ChannelHeaderText
         {
-            get { return Description; }
+            get { return LORRIRIA.Properties.Resources.ChannelHeaderMath; } // one header for every math channel, as a CSV channel has its own
         }
 
         protected abstract int GetSetLength();
