@@ -66,6 +66,8 @@ namespace LORRIRIA.Reports.Graph
             if (_units.TryGetValue(unit.Base, out current) && current.Equals(updated))
                 return;
             _units[unit.Base] = updated;
+            foreach (var provider in _graph.Providers.Where(a => a.View.Unit != null && a.View.Unit.Base == unit.Base).ToList())
+                provider.Refresh(); // the lines already drawn in the unit are drawn again on its new range
             Changed?.Invoke(this, new GraphRangeChangedEventArgs(unit));
         }
     }
