@@ -263,6 +263,12 @@ namespace VelleNix
             return null;
         }
 
+        /// <summary>What the logger reads at a time when read every given number of seconds (in real time).</summary>
+        protected virtual ReadingValue Sample(DateTime time, double seconds)
+        {
+            return Sample(time);
+        }
+
         internal IEnumerable<ReadingValue> Logged()
         {
             if (!HasSensor)
@@ -470,7 +476,7 @@ namespace VelleNix
                 var due = DateTime.UtcNow; // each reading is due one interval after the last was due; after a pause, one reading now
                 while (realtimeRunning)
                 {
-                    var reading = Sample(DateTime.Now);
+                    var reading = Sample(DateTime.Now, seconds);
                     LastRealTimeValue = reading;
                     var handler = RealtimeReadingRetrieved;
                     if (handler != null)

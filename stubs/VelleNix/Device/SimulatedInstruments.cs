@@ -174,11 +174,16 @@ namespace VelleNix
             }
         }
 
-        /// <summary>Peak acceleration (g) on each axis over the reading interval ending at a time, through each channel's calibration.</summary>
         protected override ReadingValue Sample(DateTime time)
         {
+            return Sample(time, ReadingRate.Seconds);
+        }
+
+        /// <summary>Peak acceleration (g) on each axis over the interval between readings ending at a time, through each channel's calibration.</summary>
+        protected override ReadingValue Sample(DateTime time, double seconds)
+        {
             double end = time.Ticks / (double)TimeSpan.TicksPerSecond;
-            double start = end - ReadingRate.Seconds;
+            double start = end - seconds;
             double hour = time.TimeOfDay.TotalMinutes / 60 * 2 * System.Math.PI + phase;
             var peaks = new double[3];
             for (int axis = 0; axis < 3; axis++)
