@@ -18,6 +18,19 @@ namespace LORRIRIA.Reports.Graph
             UpdateLastUser();
         }
 
+        /// <summary>
+        /// A graph of a file of the earlier program: shown, not changed, as the first commit's constructor for those files makes one.
+        /// </summary>
+        internal static MTGraph FromLegacyFile(VelleNix.Dataset dataset, string title)
+        {
+            var graph = new MTGraph(dataset);
+            if (!string.IsNullOrWhiteSpace(title))
+                graph.Title = title;
+            graph.IsReadOnly = true;
+            graph.Modified = false;
+            return graph;
+        }
+
         private bool CanAccessLineOptions(object parameter)
         {
             return !IsLocked && !IsReadOnly && !Secure.IsTrialExpired;

@@ -43,6 +43,7 @@ namespace LORRIRIA.Security.Legacy
                 throw new FileFormatException(new Uri(file), Properties.ExceptionsRes.UnrecognizedFileFormat);
             var device = new Device();
             device.SetName(Path.GetFileNameWithoutExtension(file));
+            device.SerialNumber = device.Name; // what its channels are headed by, as a file read by the device stand-in is
             var readings = rows.Skip(1).Select(r => new { Channel = r[0].ToUnicodeString(), Unit = r[1].ToUnit() ?? None.Instance, Time = r[2].OADateToDateTime(), Value = BitConverter.ToDouble(r[3], 0) }).ToList();
             foreach (var channel in readings.GroupBy(r => r.Channel))
                 device.Channels.Add(new ChannelAnalog(channel.Key, channel.First().Unit));
@@ -52,7 +53,7 @@ namespace LORRIRIA.Security.Legacy
             var dataset = new Dataset(device, device.ReadingRate, readings.GroupBy(r => r.Time).OrderBy(g => g.Key)
                 .Select(g => new Device.ReadingValue(g.Key, device.Channels.Select(c => g.Where(r => r.Channel == c.Name).Select(r => r.Value).DefaultIfEmpty(double.NaN).First()).ToArray()))
                 .ToList(), false);
-            return new MTGraph(dataset) { Title = rows[0][0].ToUnicodeString() };
+            return MTGraph.FromLegacyFile(dataset, rows[0][0].ToUnicodeString());
         }
 
         private static IEnumerable<byte[][]> ReadRows(string file)
