@@ -205,7 +205,7 @@ namespace LORRIRIA.Reports.Graph
                 {
                     if (ProcessRemoveItem != null)
                         ProcessRemoveItem(item);
-                    var lineToRemove = commands.FirstOrDefault(a => a.Parameter == (object)item);
+                    var lineToRemove = commands.FirstOrDefault(a => a != null && a.Parameter == (object)item);
                     if (lineToRemove != null)
                         commands.Remove(lineToRemove);
                 }
