@@ -104,9 +104,9 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
 {
     /// <summary>
     /// A text bubble at a point of the chart, bound to the Position, AnnotationLocation (screen offset),
-    /// AnnotationText, LineBrush and Visibility properties of its data context. Its text is typed in the bubble and
-    /// its menu runs the data context's Delete command, unless the data context is IsReadOnly or the chart's own
-    /// data context (the report) IsLocked or IsReadOnly.
+    /// AnnotationText, LineBrush and Visibility properties of its data context. Its text is typed in the bubble,
+    /// its edge drags it (moving AnnotationLocation by the drag) and its menu runs the data context's Delete command,
+    /// unless the data context is IsReadOnly or the chart's own data context (the report) IsLocked or IsReadOnly.
     /// </summary>
     public class Annotation : ViewportHostPanel
     {
@@ -123,8 +123,33 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
             BindingOperations.SetBinding(offset, TranslateTransform.YProperty, new Binding("AnnotationLocation.Y"));
             var bubble = new Border { Child = text, Background = Brushes.LightYellow, BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(3), RenderTransform = offset };
             bubble.SetBinding(Border.BorderBrushProperty, new Binding("LineBrush"));
-            bubble.ContextMenu = new ContextMenu { Items = { delete } };
+            bubble.ContextMenu = text.ContextMenu = new ContextMenu { Items = { delete } };
             bubble.ContextMenuOpening += (s, e) => e.Handled = IsReadOnly;
+            Point? grip = null;
+            bubble.MouseLeftButtonDown += (s, e) =>
+            {
+                if (e.OriginalSource == bubble && !IsReadOnly)
+                {
+                    grip = e.GetPosition(this);
+                    e.Handled = bubble.CaptureMouse();
+                }
+            };
+            bubble.MouseMove += (s, e) =>
+            {
+                if (grip == null)
+                    return;
+                Point now = e.GetPosition(this);
+                Move(now - grip.Value);
+                grip = now;
+            };
+            bubble.MouseLeftButtonUp += (s, e) =>
+            {
+                if (grip != null)
+                {
+                    grip = null;
+                    bubble.ReleaseMouseCapture();
+                }
+            };
             bubble.SetBinding(XProperty, new Binding("Position.X"));
             bubble.SetBinding(YProperty, new Binding("Position.Y"));
             bubble.SetBinding(VisibilityProperty, new Binding("Visibility"));
@@ -145,6 +170,15 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
                 }
                 return false;
             }
+        }
+
+        private void Move(Vector by)
+        {
+            var location = DataContext.GetType().GetProperty("AnnotationLocation");
+            if (location == null || !location.CanWrite)
+                return;
+            var at = (Point)location.GetValue(DataContext, null);
+            location.SetValue(DataContext, new Point(at.X + by.X, at.Y + by.Y), null);
         }
 
         private static bool Flag(object source, string name)
