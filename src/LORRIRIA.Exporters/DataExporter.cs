@@ -203,7 +203,7 @@ namespace LORRIRIA.Exporters
             PopulateCell(HeaderRow, 2, Properties.Resources.DateAndTime);
             for (int c = 0; c < channels.Count; c++)
             {
-                PopulateCell(ChannelRow, PredefinedColumns + 1 + c, channels[c].ChannelHeaderText);
+                PopulateCell(ChannelRow, PredefinedColumns + 1 + c, channels[c].ChannelHeaderText + " - " + channels[c].Title); // as the data table heads it
                 PopulateCell(HeaderRow, PredefinedColumns + 1 + c, channels[c].Unit.Label);
             }
 

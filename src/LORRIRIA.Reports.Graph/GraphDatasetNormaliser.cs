@@ -67,7 +67,10 @@ namespace LORRIRIA.Reports.Graph
                 return;
             _units[unit.Base] = updated;
             foreach (var provider in _graph.Providers.Where(a => a.View.Unit != null && a.View.Unit.Base == unit.Base).ToList())
-                provider.Refresh(); // the lines already drawn in the unit are drawn again on its new range
+            {
+                _graph.UpdateTicks(provider); // its axis is labelled, and the lines already drawn in the unit are drawn again, on its new range
+                provider.Refresh();
+            }
             Changed?.Invoke(this, new GraphRangeChangedEventArgs(unit));
         }
     }

@@ -128,10 +128,10 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
             Point? grip = null;
             bubble.MouseLeftButtonDown += (s, e) =>
             {
-                if (e.OriginalSource == bubble && !IsReadOnly)
+                if (e.OriginalSource == bubble && !IsReadOnly && bubble.CaptureMouse())
                 {
                     grip = e.GetPosition(this);
-                    e.Handled = bubble.CaptureMouse();
+                    e.Handled = true;
                 }
             };
             bubble.MouseMove += (s, e) =>
@@ -142,14 +142,8 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
                 Move(now - grip.Value);
                 grip = now;
             };
-            bubble.MouseLeftButtonUp += (s, e) =>
-            {
-                if (grip != null)
-                {
-                    grip = null;
-                    bubble.ReleaseMouseCapture();
-                }
-            };
+            bubble.MouseLeftButtonUp += (s, e) => bubble.ReleaseMouseCapture();
+            bubble.LostMouseCapture += (s, e) => grip = null;
             bubble.SetBinding(XProperty, new Binding("Position.X"));
             bubble.SetBinding(YProperty, new Binding("Position.Y"));
             bubble.SetBinding(VisibilityProperty, new Binding("Visibility"));
