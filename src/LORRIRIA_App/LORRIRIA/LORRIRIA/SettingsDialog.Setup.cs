@@ -13,9 +13,18 @@ namespace LORRIRIA
     {
         public SettingsDialog()
         {
-            headerModes = Enum.GetValues(typeof(ViewStateHeaderMode)).Cast<ViewStateHeaderMode>().ToDictionary(a => a, a => a.GetDescription());
-            timeFormats = Enum.GetValues(typeof(TimeFormat)).Cast<TimeFormat>().ToDictionary(a => a, a => a.GetDescription());
-            themes = Enum.GetNames(typeof(ThemeName)).ToDictionary(a => a, a => a);
+            headerModes = new Dictionary<ViewStateHeaderMode, string> // in the enum's order: the box is bound by place
+            {
+                { ViewStateHeaderMode.SerialNumber, Properties.Resources.SerialNumber },
+                { ViewStateHeaderMode.DeviceName, Properties.Resources.DeviceName },
+                { ViewStateHeaderMode.DeviceID, Properties.Resources.DeviceID },
+            };
+            timeFormats = new Dictionary<TimeFormat, string>
+            {
+                { TimeFormat.System, Properties.OptionsRes.UseSystemSettings },
+                { TimeFormat.Force24Hour, string.Format(Properties.OptionsRes.Force24HourFormat, DateTime.Today.AddHours(13).ToString("(HH:mm)")) },
+            };
+            themes = new[] { string.Empty }.Concat(Enum.GetNames(typeof(ThemeName))).ToDictionary(a => a, a => a.Length == 0 ? Properties.OptionsRes.UseSystemTheme : a); // none: the Windows theme, as saving it means
             themeAccents = new Dictionary<string, string>();
 
             InitializeComponent();
