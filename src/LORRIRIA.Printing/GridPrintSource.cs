@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -26,7 +27,7 @@ namespace LORRIRIA.Printing
                 new PropertyDescription("Time", Resources.DateAndTime, a => (a as MTGridRow).Time, Helpers.GetDateTimeFormat())
             });
 
-            var properties = new List<PropertyDescription>();
+            var properties = new List<Tuple<int, PropertyDescription>>();
             for (int i = 0; i < grid.Children.Count; i++)
             {
                 var channel = grid.Children[i];
@@ -34,10 +35,11 @@ namespace LORRIRIA.Printing
                     continue;
 
                 int index = i;
-                properties.Add(new PropertyDescription("Values[" + index + "].Value", grid.GetColumnHeaderString(index), // as the table heads it
-                    a => (a as MTDataGridRow)?.Values[index]?.Value, "{0:" + channel.ValueStringFormat + "}"));
+                var column = grid.Grid.Columns.OfType<TaggableDataGridTextColumn>().FirstOrDefault(c => c.Index == index);
+                properties.Add(Tuple.Create(column == null ? index : column.DisplayIndex, new PropertyDescription("Values[" + index + "].Value", grid.GetColumnHeaderString(index), // as the table heads it
+                    a => (a as MTDataGridRow)?.Values[index]?.Value, "{0:" + channel.ValueStringFormat + "}")));
             }
-            _properties = new ReadOnlyCollection<PropertyDescription>(properties);
+            _properties = new ReadOnlyCollection<PropertyDescription>(properties.OrderBy(p => p.Item1).Select(p => p.Item2).ToList()); // in the order the table shows its columns
         }
 
         public ReadOnlyCollection<PropertyDescription> Properties
