@@ -155,15 +155,10 @@ namespace VelleNix.Units
             return referenceUnit.Convert((value - Offset) / Gain, toUnit, args);
         }
 
-        public bool IsSimilar(EngineeringUnit other)
-        {
-            return other != null && other.Label == Label && other.Description == Description && other.Gain == Gain && other.Offset == Offset;
-        }
-
-        public override bool Equals(object obj)
+        public override bool Equals(object obj) // the program's own IsSimilar compares label and scaling only
         {
             var other = obj as EngineeringUnit;
-            return other != null && IsSimilar(other) && Equals(other.ReferenceUnit, ReferenceUnit);
+            return other != null && other.Label == Label && other.Description == Description && other.Gain == Gain && other.Offset == Offset && Equals(other.ReferenceUnit, ReferenceUnit);
         }
 
         public override int GetHashCode()
