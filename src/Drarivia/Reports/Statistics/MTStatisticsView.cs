@@ -50,6 +50,8 @@ namespace LORRIRIA.Reports.Statistics
             {
                 if (report.Type == Reports.ReportType.Statistics) SetDefaults((report as MTStatisticsView).Statistics);
                 Children = report.Children;
+                foreach (var statistic in Statistics.OfType<ISetUnitDefault>()) // all its channels hidden: the first one's unit, as Manage Statistics gives
+                    statistic.SetUnitDefault(Children.FirstOrDefault()?.Unit);
                 CoolingFlags = report.CoolingFlags;
                 IsReadOnly = report.IsReadOnly;
             }
