@@ -348,11 +348,11 @@ namespace LORRIRIA.Printing
 
 					if (_statisticsGridSource.DataObject.Count == 0 || _statsStartIndices.Count == 0) // no rows, or no statistics to put in columns
 					{
-						_template.StatHeader.Visibility = Visibility.Visible;
-						_template.StatisticsGridPanel.Visibility = Visibility.Visible;
+						done = datasetsH >= _datasetGridSource.DataObject.Count; // the datasets' rows go on over the pages they need first
+						_template.StatHeader.Visibility = done ? Visibility.Visible : Visibility.Collapsed;
+						_template.StatisticsGridPanel.Visibility = done ? Visibility.Visible : Visibility.Collapsed;
 						statsGridSource.ColumnStartIndex = 0;
 						statsGridSource.ColumnCount = _statisticsGridSource.Properties.Count;
-						done = true;
 					}
 					else if (statsOn < _statisticsGridSource.DataObject.Count && statsH - 1 < _statsStartIndices.Count)
 					{
