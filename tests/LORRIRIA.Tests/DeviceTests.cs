@@ -78,5 +78,14 @@ namespace LORRIRIA.Tests
             Assert.True(dataset.Device.IsEngineeringUnitEnabled(1));
             Assert.Equal(dataset.Readings[0].ChannelValues[1].Value * 2 + 5, view.Values[0].Value, 6);
         }
+
+        [Fact]
+        public void ALoggersUnitIsTheSavedOneToImportWhateverItsDescriptionOrLabelCase()
+        {
+            var saved = new EngineeringUnit(TemperatureC.Instance, false) { Description = "Tank level", Label = "gal", Gain = 2 };
+
+            Assert.True(saved.IsSimilar(new EngineeringUnit(TemperatureC.Instance, false) { Description = "Tank", Label = "GAL", Gain = 2 }));
+            Assert.False(saved.IsSimilar(new EngineeringUnit(TemperatureC.Instance, false) { Description = "Tank level", Label = "gal", Gain = 3 }));
+        }
     }
 }
