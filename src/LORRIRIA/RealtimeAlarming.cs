@@ -389,7 +389,7 @@ namespace LORRIRIA
                 }
                 catch (Exception ex) when (!ex.IsCriticalException()) // a folder that cannot be written: reported as the notification log's failure is, and the alarm still raised
                 {
-                    RunOnUI(() => (System.Windows.Application.Current as App).PrimaryWindow.AppendLogError(new MTError(ExceptionsRes.UnableToSaveAlarmLogColon + Environment.NewLine + ex.GetInnerMessage(), ex)));
+                    RunOnUI(() => (System.Windows.Application.Current as App)?.PrimaryWindow?.AppendLogError(new MTError(ExceptionsRes.UnableToSaveAlarmLogColon + Environment.NewLine + ex.GetInnerMessage(), ex)));
                 }
             }
         }
