@@ -346,11 +346,12 @@ namespace LORRIRIA
             DateTime endDateTime = new DateTime(endTicks, DateTimeKind.Utc);
 
             ViewStateBase[] vs = graph.Children.Where(a => a.IsSelected).ToArray();
+            ViewStateBase[] withReadings = vs.Where(a => a.Time.Count > 0).ToArray(); // a channel without readings has no times to span
 
-            if (vs.ArrayAny())
+            if (withReadings.ArrayAny())
             {
-                startDateTime = vs.Min(a => a.Time.FirstOrDefault());
-                endDateTime = vs.Max(a => a.Time.LastOrDefault());
+                startDateTime = withReadings.Min(a => a.Time.First().ToUniversalTime()); // the slice is given in UTC, as Zoom All gives it
+                endDateTime = withReadings.Max(a => a.Time.Last().ToUniversalTime());
             }
 
             graph.Children.DateRangeVM.Zoom(startDateTime, endDateTime, vs);
