@@ -94,7 +94,13 @@ namespace LORRIRIA
                 package.SaveAs(new FileInfo(target));
             }
 
-            Process.Start(target);
+            try
+            {
+                Process.Start(target);
+            }
+            catch (System.ComponentModel.Win32Exception) // no program opens the workbook here; it is saved all the same
+            {
+            }
         }
     }
 }
