@@ -730,6 +730,7 @@ namespace VelleNix
         {
             var device = model == DeviceModel.OctPro || model == DeviceModel.MiniMTA ? new OctProAnalog() : model == DeviceModel.PR140 ? new PR140() : new Device();
             device.ModelInformation = new ModelData(model, 0, new ModelRevision(1, 0));
+            device.SetName(model.ToString()); // what a saved alarm condition names its logger by
             if (model == DeviceModel.RHTx2001 || model == DeviceModel.CO2)
             {
                 device.Channels.Add(new ChannelAnalog("Temperature", Units.TemperatureC.Instance));
