@@ -153,7 +153,7 @@ namespace LORRIRIA.Reports.Graph
             }
             set
             {
-                if (_scale.Unit != value)
+                if (value != null && _scale.Unit != value) // the unit box clears itself when another axis's units fill it
                 {
                     _scale.Unit = value;
                     UpdateUnitValues();
