@@ -46,6 +46,7 @@ namespace Drarivia
                 {
                     childrenCollection.EndTime = dateRangeViewModel.EndDate;
                     childrenCollection.StartTime = dateRangeViewModel.StartDate;
+                    childrenCollection.EndTime = dateRangeViewModel.EndDate; // again: the channels read back have set a range that may have held the end back
                     childrenCollection.TimeVisibility = dateRangeViewModel.Visible;
                 }
             }
