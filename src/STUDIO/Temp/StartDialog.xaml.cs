@@ -311,7 +311,7 @@ namespace LORRIRIA
             {
                 if (rbStartDelay.IsChecked.Value)
                 {
-                    startDate = dtDelayStart.Value.Value;
+                    startDate = dtDelayStart.Value ?? DateTime.Now; // a box emptied and not yet left
                 }
                 else
                 {
@@ -324,7 +324,7 @@ namespace LORRIRIA
 
                 if (rbStopTimed.IsChecked.Value)
                 {
-                    logTime = dtTimedStop.Value.Value - startDate;
+                    logTime = (dtTimedStop.Value ?? startDate) - startDate;
                 }
                 else if (rbStopReadings.IsChecked.Value)
                 {
