@@ -98,7 +98,7 @@ namespace LORRIRIA
             {
                 Process.Start(target);
             }
-            catch (System.ComponentModel.Win32Exception) // no program opens the workbook here; it is saved all the same
+            catch (System.ComponentModel.Win32Exception ex) when (ex.NativeErrorCode == 1155) // no program opens workbooks here; it is saved all the same
             {
             }
         }
