@@ -103,6 +103,17 @@ namespace LORRIRIA.Email
             return Email.CompareTo(other.Email) == 0;
         }
 
+        public override bool Equals(object obj) // lists and boxes compare by this, and a copy read from another file is the same contact
+        {
+            var other = obj as Contact;
+            return other != null && Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return (Email ?? string.Empty).GetHashCode();
+        }
+
         #region ICloneable Members
 
         public object Clone()
