@@ -110,7 +110,7 @@ namespace VelleNix.Channels
             Name = other.Name;
             Enabled = other.Enabled;
             DisplayUnit = other.displayUnit;
-            if (other.EngineeringUnit != null) // a template's channels have none; the logger keeps its own
+            if (other.EngineeringUnit != null) // a template's channels have none
                 EngineeringUnit = MTCommon.Extensions.ObjectExtensions.DeepCopy(other.EngineeringUnit); // the logger keeps its own copy
             IsEngineeringUnitEnabled = other.IsEngineeringUnitEnabled; // calibration is written on its own (WriteCalibration)
         }
