@@ -489,7 +489,8 @@ namespace VelleNix.Configuration
 
     /// <summary>
     /// The ranges of a thermocouple type and its voltage with the reference junction at 0 C, from the ITS-90 reference
-    /// tables every 100 C, read between those points along straight lines.
+    /// tables every 100 C, read between those points along a cubic through the four nearest (a straight line would be
+    /// degrees off between them), and along straight lines past the table's ends.
     /// </summary>
     public class ThermocoupleInfo
     {
@@ -508,21 +509,58 @@ namespace VelleNix.Configuration
         /// <summary>The voltage at a temperature in C, the reference junction at 0 C.</summary>
         public double ToMillivolts(double celsius)
         {
-            return Interpolate(celsius, 0);
+            int i = Segment(celsius, 0);
+            if (points.Length < 8 || celsius < points[0] || celsius > points[points.Length - 2])
+                return Line(celsius, 0, i);
+            return Cubic(celsius, i);
         }
 
-        /// <summary>The temperature in C for a voltage, the reference junction at 0 C.</summary>
+        /// <summary>The temperature in C for a voltage, the reference junction at 0 C: the cubic's temperature found by halving.</summary>
         public double ToCelsius(double millivolts)
         {
-            return Interpolate(millivolts, 1);
+            int i = Segment(millivolts, 1);
+            if (points.Length < 8 || millivolts < points[1] || millivolts > points[points.Length - 1])
+                return Line(millivolts, 1, i);
+            double low = points[i - 2], high = points[i];
+            for (int n = 0; n < 50; n++)
+            {
+                double middle = (low + high) / 2;
+                if (Cubic(middle, i) < millivolts)
+                    low = middle;
+                else
+                    high = middle;
+            }
+            return (low + high) / 2;
         }
 
-        private double Interpolate(double x, int from)
+        /// <summary>The index of the table point that ends the stretch holding x (x a temperature when from is 0, a voltage when 1).</summary>
+        private int Segment(double x, int from)
         {
-            int to = 1 - from, i = 2;
+            int i = 2;
             while (i < points.Length - 2 && points[i + from] < x)
                 i += 2;
+            return i;
+        }
+
+        private double Line(double x, int from, int i)
+        {
+            int to = 1 - from;
             return points[i - 2 + to] + (x - points[i - 2 + from]) * (points[i + to] - points[i - 2 + to]) / (points[i + from] - points[i - 2 + from]);
+        }
+
+        private double Cubic(double celsius, int i)
+        {
+            int first = Math.Max(0, Math.Min(i - 4, points.Length - 8));
+            double millivolts = 0;
+            for (int j = first; j < first + 8; j += 2)
+            {
+                double weight = points[j + 1];
+                for (int k = first; k < first + 8; k += 2)
+                    if (k != j)
+                        weight *= (celsius - points[k]) / (points[j] - points[k]);
+                millivolts += weight;
+            }
+            return millivolts;
         }
 
         public static ThermocoupleInfo GetThermocoupleInfo(ThermocoupleTypes type)
