@@ -667,12 +667,15 @@ namespace LORRIRIA
         {
             if (!device.IsRealtimeReading)
                 device.StartRealtime((int)rate.Seconds);
-            var dataset = new Dataset(device, rate, true);
+            var copy = device.Clone();
+            copy.Provider = null; // not connected: the logger as it was started, as a download holds it
+            copy.Stream = null;
+            var dataset = new Dataset(copy, rate, true);
             var saveFolder = RealtimeAlarming.InitialSaveLocations.FirstOrDefault(p => p.Device.Equals(device));
             if (saveFolder != null)
                 RealtimeAlarming.InitialSaveLocations.Remove(saveFolder); // the folder a workflow chose serves its own start
             MTDB.ImportDataset(dataset, saveFolder == null || string.IsNullOrEmpty(saveFolder.SaveFolder) ? null : MTDB.GetDatasetFolder(saveFolder.SaveFolder));
-            var realtime = new RealtimeDataset(dataset, endDate);
+            var realtime = new RealtimeDataset(dataset, endDate, device);
             if (endDate != DateTimeExtensions.MinValueUTC)
             {
                 Func<long> due = () => (long)Math.Min(uint.MaxValue - 1, Math.Max(0, (endDate.ToUniversalTime() - DateTime.UtcNow).TotalMilliseconds)); // a timer waits 49 days at most
@@ -727,7 +730,7 @@ namespace LORRIRIA
             RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.FirstOrDefault(match);
             if (dataset != null)
             {
-                Device device = dataset.Dataset.Device;
+                Device device = dataset.Device;
                 if (device.IsBusy)
                 {
                     timer.Change(1000, Timeout.Infinite);
@@ -753,7 +756,7 @@ namespace LORRIRIA
             {
                 try
                 {
-                    RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.ToArray().FirstOrDefault(a => ReferenceEquals(a.Dataset.Device, item.Item1));
+                    RealtimeDataset dataset = RealtimeAlarming.RealtimeDatasets.ToArray().FirstOrDefault(a => ReferenceEquals(a.Device, item.Item1));
                     if (dataset == null && item.Item1 is MiWiDevice)
                         dataset = Dispatcher.Invoke(() => StartWirelessRealtimeDataset(item.Item1));
                     if (dataset != null)
@@ -777,14 +780,14 @@ namespace LORRIRIA
                 return null;
             CreateRealtimeDataset(device, ((MiWiDevice)device).RealtimeRateInfo, ((MiWiDevice)device).RealtimeEnd);
             batch.First(p => p.First == device).Second = true;
-            var datasets = RealtimeAlarming.RealtimeDatasets.Where(a => batch.Any(p => p.First == a.Dataset.Device)).ToList();
+            var datasets = RealtimeAlarming.RealtimeDatasets.Where(a => batch.Any(p => p.First == a.Device)).ToList();
             if (batch.All(p => p.Second))
             {
                 wirelessBatchShowData.Remove(batch);
                 if (Properties.Settings.Default.ShowDataOnRealTime)
                     CreateAndDisplayReportFromDatasets(ReportType.Graph, datasets.Select(a => a.Dataset).ToList());
             }
-            return datasets.First(a => a.Dataset.Device == device);
+            return datasets.First(a => a.Device == device);
         }
 
         /// <summary>

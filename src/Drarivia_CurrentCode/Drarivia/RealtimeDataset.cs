@@ -24,10 +24,21 @@ namespace LORRIRIA
 		/// </summary>
 		private System.Threading.Timer stopTimer;
 
+		/// <summary>
+		/// The logger read, while the dataset holds a copy of it as it was started
+		/// </summary>
+		private Device device;
+
 		public RealtimeDataset(Dataset dataset, DateTime endTime)
 		{
 			set = dataset;
 			scheduledEndTime = endTime;
+		}
+
+		public RealtimeDataset(Dataset dataset, DateTime endTime, Device device)
+			: this(dataset, endTime)
+		{
+			this.device = device;
 		}
 
 		/// <summary>
@@ -81,7 +92,7 @@ namespace LORRIRIA
 		/// </summary>
 		public Device Device
 		{
-			get { return this.set.Device; }
+			get { return this.device ?? this.set.Device; }
 		}
 
 		/// <summary>
@@ -89,7 +100,7 @@ namespace LORRIRIA
 		/// </summary>
 		public Device DeviceUsed
 		{
-			get { return this.set.Device; }
+			get { return this.Device; }
 		}
 
 		/// <summary>
