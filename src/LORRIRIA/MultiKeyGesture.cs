@@ -14,6 +14,8 @@ namespace LORRIRIA
         private readonly Key[] _keys;
         private int _currentKeyIndex;
         private DateTime _lastKeyPress;
+        private static int _completedCount; // a completed shortcut ends those its keys began on the way
+        private int _completedAtFirstKey;
 
         public MultiKeyGesture(IEnumerable<Key> keys, ModifierKeys modifiers)
             : base(Key.None, modifiers)
@@ -30,7 +32,7 @@ namespace LORRIRIA
             if (key >= Key.LeftShift && key <= Key.RightAlt || key == Key.LWin || key == Key.RWin)
                 return false;
 
-            if (_currentKeyIndex > 0 && DateTime.Now - _lastKeyPress > MaximumDelay)
+            if (_currentKeyIndex > 0 && (DateTime.Now - _lastKeyPress > MaximumDelay || _completedAtFirstKey != _completedCount))
                 _currentKeyIndex = 0;
             if (Keyboard.Modifiers != Modifiers || key != _keys[_currentKeyIndex])
             {
@@ -39,12 +41,15 @@ namespace LORRIRIA
             }
 
             _lastKeyPress = DateTime.Now;
+            if (_currentKeyIndex == 0)
+                _completedAtFirstKey = _completedCount;
             if (++_currentKeyIndex < _keys.Length)
             {
                 args.Handled = true;
                 return false;
             }
             _currentKeyIndex = 0;
+            _completedCount++;
             return true;
         }
     }
