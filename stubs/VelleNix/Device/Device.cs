@@ -341,27 +341,11 @@ namespace VelleNix
             {
                 string id = ID;
                 var password = Password;
-                var own = Channels.Select(c => c.Clone()).ToList();
-                var ownStatus = EngineeringUnitStatus;
                 WriteSettings(template);
                 if (template.SerialNumber != SerialNumber)
                 {
-                    ID = id; // a template made from another logger gives its settings, not its name or password,
-                    Password = password; // nor the channel names and engineering units it left as that logger has them
-                    var from = template.origin ?? template;
-                    if (from.EngineeringUnitStatus.Enabled == template.EngineeringUnitStatus.Enabled)
-                        EngineeringUnitStatus = ownStatus;
-                    for (int i = 0; i < System.Math.Min(own.Count, System.Math.Min(from.Channels.Count, template.Channels.Count)); i++)
-                        if (Channels[i].SensorUnit == template.Channels[i].SensorUnit)
-                        {
-                            if (from.Channels[i].Name == template.Channels[i].Name)
-                                Channels[i].Name = own[i].Name;
-                            if (ReferenceEquals(from.Channels[i].EngineeringUnit, template.Channels[i].EngineeringUnit) && from.Channels[i].IsEngineeringUnitEnabled == template.Channels[i].IsEngineeringUnitEnabled)
-                            {
-                                Channels[i].EngineeringUnit = own[i].EngineeringUnit;
-                                Channels[i].IsEngineeringUnitEnabled = own[i].IsEngineeringUnitEnabled;
-                            }
-                        }
+                    ID = id; // a template made from another logger gives its settings, not its name or password
+                    Password = password;
                 }
                 if (!delayed)
                     StartDate = DateTime.Now;
