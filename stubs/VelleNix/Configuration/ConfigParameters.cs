@@ -490,7 +490,7 @@ namespace VelleNix.Configuration
     /// <summary>
     /// The ranges of a thermocouple type and its voltage with the reference junction at 0 C, from the ITS-90 reference
     /// tables every 100 C, read between those points along a cubic through the four nearest (a straight line would be
-    /// degrees off between them), and along straight lines past the table's ends.
+    /// degrees off between them), and along straight lines past the table's ends and where the cubic does not rise.
     /// </summary>
     public class ThermocoupleInfo
     {
@@ -510,7 +510,7 @@ namespace VelleNix.Configuration
         public double ToMillivolts(double celsius)
         {
             int i = Segment(celsius, 0);
-            if (points.Length < 8 || celsius < points[0] || celsius > points[points.Length - 2])
+            if (!(celsius >= points[0] && celsius <= points[points.Length - 2]) || !Rises(i))
                 return Line(celsius, 0, i);
             return Cubic(celsius, i);
         }
@@ -519,7 +519,7 @@ namespace VelleNix.Configuration
         public double ToCelsius(double millivolts)
         {
             int i = Segment(millivolts, 1);
-            if (points.Length < 8 || millivolts < points[1] || millivolts > points[points.Length - 1])
+            if (!(millivolts >= points[1] && millivolts <= points[points.Length - 1]) || !Rises(i))
                 return Line(millivolts, 1, i);
             double low = points[i - 2], high = points[i];
             for (int n = 0; n < 50; n++)
@@ -540,6 +540,18 @@ namespace VelleNix.Configuration
             while (i < points.Length - 2 && points[i + from] < x)
                 i += 2;
             return i;
+        }
+
+        /// <summary>Whether the cubic rises across the stretch ending at point i (type B's does not near 0 C).</summary>
+        private bool Rises(int i)
+        {
+            if (points.Length < 8)
+                return false;
+            double step = (points[i] - points[i - 2]) / 10;
+            for (int n = 0; n < 10; n++)
+                if (Cubic(points[i - 2] + (n + 1) * step, i) <= Cubic(points[i - 2] + n * step, i))
+                    return false;
+            return true;
         }
 
         private double Line(double x, int from, int i)
