@@ -33,6 +33,9 @@ namespace LORRIRIA.Security
             dteStart.Format = dteEnd.Format = format;
 
             ResetAuditDateRange();
+
+            bool expiration = Secure.Settings.IsPasswordExpirationEnabled; // its box edits the settings, which only OK saves
+            Closed += (s, e) => { if (DialogResult != true) Secure.Settings.IsPasswordExpirationEnabled = expiration; };
         }
 
         #endregion
