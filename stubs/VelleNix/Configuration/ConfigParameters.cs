@@ -489,7 +489,7 @@ namespace VelleNix.Configuration
 
     /// <summary>
     /// The ranges of a thermocouple type and its voltage with the reference junction at 0 C, from the ITS-90 reference
-    /// tables every 100 C, read between those points along a cubic through the four nearest (a straight line would be
+    /// tables every 100 C (closer where the curve bends most: K up to 300 C, B below 100 C, where it dips under 0 mV), read between those points along a cubic through the four nearest (a straight line would be
     /// degrees off between them), and along straight lines past the table's ends and where the cubic does not rise.
     /// </summary>
     public class ThermocoupleInfo
@@ -580,12 +580,12 @@ namespace VelleNix.Configuration
             switch (type)
             {
                 case ThermocoupleTypes.J: return new ThermocoupleInfo(-210, -8.095, -200, -7.890, -100, -4.633, 0, 0, 100, 5.269, 200, 10.779, 300, 16.327, 400, 21.848, 500, 27.393, 600, 33.102, 700, 39.132, 760, 42.919);
-                case ThermocoupleTypes.K: return new ThermocoupleInfo(-270, -6.458, -200, -5.891, -100, -3.554, 0, 0, 100, 4.096, 200, 8.138, 300, 12.209, 400, 16.397, 500, 20.644, 600, 24.905, 700, 29.129, 800, 33.275, 900, 37.326, 1000, 41.276, 1100, 45.119, 1200, 48.838, 1300, 52.410, 1372, 54.886);
+                case ThermocoupleTypes.K: return new ThermocoupleInfo(-270, -6.458, -200, -5.891, -100, -3.554, 0, 0, 50, 2.023, 100, 4.096, 150, 6.138, 200, 8.138, 250, 10.153, 300, 12.209, 400, 16.397, 500, 20.644, 600, 24.905, 700, 29.129, 800, 33.275, 900, 37.326, 1000, 41.276, 1100, 45.119, 1200, 48.838, 1300, 52.410, 1372, 54.886);
                 case ThermocoupleTypes.T: return new ThermocoupleInfo(-270, -6.258, -200, -5.603, -100, -3.379, 0, 0, 100, 4.279, 200, 9.288, 300, 14.862, 400, 20.872);
                 case ThermocoupleTypes.E: return new ThermocoupleInfo(-270, -9.835, -200, -8.825, -100, -5.237, 0, 0, 100, 6.319, 200, 13.421, 300, 21.036, 400, 28.946, 500, 36.999, 600, 45.093, 700, 53.112, 800, 61.017, 900, 68.787, 1000, 76.373);
                 case ThermocoupleTypes.R: return new ThermocoupleInfo(-50, -0.226, 0, 0, 100, 0.647, 200, 1.469, 300, 2.401, 400, 3.408, 500, 4.471, 600, 5.583, 700, 6.743, 800, 7.950, 900, 9.205, 1000, 10.506, 1100, 11.850, 1200, 13.228, 1300, 14.629, 1400, 16.040, 1500, 17.451, 1600, 18.849, 1700, 20.222, 1768, 21.101);
                 case ThermocoupleTypes.S: return new ThermocoupleInfo(-50, -0.236, 0, 0, 100, 0.646, 200, 1.441, 300, 2.323, 400, 3.259, 500, 4.233, 600, 5.239, 700, 6.275, 800, 7.345, 900, 8.449, 1000, 9.587, 1100, 10.757, 1200, 11.951, 1300, 13.159, 1400, 14.373, 1500, 15.582, 1600, 16.777, 1700, 17.947, 1768, 18.693);
-                case ThermocoupleTypes.B: return new ThermocoupleInfo(0, 0, 100, 0.033, 200, 0.178, 300, 0.431, 400, 0.787, 500, 1.242, 600, 1.792, 700, 2.431, 800, 3.154, 900, 3.957, 1000, 4.834, 1100, 5.780, 1200, 6.786, 1300, 7.848, 1400, 8.956, 1500, 10.099, 1600, 11.263, 1700, 12.433, 1800, 13.591, 1820, 13.820);
+                case ThermocoupleTypes.B: return new ThermocoupleInfo(0, 0, 10, -0.002, 20, -0.003, 30, -0.002, 40, 0, 50, 0.002, 60, 0.006, 70, 0.011, 80, 0.017, 90, 0.025, 100, 0.033, 200, 0.178, 300, 0.431, 400, 0.787, 500, 1.242, 600, 1.792, 700, 2.431, 800, 3.154, 900, 3.957, 1000, 4.834, 1100, 5.780, 1200, 6.786, 1300, 7.848, 1400, 8.956, 1500, 10.099, 1600, 11.263, 1700, 12.433, 1800, 13.591, 1820, 13.820);
                 case ThermocoupleTypes.N: return new ThermocoupleInfo(-270, -4.345, -200, -3.990, -100, -2.407, 0, 0, 100, 2.774, 200, 5.913, 300, 9.341, 400, 12.974, 500, 16.748, 600, 20.613, 700, 24.527, 800, 28.455, 900, 32.371, 1000, 36.256, 1100, 40.087, 1200, 43.846, 1300, 47.513);
                 default: return new ThermocoupleInfo(-80, -80, 80, 80);
             }
