@@ -495,10 +495,14 @@ namespace VelleNix.Configuration
     public class ThermocoupleInfo
     {
         private readonly double[] points; // C, mV, C, mV, ... rising
+        private readonly int lowest; // the point of the lowest voltage, from which voltages are read: type B's dips below 0 mV
 
         private ThermocoupleInfo(params double[] points)
         {
             this.points = points;
+            for (int j = 2; j < points.Length; j += 2)
+                if (points[j + 1] < points[lowest + 1])
+                    lowest = j;
             TemperatureRange = new Channels.ValueRange(points[0], points[points.Length - 2]);
             MillivoltRange = new Channels.ValueRange(points[1], points[points.Length - 1]);
         }
@@ -519,7 +523,7 @@ namespace VelleNix.Configuration
         public double ToCelsius(double millivolts)
         {
             int i = Segment(millivolts, 1);
-            if (!(millivolts >= points[1] && millivolts <= points[points.Length - 1]) || !Rises(i))
+            if (!(millivolts >= points[lowest + 1] && millivolts <= points[points.Length - 1]) || !Rises(i))
                 return Line(millivolts, 1, i);
             double low = points[i - 2], high = points[i];
             for (int n = 0; n < 50; n++)
@@ -536,7 +540,7 @@ namespace VelleNix.Configuration
         /// <summary>The index of the table point that ends the stretch holding x (x a temperature when from is 0, a voltage when 1).</summary>
         private int Segment(double x, int from)
         {
-            int i = 2;
+            int i = from == 1 ? lowest + 2 : 2;
             while (i < points.Length - 2 && points[i + from] < x)
                 i += 2;
             return i;
@@ -585,7 +589,7 @@ namespace VelleNix.Configuration
                 case ThermocoupleTypes.E: return new ThermocoupleInfo(-270, -9.835, -200, -8.825, -100, -5.237, 0, 0, 100, 6.319, 200, 13.421, 300, 21.036, 400, 28.946, 500, 36.999, 600, 45.093, 700, 53.112, 800, 61.017, 900, 68.787, 1000, 76.373);
                 case ThermocoupleTypes.R: return new ThermocoupleInfo(-50, -0.226, 0, 0, 100, 0.647, 200, 1.469, 300, 2.401, 400, 3.408, 500, 4.471, 600, 5.583, 700, 6.743, 800, 7.950, 900, 9.205, 1000, 10.506, 1100, 11.850, 1200, 13.228, 1300, 14.629, 1400, 16.040, 1500, 17.451, 1600, 18.849, 1700, 20.222, 1768, 21.101);
                 case ThermocoupleTypes.S: return new ThermocoupleInfo(-50, -0.236, 0, 0, 100, 0.646, 200, 1.441, 300, 2.323, 400, 3.259, 500, 4.233, 600, 5.239, 700, 6.275, 800, 7.345, 900, 8.449, 1000, 9.587, 1100, 10.757, 1200, 11.951, 1300, 13.159, 1400, 14.373, 1500, 15.582, 1600, 16.777, 1700, 17.947, 1768, 18.693);
-                case ThermocoupleTypes.B: return new ThermocoupleInfo(0, 0, 10, -0.002, 20, -0.003, 30, -0.002, 40, 0, 50, 0.002, 60, 0.006, 70, 0.011, 80, 0.017, 90, 0.025, 100, 0.033, 200, 0.178, 300, 0.431, 400, 0.787, 500, 1.242, 600, 1.792, 700, 2.431, 800, 3.154, 900, 3.957, 1000, 4.834, 1100, 5.780, 1200, 6.786, 1300, 7.848, 1400, 8.956, 1500, 10.099, 1600, 11.263, 1700, 12.433, 1800, 13.591, 1820, 13.820);
+                case ThermocoupleTypes.B: return new ThermocoupleInfo(0, 0, 10, -0.002, 20, -0.003, 30, -0.002, 40, 0, 50, 0.002, 60, 0.006, 70, 0.011, 80, 0.017, 90, 0.025, 100, 0.033, 150, 0.092, 200, 0.178, 300, 0.431, 400, 0.787, 500, 1.242, 600, 1.792, 700, 2.431, 800, 3.154, 900, 3.957, 1000, 4.834, 1100, 5.780, 1200, 6.786, 1300, 7.848, 1400, 8.956, 1500, 10.099, 1600, 11.263, 1700, 12.433, 1800, 13.591, 1820, 13.820);
                 case ThermocoupleTypes.N: return new ThermocoupleInfo(-270, -4.345, -200, -3.990, -100, -2.407, 0, 0, 100, 2.774, 200, 5.913, 300, 9.341, 400, 12.974, 500, 16.748, 600, 20.613, 700, 24.527, 800, 28.455, 900, 32.371, 1000, 36.256, 1100, 40.087, 1200, 43.846, 1300, 47.513);
                 default: return new ThermocoupleInfo(-80, -80, 80, 80);
             }
