@@ -330,6 +330,8 @@ namespace ActiproSoftware.Windows.Controls.Docking
         protected override void OnContextMenuOpening(ContextMenuEventArgs e)
         {
             base.OnContextMenuOpening(e);
+            if (!(e.OriginalSource is Visual source && IsAncestorOf(source)))
+                return; // a right-click in the window's content, which routes here as its logical parent, opens the content's own menu
             var menu = new ContextMenu { PlacementTarget = this };
             AddMenuItem(menu, "Close", Close);
             AddMenuItem(menu, "Close All But This", () => CloseOthers(false));
