@@ -114,7 +114,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Shapes
         {
             DataContext = dataContext;
             var text = new TextBox { Margin = new Thickness(4, 2, 4, 2), MinWidth = 40, AcceptsReturn = true, Background = Brushes.Transparent, BorderThickness = new Thickness(0) };
-            text.SetBinding(TextBox.TextProperty, new Binding("AnnotationText"));
+            text.SetBinding(TextBox.TextProperty, new Binding("AnnotationText") { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged }); // a click on the chart takes no focus, so Save would miss text sent on leaving the box
             text.GotKeyboardFocus += (s, e) => text.IsReadOnly = IsReadOnly;
             var delete = new MenuItem { Header = "Delete" };
             delete.SetBinding(MenuItem.CommandProperty, new Binding("Delete"));
