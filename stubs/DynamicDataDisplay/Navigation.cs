@@ -75,6 +75,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Navigation
             area.MouseMove += OnMouseMove;
             area.MouseLeftButtonUp += OnMouseUp;
             area.MouseWheel += OnMouseWheel;
+            area.LostMouseCapture += OnLostMouseCapture;
         }
 
         public void OnPlotterDetached(Plotter plotter)
@@ -84,6 +85,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Navigation
             area.MouseMove -= OnMouseMove;
             area.MouseLeftButtonUp -= OnMouseUp;
             area.MouseWheel -= OnMouseWheel;
+            area.LostMouseCapture -= OnLostMouseCapture;
             area.Children.Remove(this);
             _plotter = null;
         }
@@ -128,6 +130,12 @@ namespace Microsoft.Research.DynamicDataDisplay.Navigation
                 return;
             Point low = _plotter.Transform.ScreenToData(box.BottomLeft), high = _plotter.Transform.ScreenToData(box.TopRight);
             _plotter.Visible = new DataRect(low.X, low.Y, high.X - low.X, high.Y - low.Y);
+        }
+
+        private void OnLostMouseCapture(object sender, MouseEventArgs e)
+        {
+            _start = null; // a drag whose capture was taken (a dialog, another window) ends there
+            _zoomBox.Visibility = Visibility.Collapsed;
         }
 
         private void OnMouseWheel(object sender, MouseWheelEventArgs e)

@@ -87,6 +87,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
 
         public bool CanDrag { get; set; }
         public bool IsDragging { get; private set; }
+        private double _grip; // the line's value less the value under the mouse when it was taken, so a click does not move it
 
         /// <summary>
         /// The value of the line through the given data point.
@@ -104,6 +105,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
         {
             if (!CanDrag || Plotter == null)
                 return;
+            _grip = Value - ValueAt(ToData(e.GetPosition(this)));
             IsDragging = CaptureMouse();
             e.Handled = true;
         }
@@ -111,7 +113,13 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
         protected override void OnMouseMove(MouseEventArgs e)
         {
             if (IsDragging)
-                Value = ValueAt(ToData(e.GetPosition(this)));
+                Value = ValueAt(ToData(e.GetPosition(this))) + _grip;
+        }
+
+        protected override void OnLostMouseCapture(MouseEventArgs e)
+        {
+            base.OnLostMouseCapture(e);
+            IsDragging = false;
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
@@ -171,6 +179,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
 
         private const double EdgeWidth = 5;
         private DependencyProperty _draggedEdge;
+        private double _grip;
 
         public VerticalRange(object dataContext)
         {
@@ -214,6 +223,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
                 _draggedEdge = Value2Property;
             else
                 return;
+            _grip = (double)GetValue(_draggedEdge) - ToData(e.GetPosition(this)).X;
             CaptureMouse();
             e.Handled = true;
         }
@@ -221,7 +231,21 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
         protected override void OnMouseMove(MouseEventArgs e)
         {
             if (_draggedEdge != null)
-                SetValue(_draggedEdge, ToData(e.GetPosition(this)).X);
+                SetValue(_draggedEdge, ToData(e.GetPosition(this)).X + _grip);
+        }
+
+        protected override void OnLostMouseCapture(MouseEventArgs e)
+        {
+            base.OnLostMouseCapture(e);
+            _draggedEdge = null;
+        }
+
+        /// <summary>Only the edges take the mouse: clicks inside the band reach the lines, annotations and value lines beneath.</summary>
+        protected override HitTestResult HitTestCore(PointHitTestParameters hitTestParameters)
+        {
+            double x = hitTestParameters.HitPoint.X;
+            bool edge = Math.Abs(x - ToScreen(Value1, 0).X) < EdgeWidth || Math.Abs(x - ToScreen(Value2, 0).X) < EdgeWidth;
+            return CanDrag && Plotter != null && edge ? new PointHitTestResult(this, hitTestParameters.HitPoint) : null;
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
