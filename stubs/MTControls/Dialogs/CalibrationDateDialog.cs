@@ -2,6 +2,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 
 namespace MTControls.Dialogs
 {
@@ -20,6 +22,7 @@ namespace MTControls.Dialogs
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             var panel = new StackPanel { Margin = new Thickness(12) };
             panel.Children.Add(_calendar);
+            _calendar.PreviewMouseUp += (s, e) => { if (Mouse.Captured is CalendarItem) Mouse.Capture(null); }; // the calendar keeps the mouse after a pick, so OK took two clicks
             var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 8, 0, 0) };
             var ok = new Button { Content = "OK", MinWidth = 75, IsDefault = true, Margin = new Thickness(0, 0, 4, 0) };
             ok.Click += (s, e) => DialogResult = _calendar.SelectedDate.HasValue;
