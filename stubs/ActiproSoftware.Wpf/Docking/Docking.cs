@@ -161,8 +161,8 @@ namespace ActiproSoftware.Windows.Controls.Docking
     }
 
     /// <summary>
-    /// Lays its children side by side (horizontal) or one above another (vertical), in slots of
-    /// equal share.
+    /// Lays its children side by side (horizontal) or one above another (vertical): a child with its own width
+    /// (height) takes it, the others share the rest equally.
     /// </summary>
     public class SplitContainer : Panel
     {
@@ -175,7 +175,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
         }
 
         /// <summary>
-        /// Lays the slots out again, each with the same share.
+        /// Lays the slots out again.
         /// </summary>
         public void ResizeSlots()
         {
@@ -184,11 +184,10 @@ namespace ActiproSoftware.Windows.Controls.Docking
 
         protected override Size MeasureOverride(Size availableSize)
         {
-            Size slot = Slot(availableSize);
             double along = 0, across = 0;
             foreach (UIElement child in InternalChildren)
             {
-                child.Measure(slot);
+                child.Measure(Slot(child, availableSize));
                 along += Orientation == Orientation.Horizontal ? child.DesiredSize.Width : child.DesiredSize.Height;
                 across = Math.Max(across, Orientation == Orientation.Horizontal ? child.DesiredSize.Height : child.DesiredSize.Width);
             }
@@ -197,19 +196,30 @@ namespace ActiproSoftware.Windows.Controls.Docking
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            Size slot = Slot(finalSize);
-            for (int i = 0; i < InternalChildren.Count; i++)
+            double offset = 0;
+            foreach (UIElement child in InternalChildren)
             {
-                var origin = Orientation == Orientation.Horizontal ? new Point(i * slot.Width, 0) : new Point(0, i * slot.Height);
-                InternalChildren[i].Arrange(new Rect(origin, slot));
+                Size slot = Slot(child, finalSize);
+                var origin = Orientation == Orientation.Horizontal ? new Point(offset, 0) : new Point(0, offset);
+                child.Arrange(new Rect(origin, slot));
+                offset += Orientation == Orientation.Horizontal ? slot.Width : slot.Height;
             }
             return finalSize;
         }
 
-        private Size Slot(Size size)
+        private double OwnSize(UIElement child)
         {
-            int count = Math.Max(1, InternalChildren.Count);
-            return Orientation == Orientation.Horizontal ? new Size(size.Width / count, size.Height) : new Size(size.Width, size.Height / count);
+            var element = child as FrameworkElement;
+            return element == null ? double.NaN : Orientation == Orientation.Horizontal ? element.Width : element.Height;
+        }
+
+        private Size Slot(UIElement child, Size size)
+        {
+            var children = InternalChildren.Cast<UIElement>().ToList();
+            int shared = Math.Max(1, children.Count(c => double.IsNaN(OwnSize(c))));
+            double total = Orientation == Orientation.Horizontal ? size.Width : size.Height;
+            double along = double.IsNaN(OwnSize(child)) ? Math.Max(0, total - children.Select(OwnSize).Where(s => !double.IsNaN(s)).Sum()) / shared : OwnSize(child);
+            return Orientation == Orientation.Horizontal ? new Size(along, size.Height) : new Size(size.Width, along);
         }
     }
 
@@ -232,7 +242,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
     /// </summary>
     public abstract class DockingWindow : TabItem
     {
-        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(DockingWindow), new PropertyMetadata((d, e) => ((DockingWindow)d).Header = e.NewValue));
+        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(DockingWindow), new PropertyMetadata((d, e) => ((DockingWindow)d).Header = ((string)e.NewValue)?.Replace("_", "__"))); // a tab reads _ as an access key
         public static readonly DependencyProperty ImageSourceProperty = DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(DockingWindow));
         private DockSite dockSite;
         private DockingWindowContainerBase lastContainer;
@@ -330,8 +340,8 @@ namespace ActiproSoftware.Windows.Controls.Docking
         protected override void OnContextMenuOpening(ContextMenuEventArgs e)
         {
             base.OnContextMenuOpening(e);
-            if (!(e.OriginalSource is Visual source && IsAncestorOf(source)))
-                return; // a right-click in the window's content, which routes here as its logical parent, opens the content's own menu
+            if (!(e.OriginalSource is Visual source && IsAncestorOf(source)) || this is ToolWindow)
+                return; // a right-click in the window's content, which routes here as its logical parent, opens the content's own menu; nothing reopens a closed tool window
             var menu = new ContextMenu { PlacementTarget = this };
             AddMenuItem(menu, "Close", Close);
             AddMenuItem(menu, "Close All But This", () => CloseOthers(false));
