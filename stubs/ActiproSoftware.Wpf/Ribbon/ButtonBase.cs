@@ -154,7 +154,8 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
-            e.Handled = CaptureMouse();
+            if (!(e.OriginalSource is Visual source) || IsAncestorOf(source)) // not from its popup, which routes here as its logical parent
+                e.Handled = CaptureMouse();
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
@@ -171,7 +172,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            if (e.Key == Key.Enter || e.Key == Key.Space)
+            if ((e.Key == Key.Enter || e.Key == Key.Space) && (!(e.OriginalSource is Visual source) || IsAncestorOf(source)))
             {
                 e.Handled = true;
                 OnClick();
