@@ -143,6 +143,11 @@ namespace ActiproSoftware.Windows.Controls.Editors
         public static readonly DependencyProperty EnumValueProperty = DependencyProperty.Register("EnumValue", typeof(object), typeof(EnumListBox), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((EnumListBox)d).SelectValue()));
         private bool updating;
 
+        public EnumListBox()
+        {
+            ItemTemplate = EnumDescriptionConverter.Template;
+        }
+
         public Type EnumType
         {
             get { return (Type)GetValue(EnumTypeProperty); }
