@@ -176,7 +176,7 @@ namespace VelleNix
         /// <summary>The status as text, e.g. "Running" or "Downloading 50%".</summary>
         public string Status
         {
-            get { return progress >= 0 ? string.Format(Properties.Resources.DownloadingNumFormat, progress + "%") : CurrentStatus.ToString(); }
+            get { return progress >= 0 ? string.Format(Properties.Resources.DownloadingNumFormat, progress + "%") : CurrentStatus == DeviceStatus.DelayedStart ? Properties.Resources.DelayedStart : CurrentStatus.ToString(); }
         }
 
         public DeviceStatus CurrentStatus

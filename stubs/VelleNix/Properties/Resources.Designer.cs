@@ -46,6 +46,12 @@ namespace VelleNix.Properties {
             }
         }
         
+        public static string DelayedStart {
+            get {
+                return ResourceManager.GetString("DelayedStart", resourceCulture);
+            }
+        }
+        
         public static string DownloadingNumFormat {
             get {
                 return ResourceManager.GetString("DownloadingNumFormat", resourceCulture);
