@@ -22,7 +22,7 @@ namespace LORRIRIA
         }
 
         /// <summary>
-        /// Formats a <see cref="DateTime"/> with the parameter's format, or the program's date-time format; other values pass through.
+        /// Formats a <see cref="DateTime"/> with the parameter's format, or the program's date-time format (a time never set as blank); other values pass through.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -30,6 +30,8 @@ namespace LORRIRIA
                 return value;
 
             var time = (DateTime)value;
+            if (time == default(DateTime))
+                return string.Empty; // never set: a workflow not yet run, or with no time to run at
             if (time.Kind == DateTimeKind.Utc)
                 time = time.ToLocalTime();
 
