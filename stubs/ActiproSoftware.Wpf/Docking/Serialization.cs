@@ -42,9 +42,7 @@ namespace ActiproSoftware.Windows.Controls.Docking.Serialization
                 int container = (int)element.Attribute("Container");
                 if (window == null)
                     continue;
-                if (container < 0)
-                    window.Close();
-                else if (container < containers.Count)
+                if (container >= 0 && container < containers.Count) // one saved closed stays open: nothing would open it again
                     window.MoveTo(containers[container], (int)element.Attribute("Index"));
                 if ((bool)element.Attribute("IsSelected"))
                     window.IsSelected = true;
