@@ -94,6 +94,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Navigation
         {
             _start = e.GetPosition(this);
             _startVisible = _plotter.Visible;
+            _plotter.Focus(); // keys typed after a click on the chart no longer go to the annotation last typed in
             _plotter.CentralGrid.CaptureMouse();
             e.Handled = true;
         }
