@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using VelleNix.Configuration;
 using VelleNix.Units;
@@ -33,9 +34,13 @@ namespace VelleNix.Channels
     /// One input of a logger: what its sensor measures and how it is shown.
     /// </summary>
     [Serializable]
-    public abstract class Channel
+    public abstract class Channel : INotifyPropertyChanged
     {
         private Unit displayUnit;
+        private string name;
+
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
 
         protected Channel(string name, Unit sensorUnit)
         {
@@ -48,7 +53,16 @@ namespace VelleNix.Channels
             Calibration = new List<double> { 0, 1 };
         }
 
-        public string Name { get; set; }
+        /// <summary>The channel's own name; a box showing it follows a change made in code (Device Properties' Custom Name).</summary>
+        public string Name
+        {
+            get { return name; }
+            set
+            {
+                name = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Name"));
+            }
+        }
         public string Description { get; set; }
         public Unit SensorUnit { get; protected set; }
         public Unit DisplayUnit { get { return displayUnit ?? SensorUnit; } set { displayUnit = value; } }
@@ -101,6 +115,7 @@ namespace VelleNix.Channels
         internal Channel Clone()
         {
             var copy = (Channel)MemberwiseClone();
+            copy.PropertyChanged = null;
             copy.Calibration = new List<double>(Calibration);
             return copy;
         }
