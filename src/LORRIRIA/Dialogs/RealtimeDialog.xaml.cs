@@ -75,7 +75,7 @@ namespace LORRIRIA
                 tabs.Background = tabs.BorderBrush = Brushes.Transparent;
             }
 
-            dtStartDate.Format = dtStopDate.Format = Helpers.GetDateTimeFormat();
+            dtStartDate.Format = dtStopDate.Format = Helpers.GetShortDateFormat() + " " + Helpers.GetShortTimeFormat(); // the run takes whole minutes
         }
 
         public Device.ReadingRateInfo SelectedInterval
