@@ -3,6 +3,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace ActiproSoftware.Windows.Controls.Wizard
 {
@@ -163,6 +164,14 @@ namespace ActiproSoftware.Windows.Controls.Wizard
         public Wizard()
         {
             Template = template;
+            PreviewKeyDown += (s, e) =>
+            {
+                if (e.Key == Key.Escape && cancel != null && cancel.IsEnabled) // Escape cancels, as the Cancel button
+                {
+                    e.Handled = true;
+                    cancel.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+                }
+            };
             Loaded += (s, e) =>
             {
                 if (selectedPage == null && Items.Count > 0)
