@@ -799,8 +799,9 @@ namespace LORRIRIA.Reports.Grid
         {
             var cell = sender as DataGridCell;
             var targetCol = cell.Column as TaggableDataGridTextColumn;
-            if (Grid.SelectedIndex != -1)
-                SelectIndex(List.IndexOf(Grid.SelectedItem as MTGridRow), targetCol.Index);
+            var row = cell.DataContext as MTGridRow; // the row clicked, not the first of several selected
+            if (row != null)
+                SelectIndex(List.IndexOf(row), targetCol.Index);
         }
 
         private ObservableCollection<MTGridRow> PopulateFromSameTimeBase()
