@@ -103,6 +103,7 @@ namespace LORRIRIA
 
             CVM.LoadSettings();
             IVM.LoadSettings();
+            txtInteropKey.Password = IVM.Key; // shown as dots, as the e-mail password
             CloudVM.LoadSettings();
             EmailTestSettingsVM.LoadSettings();
 
@@ -151,6 +152,7 @@ namespace LORRIRIA
 
             CVM.SaveChanges();
 
+            IVM.Key = txtInteropKey.Password;
             IVM.SaveChanges();
 
             CloudVM.SaveChanges();
