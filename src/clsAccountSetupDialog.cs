@@ -13,6 +13,7 @@ namespace LORRIRIA.Security
             : this()
         {
             editUser = user;
+            Title = SecurityRes.AccountSetup;
 
             // Initial values for edits
             txtUsername.Text = user.Username;
