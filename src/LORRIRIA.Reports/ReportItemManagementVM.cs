@@ -11,8 +11,8 @@ namespace LORRIRIA.Reports
         where TItem : class, IComparable
         where TReport : MTReport
     {
-        protected ReportItemManagementVM(TReport report, bool canRearrange = false)
-            : base("Item.Name", canRearrange)
+        protected ReportItemManagementVM(TReport report, bool canRearrange = false, string displayMemberPath = "Item.Name")
+            : base(displayMemberPath, canRearrange)
         {
             Report = report;
             foreach (var item in GetCurrentReportItems() ?? Enumerable.Empty<TItem>())

@@ -12,7 +12,7 @@ namespace LORRIRIA.Reports.Graph
     public sealed class ValueLinePropertiesVM : ReportItemManagementVM<ValueLine, MTGraph>
     {
         public ValueLinePropertiesVM(MTGraph report)
-            : base(report)
+            : base(report, false, "Item.DisplayLabel") // lines of one kind share a name; each is listed by its label
         {
         }
 
