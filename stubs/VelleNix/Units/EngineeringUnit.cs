@@ -49,6 +49,19 @@ namespace VelleNix.Units
             get { return isReadOnly; }
         }
 
+        /// <summary>The label and description announce a change, so a list of units shows an edited name at once.</summary>
+        public override string Label
+        {
+            get { return base.Label; }
+            set { base.Label = value; OnPropertyChanged("Label"); }
+        }
+
+        public override string Description
+        {
+            get { return base.Description; }
+            set { base.Description = value; OnPropertyChanged("Description"); }
+        }
+
         public Unit ReferenceUnit
         {
             get { return referenceUnit; }
