@@ -318,6 +318,8 @@ namespace VelleNix
         {
             if (!HasSensor)
                 throw new DeviceNotFoundException("There is no logger behind this device.");
+            if (this is MiWiDevice wireless)
+                wireless.LastCommunication = DateTime.Now; // it was last heard as it was started
             lock (sync)
             {
                 if (StartDate <= DateTime.Now)
@@ -478,6 +480,8 @@ namespace VelleNix
                 {
                     var reading = Sample(DateTime.Now, seconds);
                     LastRealTimeValue = reading;
+                    if (this is MiWiDevice wireless)
+                        wireless.LastCommunication = DateTime.Now; // the readings heard by the coordinator
                     var handler = RealtimeReadingRetrieved;
                     if (handler != null)
                         handler(this, new RealTimeReadingsRetrievedEventArgs(new List<ReadingValue> { reading }));
