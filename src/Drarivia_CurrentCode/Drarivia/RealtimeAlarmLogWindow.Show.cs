@@ -26,8 +26,12 @@ namespace LORRIRIA
 				instance.DataContext = new RealTimeLogAlarmRuleViewModel(new ViewService(instance)) { TriggeredAlarms = alarms };
 			}
 
-			instance.Show();
-			instance.Activate();
+			if (!instance.IsVisible || instance.WindowState == System.Windows.WindowState.Minimized) // an open log takes each alarm without taking the keyboard
+			{
+				instance.WindowState = System.Windows.WindowState.Normal;
+				instance.Show();
+				instance.Activate();
+			}
 		}
 	}
 }
