@@ -164,9 +164,9 @@ namespace ActiproSoftware.Windows.Controls.Wizard
         public Wizard()
         {
             Template = template;
-            PreviewKeyDown += (s, e) =>
+            KeyDown += (s, e) =>
             {
-                if (e.Key == Key.Escape && cancel != null && cancel.IsEnabled) // Escape cancels, as the Cancel button
+                if (e.Key == Key.Escape && cancel != null && cancel.IsEnabled) // Escape cancels, as the Cancel button, unless an open list took it
                 {
                     e.Handled = true;
                     cancel.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
