@@ -438,12 +438,13 @@ namespace LORRIRIA.Printing
 					}
 				}
 
+				bool datasetsStalled = datasetsH == datasetOn; // a page that took none of them (margins too tall for a row) would come again
 				datasetOn = datasetsH;
 				statsOn = statsRow;
 
 				if (_firstPageWithStatistics < 1 && statsOn > 0)
 					_firstPageWithStatistics = _pageViewModels.Count;
-				if (statsOn >= _statisticsGridSource.DataObject.Count)
+				if (_statisticsGridSource.DataObject.Count > 0 ? statsOn >= _statisticsGridSource.DataObject.Count : datasetsStalled) // with none, the datasets' rows end it
 				{
 					done = true;
 				}
