@@ -13,6 +13,7 @@ namespace LORRIRIA.Security
         {
             InitializeComponent();
             txtSigner.Text = string.Format("{0} {1} ({2})", Secure.CurrentUser.FirstName, Secure.CurrentUser.LastName, Secure.CurrentUserName);
+            Loaded += (s, e) => txtPassword.Focus(); // the password is typed first
         }
 
         /// <summary>
@@ -25,6 +26,8 @@ namespace LORRIRIA.Security
             if (!Secure.AuthenticateCurrentUser(txtPassword.Password))
             {
                 MessageBox.Show(Properties.Resources.IncorrectPassword, SecurityRes.ElectronicSignature);
+                txtPassword.Clear(); // typed again, not after the refused one
+                txtPassword.Focus();
                 return;
             }
             if (string.IsNullOrWhiteSpace(txtComment.Text))
