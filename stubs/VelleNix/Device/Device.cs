@@ -480,8 +480,6 @@ namespace VelleNix
                 {
                     var reading = Sample(DateTime.Now, seconds);
                     LastRealTimeValue = reading;
-                    if (this is MiWiDevice wireless)
-                        wireless.LastCommunication = DateTime.Now; // the readings heard by the coordinator
                     var handler = RealtimeReadingRetrieved;
                     if (handler != null)
                         handler(this, new RealTimeReadingsRetrievedEventArgs(new List<ReadingValue> { reading }));
