@@ -307,7 +307,7 @@ namespace LORRIRIA
                 switch (action.Action)
                 {
                     case AlarmRuleAction.Popup:
-                        ShowLog();
+                        ShowLog(false);
                         break;
                     case AlarmRuleAction.EmailText:
                         if (action.Contact != null)
@@ -347,11 +347,11 @@ namespace LORRIRIA
         }
 
         /// <summary>
-        /// Shows the real-time alarm log.
+        /// Shows the real-time alarm log; an alarm brings it up only when it is hidden or minimised.
         /// </summary>
-        public static void ShowLog()
+        public static void ShowLog(bool bringUp = true)
         {
-            RealtimeAlarmLogWindow.ShowLog(TriggeredAlarms);
+            RealtimeAlarmLogWindow.ShowLog(TriggeredAlarms, bringUp);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace LORRIRIA
 		/// <summary>
 		/// Shows the alarm log window listing the given alarms.
 		/// </summary>
-		internal static void ShowLog(ObservableCollection<AlarmTriggeredViewModel> alarms)
+		internal static void ShowLog(ObservableCollection<AlarmTriggeredViewModel> alarms, bool bringUp)
 		{
 			if (instance == null)
 			{
@@ -26,9 +26,10 @@ namespace LORRIRIA
 				instance.DataContext = new RealTimeLogAlarmRuleViewModel(new ViewService(instance)) { TriggeredAlarms = alarms };
 			}
 
-			if (!instance.IsVisible || instance.WindowState == System.Windows.WindowState.Minimized) // an open log takes each alarm without taking the keyboard
+			if (bringUp || !instance.IsVisible || instance.WindowState == System.Windows.WindowState.Minimized) // an open log takes each alarm without taking the keyboard
 			{
-				instance.WindowState = System.Windows.WindowState.Normal;
+				if (instance.WindowState == System.Windows.WindowState.Minimized)
+					instance.WindowState = System.Windows.WindowState.Normal;
 				instance.Show();
 				instance.Activate();
 			}
