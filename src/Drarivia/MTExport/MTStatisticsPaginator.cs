@@ -242,6 +242,7 @@ namespace LORRIRIA.Printing
 					_template.UpdateLayout();
 				}
 
+				bool plainPage = statsV > 1 && hasCommented; // neither the summary's page nor the one that first heads the datasets
 				if (!hasCommented)
 				{
 					_template.DatasetHeader.Visibility = Visibility.Visible;
@@ -438,13 +439,13 @@ namespace LORRIRIA.Printing
 					}
 				}
 
-				bool datasetsStalled = datasetsH == datasetOn; // a page that took none of them (margins too tall for a row) would come again
+				bool datasetsStalled = plainPage && datasetsH == datasetOn; // a plain page that took none of them (margins too tall for a row) would come again
 				datasetOn = datasetsH;
 				statsOn = statsRow;
 
 				if (_firstPageWithStatistics < 1 && statsOn > 0)
 					_firstPageWithStatistics = _pageViewModels.Count;
-				if (_statisticsGridSource.DataObject.Count > 0 ? statsOn >= _statisticsGridSource.DataObject.Count : datasetsStalled) // with none, the datasets' rows end it
+				if (_statisticsGridSource.DataObject.Count > 0 && _statsStartIndices.Count > 0 ? statsOn >= _statisticsGridSource.DataObject.Count : datasetsStalled) // with none, the datasets' rows end it
 				{
 					done = true;
 				}
