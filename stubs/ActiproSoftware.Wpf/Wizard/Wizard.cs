@@ -164,9 +164,9 @@ namespace ActiproSoftware.Windows.Controls.Wizard
         public Wizard()
         {
             Template = template;
-            KeyDown += (s, e) =>
+            KeyEventHandler escape = (s, e) =>
             {
-                if (e.Key == Key.Escape && cancel != null && cancel.IsEnabled) // Escape cancels, as the Cancel button, unless an open list took it
+                if (e.Key == Key.Escape && !e.Handled && cancel != null && cancel.IsEnabled) // Escape cancels, as the Cancel button, unless an open list took it
                 {
                     e.Handled = true;
                     cancel.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
@@ -174,6 +174,12 @@ namespace ActiproSoftware.Windows.Controls.Wizard
             };
             Loaded += (s, e) =>
             {
+                var window = Window.GetWindow(this); // the window's, as the keyboard may be on no page's box
+                if (window != null)
+                {
+                    window.KeyDown -= escape;
+                    window.KeyDown += escape;
+                }
                 if (selectedPage == null && Items.Count > 0)
                     SelectedPage = Items[0] as WizardPage;
             };
@@ -227,7 +233,11 @@ namespace ActiproSoftware.Windows.Controls.Wizard
             cancel = (System.Windows.Controls.Button)GetTemplateChild("PART_Cancel");
             back.Click += (s, e) => Select(Target(selectedPage.PreviousPage, -1), WizardPageSelectionFlags.Back | WizardPageSelectionFlags.TraversedReverse);
             next.Click += (s, e) => Select(Target(selectedPage.NextPage, 1), WizardPageSelectionFlags.Next | WizardPageSelectionFlags.TraversedForward);
-            finish.Click += (s, e) => RaiseEvent(new RoutedEventArgs(FinishEvent, this));
+            finish.Click += (s, e) =>
+            {
+                finish.Focus(); // a box pressed Enter in gives up its text first
+                RaiseEvent(new RoutedEventArgs(FinishEvent, this));
+            };
             cancel.Click += (s, e) =>
             {
                 RaiseEvent(new RoutedEventArgs(CancelEvent, this));
@@ -286,6 +296,7 @@ namespace ActiproSoftware.Windows.Controls.Wizard
             back.IsEnabled = selectedPage != null && selectedPage.BackButtonEnabled && Target(selectedPage.PreviousPage, -1) != null;
             next.IsEnabled = selectedPage != null && selectedPage.NextButtonEnabled && Target(selectedPage.NextPage, 1) != null;
             finish.IsEnabled = selectedPage != null && Target(selectedPage.NextPage, 1) == null;
+            finish.IsDefault = finish.IsEnabled && !next.IsEnabled; // Enter finishes on the last page
             cancel.IsEnabled = selectedPage == null || selectedPage.CancelButtonEnabled;
         }
     }
