@@ -21,6 +21,11 @@ namespace LORRIRIA.Wizards
         public EngineeringUnitsWizard()
         {
             InitializeComponent();
+            SetUpCreation();
+        }
+
+        private void SetUpCreation()
+        {
             KeepPages(ReferenceUnitPage, EngineeringUnitCreationPage, EngineeringUnitDescPortPage);
             lstReferenceUnits.ItemsSource = Unit.GetUnitsByType(UnitType.Flow).Concat(Unit.GetUnitsByType(UnitType.Level))
                 .Concat(new Unit[] { Pulse.Instance, State.Instance, PSIA.Instance }).ToList();
@@ -34,8 +39,13 @@ namespace LORRIRIA.Wizards
         public EngineeringUnitsWizard(ObservableCollection<Device> devices)
         {
             InitializeComponent();
-            KeepPages(DeviceUnitsPage);
             var model = new EngineeringUnitModelAdvanced(devices);
+            if (model.Units.Count == 0)
+            {
+                SetUpCreation(); // no unit on the loggers to pick: one is made, as without loggers
+                return;
+            }
+            KeepPages(DeviceUnitsPage);
             lstDeviceUnits.ItemsSource = model.Units;
             wizard.Tag = model;
         }
