@@ -167,18 +167,19 @@ namespace LORRIRIA.Alarming
                 {
                     return;
                 }
+                int index = _conditionIndex; // the channel box, refilled for the new device, clears its choice
                 _conditionDevice = value;
                 OnPropertyChanged("ConditionDevice");
 
                 UpdateUnits(_unit);
 
-                if (ConditionIndex < 0 || ConditionIndex > _conditionDevice.Device.Channels.Count)
+                if (index < 0 || index > _conditionDevice.Device.Channels.Count)
                 {
                     ConditionIndex = 0;
                 }
                 else
                 {
-                    OnPropertyChanged("ConditionIndex");
+                    ConditionIndex = index;
                 }
             }
         }
