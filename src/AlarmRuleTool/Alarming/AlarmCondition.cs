@@ -168,6 +168,11 @@ namespace LORRIRIA.Alarming
                     return;
                 }
                 int index = _conditionIndex; // the channel box, refilled for the new device, clears its choice
+                int oldCount = _conditionDevice == null ? -1 : _conditionDevice.Device.Channels.Count, count = value.Device.Channels.Count;
+                if (oldCount >= 0 && index == oldCount)
+                    index = count; // No readings stays No readings
+                else if (oldCount >= 0 && index == count)
+                    index = 0; // a channel the new device lacks
                 _conditionDevice = value;
                 OnPropertyChanged("ConditionDevice");
 
