@@ -128,8 +128,8 @@ namespace LORRIRIA
             }), true); // the tab strip marks its tabs' selection handled
             dockSite.DocumentWindows.CollectionChanged += (s, e) =>
             {
-                if (CurrentReport != null && !OpenReports.Contains(CurrentReport))
-                    CurrentReport = dockSite.DocumentWindows.OfType<ReportWindow>().LastOrDefault(w => w.IsSelected)?.ReportItem; // one shown, when its group was closed
+                if (CurrentReport == null || !OpenReports.Contains(CurrentReport))
+                    CurrentReport = dockSite.DocumentWindows.OfType<ReportWindow>().LastOrDefault(w => w.IsSelected)?.ReportItem; // one shown, when its group or a read-only tab made current by its menu was closed
             };
             bjd += (s, e) =>
             {
