@@ -198,6 +198,7 @@ namespace VelleNix
             var handler = StatusChanged;
             if (handler != null)
                 handler(this, new StatusChangedEventArgs(PreviousStatus, value));
+            RaiseProgressChanged(100); // the device list redraws on progress: a start or stop made outside Run (a workflow's) shows too
         }
 
         /// <summary>Whether a started logger has passed its stop date, logged its stop reading, or filled its memory without wraparound.</summary>
