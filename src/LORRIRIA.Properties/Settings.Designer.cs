@@ -567,7 +567,7 @@ namespace LORRIRIA.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("600")]
+        [global::System.Configuration.DefaultSettingValueAttribute("768")]
         public double WindowHeight {
             get {
                 return ((double)(this["WindowHeight"]));
@@ -603,7 +603,7 @@ namespace LORRIRIA.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("800")]
+        [global::System.Configuration.DefaultSettingValueAttribute("1024")]
         public double WindowWidth {
             get {
                 return ((double)(this["WindowWidth"]));
