@@ -89,7 +89,7 @@ namespace LORRIRIA.Reports.Statistics
         {
             List<DataGridColumn> columns = ((DataGrid)(Report.Content as StatisticsWindow).StatGrid).Columns.ToList();
             List<Tuple<int, int>> positions = new List<Tuple<int, int>>();
-            int[] fixedDisplayIndices = new int[] { columns[0].DisplayIndex, columns[1].DisplayIndex };
+            int[] fixedDisplayIndices = new int[] { columns[0].DisplayIndex, columns[1].DisplayIndex, columns[columns.Count - 1].DisplayIndex }; // the last is the blank filler, wherever it was dragged
             columns = columns.Skip(2).ToList();
 
             for (int i = 0; i < Report.Statistics.Count; i++)
