@@ -66,7 +66,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
         public Tab()
         {
-            Content = new ScrollViewer { Content = panel, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto, VerticalScrollBarVisibility = ScrollBarVisibility.Disabled }; // groups past a narrow window's edge stay reachable
+            Content = new ScrollViewer { Content = panel, Focusable = false, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto, VerticalScrollBarVisibility = ScrollBarVisibility.Disabled }; // groups past a narrow window's edge stay reachable
         }
 
         public string Label
