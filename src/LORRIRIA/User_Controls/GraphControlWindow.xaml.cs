@@ -58,6 +58,20 @@ namespace LORRIRIA
                 _observer = new PropertyObserver<DataViewChildrenCollection>((DataContext as MTReport).Children);
                 _observer.RegisterHandler(val => val.HeaderMode, val => CollectionViewSource.GetDefaultView(GraphItems.ItemsSource).Refresh());
             }
+
+            if (_children != null)
+                _children.CollectionChanged -= Children_CollectionChanged;
+            _children = (DataContext as MTReport)?.Children;
+            if (_children != null)
+                _children.CollectionChanged += Children_CollectionChanged;
+        }
+
+        private DataViewChildrenCollection _children;
+
+        /// <summary>A group's box is worked out again when channels join or leave its group.</summary>
+        private void Children_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            Dispatcher.BeginInvoke(new Action(() => CollectionViewSource.GetDefaultView(GraphItems.ItemsSource)?.Refresh()));
         }
 
         private void RowCheckBox_Click(object sender, RoutedEventArgs e)
