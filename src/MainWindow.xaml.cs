@@ -113,8 +113,8 @@ namespace LORRIRIA
 
             if (Settings.Default.WindowWidth > 0 && Settings.Default.WindowHeight > 0)
             {
-                Width = Settings.Default.WindowWidth;
-                Height = Settings.Default.WindowHeight;
+                Width = Math.Min(Settings.Default.WindowWidth, SystemParameters.WorkArea.Width); // within the screen, whatever size was saved
+                Height = Math.Min(Settings.Default.WindowHeight, SystemParameters.WorkArea.Height);
                 WindowState = Settings.Default.WindowState;
             }
             if (Preferences.DeviceGridColumnInfo != null)
