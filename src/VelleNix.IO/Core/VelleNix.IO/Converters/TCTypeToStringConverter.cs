@@ -28,6 +28,8 @@ namespace LORRIRIA
         /// <returns></returns>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (!(value is ThermocoupleTypes))
+                return string.Empty; // a combo box's cleared selection box passes null or an empty string
             var tcType = (ThermocoupleTypes)value;
             if (tcType == ThermocoupleTypes.NotApplicable)
                 return Resources.UserProfileDevice;
