@@ -37,6 +37,21 @@ namespace ActiproSoftware.Windows
                 + "xmlns:x=\"http://schemas.microsoft.com/winfx/2006/xaml\" " + xaml + "</ControlTemplate>");
         }
     }
+
+    internal static class RoutedSources
+    {
+        /// <summary>
+        /// Whether a routed event began in an element's own visual tree, not in content that routes to it as its logical
+        /// parent (a tab's document, a button's popup); text (a Run) counts by the element holding it.
+        /// </summary>
+        internal static bool IsFromOwnTree(this Visual element, object originalSource)
+        {
+            var source = originalSource as DependencyObject;
+            while (source != null && !(source is Visual))
+                source = LogicalTreeHelper.GetParent(source);
+            return source != null && element.IsAncestorOf(source);
+        }
+    }
 }
 
 namespace ActiproSoftware.Windows.Media

@@ -340,10 +340,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
         protected override void OnContextMenuOpening(ContextMenuEventArgs e)
         {
             base.OnContextMenuOpening(e);
-            var source = e.OriginalSource as DependencyObject;
-            while (source != null && !(source is Visual))
-                source = LogicalTreeHelper.GetParent(source); // the text of a title with an underscore is a Run
-            if (source == null || !IsAncestorOf(source) || this is ToolWindow)
+            if (!this.IsFromOwnTree(e.OriginalSource) || this is ToolWindow)
                 return; // a right-click in the window's content, which routes here as its logical parent, opens the content's own menu; nothing reopens a closed tool window
             var menu = new ContextMenu { PlacementTarget = this };
             AddMenuItem(menu, "Close", Close);

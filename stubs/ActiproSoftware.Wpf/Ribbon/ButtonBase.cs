@@ -154,7 +154,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
-            if (!(e.OriginalSource is Visual source) || IsAncestorOf(source)) // not from its popup, which routes here as its logical parent
+            if (this.IsFromOwnTree(e.OriginalSource)) // not from its popup, which routes here as its logical parent
                 e.Handled = CaptureMouse();
         }
 
@@ -172,7 +172,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            if ((e.Key == Key.Enter || e.Key == Key.Space) && (!(e.OriginalSource is Visual source) || IsAncestorOf(source)))
+            if ((e.Key == Key.Enter || e.Key == Key.Space) && this.IsFromOwnTree(e.OriginalSource))
             {
                 e.Handled = true;
                 OnClick();
