@@ -175,6 +175,7 @@ namespace LORRIRIA.Printing
 			InitializeGridSizes(_statisticsGridSource, _statsStartIndices, CachedStatisticColumnWidths,
 								_template.StatisticsGridPanel, out _statsColumnsPerPage, out _statsGridRowHeight);
 			
+			var noStatistics = _statisticsGridSource.DataObject.Count == 0 || _statsStartIndices.Count == 0; // no rows, or no statistics to put in columns
 			var hasCommented = false;
 			var hasStatistics = false;
 			var done = false;
@@ -347,7 +348,7 @@ namespace LORRIRIA.Printing
 						if (_template.DatasetGridPanel.Visibility == Visibility.Visible) _template.DatasetGridPanel.Visibility = Visibility.Hidden;
 					}
 
-					if (_statisticsGridSource.DataObject.Count == 0 || _statsStartIndices.Count == 0) // no rows, or no statistics to put in columns
+					if (noStatistics)
 					{
 						done = datasetsH >= _datasetGridSource.DataObject.Count; // the datasets' rows go on over the pages they need first
 						_template.StatHeader.Visibility = done ? Visibility.Visible : Visibility.Collapsed;
@@ -445,7 +446,7 @@ namespace LORRIRIA.Printing
 
 				if (_firstPageWithStatistics < 1 && statsOn > 0)
 					_firstPageWithStatistics = _pageViewModels.Count;
-				if (_statisticsGridSource.DataObject.Count > 0 && _statsStartIndices.Count > 0 ? statsOn >= _statisticsGridSource.DataObject.Count : datasetsStalled) // with none, the datasets' rows end it
+				if (noStatistics ? datasetsStalled : statsOn >= _statisticsGridSource.DataObject.Count) // with none, the datasets' rows end it
 				{
 					done = true;
 				}
