@@ -667,10 +667,7 @@ namespace LORRIRIA
         {
             if (!device.IsRealtimeReading)
                 device.StartRealtime((int)rate.Seconds);
-            var copy = device.Clone();
-            copy.Provider = null; // not connected: the logger as it was started, as a download holds it
-            copy.Stream = null;
-            var dataset = new Dataset(copy, rate, true);
+            var dataset = new Dataset(device.Snapshot(), rate, true); // the logger as it was started, as a download holds it
             var saveFolder = RealtimeAlarming.InitialSaveLocations.FirstOrDefault(p => p.Device.Equals(device));
             if (saveFolder != null)
                 RealtimeAlarming.InitialSaveLocations.Remove(saveFolder); // the folder a workflow chose serves its own start

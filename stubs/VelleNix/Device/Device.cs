@@ -426,15 +426,21 @@ namespace VelleNix
             List<ReadingValue> readings;
             lock (sync)
                 readings = Logged().ToList();
-            var copy = Clone();
-            copy.Provider = null; // not connected, as a stored dataset's logger
-            copy.Stream = null;
-            copy.isBusy = false; // nor downloading
-            copy.progress = -1;
-            var dataset = new Dataset(copy, ReadingRate, readings, false); // the logger as it was: later settings do not rename or rescale these readings
+            var dataset = new Dataset(Snapshot(), ReadingRate, readings, false); // the logger as it was: later settings do not rename or rescale these readings
             LastDownload = dataset;
             dataset.UpdateDownloadDate(DateTime.Now);
             return dataset;
+        }
+
+        /// <summary>A copy of the logger as it is now, not connected and doing nothing: what a dataset holds.</summary>
+        public Device Snapshot()
+        {
+            var copy = Clone();
+            copy.Provider = null;
+            copy.Stream = null;
+            copy.isBusy = false;
+            copy.progress = -1;
+            return copy;
         }
 
         public void DownloadAsync(bool all = true)
