@@ -251,9 +251,27 @@ namespace LORRIRIA
             /// <summary>
             /// Whether the drive holds plain CSV files rather than command files.
             /// </summary>
-            public static bool DiskFormat { get; set; }
+            public static bool DiskFormat
+            {
+                get { return HoldsFlatFiles(MappedPath, ".csv"); }
+            }
 
-            public static string MappedPath { get; set; }
+            /// <summary>
+            /// The root of the ready drive whose root holds the logger's flat files, or null.
+            /// </summary>
+            public static string MappedPath
+            {
+                get
+                {
+                    return DriveInfo.GetDrives().Where(d => d.IsReady).Select(d => d.RootDirectory.FullName)
+                                    .FirstOrDefault(root => HoldsFlatFiles(root, ".CMD") || HoldsFlatFiles(root, ".csv"));
+                }
+            }
+
+            private static bool HoldsFlatFiles(string root, string extension)
+            {
+                return root != null && new[] { "FSTAT", "HISTORY" }.Any(name => File.Exists(Path.Combine(root, name + extension)));
+            }
         }
     }
 }
