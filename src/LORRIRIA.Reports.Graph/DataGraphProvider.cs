@@ -75,6 +75,11 @@ namespace LORRIRIA.Reports.Graph
                     _view.PropertyChanged -= View_PropertyChanged;
                     _view.ViewPointsChanged -= View_ViewPointsChanged;
                     _view.Annotations.CollectionChanged -= Annotations_CollectionChanged;
+                    if (_view is DatasetViewState state)
+                    {
+                        state.CoolingFlags.CollectionChanged -= WorkedOutAnnotations_CollectionChanged;
+                        state.DatasetAnnotations.CollectionChanged -= WorkedOutAnnotations_CollectionChanged;
+                    }
                 }
                 _view = value;
                 if (_view != null)
@@ -82,6 +87,11 @@ namespace LORRIRIA.Reports.Graph
                     _view.PropertyChanged += View_PropertyChanged;
                     _view.ViewPointsChanged += View_ViewPointsChanged;
                     _view.Annotations.CollectionChanged += Annotations_CollectionChanged;
+                    if (_view is DatasetViewState state)
+                    {
+                        state.CoolingFlags.CollectionChanged += WorkedOutAnnotations_CollectionChanged;
+                        state.DatasetAnnotations.CollectionChanged += WorkedOutAnnotations_CollectionChanged;
+                    }
                 }
                 OnPropertyChanged("View");
             }
@@ -231,7 +241,7 @@ namespace LORRIRIA.Reports.Graph
         public void Refresh()
         {
             DataChanged?.Invoke(this, EventArgs.Empty);
-            if (_annotations.Count != _view.Annotations.Count(a => a.Key < Count))
+            if (_annotations.Count != _view.Annotations.Concat(WorkedOutAnnotations).Count(a => a.Key < Count))
                 UpdateAnnotations();
         }
 
@@ -274,6 +284,18 @@ namespace LORRIRIA.Reports.Graph
         public override string ToString()
         {
             return _view.Title;
+        }
+
+        /// <summary>
+        /// A dataset line's cooling flags and its readings' own annotations, drawn beside the view's.
+        /// </summary>
+        private IEnumerable<KeyValuePair<int, VSAnnotation>> WorkedOutAnnotations
+        {
+            get
+            {
+                var state = _view as DatasetViewState;
+                return state == null ? Enumerable.Empty<KeyValuePair<int, VSAnnotation>>() : state.CoolingFlags.Concat(state.DatasetAnnotations);
+            }
         }
 
         private void Initialize()
@@ -329,6 +351,11 @@ namespace LORRIRIA.Reports.Graph
             OnPropertyChanged("Modified"); // each change is announced: the flag is only cleared with its view's
         }
 
+        private void WorkedOutAnnotations_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            UpdateAnnotations();
+        }
+
         private void Annotation_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             Modified = true; // its text typed in the bubble changes the report too
@@ -346,17 +373,24 @@ namespace LORRIRIA.Reports.Graph
             var placements = new Dictionary<VSAnnotation, DGPAnnotation>();
             foreach (var entry in _view.Annotations.Where(a => a.Key < Count))
             {
-                DGPAnnotation placement;
-                if (!_placements.TryGetValue(entry.Value, out placement))
-                    placement = new DGPAnnotation(entry.Value);
-                placements[entry.Value] = placement;
                 entry.Value.PropertyChanged -= Annotation_PropertyChanged;
                 entry.Value.PropertyChanged += Annotation_PropertyChanged;
-                var annotation = new Annotation(new DGPAnnotationViewModel(this, placement, entry.Key, _parentGraph.IsReadOnly || Security.Secure.IsTrialExpired));
-                _annotations.Add(annotation);
-                _plotter.Children.Add(annotation);
+                AddAnnotation(entry, placements, _parentGraph.IsReadOnly || Security.Secure.IsTrialExpired);
             }
+            foreach (var entry in WorkedOutAnnotations.Where(a => a.Key < Count))
+                AddAnnotation(entry, placements, true); // worked out, not typed
             _placements = placements;
+        }
+
+        private void AddAnnotation(KeyValuePair<int, VSAnnotation> entry, Dictionary<VSAnnotation, DGPAnnotation> placements, bool isReadOnly)
+        {
+            DGPAnnotation placement;
+            if (!_placements.TryGetValue(entry.Value, out placement))
+                placement = new DGPAnnotation(entry.Value);
+            placements[entry.Value] = placement;
+            var annotation = new Annotation(new DGPAnnotationViewModel(this, placement, entry.Key, isReadOnly));
+            _annotations.Add(annotation);
+            _plotter.Children.Add(annotation);
         }
     }
 
