@@ -138,7 +138,8 @@ namespace LORRIRIA
                                 var dataSet = cloudDevice.Item1.CreateDataset(cloudDevice.Item2.Readings.Select(x => x as Csv.IReading).ToList(), false);
                                 var foundDevice = parent.DeviceList.FindByNodeAddress(cloudDevice.Item1.NodeAddress) as VelleNix.MiWiDevice;
                                 var statusIds = cloudVM.DataMappingLegacyStatusList.Where(d => dataSet.RowGroup.Data.Select(ds => ds.Key.ToString()).ToList().Contains(d.Field)).OrderBy(x => x.SortOrder).Select(x => x.StatusId.ToString()).ToList();
-                                dataSet.StatusFlagsText = new VelleNix.Definitions.MiWiDeviceStatus(foundDevice.ProductId, UInt16.Parse(statusIds.FirstOrDefault(), System.Globalization.NumberStyles.AllowHexSpecifier)).GetFlagsText();
+                                if (foundDevice != null && statusIds.Count > 0)
+                                    dataSet.StatusFlagsText = new VelleNix.Definitions.MiWiDeviceStatus(foundDevice.ProductId, UInt16.Parse(statusIds.FirstOrDefault(), System.Globalization.NumberStyles.AllowHexSpecifier)).GetFlagsText();
                             }
                         }
                         var str = (new Device.MetReport(parent)) as Reports.IMTReport;
@@ -296,7 +297,7 @@ namespace LORRIRIA
                                 foreach (var parentItem in parentItems)
                                 {
                                     var channels = (PlotWindow.DvPlotting as TableVM).Children.Where(vm => vm != null && vm.Channel != null && vm.Channel.Visible == true).Select(c => c.Channel);
-                                    var wirelessParentChannels = channels.Where(c => c.Device.IsWirelessDevice && !usedChannels.Contains(c));
+                                    var wirelessParentChannels = channels.Where(c => c.Device.IsWirelessDevice && !usedChannels.Contains(c)).ToList();
                                     usedChannels.AddRange(wirelessParentChannels);
                                     if (wirelessParentChannels.Any())
                                     {
@@ -332,7 +333,7 @@ namespace LORRIRIA
                                                 { newPlotCollection.Add(newFilteredDataset.Serial, key); }
                                             }
 
-                                            if (!PlotWindow.PlottedDatasets.Contains(newFilteredDataset))
+                                            if (newPlotCollection.Count > 0 && !PlotWindow.PlottedDatasets.Contains(newFilteredDataset))
                                             {
                                                 PlotWindow.Add(newFilteredDataset, newPlotCollection.First().Value);
                                                 plottedChannels++;
