@@ -76,7 +76,7 @@ namespace LORRIRIA.Reports
         private void RecalculateData()
         {
             var enumerable = _children.Where(a => a is DatasetViewState && a.Unit.Type == UnitType.Temperature && a.Visible)
-                .Select(c => new Statistics.ClippedDatasetVM(c, _children.DateRangeVM));
+                .Select(c => new Statistics.ClippedDatasetVM(c, _children.DateRangeVM)).ToList();
 
             // If we have no temperature datasets, we cannot determine when sterilization has been completed
             if (!enumerable.Any())
