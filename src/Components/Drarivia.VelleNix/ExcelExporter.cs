@@ -107,7 +107,7 @@ namespace LORRIRIA.Exporters
 
             currentWorksheet = currentWorkbook.Worksheets[1];
 
-            app.DisplayAlerts = true;
+            app.DisplayAlerts = app.Visible;
             app.UserControl = true;
         }
 
@@ -347,7 +347,7 @@ namespace LORRIRIA.Exporters
             int head = 8, indexStart = head;
             var cellSequence = new Func<int, int, string>((c1, c2) =>
             {
-                string cellFormat = "{0}{{0}}";
+                string cellFormat = "{{0}}{0}";
                 string cell1 = string.Format(cellFormat, c1);
 
                 if (c2 <= c1)
