@@ -434,6 +434,8 @@ namespace LORRIRIA.Workflows
 
         private void ExecuteActions(IList<TriggerExecutionResult> triggers)
         {
+            if (!Enabled)
+                return;
             // clear out previous run
             LastFailedAction = null;
             LastException = null;
