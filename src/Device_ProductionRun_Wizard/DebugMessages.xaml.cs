@@ -41,10 +41,21 @@ namespace LORRIRIA
             chk_LogToScreen.IsChecked = true;
 
             this.Unloaded += DebugMessages_Unloaded;
+            this.Loaded += DebugMessages_Loaded;
+        }
+
+        private void DebugMessages_Loaded(object sender, RoutedEventArgs e)
+        {
+            DebugOut.DebugStringOut -= WriteString;
+            DebugOut.DebugStringOut += WriteString;
+            this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
+            this.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
         }
 
         private void DebugMessages_Unloaded(object sender, RoutedEventArgs e)
         {
+            DebugOut.DebugStringOut -= WriteString;
+            this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
         }
         
         private void Dispatcher_ShutdownStarted(object sender, EventArgs e)
