@@ -317,6 +317,7 @@ namespace LORRIRIA.Reports
             Dataset = dataset;
             _values = null;
             _status = null;
+            _alarms = null;
 
             OnPropertyChanged("Dataset");
 
