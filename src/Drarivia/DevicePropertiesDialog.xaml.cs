@@ -630,7 +630,13 @@ namespace LORRIRIA
                 engUnitChanged = false;
             }
 
-            return flag || triggerEdgeChanged || engUnitStatusChanged || engUnitChanged;
+            bool changed = flag || triggerEdgeChanged || engUnitStatusChanged || engUnitChanged;
+            if (changed)
+            {
+                _justWroteID = false;
+            }
+
+            return changed;
         }
 
         private bool RequiresResetBeforeConfig()
