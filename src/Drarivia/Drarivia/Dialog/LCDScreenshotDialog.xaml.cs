@@ -23,6 +23,9 @@ namespace LORRIRIA
         int defaultWidth = 404;
 
         int refreshTime = 5;
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         
         #endregion Variables
 
@@ -74,8 +77,16 @@ namespace LORRIRIA
                 MessageBox.Show(LORRIRIA.Properties.Resources.UnableToGenerateDisplay);
                 return;
             }
-            bm.GetHbitmap();
-            this.Dispatcher.Invoke(new Action(() => { imgScreenshot.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bm.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions()); }));
+            IntPtr hBitmap = bm.GetHbitmap();
+            try
+            {
+                this.Dispatcher.Invoke(new Action(() => { imgScreenshot.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions()); }));
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+                bm.Dispose();
+            }
         }
 
         /// <summary>
@@ -168,7 +179,17 @@ namespace LORRIRIA
         /// <param name="sender">The timer state</param>
         private void refreshCallback(object sender)
         {
-            timer.Change(refreshTime * 1000, Timeout.Infinite);
+            Timer t = timer;
+            if (t == null)
+                return;
+            try
+            {
+                t.Change(refreshTime * 1000, Timeout.Infinite);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
             LoadImage();
         }
 
