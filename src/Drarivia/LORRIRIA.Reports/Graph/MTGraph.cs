@@ -445,8 +445,8 @@ namespace LORRIRIA.Reports.Graph
 
             var TimeBaseString = MTReport.GetTimeBaseString(Children.Datasets.Select(a => a.ReadingRate.Seconds));
             var TimeDateString = string.Format(formatString, TimeBaseString, Helpers.GetShortDateFormat());
-            ((HorizontalAxis)_chart.MainHorizontalAxis).LabelProvider.CustomFormatter = (a) => GetTimeBaseString(TimeBaseString, TimeDateString, ((DataGraphProvider)SelectedGraph), this.SelectedGraph.Channel.FirstLog.Time.AddSeconds(a.Tick));
-            _chart.MouseCursor.XTextMapping = (a) => GetTimeBaseString(TimeBaseString, TimeDateString, ((DataGraphProvider)SelectedGraph), this.SelectedGraph.Channel.FirstLog.Time.AddSeconds(a));
+            ((HorizontalAxis)_chart.MainHorizontalAxis).LabelProvider.CustomFormatter = (a) => SelectedGraph == null ? string.Empty : GetTimeBaseString(TimeBaseString, TimeDateString, ((DataGraphProvider)SelectedGraph), this.SelectedGraph.Channel.FirstLog.Time.AddSeconds(a.Tick));
+            _chart.MouseCursor.XTextMapping = (a) => SelectedGraph == null ? string.Empty : GetTimeBaseString(TimeBaseString, TimeDateString, ((DataGraphProvider)SelectedGraph), this.SelectedGraph.Channel.FirstLog.Time.AddSeconds(a));
         }
 
         internal void ForceUpdateTimeLabels()
