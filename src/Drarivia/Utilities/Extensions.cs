@@ -121,7 +121,7 @@ namespace LORRIRIA
         internal static MenuItem GetItemByName(this ContextMenu contextMenu, string name)
         {
             MenuItem foundMenuItem = null;
-            foreach (MenuItem currentmenuItem in contextMenu.Items)
+            foreach (MenuItem currentmenuItem in contextMenu.Items.OfType<MenuItem>())
             {
                 if (currentmenuItem.Name.Equals(name))
                 {
@@ -145,7 +145,7 @@ namespace LORRIRIA
         internal static MenuItem GetSubItemByName(this MenuItem contextMenu, string name)
         {
             MenuItem foundMenuItem = null;
-            foreach (MenuItem currentmenuItem in contextMenu.Items)
+            foreach (MenuItem currentmenuItem in contextMenu.Items.OfType<MenuItem>())
             {
                 if (currentmenuItem.Name.Equals(name))
                 {
