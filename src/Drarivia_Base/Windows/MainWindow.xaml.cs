@@ -173,7 +173,7 @@ namespace LORRIRIA
                 foreach (Channel channel in device.Channels)
                 {
                     Unit unit = channel.SensorUnit;
-                    if (!supportedTypes.Contains(unit.Type))
+                    if (supportedTypes == null || !supportedTypes.Contains(unit.Type))
                         unsupportedUnits.Add(unit);
                 }
                 if (unsupportedUnits.ListAny())
@@ -265,9 +265,9 @@ namespace LORRIRIA
         {
             foreach (string file in files)
             {
-                MTReport report = (VelleNixFileFormat.Load(file) as MTFFReport).Report;
                 try
                 {
+                    MTReport report = (VelleNixFileFormat.Load(file) as MTFFReport).Report;
                     ExcelExporter exporter = new ExcelExporter(report);
                     exporter.MaxRowsPerWorksheet = maxRows;
                     string path = Path.ChangeExtension(report.LastSaveLocation, "<unreadable extension>");
