@@ -185,7 +185,7 @@ namespace LORRIRIA.DirectoryClasses
         {
             get
             {
-                return _previewImage ?? (_previewImage = Helpers.GetAutoSizeIcon(new Uri("/DrariviaInstruments;component/Icon1.ico", UriKind.Absolute), 256));
+                return _previewImage ?? (_previewImage = Helpers.GetAutoSizeIcon(new Uri("pack://application:,,,/DrariviaInstruments;component/Icon1.ico", UriKind.Absolute), 256));
             }
         }
 
