@@ -275,7 +275,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
 			wetBulbTemperatureCelsius = Math.Min(wetBulbTemperatureCelsius, dryBulbTemperatureCelsius);
 
-			if (double.IsNaN(pressurePascals))
+			if (PressureSource != PressureSource.Channel || double.IsNaN(pressurePascals))
 			{
 				pressurePascals = PressureUnit.Convert(PressureValue, PascalsA.Instance, new object[0]);
 			}
