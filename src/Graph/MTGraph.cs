@@ -109,7 +109,7 @@ namespace LORRIRIA.Reports.Graph
                 double normalisedMin = conversion.Normalise(min);
                 double normalisedMax = conversion.Normalise(max);
 
-                var plotter = axes.FirstOrDefault(a => ((NumericAxis)a.Plotter.MainHorizontalAxis).Placement == AxisPlacement.Left);
+                var plotter = axes.FirstOrDefault(a => a.BaseUnit.Type == baseUnitType);
                 if (plotter != null)
                 {
                     var visible = plotter.Plotter.Visible;
