@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using VelleNix;
@@ -11,12 +12,47 @@ namespace LORRIRIA
     /// </summary>
     public class CommunicationsPacketViewModel
     {
+        private static readonly List<WeakReference> instances = new List<WeakReference>();
+
         private readonly ObservableCollection<string> packets = new ObservableCollection<string>();
+
+        static CommunicationsPacketViewModel()
+        {
+            DebugOut.DebugStringOut += OnAnyDebugString;
+        }
 
         public CommunicationsPacketViewModel(CommStream stream)
         {
             Stream = stream;
-            DebugOut.DebugStringOut += OnDebugString;
+            lock (instances)
+            {
+                instances.Add(new WeakReference(this));
+            }
+        }
+
+        private static void OnAnyDebugString(string category, string text)
+        {
+            var live = new List<CommunicationsPacketViewModel>();
+            lock (instances)
+            {
+                for (int i = instances.Count - 1; i >= 0; i--)
+                {
+                    var vm = instances[i].Target as CommunicationsPacketViewModel;
+                    if (vm == null)
+                    {
+                        instances.RemoveAt(i);
+                    }
+                    else
+                    {
+                        live.Insert(0, vm);
+                    }
+                }
+            }
+
+            foreach (var vm in live)
+            {
+                vm.OnDebugString(category, text);
+            }
         }
 
         public CommStream Stream { get; private set; }
