@@ -161,6 +161,7 @@ namespace LORRIRIA
 		/// </summary>
 		protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
 		{
+			base.OnItemsSourceChanged(oldValue, newValue);
 			if (newValue != null)
 			{
 				this.ApplyColumnInfo();
