@@ -16,7 +16,7 @@ namespace LORRIRIA.DirectoryClasses
         {
             get
             {
-                return new Uri("/Resources/Folders/FolderHidden.png", UriKind.Absolute);
+                return new Uri("pack://application:,,,/Resources/Folders/FolderHidden.png", UriKind.Absolute);
             }
         }
         public override bool IsRoot
