@@ -63,7 +63,7 @@ namespace LORRIRIA.DirectoryClasses
         {
             get
             {
-                return new Uri("/Resources/Folders/FolderRecycle.png", UriKind.Absolute);
+                return new Uri("pack://application:,,,/Resources/Folders/FolderRecycle.png", UriKind.Absolute);
             }
         }
         public override bool IsRecycleBin
