@@ -98,7 +98,7 @@ namespace LORRIRIA.DirectoryClasses
         }
         protected override System.Uri IconURI
         {
-            get { return new Uri("/Resources/Reports/100_REPORT_COLLECTION.png", UriKind.Absolute); }
+            get { return new Uri("pack://application:,,,/Resources/Reports/100_REPORT_COLLECTION.png", UriKind.Absolute); }
         }
         public override string PreviewText
         {
