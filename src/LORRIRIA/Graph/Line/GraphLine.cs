@@ -81,7 +81,7 @@ namespace LORRIRIA.Reports.Graph
             get { return !string.IsNullOrWhiteSpace(_displayLabel) ? _displayLabel : DefaultDisplayLabel; }
             set
             {
-                if (_displayLabel.Equals(value)) return;
+                if (string.Equals(_displayLabel, value)) return;
                 _displayLabel = value;
                 UpdateLabelText();
                 UpdateLabelPlacement();
