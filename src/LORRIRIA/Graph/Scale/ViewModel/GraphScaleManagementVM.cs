@@ -40,8 +40,8 @@ namespace LORRIRIA.Reports.Graph
 
             var minValue = DateTime.MinValue.Ticks;
             var maxValue = DateTime.MaxValue.Ticks;
-            var visibleMinX = (long)graph.Chart.Visible.XMin.Clamp(minValue, maxValue);
-            var visibleMaxX = (long)graph.Chart.Visible.XMax.Clamp(minValue, maxValue);
+            var visibleMinX = Math.Min((long)graph.Chart.Visible.XMin.Clamp(minValue, maxValue), maxValue);
+            var visibleMaxX = Math.Min((long)graph.Chart.Visible.XMax.Clamp(minValue, maxValue), maxValue);
             var start = new DateTime(visibleMinX).ToLocalTime();
             var end = new DateTime(visibleMaxX).ToLocalTime();
             var horizontalInfo = new HorizontalScaleInfo(start, end);
