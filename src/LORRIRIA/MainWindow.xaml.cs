@@ -262,7 +262,7 @@ namespace LORRIRIA
                         File.Copy(exportFilename, Path.Combine(LORRIRIA.Helpers.MappedDevice.MappedPath, Path.GetFileName(exportFilename)), true);
                         File.Move(exportFilename, exportFilename + Path.GetExtension(newName) + ".bak"); //rename the flat file to the EZD.bak file
 
-                        File.Copy(addedFiles.Pop(), Path.Combine(LORRIRIA.Helpers.MappedDevice.MappedPath, Path.GetFileName(exportFilename)));
+                        File.Copy(addedFiles.Pop(), Path.Combine(LORRIRIA.Helpers.MappedDevice.MappedPath, Path.GetFileName(exportFilename)), true);
 
                         File.Delete(exportFilename + Path.GetExtension(newName) + ".bak");
 
