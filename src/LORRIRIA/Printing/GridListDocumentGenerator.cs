@@ -175,6 +175,7 @@ namespace LORRIRIA.Printing
                 page.MainPanel.HorizontalAlignment = HorizontalAlignment.Stretch;
 
                 Grid.SetIsSharedSizeScope(page.MainPanel, true);
+                int addedRows = 0;
                 while (page.DesiredSize.Height < _printablePageArea.Size.Height && gridContent.Count > 0)
                 {
                     Tuple<UIElement, UIElement> desiredContent = gridContent.First();
@@ -194,7 +195,7 @@ namespace LORRIRIA.Printing
                     page.UpdateLayout();
                     page.Measure(new Size(Double.PositiveInfinity, Double.PositiveInfinity));
 
-                    if (page.DesiredSize.Height > _printablePageArea.Size.Height)
+                    if (page.DesiredSize.Height > _printablePageArea.Size.Height && addedRows > 0)
                     {
                         page.MainPanel.Children.Remove(first);
                         page.MainPanel.Children.Remove(second);
@@ -203,6 +204,7 @@ namespace LORRIRIA.Printing
                     else
                     {
                         gridContent.RemoveAt(0);
+                        addedRows++;
                     }
                 }
 
