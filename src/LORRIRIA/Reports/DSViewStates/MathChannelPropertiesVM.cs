@@ -194,7 +194,7 @@ namespace LORRIRIA.Reports.DSViewStates
                 AvailableMathChannels.Add(cgen);
             }
 
-            foreach (ViewStateMathChannel c in AvailableMathChannels)
+            foreach (ViewStateMathChannel c in AvailableMathChannels.ToList())
             {
                 if (!mathChannels.Contains(c))
                 {
