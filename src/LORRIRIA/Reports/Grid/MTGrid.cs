@@ -491,7 +491,7 @@ namespace LORRIRIA.Reports.Grid
         private void OnDeserialization(StreamingContext ctxt)
         {
             InitializeTimesliceObserver(); // the stored children are in place now
-            for (int i = 0; i < Math.Min(DisplayIndices.Count, tempColumnWidths.Length); i++)
+            for (int i = 0; tempColumnWidths != null && i < Math.Min(DisplayIndices.Count, tempColumnWidths.Length); i++)
             {
                 DisplayIndices[i].Width = new DataGridLength(tempColumnWidths[i]);
                 DisplayIndices[i].DisplayIndex = tempColumnLocations[i];
@@ -746,7 +746,7 @@ namespace LORRIRIA.Reports.Grid
                         case "SelectedIndex":
                             int rowIndex = IndexViewToAbsolute(viewSender.SelectedIndex, viewSender);
                             if (Children.DateRangeVM.Visible)
-                                Grid.SelectedIndex = Math.Max(0, rowIndex - firstVisibleRow);
+                                Grid.SelectedIndex = rowIndex < 0 ? -1 : Math.Max(0, rowIndex - firstVisibleRow);
                             else
                                 Grid.SelectedIndex = rowIndex;                            
 
