@@ -26,7 +26,8 @@ namespace LORRIRIA.Reports.Graph
             : base(info, context)
         {
             long viewID = info.GetInt64("$Channel");
-            _tempChannel = (context.Context as ISerializerDestination).FetchDSVS(viewID);
+            if (viewID != 0) // saved before a channel was picked
+                _tempChannel = (context.Context as ISerializerDestination).FetchDSVS(viewID);
         }
 
 
@@ -110,7 +111,7 @@ namespace LORRIRIA.Reports.Graph
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
-            Int64 viewIndex = (context.Context as ISerializerDestination).StoreObject(Channel.View);
+            Int64 viewIndex = Channel != null ? (context.Context as ISerializerDestination).StoreObject(Channel.View) : 0; // no channel picked yet
             info.AddValue("$Channel", viewIndex);
         }
     }
