@@ -364,11 +364,13 @@ namespace LORRIRIA.Workflows.WorkFlowTriggers
                 case Recurrence.Yearly:
                     if (ByPattern)
                     {
-                        return (int)MonthOfYear == now.Month && now.DayOfWeek == DayOfWeek && MatchWeekOfMonth(now, WeekOfMonth);
+                        return (now.Year - firstTriggerTime.Year).Mod(YearInterval) == 0 &&
+                              (int)MonthOfYear == now.Month && now.DayOfWeek == DayOfWeek && MatchWeekOfMonth(now, WeekOfMonth);
                     }
                     else
                     {
-                        return (int)MonthOfYear == now.Month && DayInterval == now.Day;
+                        return (now.Year - firstTriggerTime.Year).Mod(YearInterval) == 0 &&
+                              (int)MonthOfYear == now.Month && DayInterval == now.Day;
                     }
                         
                 case Recurrence.Monthly:
