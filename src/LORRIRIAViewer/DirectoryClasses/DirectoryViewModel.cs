@@ -140,7 +140,7 @@ namespace LORRIRIA.DirectoryClasses
 
 		protected virtual Uri IconURI
 		{
-			get { return new Uri("Images/ConfigurationManager.ico", UriKind.Absolute); }
+			get { return new Uri("pack://application:,,,/Images/ConfigurationManager.ico", UriKind.Absolute); }
 		}
 
 		#endregion // Icons
