@@ -207,7 +207,7 @@ namespace LORRIRIA
                     UpdateDeviceDisplay();
                 }
                 _devicesToCloud.RemoveMany(adding);
-                IEnumerable<Device> dList = addParams.selected.Where((d) =>
+                IEnumerable<Device> dList = adding.Where((d) =>
                 {
                     var dInfo = CloudManager.Manager.GetLocalDeviceInformation(d);
                     return dInfo.ClaimedOnCloud & dInfo.IsActiveForMyAccount & dInfo.IsArmed & d.IsArmed;
@@ -425,7 +425,12 @@ namespace LORRIRIA
                                 {
                                     if (dialog.CancellationPending)
                                     {
-                                        Task.WaitAll(deviceChecklist.Values.Where(a => a.Any()).Select(a => a.Last().StopTask).ToArray());
+                                        Task[] pending;
+                                        lock (deviceChecklist)
+                                        {
+                                            pending = deviceChecklist.Values.Where(a => a.Any()).Select(a => a.Last().StopTask).ToArray();
+                                        }
+                                        Task.WaitAll(pending);
                                         eInner.Cancel = true;
                                         result = CloudResult.UserAbort;
                                         return;
@@ -509,7 +514,10 @@ namespace LORRIRIA
                         Device[] downloadedDevices = deviceChecklist.Select(DevicePair => DevicePair.Key).ToArray();
 
                         // once all devices are finished downloading, upload
-                        Task[] tasks = (from dl in downloadedDevices.Select(delegate (Device d)
+                        Task[] tasks;
+                        lock (deviceChecklist)
+                        {
+                        tasks = (from dl in downloadedDevices.Select(delegate (Device d)
                         {
                             try
                             {
@@ -530,16 +538,17 @@ namespace LORRIRIA
                         })
                                         where dl.Length > 0
                                         select dl).SelectMany(x => x).ToArray();
+                        }
 
                         // while there are things to do, wait
                         while (tasks.Any())
                         {
                             if (dialog.CancellationPending)
                             {
-                                if (MessageBox.Show(this,
+                                if (this.Dispatcher.Invoke(() => MessageBox.Show(this,
                                     LORRIRIA.Cloud.API.ApiRes.CancelingThisOperation,
                                     LORRIRIA.Cloud.API.ApiRes.CancelCloudOperation,
-                                    MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel) == MessageBoxResult.OK)
+                                    MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel)) == MessageBoxResult.OK)
                                 {
                                     result = CloudResult.UserAbort;
                                     Task.WaitAll(tasks, 5000);
@@ -552,7 +561,10 @@ namespace LORRIRIA
                             // block until the next task is finished
                             Task.WaitAny(tasks, 5000);
 
-                            tasks = (from dl in deviceChecklist.Keys.Select(d => deviceChecklist[d].TakeWhile(a => !a.StopTask.IsCompleted).Select(a => a.StopTask).ToArray()) where dl.Length > 0 select dl).SelectMany(x => x).ToArray();
+                            lock (deviceChecklist)
+                            {
+                                tasks = (from dl in deviceChecklist.Keys.Select(d => deviceChecklist[d].TakeWhile(a => !a.StopTask.IsCompleted).Select(a => a.StopTask).ToArray()) where dl.Length > 0 select dl).SelectMany(x => x).ToArray();
+                            }
                         }
                     }
                 };
