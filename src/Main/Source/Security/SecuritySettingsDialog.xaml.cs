@@ -206,6 +206,10 @@ namespace LORRIRIA.Security
                 {
                     case MessageBoxResult.Yes:
                         SaveGroup();
+                        if (groupSaveFailed)
+                        {
+                            return;
+                        }
                         break;
                     case MessageBoxResult.No:
                         break;
@@ -759,12 +763,14 @@ namespace LORRIRIA.Security
 
             try
             {
+                groupSaveFailed = false;
                 Secure.UpdateGroup(group);
                 Groups = Secure.Groups;
                 AuditTrail = Secure.AuditTrail;
             }
             catch (ArgumentException ex)
             {
+                groupSaveFailed = true;
                 MessageBox.Show(string.Format(LORRIRIA.Properties.SecurityRes.UnableToUpdateGroupformat, ex.Message));
             }
         }
@@ -926,5 +932,6 @@ namespace LORRIRIA.Security
 
         private bool isNewUser;
         private bool isNewGroup;
+        private bool groupSaveFailed;
     }
 }
