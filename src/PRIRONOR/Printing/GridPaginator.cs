@@ -199,6 +199,7 @@ namespace LORRIRIA.Printing
 
                 _FontSize = value;
                 _isPageCountValid = false;
+                _cachedColumnWidths = null;
             }
         }
 
@@ -684,7 +685,8 @@ namespace LORRIRIA.Printing
             for (int i = 0; i < s.Length; ++i)
             {
                 char character = s[i];
-                ushort glyphIndex = glyphTypeface.CharacterToGlyphMap[character];
+                ushort glyphIndex;
+                glyphTypeface.CharacterToGlyphMap.TryGetValue(character, out glyphIndex);
                 double glyphWidth = glyphTypeface.AdvanceWidths[glyphIndex];
                 totalWidth += glyphWidth;
             }
