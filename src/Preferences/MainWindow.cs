@@ -804,10 +804,12 @@ namespace LORRIRIA
                 if (args.Error != null)
                 {
                     AppendLogError(new MTError(Properties.Resources.UnableToDownloadFromDevices, args.Error, string.Empty, args.Error.Message));
+                    BusyIndicator.HideBusyIndicator();
                 }
                 else if (args.Cancelled)
                 {
                     AppendLogError(new MTError(String.Empty, Properties.Resources.DeviceNoStopped));
+                    BusyIndicator.HideBusyIndicator();
                 }
                 else
                 {
@@ -817,6 +819,11 @@ namespace LORRIRIA
                     }
                     else
                     {
+                        Exception downloadException = args.Result as Exception;
+                        if (downloadException != null)
+                        {
+                            AppendLogError(new MTError(Properties.Resources.UnableToDownloadFromDevices, downloadException, string.Empty, downloadException.Message));
+                        }
                         BusyIndicator.HideBusyIndicator();
                     }
                 }
