@@ -38,8 +38,8 @@ namespace LORRIRIA {
                 var localTableNames = GetTableNames(SQLiteConnFromUpgrade);
                 var userTableNames = GetTableNames(SQLiteConnFromUser);
 
-                // Upgrade when the user's database holds a table the upgrade doesn't know
-                if (userTableNames.Any(a => !localTableNames.Contains(a))) {
+                // Upgrade when the user's database holds a table the upgrade doesn't know, or lacks a table the upgrade adds
+                if (userTableNames.Any(a => !localTableNames.Contains(a)) || localTableNames.Any(a => !userTableNames.Contains(a))) {
                     doUpgrade = true;
                 }
 
@@ -72,7 +72,7 @@ namespace LORRIRIA {
 
                     System.Data.SQLite.SQLiteCommand insertCommand = new System.Data.SQLite.SQLiteCommand(SQLiteConnFromUpgrade);
 
-                    string sqlCopy = "INSERT INTO '{0}' ({1}) SELECT {2} FROM fromUpgradeDb.'{0}'";
+                    string sqlCopy = "INSERT INTO '{0}' ({1}) VALUES ({2})";
 
                     string cols = string.Empty;
                     string cols2 = string.Empty;
@@ -80,6 +80,9 @@ namespace LORRIRIA {
                     int i = 0;
 
                     foreach (var table in localTableNames) {
+                        if (!userTableNames.Contains(table))
+                            continue;
+
                         // Setup adapters for schema checking
                         System.Data.SQLite.SQLiteDataAdapter adapFromUser = new System.Data.SQLite.SQLiteDataAdapter("SELECT * FROM '" + table + "'", SQLiteConnFromUser) { AcceptChangesDuringFill = false };
                         System.Data.SQLite.SQLiteDataAdapter adapToUpgrade = new System.Data.SQLite.SQLiteDataAdapter("SELECT * FROM '" + table + "'", SQLiteConnFromUpgrade) { AcceptChangesDuringFill = false };
@@ -105,8 +108,8 @@ namespace LORRIRIA {
                                 }
 
                                 if (col.ColumnName.Equals("group")) {
-                                    // rename the group column because it conflicts w/ a reserved keyword
-                                    cols += col.ColumnName.Replace("group", "groupParam");
+                                    // quote the group column because it conflicts w/ a reserved keyword
+                                    cols += "\"" + col.ColumnName + "\"";
                                 } else {
                                     cols += col.ColumnName;
                                 }
