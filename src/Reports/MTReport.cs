@@ -786,7 +786,7 @@ namespace LORRIRIA.Reports
             string prevPassHash = _passHash;
             string prevLastModUser = LastModifiedUser;
             DateTime prevModDate = ModifiedDate;
-            bool previouslyLocked = SignedUser.IsLocked;
+            bool previouslyLocked = IsLocked;
 
             try
             {
@@ -802,7 +802,7 @@ namespace LORRIRIA.Reports
 
                 Save();
             }
-            catch // Revert cookies
+            catch (Exception ex) // Revert cookies
             {
                 _passHash = prevPassHash;
                 if (!previouslyLocked)
@@ -810,6 +810,7 @@ namespace LORRIRIA.Reports
 
                 LastModifiedUser = prevLastModUser;
                 ModifiedDate = prevModDate;
+                throw new InvalidOperationException(ex.Message, ex);
             }
             finally
             {
@@ -899,7 +900,7 @@ namespace LORRIRIA.Reports
             if (timeBase != null)
             {
                 if (timeBase.Length > 0)
-                    format = Regex.Replace(format, @"(\.[f]{" + timeBase.Length + "})*", @"." + timeBase);
+                    format = Regex.Replace(format, @"ss(\.f+)?", "ss." + timeBase);
             }
             return format;
         }
