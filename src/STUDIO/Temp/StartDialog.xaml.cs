@@ -191,7 +191,8 @@ namespace LORRIRIA
                 templateDevice.StopReading = txtStopReadings.Value.GetValueOrDefault();
                 templateDevice.StopDate = DateTimeExtensions.MinValueUTC;
             }
-            else if (rbStartManual.IsChecked == true && templateDevice.Features.PushbuttonType == Device.DevicePushbuttonType.IncreaseTime)
+
+            if (rbStartManual.IsChecked == true && templateDevice.Features.PushbuttonType == Device.DevicePushbuttonType.IncreaseTime)
             {
                 templateDevice.SetStartDelay(tsManualDelay.Value.GetValueOrDefault().TotalSeconds);
             }
