@@ -83,7 +83,7 @@ namespace LORRIRIA.Reports.DSViewStates
 
         public void CopyTo(AlarmTypes[] array, int arrayIndex)
         {
-            for (int i = 0; i < array.Length - arrayIndex; i++)
+            for (int i = 0; i < Count; i++)
                 array[i + arrayIndex] = this[i];
         }
 
