@@ -55,7 +55,7 @@ namespace LORRIRIA.Reports.Graph
                     {
                         try
                         {
-                            return string.Format(timeDateString, new TimeSpan((long)(double)l.Tick));
+                            return string.Format(timeDateString, new DateTime((long)(double)l.Tick, DateTimeKind.Utc).ToLocalTime());
                         }
                         catch
                         {
@@ -73,7 +73,7 @@ namespace LORRIRIA.Reports.Graph
                 {
                     try
                     {
-                        return string.Format(timeDateString, new TimeSpan((long)(double)l.Tick));
+                        return string.Format(timeDateString, new DateTime((long)(double)l.Tick, DateTimeKind.Utc).ToLocalTime());
                     }
                     catch
                     {
@@ -86,9 +86,9 @@ namespace LORRIRIA.Reports.Graph
         private string GetLabelFormat(bool useNewlines)
         {
             string timeString = string.Empty;
-            string defaultFormat = "{{0:{0}}}{1}";
+            string defaultFormat = "{{0:{0}{2}{1}}}";
             if (LORRIRIA.Properties.Settings.Default.ShowTimeZone)
-                defaultFormat += @" \z";
+                defaultFormat += " {{0:zzz}}";
             string timeBase = GetTimeBaseString(Children.Datasets.Select(ss => ss.ReadingRate.Seconds));
             return string.Format(defaultFormat, timeBase, Helpers.GetShortDateFormat(), useNewlines ? Environment.NewLine : " ");
         }
