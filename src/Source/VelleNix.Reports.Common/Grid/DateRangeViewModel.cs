@@ -46,6 +46,8 @@ namespace LORRIRIA.Reports.Grid
 
         public DateRangeViewModel(DataViewChildrenCollection children, DateTime start, DateTime end, bool isVisible)
         {
+            _children = children;
+            ZoomSliceToExtents = new RelayCommand(ZoomToExtents, val => Visible);
             _StartDate = start;
             _EndDate = end;
             _Visible = isVisible;
