@@ -36,7 +36,10 @@ namespace LORRIRIA
 
     private void ZeroAir_Executed(object sender, ExecutedRoutedEventArgs e)
     {
-      (lstDevices.SelectedItem as ICO2).TriggerFreshAirCalibration();
+      foreach (var device in lstDevices.SelectedItems.Cast<ICO2>())
+      {
+        device.TriggerFreshAirCalibration();
+      }
     }
 
     private void ZeroCO2_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -48,7 +51,10 @@ namespace LORRIRIA
 
     private void ZeroCO2_Executed(object sender, ExecutedRoutedEventArgs e)
     {
-      (lstDevices.SelectedItem as ICO2).TriggerNitrogenCalibration();
+      foreach (var device in lstDevices.SelectedItems.Cast<ICO2>())
+      {
+        device.TriggerNitrogenCalibration();
+      }
     }
 
     private void BatteryPassivationTest_CanExecute(object sender, CanExecuteRoutedEventArgs e)
