@@ -30,6 +30,8 @@ namespace LORRIRIA
 
             var time = (DateTime)values[0];
             var syncObj = values[1] as Reports.Grid.TimeDeltaSyncObject;
+            if (syncObj == null)
+                return null;
             return syncObj.GetTimeSpanString(time);
         }
 
