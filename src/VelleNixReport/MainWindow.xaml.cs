@@ -124,6 +124,7 @@ namespace LORRIRIA
 						catch (Exception ex)
 						{
 							AppendLogError(new MTDeviceError(device, string.Format(Properties.Resources.ErrorRefreshingFormat, ex.Message)));
+							MarkDownloadComplete(device);
 							continue;
 						}
 
@@ -151,6 +152,7 @@ namespace LORRIRIA
 						catch (Exception ex)
 						{
 							AppendLogError(new MTDeviceError(device, string.Format(Properties.Resources.ErrorRefreshingFormat, ex.Message)));
+							MarkDownloadComplete(device);
 							continue;
 						}
 					}
