@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Xml;
 using System.Xml.Linq;
 using System.Reflection;
 using System.Security;
@@ -75,7 +76,7 @@ namespace LORRIRIA.ErrorReporting
                         value = (a.entry.Value == null ? "[null]" : a.entry.Value.ToString())
                     })
                     .Select(keyValuePair =>
-                        new XElement(keyValuePair.key, SecurityElement.Escape(keyValuePair.value.RemoveInvalidXMLChars()))
+                        new XElement(XmlConvert.EncodeLocalName(keyValuePair.key), SecurityElement.Escape(keyValuePair.value.RemoveInvalidXMLChars()))
                     )
                 ));
             }
