@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
+using System.Security;
 using System.Text;
 using System.Windows.Documents;
 using System.Windows.Markup;
@@ -166,7 +167,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
         public override void Execute(WorkFlowExecutionResult results)
         {
             // Retrieve all the triggers at the time of execution and pass them to perform substitutions
-            object xmlWorkaroundForAppendix = XamlReader.Parse(PerformSubstitutions(EmailText, results.Triggers));
+            object xmlWorkaroundForAppendix = XamlReader.Parse(PerformMarkupSubstitutions(EmailText, results.Triggers));
 
             FlowDocument fd = new FlowDocument();
             fd.Blocks.Add(xmlWorkaroundForAppendix as Section);
@@ -207,6 +208,16 @@ namespace LORRIRIA.Workflows.WorkFlowActions
             foreach (EmailSub item in Replacements)
             {
                 s = s.Replace(item.Name, item.GetSub(triggers));
+            }
+
+            return s;
+        }
+
+        private string PerformMarkupSubstitutions(string s, IList<TriggerExecutionResult> triggers)
+        {
+            foreach (EmailSub item in Replacements)
+            {
+                s = s.Replace(item.Name, SecurityElement.Escape(item.GetSub(triggers)));
             }
 
             return s;
