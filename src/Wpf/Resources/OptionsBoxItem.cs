@@ -21,7 +21,7 @@ namespace LORRIRIA
 
         public string Header
         {
-            get { return this.GetValue(HeaderProperty).ToString(); }
+            get { return (string)this.GetValue(HeaderProperty); }
             set { this.SetValue(HeaderProperty, value); }
         }
     }
