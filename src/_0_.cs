@@ -81,11 +81,17 @@ namespace LORRIRIA
             logoutInProgress = true;
 
             if (!ConfirmDownloadAndSave())
+            {
+                logoutInProgress = false;
                 return;
+            }
 
             //Multisave
             if (!ConfirmMultiSave(null))
+            {
+                logoutInProgress = false;
                 return;
+            }
 
             //Close all current opens (so no one can mess with saved data)
             foreach (ReportWindow doc in dockSite.DocumentWindows.Where(a => a is ReportWindow).ToArray())
@@ -135,7 +141,8 @@ namespace LORRIRIA
                     if (MessageBox.Show(string.Format(SecurityRes.ConfirmOverWriteSignature, report.SignedUser), Properties.Resources.ReportAlreadySigned, MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
                     {
                         bool res = UIResign(report);
-                        Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ReSignedReportFormat, report.Title));
+                        if (res)
+                            Secure.WriteToAuditTrail(string.Format(AuditTrailRes.ReSignedReportFormat, report.Title));
                         return res;
                     }
                 }
