@@ -136,7 +136,7 @@ namespace LORRIRIA
                 args.Add(TemperatureC.Instance);
             }
 
-            if (this.toUnit is VelleNix.Units.RateUnit)
+            if (this.toUnit is VelleNix.Units.RateUnit || (this.toUnit is VelleNix.Units.EngineeringUnit && (this.toUnit as VelleNix.Units.EngineeringUnit).ReferenceUnit is VelleNix.Units.RateUnit))
             {
                 args.Add(this.readingIntervalSeconds);
             }
@@ -246,7 +246,7 @@ namespace LORRIRIA
                     args.Add(TemperatureC.Instance);
                 }
 
-                if (this.toUnit is VelleNix.Units.RateUnit)
+                if (this.toUnit is VelleNix.Units.RateUnit || (this.toUnit is VelleNix.Units.EngineeringUnit && (this.toUnit as VelleNix.Units.EngineeringUnit).ReferenceUnit is VelleNix.Units.RateUnit))
                 {
                     args.Add(readingIntervalSeconds);
                 }
