@@ -1843,6 +1843,7 @@ namespace LORRIRIA
                 };
 
                 tempDB.Annotations.AddObject(dbAn);
+                tempDB.SaveChanges();
             }
         }
 
