@@ -53,7 +53,7 @@ namespace LORRIRIA.Reports
             get { return _label; }
             set
             {
-                if (_label.Equals(value))
+                if (string.Equals(_label, value))
                     return;
 
                 _label = value;
