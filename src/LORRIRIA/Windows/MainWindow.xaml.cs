@@ -339,8 +339,8 @@ namespace LORRIRIA
             long ticksMinValue = DateTime.MinValue.Ticks;
             long ticksMaxValue = DateTime.MaxValue.Ticks;
 
-            long startTicks = (long) visible.XMin.Clamp(ticksMinValue, ticksMaxValue);
-            long endTicks = (long) visible.XMax.Clamp(ticksMinValue, ticksMaxValue);
+            long startTicks = Math.Min((long) visible.XMin.Clamp(ticksMinValue, ticksMaxValue), ticksMaxValue);
+            long endTicks = Math.Min((long) visible.XMax.Clamp(ticksMinValue, ticksMaxValue), ticksMaxValue);
 
             DateTime startDateTime = new DateTime(startTicks, DateTimeKind.Utc);
             DateTime endDateTime = new DateTime(endTicks, DateTimeKind.Utc);
