@@ -113,6 +113,8 @@ namespace LORRIRIA.Printing
                 }
                 _FontSize = value;
                 _isPageCountValid = false;
+                _cachedDatasetColumnWidths = null;
+                _cachedStatisticColumnWidths = null;
             }
         }
 
