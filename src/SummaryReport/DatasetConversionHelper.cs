@@ -51,7 +51,7 @@ namespace LORRIRIA.Reports
             else
             {
                 //do a regular conversion.
-                if (toUnit is RateUnit)
+                if (toUnit is RateUnit || (toUnit as EngineeringUnit)?.ReferenceUnit is RateUnit)
                     arguments.Add(set.Device.ReadingRate.Seconds);
 
                 for (int i = 0; i < set.Readings.Count; i++)
@@ -106,7 +106,7 @@ namespace LORRIRIA.Reports
                 arguments.Add(ambientChannel.DisplayUnit as Temperature); //target temp for ambient reading conversion
             }
 
-            if (toUnit is RateUnit)
+            if (toUnit is RateUnit || (toUnit as EngineeringUnit)?.ReferenceUnit is RateUnit)
                 arguments.Add(device.ReadingRate.Seconds);
 
             return ConvertAndRound(reading.ChannelValues[channel].Value, fromUnit, toUnit, resolution, arguments.ToArray());
