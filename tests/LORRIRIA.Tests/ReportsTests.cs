@@ -146,5 +146,28 @@ namespace LORRIRIA.Tests
             Assert.Equal(2, rh.Values.Count);
             Assert.All(rh.Values, v => Assert.Equal(63.47, v.Value, 2));
         }
+
+        [Fact]
+        public void TheRHMathChannelOnAFixedPressureKeepsToItWhenAPressureChannelIsStillAssigned()
+        {
+            var rh = new RHMathChannel();
+            var barometer = new SimulatedPressureLogger("S4000010", "Barometer", 60);
+            var pressure = new[] { 0, 1 }.Select(i => new Device.ReadingValue(new DateTime(2024, 1, 1, 8, i, 0), 7.35)).ToList();
+            rh.AssignDataset(new Dataset(barometer, new Device.ReadingRateInfo(60), pressure, false), 0, HumidityRatioMathChannel.PressureIndex);
+            rh.AssignDataset(TemperatureDataset(25, 25), 0, HumidityRatioMathChannel.DryBulbIndex);
+            rh.AssignDataset(TemperatureDataset(20, 20), 0, HumidityRatioMathChannel.WetBulbIndex);
+
+            // the fixed one atmosphere, not the channel's half atmosphere
+            Assert.Equal(2, rh.Values.Count);
+            Assert.All(rh.Values, v => Assert.Equal(63.48, v.Value, 2));
+        }
+
+        [Fact]
+        public void TheTimeOfReadingsHalfASecondApartShowsTenthsOfASecond()
+        {
+            string text = new DateTime(2024, 1, 1, 8, 0, 7, 500).ToString(MTReport.GetTimeBaseString(0.5));
+
+            Assert.Contains("07.5", text);
+        }
     }
 }

@@ -37,6 +37,35 @@ namespace LORRIRIA.Tests
         }
 
         [Fact]
+        public void AnUpgradeAddingATableKeepsTheUsersRows()
+        {
+            string name = Path.GetRandomFileName();
+            string library = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName + Path.DirectorySeparatorChar;
+            const string tables = "CREATE TABLE \"Groups\" (\"GroupID\" INTEGER PRIMARY KEY AUTOINCREMENT, \"Name\" TEXT NOT NULL, \"group\" INTEGER); CREATE TABLE \"Version\" (\"Version\" INTEGER NOT NULL);";
+            Execute(Preferences.PrefDir + name, tables + "INSERT INTO Version VALUES (1); INSERT INTO Groups (Name, \"group\") VALUES ('Lab', 3);");
+            // the new program's repository is a version on and has a table that the user's lacks
+            Execute(library + name, tables + "INSERT INTO Version VALUES (2); CREATE TABLE \"Properties\" (\"PropertyID\" INTEGER PRIMARY KEY AUTOINCREMENT, \"PropertyName\" TEXT NOT NULL);");
+
+            DBHelper.CheckForUpgrade(name, library, null);
+
+            using (var connection = new SQLiteConnection("Data Source=" + Preferences.PrefDir + name))
+            {
+                connection.Open();
+                Assert.Equal(0L, new SQLiteCommand("SELECT COUNT(*) FROM Properties", connection).ExecuteScalar());
+                Assert.Equal("Lab", new SQLiteCommand("SELECT Name FROM Groups WHERE \"group\" = 3", connection).ExecuteScalar());
+            }
+        }
+
+        private static void Execute(string file, string sql)
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + file))
+            {
+                connection.Open();
+                new SQLiteCommand(sql, connection).ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
         public void ADatasetIsStoredWithItsDeviceAndReadBackWithoutItsLink()
         {
             var dataset = Logged("S3000001", 60);
