@@ -6,7 +6,7 @@ namespace Drarivia
     /// <summary>
     /// Writes an engineering unit as its reference unit, its labels, its scaling and its scales.
     /// </summary>
-    internal sealed class al : ISerializationSurrogate
+    internal sealed class EngineeringUnitSurrogate : ISerializationSurrogate
     {
         public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
         {
@@ -40,7 +40,7 @@ namespace Drarivia
     /// <summary>
     /// Writes a derived unit as its engineering unit and the unit it is shown in.
     /// </summary>
-    internal sealed class ag : ISerializationSurrogate
+    internal sealed class DerivedUnitSurrogate : ISerializationSurrogate
     {
         public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
         {

@@ -10,18 +10,18 @@ namespace Drarivia
         {
             if (type == typeof(EngineeringUnit))
             {
-                selector = (ISurrogateSelector)this;
-                return (ISerializationSurrogate)new al();
+                selector = this;
+                return new EngineeringUnitSurrogate();
             }
             if (type == typeof(DerivedUnit))
             {
-                selector = (ISurrogateSelector)this;
-                return (ISerializationSurrogate)new ag();
+                selector = this;
+                return new DerivedUnitSurrogate();
             }
             if (type == typeof(RateUnit))
             {
-                selector = (ISurrogateSelector)this;
-                return (ISerializationSurrogate)new RateUnitSurrogate();
+                selector = this;
+                return new RateUnitSurrogate();
             }
             ISerializationSurrogate surrogate = base.GetSurrogate(type, context, out selector);
             if (surrogate == null 
