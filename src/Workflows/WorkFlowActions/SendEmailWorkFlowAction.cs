@@ -167,7 +167,7 @@ namespace LORRIRIA.Workflows.WorkFlowActions
         public override void Execute(WorkFlowExecutionResult results)
         {
             // Retrieve all the triggers at the time of execution and pass them to perform substitutions
-            object xmlWorkaroundForAppendix = XamlReader.Parse(PerformMarkupSubstitutions(EmailText, results.Triggers));
+            object xmlWorkaroundForAppendix = XamlReader.Parse(PerformSubstitutions(EmailText, results.Triggers, true));
 
             FlowDocument fd = new FlowDocument();
             fd.Blocks.Add(xmlWorkaroundForAppendix as Section);
@@ -203,21 +203,12 @@ namespace LORRIRIA.Workflows.WorkFlowActions
             return copy;
         }
 
-        public string PerformSubstitutions(string s, IList<TriggerExecutionResult> triggers)
+        public string PerformSubstitutions(string s, IList<TriggerExecutionResult> triggers, bool escapeMarkup = false)
         {
             foreach (EmailSub item in Replacements)
             {
-                s = s.Replace(item.Name, item.GetSub(triggers));
-            }
-
-            return s;
-        }
-
-        private string PerformMarkupSubstitutions(string s, IList<TriggerExecutionResult> triggers)
-        {
-            foreach (EmailSub item in Replacements)
-            {
-                s = s.Replace(item.Name, SecurityElement.Escape(item.GetSub(triggers)));
+                string sub = item.GetSub(triggers);
+                s = s.Replace(item.Name, escapeMarkup ? SecurityElement.Escape(sub) : sub);
             }
 
             return s;
