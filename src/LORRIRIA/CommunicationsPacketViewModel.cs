@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using VelleNix;
 using VelleNix.Communications;
@@ -32,21 +33,11 @@ namespace LORRIRIA
 
         private static void OnAnyDebugString(string category, string text)
         {
-            var live = new List<CommunicationsPacketViewModel>();
+            List<CommunicationsPacketViewModel> live;
             lock (instances)
             {
-                for (int i = instances.Count - 1; i >= 0; i--)
-                {
-                    var vm = instances[i].Target as CommunicationsPacketViewModel;
-                    if (vm == null)
-                    {
-                        instances.RemoveAt(i);
-                    }
-                    else
-                    {
-                        live.Insert(0, vm);
-                    }
-                }
+                live = instances.Select(a => a.Target).OfType<CommunicationsPacketViewModel>().ToList();
+                instances.RemoveAll(a => !a.IsAlive);
             }
 
             foreach (var vm in live)
