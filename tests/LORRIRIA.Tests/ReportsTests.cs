@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using LORRIRIA.Helper_Classes;
 using LORRIRIA.Reports;
 using LORRIRIA.Reports.DSViewStates;
@@ -168,6 +169,14 @@ namespace LORRIRIA.Tests
             string text = new DateTime(2024, 1, 1, 8, 0, 7, 500).ToString(MTReport.GetTimeBaseString(0.5));
 
             Assert.Contains("07.5", text);
+        }
+
+        [Fact]
+        public void AReportFileHoldingAnObjectThatNoReportWritesIsNotOpened()
+        {
+            byte[] file = SerializerHelper.SerializeToFile(new System.Text.StringBuilder("text"));
+
+            Assert.Throws<SerializationException>(() => SerializerHelper.DeserializeFromFile(file));
         }
     }
 }
