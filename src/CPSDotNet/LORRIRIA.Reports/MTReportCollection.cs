@@ -110,11 +110,11 @@ namespace LORRIRIA.Reports
         void _helper_ReportSaved(object sender, ReportSavedEventArgs e)
         {
             System.Console.WriteLine(sender + " " + e.Report + " " + e.Report.Title);
-            Save();
 
             var rpv = _previews.First(a => a.ReportID == e.Report.DatabaseKey);
 
             rpv.Update(e.Report);
+            Save();
         }
 
 
