@@ -1104,10 +1104,13 @@ namespace LORRIRIA
                     if (!directory.Reports.IsLoaded)
                         directory.Reports.Load();
 
+                    retList.AddRange(directory.Reports.Select(r => new DirectoryClasses.ReportDBPreviewViewModel(r, null)));
+
                     if (recursively)
                     {
-                        foreach (Database.RPTDirectory dir in tempDB.Directories.Where(d => d.ParentID == id))
+                        foreach (Database.RPTDirectory dir in tempDB.Directories.Where(d => d.ParentID == id).ToArray())
                         {
+                            tempDB.Detach(dir); // the folder is read again by its own context
                             retList.AddRange(GetReportModelsFromDirectory(dir, recursively));
                         }
                     }
