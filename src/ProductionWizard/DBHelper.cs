@@ -148,6 +148,7 @@ namespace LORRIRIA {
             } catch {
                 if (System.Diagnostics.Debugger.IsAttached)
                     System.Diagnostics.Debugger.Break();
+                throw;
             } finally {
                 if (SQLiteConnFromUpgrade != null && SQLiteConnFromUpgrade.State != System.Data.ConnectionState.Closed)
                     SQLiteConnFromUpgrade.Close();

@@ -56,6 +56,19 @@ namespace LORRIRIA.Tests
             }
         }
 
+        [Fact]
+        public void AnUpgradeThatCannotTakeTheUsersRowsFailsAndLeavesTheUsersRepository()
+        {
+            string name = Path.GetRandomFileName();
+            string library = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName + Path.DirectorySeparatorChar;
+            Execute(Preferences.PrefDir + name, "CREATE TABLE \"Groups\" (\"GroupID\" INTEGER PRIMARY KEY AUTOINCREMENT, \"Name\" TEXT); CREATE TABLE \"Version\" (\"Version\" INTEGER NOT NULL); INSERT INTO Version VALUES (1); INSERT INTO Groups (Name) VALUES (NULL);");
+            // the new program's repository describes groups and wants a name for every one
+            Execute(library + name, "CREATE TABLE \"Groups\" (\"GroupID\" INTEGER PRIMARY KEY AUTOINCREMENT, \"Name\" TEXT NOT NULL, \"Description\" TEXT); CREATE TABLE \"Version\" (\"Version\" INTEGER NOT NULL); INSERT INTO Version VALUES (2);");
+
+            Assert.ThrowsAny<SQLiteException>(() => DBHelper.CheckForUpgrade(name, library, null));
+            Assert.Equal(1, DBHelper.GetVersion(Preferences.PrefDir + name, null));
+        }
+
         private static void Execute(string file, string sql)
         {
             using (var connection = new SQLiteConnection("Data Source=" + file))
