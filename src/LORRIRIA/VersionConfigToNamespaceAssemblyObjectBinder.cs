@@ -16,7 +16,7 @@ namespace LORRIRIA
     {
         private static readonly Assembly[] ProgramAssemblies = { typeof(VersionConfigToNamespaceAssemblyObjectBinder).Assembly, typeof(VelleNix.Device).Assembly, typeof(MTCommon.NotifyPropertyChangedBase).Assembly };
 
-        private static readonly HashSet<Type> ValueTypes = new HashSet<Type> { typeof(object), typeof(string), typeof(decimal), typeof(DateTime), typeof(DateTimeOffset), typeof(TimeSpan), typeof(Guid), typeof(Version), typeof(Nullable<>), typeof(Tuple<,>), typeof(TimeZoneInfo), typeof(System.Windows.Point), typeof(System.Windows.Rect) };
+        private static readonly HashSet<Type> PlainDataTypes = new HashSet<Type> { typeof(object), typeof(string), typeof(decimal), typeof(DateTime), typeof(DateTimeOffset), typeof(TimeSpan), typeof(Guid), typeof(Version), typeof(Nullable<>), typeof(Tuple<,>), typeof(TimeZoneInfo), typeof(System.Windows.Point), typeof(System.Windows.Rect) };
 
         private static readonly string[] CollectionNamespaces = { "System.Collections", "System.Collections.Generic", "System.Collections.ObjectModel" };
 
@@ -42,7 +42,7 @@ namespace LORRIRIA
             if (type.IsGenericType && !type.GetGenericArguments().All(IsWritten))
                 return false;
             Type definition = type.IsGenericType ? type.GetGenericTypeDefinition() : type;
-            return ProgramAssemblies.Contains(type.Assembly) || type.IsPrimitive || type.IsEnum || ValueTypes.Contains(definition)
+            return ProgramAssemblies.Contains(type.Assembly) || type.IsPrimitive || type.IsEnum || PlainDataTypes.Contains(definition)
                 || type.DeclaringType == typeof(TimeZoneInfo) || CollectionNamespaces.Contains(type.Namespace);
         }
     }
